@@ -1,0 +1,337 @@
+public sealed class ApplyButton : GuiRenderer.GuiElement
+{
+    #region Fields
+
+    bool itemSelected = false;
+    bool itemEvaluated = false;
+
+    public IDisplayText label;
+
+    public Microsoft.Xna.Framework.Graphics.Color baseColor;
+    public Microsoft.Xna.Framework.Graphics.Color highlightColor;
+
+    public AlmeDor.ControlInput input;
+    public AlmeDor.Cursors.Cursor cursor;
+
+    public AlmeDor.UI.Visor visor;
+    AlmeDor.UI.OptionsMenu optionsMenu;
+
+    public float labelSize = 24.0f;
+    public float labelHeight = 24.0f;
+
+    public float labelAngle = 0.0f;
+    public float labelScale = 1.0f;
+    #endregion
+
+
+    #region Constructor
+
+    public ApplyButton(
+        GuiRenderer.Element icon, 
+        int x, 
+        int y, 
+        int width, 
+        int height, 
+        Microsoft.Xna.Framework.Graphics.Color colorBaseSelected,
+        AlmeDor.ControlInput controlIn,
+        AlmeDor.Cursors.Cursor cursor,
+        AlmeDor.UI.Visor panel_Visor)
+    {
+        this.ElementId = icon;
+        if (this.ElementId != GuiRenderer.Element.None)
+            {
+            int element = (int)this.ElementId;
+            
+            this.X = GuiRenderer.AtlasEntries[element].ElementPosition_X() + x;
+            this.Y = GuiRenderer.AtlasEntries[element].ElementPosition_Y() + y;
+
+            this.Width = (width == 0) ? GuiRenderer.AtlasEntries[element].ElementWidth() : width;
+            this.Height = (height == 0) ? GuiRenderer.AtlasEntries[element].ElementHeight() : height;
+        }
+        else
+        {
+            this.X = x;
+            this.Y = y;
+
+            this.Width = width;
+            this.Height = height;
+        }
+        
+        this.Tint = colorBaseSelected;
+        this.baseColor = colorBaseSelected;
+        this.highlightColor = Microsoft.Xna.Framework.Graphics.Color.White;
+        
+        this.label = new EncodedText("APPLY");
+
+        this.input = controlIn;
+        this.cursor = cursor;
+
+        this.visor = panel_Visor;
+    }
+
+    #endregion
+
+
+    #region Methods
+
+
+    public override void Update()
+    {
+        if (this.optionsMenu == null)
+            {
+            for (int i = 0; i < visor.Items.Count; i++)
+                {
+                if (visor.Items[i].GetType() == typeof(AlmeDor.UI.OptionsMenu))
+                    {
+                    optionsMenu = (AlmeDor.UI.OptionsMenu)visor.Items[i];
+                }
+            }
+        }
+        else
+            {
+            itemEvaluated = optionsMenu.Modified;
+        }
+        
+        if ((itemEvaluated) &&
+            (cursor.X >= X && cursor.X < X + Width) &&
+            (cursor.Y >= Y && cursor.Y < Y + Height))
+        {
+            itemSelected = true;
+
+            if (input.Action1.Pressed)
+                {
+                if (optionsMenu != null)
+                    {
+                    optionsMenu.Apply();
+                }
+             }
+        }
+        else
+        {
+            itemSelected = false;
+        }
+
+
+    }
+    #endregion
+
+
+    #region Draw
+
+    public override void Draw()
+    {
+        if ((Tint.A == 0) ||
+            (!itemEvaluated))
+                {
+            return;
+        }
+        
+        Microsoft.Xna.Framework.Graphics.Color color;
+
+        GeometryBuilder.DiffuseMapParameter.SetValue(GameAssets.BorderCornerBOneTexture);
+        if (IsVisible)
+        {
+            IsVisible = false;
+            color = new Microsoft.Xna.Framework.Graphics.Color((float)(1 - Tint.R), (float)(1 - Tint.G), (float)(1 - Tint.B), (float)(1 - Tint.A));
+        }
+        else
+            {
+            if (!itemSelected)
+                {
+                color = Tint;
+            }
+            else
+                {
+                color = highlightColor;
+            }
+        }
+        
+        GeometryBuilder.TintParameter.SetValue(color.ToVector4());
+        GeometryBuilder.ActiveEffect.CommitChanges();
+        
+        float sU = 0;
+        float sD = 0;
+        float eU = 0;
+        float eD = 0;
+        
+        
+        float bWidth = (float)System.Math.Min((float)GameAssets.BorderCornerBOneTexture.Width, (Width * 0.5f)); //  Gets DrawQuad boundaries
+        float bHeight = (float)System.Math.Min((float)GameAssets.BorderCornerBOneTexture.Height, (Height * 0.5f));
+
+        float offset = (0.5f / GameAssets.BorderCornerBOneTexture.Width); //  Fixes seams 
+        float offset2 = (0.5f / GameAssets.BorderCornerBOneTexture.Height);
+
+        GeometryBuilder.ComputeClipRect(X, Y, bWidth, bHeight, ref sU, ref sD, ref eU, ref eD); //  Draws top left unchanged
+        GeometryBuilder.quadVertices[0].Position.X = sU; 
+        GeometryBuilder.quadVertices[1].Position.X = eU;
+        GeometryBuilder.quadVertices[2].Position.X = sU;
+        GeometryBuilder.quadVertices[3].Position.X = eU;
+        GeometryBuilder.quadVertices[0].Position.Y = sD;
+        GeometryBuilder.quadVertices[1].Position.Y = sD;
+        GeometryBuilder.quadVertices[2].Position.Y = eD;
+        GeometryBuilder.quadVertices[3].Position.Y = eD;
+        GeometryBuilder.quadVertices[0].TextureCoordinate.X = 0 + offset;
+        GeometryBuilder.quadVertices[1].TextureCoordinate.X = 1 + offset;
+        GeometryBuilder.quadVertices[2].TextureCoordinate.X = 0 + offset;
+        GeometryBuilder.quadVertices[3].TextureCoordinate.X = 1 + offset;
+        GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 0 + offset2;
+        GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 0 + offset2;
+        GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 1 + offset2;
+        GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 1 + offset2;
+        BlockadeGame.Instance.GraphicsDevice.DrawUserIndexedPrimitives<Microsoft.Xna.Framework.Graphics.VertexPositionTexture>(Microsoft.Xna.Framework.Graphics.PrimitiveType.TriangleList, GeometryBuilder.quadVertices, 0, 4, GeometryBuilder.quadIndices, 0, 2);
+        
+
+        GeometryBuilder.ComputeClipRect(X + Width - bWidth, Y, bWidth, bHeight, ref sU, ref sD, ref eU, ref eD); //  Draws top right unchanged
+        GeometryBuilder.quadVertices[0].Position.X = sU;
+        GeometryBuilder.quadVertices[1].Position.X = eU;
+        GeometryBuilder.quadVertices[2].Position.X = sU;
+        GeometryBuilder.quadVertices[3].Position.X = eU;
+        GeometryBuilder.quadVertices[0].Position.Y = sD;
+        GeometryBuilder.quadVertices[1].Position.Y = sD;
+        GeometryBuilder.quadVertices[2].Position.Y = eD;
+        GeometryBuilder.quadVertices[3].Position.Y = eD;
+        GeometryBuilder.quadVertices[0].TextureCoordinate.X = 1 + offset; 
+        GeometryBuilder.quadVertices[1].TextureCoordinate.X = 0 + offset;
+        GeometryBuilder.quadVertices[2].TextureCoordinate.X = 1 + offset;
+        GeometryBuilder.quadVertices[3].TextureCoordinate.X = 0 + offset;
+        GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 0 + offset2;
+        GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 0 + offset2;
+        GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 1 + offset2;
+        GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 1 + offset2;
+        BlockadeGame.Instance.GraphicsDevice.DrawUserIndexedPrimitives<Microsoft.Xna.Framework.Graphics.VertexPositionTexture>(Microsoft.Xna.Framework.Graphics.PrimitiveType.TriangleList, GeometryBuilder.quadVertices, 0, 4, GeometryBuilder.quadIndices, 0, 2);
+
+        GeometryBuilder.ComputeClipRect(X, Y + Height - bHeight, bWidth, bHeight, ref sU, ref sD, ref eU, ref eD); //  Draws bottom left unchanged
+        GeometryBuilder.quadVertices[0].Position.X = sU;
+        GeometryBuilder.quadVertices[1].Position.X = eU;
+        GeometryBuilder.quadVertices[2].Position.X = sU;
+        GeometryBuilder.quadVertices[3].Position.X = eU;
+        GeometryBuilder.quadVertices[0].Position.Y = sD;
+        GeometryBuilder.quadVertices[1].Position.Y = sD;
+        GeometryBuilder.quadVertices[2].Position.Y = eD;
+        GeometryBuilder.quadVertices[3].Position.Y = eD;
+        GeometryBuilder.quadVertices[0].TextureCoordinate.X = 0 + offset;
+        GeometryBuilder.quadVertices[1].TextureCoordinate.X = 1 + offset;
+        GeometryBuilder.quadVertices[2].TextureCoordinate.X = 0 + offset;
+        GeometryBuilder.quadVertices[3].TextureCoordinate.X = 1 + offset;
+        GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 1 + offset2;
+        GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 1 + offset2;
+        GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 0 + offset2;
+        GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 0 + offset2;
+        BlockadeGame.Instance.GraphicsDevice.DrawUserIndexedPrimitives<Microsoft.Xna.Framework.Graphics.VertexPositionTexture>(Microsoft.Xna.Framework.Graphics.PrimitiveType.TriangleList, GeometryBuilder.quadVertices, 0, 4, GeometryBuilder.quadIndices, 0, 2);
+        
+
+        GeometryBuilder.ComputeClipRect(X + Width - bWidth, Y + Height - bHeight, bWidth, bHeight, ref sU, ref sD, ref eU, ref eD); //  Draws bottom right unchanged
+        GeometryBuilder.quadVertices[0].Position.X = sU;
+        GeometryBuilder.quadVertices[1].Position.X = eU;
+        GeometryBuilder.quadVertices[2].Position.X = sU;
+        GeometryBuilder.quadVertices[3].Position.X = eU;
+        GeometryBuilder.quadVertices[0].Position.Y = sD;
+        GeometryBuilder.quadVertices[1].Position.Y = sD;
+        GeometryBuilder.quadVertices[2].Position.Y = eD;
+        GeometryBuilder.quadVertices[3].Position.Y = eD;
+        GeometryBuilder.quadVertices[0].TextureCoordinate.X = 1 + offset;
+        GeometryBuilder.quadVertices[1].TextureCoordinate.X = 0 + offset;
+        GeometryBuilder.quadVertices[2].TextureCoordinate.X = 1 + offset;
+        GeometryBuilder.quadVertices[3].TextureCoordinate.X = 0 + offset;
+        GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 1 + offset2;
+        GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 1 + offset2;
+        GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 0 + offset2;
+        GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 0 + offset2;
+        BlockadeGame.Instance.GraphicsDevice.DrawUserIndexedPrimitives<Microsoft.Xna.Framework.Graphics.VertexPositionTexture>(Microsoft.Xna.Framework.Graphics.PrimitiveType.TriangleList, GeometryBuilder.quadVertices, 0, 4, GeometryBuilder.quadIndices, 0, 2);
+
+
+
+        GeometryBuilder.DiffuseMapParameter.SetValue(GameAssets.BorderRepeatBTexture);
+        GeometryBuilder.ActiveEffect.CommitChanges();
+
+        if (Width > GameAssets.BorderCornerBOneTexture.Width * 2)
+        {
+            GeometryBuilder.ComputeClipRect(X + bWidth, Y, Width - bWidth * 2, bHeight, ref sU, ref sD, ref eU, ref eD);
+            GeometryBuilder.quadVertices[0].Position.X = sU;
+            GeometryBuilder.quadVertices[1].Position.X = eU;
+            GeometryBuilder.quadVertices[2].Position.X = sU;
+            GeometryBuilder.quadVertices[3].Position.X = eU;
+            GeometryBuilder.quadVertices[0].Position.Y = sD;
+            GeometryBuilder.quadVertices[1].Position.Y = sD;
+            GeometryBuilder.quadVertices[2].Position.Y = eD;
+            GeometryBuilder.quadVertices[3].Position.Y = eD;
+            GeometryBuilder.quadVertices[0].TextureCoordinate.X = 0 + offset;
+            GeometryBuilder.quadVertices[1].TextureCoordinate.X = 1 + offset;
+            GeometryBuilder.quadVertices[2].TextureCoordinate.X = 0 + offset;
+            GeometryBuilder.quadVertices[3].TextureCoordinate.X = 1 + offset;
+            GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 0 + offset2;
+            GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 0 + offset2;
+            GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 1 + offset2;
+            GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 1 + offset2;
+            BlockadeGame.Instance.GraphicsDevice.DrawUserIndexedPrimitives<Microsoft.Xna.Framework.Graphics.VertexPositionTexture>(Microsoft.Xna.Framework.Graphics.PrimitiveType.TriangleList, GeometryBuilder.quadVertices, 0, 4, GeometryBuilder.quadIndices, 0, 2);
+
+            GeometryBuilder.ComputeClipRect(X + bWidth, Y + Height - bHeight, Width - bWidth * 2, bHeight, ref sU, ref sD, ref eU, ref eD);
+            GeometryBuilder.quadVertices[0].Position.X = sU;
+            GeometryBuilder.quadVertices[1].Position.X = eU;
+            GeometryBuilder.quadVertices[2].Position.X = sU;
+            GeometryBuilder.quadVertices[3].Position.X = eU;
+            GeometryBuilder.quadVertices[0].Position.Y = sD;
+            GeometryBuilder.quadVertices[1].Position.Y = sD;
+            GeometryBuilder.quadVertices[2].Position.Y = eD;
+            GeometryBuilder.quadVertices[3].Position.Y = eD;
+            GeometryBuilder.quadVertices[0].TextureCoordinate.X = 0 + offset;
+            GeometryBuilder.quadVertices[1].TextureCoordinate.X = 1 + offset;
+            GeometryBuilder.quadVertices[2].TextureCoordinate.X = 0 + offset;
+            GeometryBuilder.quadVertices[3].TextureCoordinate.X = 1 + offset;
+            GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 1 + offset2;
+            GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 1 + offset2;
+            GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 0 + offset2;
+            GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 0 + offset2;
+            BlockadeGame.Instance.GraphicsDevice.DrawUserIndexedPrimitives<Microsoft.Xna.Framework.Graphics.VertexPositionTexture>(Microsoft.Xna.Framework.Graphics.PrimitiveType.TriangleList, GeometryBuilder.quadVertices, 0, 4, GeometryBuilder.quadIndices, 0, 2);
+        }
+
+        if (Height > GameAssets.BorderCornerBOneTexture.Height * 2)
+        {
+            GeometryBuilder.ComputeClipRect(X, Y + bHeight, bWidth, Height - bHeight * 2, ref sU, ref sD, ref eU, ref eD);
+            GeometryBuilder.quadVertices[0].Position.X = sU;
+            GeometryBuilder.quadVertices[1].Position.X = eU;
+            GeometryBuilder.quadVertices[2].Position.X = sU;
+            GeometryBuilder.quadVertices[3].Position.X = eU;
+            GeometryBuilder.quadVertices[0].Position.Y = sD;
+            GeometryBuilder.quadVertices[1].Position.Y = sD;
+            GeometryBuilder.quadVertices[2].Position.Y = eD;
+            GeometryBuilder.quadVertices[3].Position.Y = eD;
+            GeometryBuilder.quadVertices[0].TextureCoordinate.X = 1 + offset;
+            GeometryBuilder.quadVertices[1].TextureCoordinate.X = 1 + offset;
+            GeometryBuilder.quadVertices[2].TextureCoordinate.X = 0 + offset;
+            GeometryBuilder.quadVertices[3].TextureCoordinate.X = 0 + offset;
+            GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 0 + offset2;
+            GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 1 + offset2;
+            GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 0 + offset2;
+            GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 1 + offset2;
+            BlockadeGame.Instance.GraphicsDevice.DrawUserIndexedPrimitives<Microsoft.Xna.Framework.Graphics.VertexPositionTexture>(Microsoft.Xna.Framework.Graphics.PrimitiveType.TriangleList, GeometryBuilder.quadVertices, 0, 4, GeometryBuilder.quadIndices, 0, 2);
+
+            GeometryBuilder.ComputeClipRect(X + Width - bWidth, Y + bHeight, bWidth, Height - bHeight * 2, ref sU, ref sD, ref eU, ref eD);
+            GeometryBuilder.quadVertices[0].Position.X = sU;
+            GeometryBuilder.quadVertices[1].Position.X = eU;
+            GeometryBuilder.quadVertices[2].Position.X = sU;
+            GeometryBuilder.quadVertices[3].Position.X = eU;
+            GeometryBuilder.quadVertices[0].Position.Y = sD;
+            GeometryBuilder.quadVertices[1].Position.Y = sD;
+            GeometryBuilder.quadVertices[2].Position.Y = eD;
+            GeometryBuilder.quadVertices[3].Position.Y = eD;
+            GeometryBuilder.quadVertices[0].TextureCoordinate.X = 1 + offset;
+            GeometryBuilder.quadVertices[1].TextureCoordinate.X = 1 + offset;
+            GeometryBuilder.quadVertices[2].TextureCoordinate.X = 0 + offset;
+            GeometryBuilder.quadVertices[3].TextureCoordinate.X = 0 + offset;
+            GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 1 + offset2;
+            GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 0 + offset2;
+            GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 1 + offset2;
+            GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 0 + offset2;
+            BlockadeGame.Instance.GraphicsDevice.DrawUserIndexedPrimitives<Microsoft.Xna.Framework.Graphics.VertexPositionTexture>(Microsoft.Xna.Framework.Graphics.PrimitiveType.TriangleList, GeometryBuilder.quadVertices, 0, 4, GeometryBuilder.quadIndices, 0, 2);
+        }
+
+
+        GeometryBuilder.DiffuseMapParameter.SetValue(GameAssets.MonospacedFontTexture);
+        GeometryBuilder.ActiveEffect.CommitChanges();
+
+        GuiRenderer.DrawStringLayout(X + 32f, Y + 32f, Width - 64f, Height - 64f, label, labelSize, GuiRenderer.HorizontalAlignment.Center, GuiRenderer.FontStyle.Regular, color);
+    }
+
+    #endregion
+}

@@ -1,0 +1,33 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Microsoft.Xna.Framework;
+
+public sealed class BezierCurve
+{
+    public List<Vector2> ControlPoints = new List<Vector2>();
+
+    public BezierCurve()
+    {
+    }
+
+    public Vector2 PointAt(float i_30)
+    {
+        // With zero or one control point, Vector2.Zero is returned. That cannot be told apart from
+        // a real point at the origin.
+        if (ControlPoints.Count > 1)
+        {
+            int pointsLength = (int)ControlPoints.Count;
+            float t = i_30;
+            Vector2 lerpVector = (float)Math.Pow((1 - t), ControlPoints.Count) * ControlPoints[0];
+            for (int index = 1; index < ControlPoints.Count - 1; ++index)
+            {
+                lerpVector += VectorMath.Combinations(pointsLength, index) * (float)Math.Pow((1 - t), pointsLength - 1) * (t * ControlPoints[index]);
+            }
+            lerpVector += (float)Math.Pow(t, ControlPoints.Count) * ControlPoints[ControlPoints.Count - 1];
+            Vector2 ReturnValue = lerpVector;
+            return ReturnValue;
+        }
+        return Vector2.Zero;
+    }
+}

@@ -1,0 +1,12 @@
+using System.Collections.Generic;
+
+public static class Buffers
+{
+    /// <summary>
+    /// Command holding a growable list of raw bytes.
+    /// </summary>
+    public sealed class ByteBuffer : CommandBase
+    {
+        public List<byte> Bytes = new List<byte>();
+    }
+}

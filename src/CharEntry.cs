@@ -1,0 +1,8 @@
+/// <summary>
+/// A Character and its Glyph
+/// </summary>
+public struct CharEntry
+{
+    public char Symbol;
+    public GlyphInfo Glyph;
+}

@@ -1,0 +1,33 @@
+using System;
+using System.Text;
+using System.Collections.Generic;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
+using Microsoft.Xna.Framework.Audio;
+using System.Windows.Forms;
+using System.Runtime.InteropServices;
+
+public static partial class Cleanup
+{
+    /// <summary>
+    /// Windows multimedia command interface. Commands are plain strings, and any reply text goes
+    /// into the builder.
+    /// </summary>
+    [DllImport("winmm.dll")]
+    private static extern long mciSendString(string m_String, System.Text.StringBuilder m_ReturnString, int m_ReturnLength, IntPtr CallbackHandle);
+    /// <summary>
+    /// Shared audio defaults read elsewhere. Music volume starts at half.
+    /// </summary>
+    public static float MusicVolume = 0.5f;
+    public static float SpeedScale = 1f;
+    public static float PitchScale = 1f;
+    public static int Priority = 1;
+    public static int Channels = 2;
+    public static int PositionX = 0;
+    public static int PositionY = 0;
+    public static int PositionZ = 0;
+    public static int Pan = 0;
+    public static Dictionary<SoundId, SoundEffect> LoadedSounds = new Dictionary<SoundId, SoundEffect>();
+    private static bool isInitialized = false;
+}

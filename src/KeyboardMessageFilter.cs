@@ -1,0 +1,276 @@
+using System.Windows.Forms;
+using System.Runtime.InteropServices;
+using System.Text;
+
+//Keyboard filter that queues typed characters and modifier key presses
+public sealed partial class KeyboardMessageFilter : IMessageFilter
+{
+	//Modifier keys that are currently held down
+	private GlyphInfo NumberOfModifierKeysDown;
+	
+	//Turns the whole filter on or off
+	private bool Active;
+	
+	//Passes handled key-down messages on to TranslateMessage
+	private bool Paused;
+
+	//Stores and manages the character buffer.
+	private BufferList<CharEntry> CharacterBuffer;
+	
+	//Used to generate the final text string for easy processing on the
+	//"receive" side for the user.
+	private StringBuilder TextBuffer;
+	
+	/// <summary>
+	/// Used only when paused, to still generate WM_CHAR for a key-down message the filter has
+	/// already swallowed.
+	/// </summary>
+	[DllImport("user32.dll", EntryPoint = "TranslateMessage")]
+	protected static extern bool TranslateMessage(ref Message msg);
+	
+	
+	//ACCESSORS: setters and getters
+	
+	public bool GetActive()
+	{ return Active; }
+	
+	public void SetActive(bool TValue)
+	{ Active = TValue; }
+	
+	public bool GetPaused()
+	{ return Paused; }
+	
+	public void SetPaused(bool TValue)
+	{ Paused = TValue; }
+	
+	
+	public BufferList<CharEntry> GetEventQueue()
+	{ return CharacterBuffer; }
+	
+	private void SetEventQueue(BufferList<CharEntry> TValue)
+	{ CharacterBuffer = TValue; }
+	
+	
+	//Additional Methods
+	public int GetQueuedCount()
+	{ return this.GetEventQueue().GetCount(); }
+	
+	
+	public StringBuilder GetTextBuffer()
+	{ return TextBuffer; }
+	
+	private void SetTextBuffer(StringBuilder TValue)
+	{ TextBuffer = TValue; }
+	
+	//Extra methods
+	public string TakeText()
+	{
+		string r = this.GetTextBuffer().ToString();
+		// Empties the text in place, so later reads of the same StringBuilder see it cleared.
+		this.GetTextBuffer().Length = 0;
+		
+		return r;
+	}//end.
+
+
+	/// <summary>
+	/// Filters out a message before it is dispatched.
+	/// </summary>
+	bool IMessageFilter.PreFilterMessage(ref Message m)
+	{
+		//Stores special keystates for the modifier messages
+		CharEntry Extra_KS, Extra_KS2, Extra_KS3, Extra_KS4, Extra_KS5, Extra_KS6, character;
+		
+		
+		//Converts the keystate into a normal char if it is possible
+		char KeyChar;
+		
+		//Lets every message through while the filter is off.
+		if (GetActive() == false)
+			return false;
+		
+		
+		switch(m.Msg)
+		{
+			case (int)WindowMessage.WM_KEYDOWN:
+			case (int)WindowMessage.WM_SYSKEYDOWN:
+				//Ignore auto-repeats of a key that was already down
+				if (((int)m.LParam & 0x40000000) == 0)
+				{
+					switch((int)m.WParam)
+					{
+						case (int)VirtualKey.Control:
+							//Left key unless the extended-key bit is set
+							if (((int)m.LParam & 0x01000000) == 0)
+							{
+								// The modifier entry is pushed with the state from before this
+								// press, and the flag is set only afterwards, so the entry never
+								// lists itself.
+								Extra_KS = new CharEntry();
+								Extra_KS.Symbol = '\u00A2';
+								Extra_KS.Glyph = NumberOfModifierKeysDown;	// Continue with the old modifier state.
+
+								//Append message:
+								GetEventQueue().Push(ref Extra_KS);
+								
+								NumberOfModifierKeysDown |= GlyphInfo.LeftButtonControl;
+							}
+							else
+							{
+								Extra_KS2 = new CharEntry();
+								Extra_KS2.Symbol = '\u00A3';
+								Extra_KS2.Glyph = NumberOfModifierKeysDown;	// Continue with the old modifier state.
+
+								//Append message:
+								GetEventQueue().Push(ref Extra_KS2);
+								
+								NumberOfModifierKeysDown |= GlyphInfo.RightButtonControl;
+							}
+							
+							break;
+							
+						case (int)VirtualKey.Alt:
+							//Left key unless the extended-key bit is set
+							if (((int)m.LParam & 0x01000000) == 0)
+							{
+								Extra_KS3 = new CharEntry();
+								Extra_KS3.Symbol = '\u00A4';
+								Extra_KS3.Glyph = NumberOfModifierKeysDown;	// Continue with the old modifier state.
+
+								//Append message:
+								GetEventQueue().Push(ref Extra_KS3);
+								
+								NumberOfModifierKeysDown |= GlyphInfo.LeftButtonAlt;
+							}
+							else
+							{
+								Extra_KS4 = new CharEntry();
+								Extra_KS4.Symbol = '\u00A5';
+								Extra_KS4.Glyph = NumberOfModifierKeysDown;	// Continue with the old modifier state.
+
+								//Append message:
+								GetEventQueue().Push(ref Extra_KS4);
+								
+								NumberOfModifierKeysDown |= GlyphInfo.RightButtonAlt;
+							}
+							
+							break;
+
+
+						case (int)VirtualKey.Shift:
+							//Left key unless the extended-key bit is set
+							if (((int)m.LParam & 0x01000000) == 0)
+							{
+								Extra_KS5 = new CharEntry();
+								Extra_KS5.Symbol = '\u00A0';
+								Extra_KS5.Glyph = NumberOfModifierKeysDown;	// Continue with the old modifier state.
+
+								//Append message:
+								GetEventQueue().Push(ref Extra_KS5);
+								
+								NumberOfModifierKeysDown |= GlyphInfo.LeftButtonShift;
+							}
+							else
+							{
+								Extra_KS6 = new CharEntry();
+								Extra_KS6.Symbol = '\u00A1';
+								Extra_KS6.Glyph = NumberOfModifierKeysDown;	// Continue with the old modifier state.
+
+								//Append message:
+								GetEventQueue().Push(ref Extra_KS6);
+								
+								NumberOfModifierKeysDown |= GlyphInfo.RightButtonShift;
+							}
+							
+							break;
+					}
+				}
+				
+				// Returning true consumes the message; TranslateMessage is called first so a
+				// paused filter still produces WM_CHAR.
+				if (GetPaused())
+					TranslateMessage(ref m);
+				
+				return true;
+				//- - - - - - - - - - -
+				
+
+			case (int)WindowMessage.WM_KEYUP:
+			case (int)WindowMessage.WM_SYSKEYUP:
+				// Key-up only clears modifier flags and queues nothing.
+				switch((int)m.WParam)
+				{
+					case (int)VirtualKey.Control:
+						//Left key unless the extended-key bit is set
+						if (((int)m.LParam & 0x01000000) == 0)
+							NumberOfModifierKeysDown &= ~GlyphInfo.LeftButtonControl;
+
+						else
+							NumberOfModifierKeysDown &= ~GlyphInfo.RightButtonControl;
+
+						break;
+						
+					case (int)VirtualKey.Alt:
+						//Left key unless the extended-key bit is set
+						if (((int)m.LParam & 0x01000000) == 0)
+							NumberOfModifierKeysDown &= ~GlyphInfo.LeftButtonAlt;
+
+						else
+							NumberOfModifierKeysDown &= ~GlyphInfo.RightButtonAlt;
+						
+						break;
+
+
+					case (int)VirtualKey.Shift:
+						//Left key unless the extended-key bit is set
+						if (((int)m.LParam & 0x01000000) == 0)
+							NumberOfModifierKeysDown &= ~GlyphInfo.LeftButtonShift;
+
+						else
+							NumberOfModifierKeysDown &= ~GlyphInfo.RightButtonShift;
+						
+						break;
+				}
+
+				return true;
+				//- - - - - - - - - -
+
+			case (int)WindowMessage.WM_CHAR:
+				KeyChar = (char)(int)m.WParam;
+
+				// With only Control held the message carries a control code;
+				// shift it back up into the letter range, i.e. 1 + 64 = 'A'.
+				if (NumberOfModifierKeysDown == GlyphInfo.LeftButtonControl
+				||  NumberOfModifierKeysDown == GlyphInfo.RightButtonControl)
+					KeyChar = (char)(KeyChar + 64);
+
+				// Control codes other than newline, return, tab and backspace are dropped, and
+				// break falls to return false, so those messages still go on to dispatch.
+				if (KeyChar < 32 && KeyChar != '\n' && KeyChar != '\r' && KeyChar != '\t' && KeyChar != 8)
+					break;   // Only allow alphanumeric + (delete) + tab + \n
+
+				//Finish it
+				character = new CharEntry();
+				character.Symbol = KeyChar;
+				character.Glyph = NumberOfModifierKeysDown;
+				
+				GetEventQueue().Push(ref character);
+				
+
+				// Converting carriage returns into newlines.
+				if (KeyChar == '\r')
+					KeyChar = '\n';
+				
+				return true;
+				//- - - - - - - - - -
+				
+			case (int)WindowMessage.WM_ACTIVATE:  // When the form changed, we need to reset the keyboard.
+				// Only reset if we are truely detached.
+				if (((int)m.WParam & 0xffff) == 0)  // Detached.
+					NumberOfModifierKeysDown = GlyphInfo.None;
+				break;
+		}
+
+		return false;
+	}
+}

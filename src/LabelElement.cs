@@ -1,0 +1,153 @@
+using Microsoft.Xna.Framework.Graphics;
+
+/// <summary>
+/// A text element drawn with the monospaced font texture; when it has a parent atlas entry and no
+/// size is given, the size comes from the character count.
+/// </summary>
+public sealed class LabelElement : GuiRenderer.GuiElement
+{
+	public IDisplayText Content;
+
+	public float Spacing = 16;
+	public float LineSpacing = 16;
+	public float Rotation = 0;
+	public float Opacity = 1;
+
+	private GuiRenderer.HorizontalAlignment _h;
+	private GuiRenderer.FontStyle _v;
+
+	public LabelElement(GuiRenderer.Element p, int x, int y, IDisplayText Icon)
+	{
+		ElementId = p;
+		if (ElementId != GuiRenderer.Element.None)
+		{
+			int par = (int)ElementId;
+			X = GuiRenderer.AtlasEntries[par].posX() + x;
+			Y = GuiRenderer.AtlasEntries[par].posY() + y;
+			float mWidth = GameAssets.MonospacedFontTexture.Width / 16f;
+			float mHeight = GameAssets.MonospacedFontTexture.Height / 16f;
+			// Each term reduces to Spacing rounded, so a 5-character text at spacing 16 gets Width
+			// 16*5+24 = 104. The font texture size cancels out and has no effect.
+			Width = (int)System.Math.Round(mWidth * (1 / mWidth * Spacing)) * Icon.GetLength() + 24;
+			Height = (int)System.Math.Round(mHeight * (1 / mHeight * LineSpacing));
+		}
+		else
+		{
+			X = x;
+			Y = y;
+		}
+		Tint = Microsoft.Xna.Framework.Graphics.Color.White;
+		Content = Icon;
+		_h = GuiRenderer.HorizontalAlignment.Left;
+		_v = GuiRenderer.FontStyle.Default;
+	}
+
+	/// <summary>
+	/// Width or height 0 under a parent takes the atlas entry's size. Without a parent, 0 stays 0.
+	/// </summary>
+	public LabelElement(GuiRenderer.Element p, int x, int y, int width, int height, IDisplayText Icon)
+	{
+		ElementId = p;
+		if (ElementId != GuiRenderer.Element.None)
+		{
+			int par = (int)ElementId;
+			X = GuiRenderer.AtlasEntries[par].posX() + x;
+			Y = GuiRenderer.AtlasEntries[par].posY() + y;
+			Width = (width == 0 ? GuiRenderer.AtlasEntries[par].sizeX() : width);
+			Height = (height == 0 ? GuiRenderer.AtlasEntries[par].sizeY() : height);
+		}
+		else
+		{
+			X = x;
+			Y = y;
+			Width = width;
+			Height = height;
+		}
+		Tint = Microsoft.Xna.Framework.Graphics.Color.White;
+		Content = Icon;
+		_h = GuiRenderer.HorizontalAlignment.Left;
+		_v = GuiRenderer.FontStyle.Default;
+	}
+
+	/// <summary>
+	/// img_scl sets both character spacing and line spacing. Only Spacing reaches the draw call as
+	/// the font size.
+	/// </summary>
+	public LabelElement(GuiRenderer.Element p, int x, int y, int width, int height, float img_scl, IDisplayText Icon)
+	{
+		ElementId = p;
+		if (ElementId != GuiRenderer.Element.None)
+		{
+			int par = (int)ElementId;
+			X = GuiRenderer.AtlasEntries[par].posX() + x;
+			Y = GuiRenderer.AtlasEntries[par].posY() + y;
+			Width = (width == 0 ? GuiRenderer.AtlasEntries[par].sizeX() : width);
+			Height = (height == 0 ? GuiRenderer.AtlasEntries[par].sizeY() : height);
+		}
+		else
+		{
+			X = x;
+			Y = y;
+			Width = width;
+			Height = height;
+		}
+		Tint = Microsoft.Xna.Framework.Graphics.Color.White;
+		Content = Icon;
+		Spacing = img_scl;
+		LineSpacing = img_scl;
+		_h = GuiRenderer.HorizontalAlignment.Left;
+		_v = GuiRenderer.FontStyle.Default;
+	}
+
+	public LabelElement(GuiRenderer.Element p, int x, int y, int width, int height, float img_scl, GuiRenderer.HorizontalAlignment h, GuiRenderer.FontStyle v, IDisplayText Icon)
+	{
+		ElementId = p;
+		if (ElementId != GuiRenderer.Element.None)
+		{
+			int par = (int)ElementId;
+			X = GuiRenderer.AtlasEntries[par].posX() + x;
+			Y = GuiRenderer.AtlasEntries[par].posY() + y;
+			Width = (width == 0 ? GuiRenderer.AtlasEntries[par].sizeX() : width);
+			Height = (height == 0 ? GuiRenderer.AtlasEntries[par].sizeY() : height);
+		}
+		else
+		{
+			X = x;
+			Y = y;
+			Width = width;
+			Height = height;
+		}
+		Tint = Microsoft.Xna.Framework.Graphics.Color.White;
+		Content = Icon;
+		Spacing = img_scl;
+		LineSpacing = img_scl;
+		_h = h;
+		_v = v;
+	}
+
+
+	public override void Update()
+	{
+
+	}
+
+	public override void Draw()
+	{
+		if (Tint.A == 0)
+			return;
+		GeometryBuilder.DiffuseMapParameter.SetValue(GameAssets.MonospacedFontTexture);
+		Microsoft.Xna.Framework.Graphics.Color newCol;
+		if (!IsVisible)
+		{
+			newCol = Tint;
+		}
+		else
+		{
+			IsVisible = false;
+			// The inverted color is used for one frame only, and the byte channels wrap on 1 -
+			// value.
+			newCol = new Microsoft.Xna.Framework.Graphics.Color(1 - Tint.R, 1 - Tint.G, 1 - Tint.B, 1 - Tint.A);
+		}
+		GuiRenderer.DrawStringLayout(X, Y, Width, Height, Content, Spacing, _h, _v, newCol);
+	}
+}

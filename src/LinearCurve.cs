@@ -1,0 +1,18 @@
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+
+public sealed class LinearCurve
+{
+    public Vector2 Start, End;
+
+    /// <summary>
+    /// Vector2.Lerp does not clamp, so t outside 0 to 1 extrapolates past Start or End.
+    /// </summary>
+    public Vector2 Lerp(float i_30)
+    {
+        float t = i_30;
+        Vector2 lerpVector = Vector2.Lerp(Start, End, t);
+        Vector2 ReturnValue = lerpVector;
+        return ReturnValue;
+    }
+}

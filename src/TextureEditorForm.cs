@@ -1,0 +1,480 @@
+using System;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+
+/// <summary>
+/// Shows a 16x16 corner of an atlas texture enlarged into a 108x108 box. The arrows step through
+/// the atlas regions.
+/// </summary>
+public sealed class TextureEditorForm : Form
+{
+    private Button 
+        m_Palette_Color_01,
+        m_Palette_Color_02,
+        m_Palette_Color_03,
+        m_Palette_Color_04,
+        m_Apply_Transparency,
+        m_Set_TexTool_Frame_Left,
+        m_Set_TexTool_Frame_Right,
+        m_Select_Texture,
+        m_Palette_Alpha;
+    /// <summary>
+    /// Chooses the palette layout in Load: true gives four grey shades, false gives icon buttons.
+    /// </summary>
+    private bool 
+        shouldUpdateTexHeight = true;
+    private VScrollBar 
+        m_Set_TexTool_Transparency;
+    private Label 
+        m_Label_Color,
+        m_Label_Alpha,
+        m_Label_Format,
+        m_Label_Zoom, 
+        m_Label_Position;
+    private Timer 
+        m_Timer_Tex2D;
+    private IContainer 
+        components = null;
+    private Graphics 
+        m_Graphics_TextureEditor_00;
+    private Button 
+        m_Palette_ActiveButton = null;
+    private System.Drawing.Color 
+        cAct, 
+        cInact,
+        cHigh, 
+        cDHigh,
+        c0,
+        c1,
+        hover0,
+        hover1;
+    /// <summary>
+    /// sCur starts at -1 so the first Right press shows region 0 and the first Left press shows the
+    /// last region.
+    /// </summary>
+    private int 
+        u, 
+        v,
+        w, 
+        h,
+        sX, 
+        sY,
+        bX, 
+        bY,
+        tX, 
+        tY,
+        texID = 0,
+        pX,
+        pY,
+        sCur = -1;
+    private Bitmap 
+        m_Bitmap_00, 
+        m_Bitmap_01, 
+        m_Bitmap_02,
+        m_Bitmap_08, 
+        m_Bitmap_09;
+    private System.Drawing.Color[,,] 
+        m_Color_Texture_Data;
+    private byte[,] 
+        col_c, 
+        col_a;
+    private bool 
+        holdMouse = false;
+    private bool 
+        inBounds = true;
+
+    public TextureEditorForm()
+    {
+        InitializeComponent();
+    }
+
+    protected override void Dispose(bool disposing)
+    {
+        if (disposing && (components != null))
+        {
+            components.Dispose();
+        }
+        base.Dispose(disposing);
+    }
+
+    private void InitializeComponent()
+    {
+        this.components = new System.ComponentModel.Container();
+        m_Palette_Color_01 = new Button();
+        m_Palette_Color_02 = new Button();
+        m_Palette_Color_03 = new Button();
+        m_Palette_Color_04 = new Button();
+        m_Palette_Alpha = new Button();
+        m_Apply_Transparency = new Button();
+        m_Set_TexTool_Frame_Left = new Button();
+        m_Set_TexTool_Frame_Right = new Button();
+        m_Select_Texture = new Button();
+        m_Set_TexTool_Transparency = new VScrollBar();
+        m_Label_Color = new Label();
+        m_Label_Alpha = new Label();
+        m_Label_Format = new Label();
+        m_Label_Zoom = new Label();
+        m_Label_Position = new Label();
+        m_Timer_Tex2D = new Timer(this.components);
+        this.SuspendLayout();
+        // 
+        // btnColor1
+        // 
+        m_Palette_Color_01.BackColor = System.Drawing.Color.White;
+        m_Palette_Color_01.Location = new System.Drawing.Point(120, 24);
+        m_Palette_Color_01.Name = "btnColor1";
+        m_Palette_Color_01.Size = new System.Drawing.Size(32, 32);
+        m_Palette_Color_01.TabIndex = 0;
+        m_Palette_Color_01.UseVisualStyleBackColor = false;
+        // 
+        // btnColor2
+        // 
+        m_Palette_Color_02.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(224)))), ((int)(((byte)(224)))), ((int)(((byte)(224)))));
+        m_Palette_Color_02.Location = new System.Drawing.Point(120, 62);
+        m_Palette_Color_02.Name = "btnColor2";
+        m_Palette_Color_02.Size = new System.Drawing.Size(32, 32);
+        m_Palette_Color_02.TabIndex = 1;
+        m_Palette_Color_02.UseVisualStyleBackColor = false;
+        // 
+        // btnColor3
+        // 
+        m_Palette_Color_03.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(64)))), ((int)(((byte)(64)))), ((int)(((byte)(64)))));
+        m_Palette_Color_03.Location = new System.Drawing.Point(120, 100);
+        m_Palette_Color_03.Name = "btnColor3";
+        m_Palette_Color_03.Size = new System.Drawing.Size(32, 32);
+        m_Palette_Color_03.TabIndex = 2;
+        m_Palette_Color_03.UseVisualStyleBackColor = false;
+        // 
+        // btnColor4
+        // 
+        m_Palette_Color_04.BackColor = System.Drawing.Color.Black;
+        m_Palette_Color_04.Location = new System.Drawing.Point(120, 138);
+        m_Palette_Color_04.Name = "btnColor4";
+        m_Palette_Color_04.Size = new System.Drawing.Size(32, 32);
+        m_Palette_Color_04.TabIndex = 3;
+        m_Palette_Color_04.UseVisualStyleBackColor = false;
+        // 
+        // btnAlpha
+        // 
+        m_Palette_Alpha.BackColor = System.Drawing.Color.Red;
+        m_Palette_Alpha.Location = new System.Drawing.Point(158, 24);
+        m_Palette_Alpha.Name = "btnAlpha";
+        m_Palette_Alpha.Size = new System.Drawing.Size(32, 32);
+        m_Palette_Alpha.TabIndex = 4;
+        m_Palette_Alpha.UseVisualStyleBackColor = false;
+        // 
+        // btnApply
+        // 
+        m_Apply_Transparency.Font = new System.Drawing.Font("Verdana", 6F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+        m_Apply_Transparency.Location = new System.Drawing.Point(17, 154);
+        m_Apply_Transparency.Name = "btnApply";
+        m_Apply_Transparency.Size = new System.Drawing.Size(84, 16);
+        m_Apply_Transparency.TabIndex = 8;
+        m_Apply_Transparency.Text = "APPLY";
+        m_Apply_Transparency.UseVisualStyleBackColor = true;
+        // 
+        // btnLeft
+        // 
+        m_Set_TexTool_Frame_Left.Font = new System.Drawing.Font("Microsoft Sans Serif", 6F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+        m_Set_TexTool_Frame_Left.Location = new System.Drawing.Point(5, 138);
+        m_Set_TexTool_Frame_Left.Name = "btnLeft";
+        m_Set_TexTool_Frame_Left.Size = new System.Drawing.Size(12, 16);
+        m_Set_TexTool_Frame_Left.TabIndex = 9;
+        m_Set_TexTool_Frame_Left.Text = "<";
+        m_Set_TexTool_Frame_Left.UseVisualStyleBackColor = true;
+        m_Set_TexTool_Frame_Left.Click += new System.EventHandler(btnLeft_Click);
+        // 
+        // btnRight
+        // 
+        m_Set_TexTool_Frame_Right.Font = new System.Drawing.Font("Microsoft Sans Serif", 6F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+        m_Set_TexTool_Frame_Right.Location = new System.Drawing.Point(101, 138);
+        m_Set_TexTool_Frame_Right.Name = "btnRight";
+        m_Set_TexTool_Frame_Right.Size = new System.Drawing.Size(12, 16);
+        m_Set_TexTool_Frame_Right.TabIndex = 10;
+        m_Set_TexTool_Frame_Right.Text = ">";
+        m_Set_TexTool_Frame_Right.UseVisualStyleBackColor = true;
+        m_Set_TexTool_Frame_Right.Click += new System.EventHandler(btnRight_Click);
+        // 
+        // btnSelectTexture
+        // 
+        m_Select_Texture.Font = new System.Drawing.Font("Verdana", 6F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+        m_Select_Texture.Location = new System.Drawing.Point(17, 138);
+        m_Select_Texture.Name = "btnSelectTexture";
+        m_Select_Texture.Size = new System.Drawing.Size(84, 16);
+        m_Select_Texture.TabIndex = 11;
+        m_Select_Texture.Text = "SELECT TEXTURE";
+        m_Select_Texture.UseVisualStyleBackColor = true;
+        m_Select_Texture.Click += new System.EventHandler(btnSelectFile_Click);
+        // 
+        // sbrAlphaAmount
+        // 
+        m_Set_TexTool_Transparency.LargeChange = 4;
+        m_Set_TexTool_Transparency.Location = new System.Drawing.Point(158, 62);
+        m_Set_TexTool_Transparency.Maximum = 16;
+        m_Set_TexTool_Transparency.Name = "sbrAlphaAmount";
+        m_Set_TexTool_Transparency.Size = new System.Drawing.Size(32, 108);
+        m_Set_TexTool_Transparency.TabIndex = 12;
+        m_Set_TexTool_Transparency.ValueChanged += new System.EventHandler(sbrAlpha_Custom);
+        // 
+        // label1
+        // 
+        m_Label_Color.AutoSize = true;
+        m_Label_Color.Font = new System.Drawing.Font("Verdana", 6F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+        m_Label_Color.Location = new System.Drawing.Point(119, 9);
+        m_Label_Color.Name = "label1";
+        m_Label_Color.Size = new System.Drawing.Size(33, 10);
+        m_Label_Color.TabIndex = 13;
+        m_Label_Color.Text = "COLOR";
+        // 
+        // label2
+        // 
+        m_Label_Alpha.AutoSize = true;
+        m_Label_Alpha.Font = new System.Drawing.Font("Verdana", 6F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+        m_Label_Alpha.Location = new System.Drawing.Point(159, 9);
+        m_Label_Alpha.Name = "label2";
+        m_Label_Alpha.Size = new System.Drawing.Size(30, 10);
+        m_Label_Alpha.TabIndex = 14;
+        m_Label_Alpha.Text = "ALPHA";
+        // 
+        // lblFormat
+        // 
+        m_Label_Format.AutoSize = true;
+        m_Label_Format.Font = new System.Drawing.Font("Verdana", 6F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+        m_Label_Format.Location = new System.Drawing.Point(3, 9);
+        m_Label_Format.Name = "lblFormat";
+        m_Label_Format.Size = new System.Drawing.Size(87, 10);
+        m_Label_Format.TabIndex = 15;
+        m_Label_Format.Text = "TEX FORMAT:  NULL";
+        // 
+        // lblZoom
+        // 
+        m_Label_Zoom.AutoSize = true;
+        m_Label_Zoom.Font = new System.Drawing.Font("Verdana", 6.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+        m_Label_Zoom.Location = new System.Drawing.Point(3, 173);
+        m_Label_Zoom.Name = "lblZoom";
+        m_Label_Zoom.Size = new System.Drawing.Size(78, 12);
+        m_Label_Zoom.TabIndex = 16;
+        m_Label_Zoom.Text = "ZOOM: 100%";
+        //
+        // lblPosition
+        //
+        m_Label_Position.AutoSize = true;
+        m_Label_Position.Font = new System.Drawing.Font("Verdana", 6.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+        m_Label_Position.Location = new System.Drawing.Point(118, 173);
+        m_Label_Position.Name = "lblPosition";
+        m_Label_Position.Size = new System.Drawing.Size(53, 12);
+        m_Label_Position.TabIndex = 17;
+        m_Label_Position.Text = "X: 0, Y: 0";
+        //
+        // clock
+        //
+        m_Timer_Tex2D.Enabled = true;
+        m_Timer_Tex2D.Tick += new System.EventHandler(clock_Tick);
+        //
+        // frmTextureEditor
+        //
+        this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
+        this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+        this.ClientSize = new System.Drawing.Size(195, 184);
+        this.Controls.Add(this.m_Label_Position);
+        this.Controls.Add(this.m_Label_Zoom);
+        this.Controls.Add(this.m_Label_Format);
+        this.Controls.Add(this.m_Label_Alpha);
+        this.Controls.Add(this.m_Label_Color);
+        this.Controls.Add(this.m_Set_TexTool_Transparency);
+        this.Controls.Add(this.m_Select_Texture);
+        this.Controls.Add(this.m_Set_TexTool_Frame_Right);
+        this.Controls.Add(this.m_Set_TexTool_Frame_Left);
+        this.Controls.Add(this.m_Apply_Transparency);
+        this.Controls.Add(m_Palette_Alpha);
+        this.Controls.Add(m_Palette_Color_04);
+        this.Controls.Add(m_Palette_Color_03);
+        this.Controls.Add(m_Palette_Color_02);
+        this.Controls.Add(m_Palette_Color_01);
+        this.MaximizeBox = false;
+        this.Name = "frmTextureEditor";
+        this.SizeGripStyle = System.Windows.Forms.SizeGripStyle.Hide;
+        this.Text = "Texture - None";
+        this.Load += new System.EventHandler(this.frmTextureEditor_Load);
+        this.Paint += new System.Windows.Forms.PaintEventHandler(this.frmTextureEditor_Paint);
+        this.ResumeLayout(false);
+        this.PerformLayout();
+    }
+
+    /// <summary>
+    /// Red falls 16 per scroll step, capped at 255. With LargeChange 4 the highest reachable value
+    /// is 13, so the range runs from 255 down to 48.
+    /// </summary>
+    private void sbrAlpha_Custom(object sender, EventArgs e)
+    {
+        m_Palette_Alpha.BackColor = System.Drawing.Color.FromArgb(Math.Min((16 - m_Set_TexTool_Transparency.Value) * 16, 255), 0, 0);
+    }
+    private void frmTextureEditor_Load(object sender, EventArgs e)
+    {
+        m_Palette_ActiveButton = m_Palette_Color_01;
+        m_Palette_Color_01.Select();
+        cAct = System.Drawing.Color.Black;//Color.Black
+        cInact = System.Drawing.Color.White;//Color.White
+        cHigh = System.Drawing.Color.DarkGray;
+        cDHigh = System.Drawing.Color.DarkGray;
+        c0 = System.Drawing.Color.White;
+        c1 = System.Drawing.Color.Black;
+        // Two thirds of c0 plus one third of c1. White over black gives 170 per channel, and
+        // hover1 gives 85. Alpha 1 makes both nearly transparent.
+        hover0 = System.Drawing.Color.FromArgb(1,
+        (2 * c0.R + c1.R) / 3, (2 * c0.G + c1.G) / 3, (2 * c0.B + c1.B) / 3);
+        hover1 = System.Drawing.Color.FromArgb(1,
+        (2 * c1.R + c0.R) / 3, (2 * c1.G + c0.G) / 3, (2 * c1.B + c0.B) / 3);
+        // sX and sY are the preview box origin, bX and bY its size, and tX and tY its far corner
+        // (113, 132).
+        sX = 5;
+        sY = 24;
+        bX = 108;
+        bY = 108;
+        tX = sX + bX;
+        tY = sY + bY;
+        u = 0;
+        v = 0;
+        // The source rectangle is the top-left 16x16 pixels of the texture.
+        w = 16;
+        h = 16;
+        // Image.FromFile throws if either file is absent from the game directory.
+        m_Bitmap_01 = (Bitmap)(Image.FromFile(BlockadeGame.CurrentDirectory + "\\btn_colorpicker.png"));
+        m_Bitmap_02 = (Bitmap)(Image.FromFile(BlockadeGame.CurrentDirectory + "\\btn_shape.png"));
+        if (shouldUpdateTexHeight)
+        {
+            m_Palette_Color_01.BackColor = c0;
+            m_Palette_Color_02.BackColor = hover0;
+            m_Palette_Color_03.BackColor = hover1;
+            m_Palette_Color_04.BackColor = c1;
+        }
+        else
+        {
+            m_Palette_Color_03.Image = m_Bitmap_02;
+            m_Palette_Color_04.Image = m_Bitmap_01;
+            m_Palette_Color_01.BackColor = cAct;
+            m_Palette_Color_02.BackColor = cInact;
+            m_Palette_Color_03.BackColor = cHigh;
+            m_Palette_Color_04.BackColor = cDHigh;
+        }
+        m_Graphics_TextureEditor_00 = this.CreateGraphics();
+    }
+    private void btnSelectFile_Click(object sender, EventArgs e)
+    {
+    }
+    private void btnLeft_Click(object sender, EventArgs e)
+    {
+        sCur--;
+        if (sCur < 0)
+        {
+            sCur = GameAssets.AtlasRegions.Count - 1;
+        }
+        if (GameAssets.AtlasRegions[sCur].Texture != null)
+        {
+            Bitmap tempBitmap = Texture2DAbsoluteIndex(GameAssets.AtlasRegions[sCur].Texture);
+            // A failed conversion keeps the previous bitmap on screen.
+            if (tempBitmap != null)
+            {
+                m_Bitmap_00 = tempBitmap;
+            }
+        }
+        // Paint runs only after invalidation, so the new bitmap appears on the next repaint.
+        this.Invalidate();
+    }
+    private void btnRight_Click(object sender, EventArgs e)
+    {
+        sCur++;
+        if (sCur == GameAssets.AtlasRegions.Count)
+        {
+            sCur = 0;
+        }
+        if (GameAssets.AtlasRegions[sCur].Texture != null)
+        {
+            Bitmap tempBitmap = Texture2DAbsoluteIndex(GameAssets.AtlasRegions[sCur].Texture);
+            if (tempBitmap != null)
+            {
+                m_Bitmap_00 = tempBitmap;
+            }
+        }
+        this.Invalidate();
+    }
+    private Bitmap Texture2DAbsoluteIndex(Microsoft.Xna.Framework.Graphics.Texture2D t)
+    {
+        this.Name = "Texture - " + sCur.ToString();
+        Bitmap tempBitmap = null;
+        // Only Color-format textures are converted. Any other format returns null and shows the
+        // error box.
+        if (t.Format == SurfaceFormat.Color)
+        {
+            shouldUpdateTexHeight = true;
+            m_Label_Format.Text = "TEX FORMAT: COLOR";
+            int totalPixels = t.Width * t.Height;
+            Microsoft.Xna.Framework.Graphics.Color[] tempPixels =
+                new Microsoft.Xna.Framework.Graphics.Color[totalPixels];
+            // GetData fills rows in order, so pixel (x, y) sits at x + y*Width. In a 16-wide
+            // texture, (3, 2) is 35.
+            t.GetData<Microsoft.Xna.Framework.Graphics.Color>(tempPixels);
+
+            tempBitmap = new Bitmap(t.Width, t.Height);
+
+            for (int x = 0; x < t.Width; ++x)
+            {
+                for (int y = 0; y < t.Height; ++y)
+                {
+                    int pixelIndex = x + y * t.Width;
+                    // One SetPixel call per pixel, reordering XNA's channels into GDI's ARGB.
+                    tempBitmap.SetPixel(x, y, System.Drawing.Color.FromArgb(tempPixels[pixelIndex].A,
+                        tempPixels[pixelIndex].R, tempPixels[pixelIndex].G, tempPixels[pixelIndex].B));
+                }
+            }
+        }
+        // Dxt3 only switches the palette flag that Load reads.
+        if (t.Format == SurfaceFormat.Dxt3)
+        {
+            shouldUpdateTexHeight = false;
+        }
+        if (tempBitmap == null)
+        {
+            m_Label_Format.Text = "TEX FORMAT: NULL";
+            System.Windows.Forms.MessageBox.Show("ERROR: Couldn't load image " + sCur.ToString() + ".");
+        }
+        return tempBitmap;
+    }
+    private void frmTextureEditor_Paint(object sender, PaintEventArgs e)
+    {
+        if (m_Bitmap_00 != null)
+        {
+            // Scales the w by h source region into the bX by bY box. 16 pixels into 108 is about
+            // 6.75 times.
+            m_Graphics_TextureEditor_00.DrawImage(m_Bitmap_00, new System.Drawing.Rectangle(sX, sY, bX, bY), u, v, w, h,
+            GraphicsUnit.Pixel, null, null);
+        }
+    }
+
+    /// <summary>
+    /// The preview box is not a control, so the mouse is polled on every timer tick and the cursor
+    /// is reset each time.
+    /// </summary>
+    private void clock_Tick(object sender, EventArgs e)
+    {
+        this.Cursor = global::System.Windows.Forms.Cursors.Default;
+
+        // Screen-space bounds of the preview box, taken from the form's Location plus fixed
+        // offsets.
+        int tX0 = Location.X + sX + 4;
+        int tY0 = Location.Y + sY + 23;
+        int tX1 = Location.X + tX + 4;
+        int tY1 = Location.Y + tY + 23;
+        if (System.Windows.Forms.Control.MousePosition.X >= tX0 &&
+        System.Windows.Forms.Control.MousePosition.X < tX1 &&
+        System.Windows.Forms.Control.MousePosition.Y >= tY0 &&
+        System.Windows.Forms.Control.MousePosition.Y < tY1)
+        {
+            inBounds = true;
+            this.Cursor = global::System.Windows.Forms.Cursors.Cross;
+        }
+    }
+}

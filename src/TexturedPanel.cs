@@ -1,0 +1,87 @@
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+
+/// <summary>
+/// Draws one texture stretched over the element's rectangle, tinted by Tint.
+/// </summary>
+public sealed class TexturedPanel : GuiRenderer.GuiElement
+{
+	Texture2D img;
+
+	public TexturedPanel(GuiRenderer.Element p, int x, int y, int width, int height, Texture2D c)
+	{
+		ElementId = p;
+		if (ElementId != GuiRenderer.Element.None)
+		{
+			int par = (int)ElementId;
+			X = GuiRenderer.AtlasEntries[par].posX() + x;
+			Y = GuiRenderer.AtlasEntries[par].posY() + y;
+			Width = (width == 0 ? GuiRenderer.AtlasEntries[par].sizeX() : width);
+			Height = (height == 0 ? GuiRenderer.AtlasEntries[par].sizeY() : height);
+		}
+		else
+		{
+			X = x;
+			Y = y;
+			Width = width;
+			Height = height;
+		}
+		Tint = Microsoft.Xna.Framework.Graphics.Color.White;
+		img = c;
+	}
+
+	public override void Update()
+	{
+	}
+
+	public override void Draw()
+	{
+		if (Tint.A == 0)
+			return;
+		GeometryBuilder.DiffuseMapParameter.SetValue(img);
+		if (!IsVisible)
+		{
+			GeometryBuilder.TintParameter.SetValue(Tint.ToVector4());
+		}
+		else
+		{
+			IsVisible = false;
+			// The inverted tint is done in vector space (0..1), so unlike the text elements it
+			// gives a true complement. It is a one-frame flash that clears IsVisible.
+			GeometryBuilder.TintParameter.SetValue(Vector4.One - Tint.ToVector4());
+		}
+		GeometryBuilder.ActiveEffect.CommitChanges();
+
+		float x1 = 0;
+		float x2 = 0;
+		float y1 = 0;
+		float y2 = 0;
+		// The half-texel offset uses the border corner texture's size, not img's, so the shift
+		// only matches textures of that size.
+		float hUV = 0.5f / GameAssets.BorderCornerBOneTexture.Width;
+		float vUV = 0.5f / GameAssets.BorderCornerBOneTexture.Height;
+		GeometryBuilder.ComputeClipRect(X, Y, Width, Height, ref x1, ref y1, ref x2, ref y2);
+		GeometryBuilder.quadVertices[0].Position.X = x1;
+		GeometryBuilder.quadVertices[1].Position.X = x2;
+		GeometryBuilder.quadVertices[2].Position.X = x1;
+		GeometryBuilder.quadVertices[3].Position.X = x2;
+
+		GeometryBuilder.quadVertices[0].Position.Y = y1;
+		GeometryBuilder.quadVertices[1].Position.Y = y1;
+		GeometryBuilder.quadVertices[2].Position.Y = y2;
+		GeometryBuilder.quadVertices[3].Position.Y = y2;
+
+		GeometryBuilder.quadVertices[0].TextureCoordinate.X = 0 + hUV;
+		// U and V run from 0 to 1 once, so the image is stretched over the rectangle and not
+		// tiled.
+		GeometryBuilder.quadVertices[1].TextureCoordinate.X = 1 + hUV;
+		GeometryBuilder.quadVertices[2].TextureCoordinate.X = 0 + hUV;
+		GeometryBuilder.quadVertices[3].TextureCoordinate.X = 1 + hUV;
+
+		GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 0 + vUV;
+		GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 0 + vUV;
+		GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 1 + vUV;
+		GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 1 + vUV;
+		BlockadeGame.Instance.GraphicsDevice.DrawUserIndexedPrimitives<VertexPositionTexture>(PrimitiveType.TriangleList, GeometryBuilder.quadVertices, 0, 4, GeometryBuilder.quadIndices, 0, 2);
+	}
+}

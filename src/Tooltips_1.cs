@@ -1,0 +1,253 @@
+using System;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+
+public sealed class ReleaseNotice : GuiRenderer.GuiElement
+{
+    public IDisplayText TitleLabel;
+    public IDisplayText SubtitleLabel;
+    public IDisplayText BodyLabel;
+    public float TextScale = 22f;
+    public float SecondaryTextScale = 22f;
+    public float DrawRotation = 0f;
+    public float DrawScale = 1f;
+    public ReleaseNotice(GuiRenderer.Element element, int Shift_x, int Shift_y)
+    {
+        ElementId = element;
+        if (ElementId != GuiRenderer.Element.None)
+        {
+            int index = (int)ElementId;
+            X = GuiRenderer.AtlasEntries[index].Update_x() + Shift_x;
+            Y = GuiRenderer.AtlasEntries[index].Update_y() + Shift_y;
+        }
+        else
+        {
+            X = Shift_x;
+            Y = Shift_y;
+        }
+        Tint = GeometryBuilder.AccentColor;
+        TitleLabel = new EncodedText("NOTICE");
+        SubtitleLabel = new EncodedText("IN THIS RELEASE...");
+        BodyLabel = new EncodedText("1. Loading time improved after first load.\n2. Off-line activation added.\n3. Silver and Silver Nuggets added (Full Version)");
+    }
+    public override void Update(){}
+    public override void Draw()
+    {
+        if (Tint.A == 0)
+            return;
+        GeometryBuilder.DiffuseMapParameter.SetValue(GameAssets.MonospacedFontTexture);
+        Color @color;
+        if (!IsVisible)
+            @color = new Color(255, 255, 255, Tint.A);
+        else
+        {
+            IsVisible = false;
+            @color = new Color(0f, 0f, 0f, 1f - Tint.A);
+        }
+        GuiRenderer.DrawString(X, Y + 56, 9999, 9999, TitleLabel, TextScale, @color);
+        GuiRenderer.DrawString(X + 160, Y, 9999, 9999, SubtitleLabel, TextScale, @color);
+        GuiRenderer.DrawString(X + 154, Y + 40, 9999, 9999, BodyLabel, TextScale, Tint);
+    }
+}
+public sealed class LiteBadge : GuiRenderer.GuiElement
+{
+    public IDisplayText LiteLabel;
+    private GuiRenderer.HorizontalAlignment alignment;
+    private GuiRenderer.FontStyle fontStyle;
+    public float TextScale = 24f;
+    public float SecondaryTextScale = 24f;
+    public float DrawRotation = 0f;
+    public float DrawScale = 1f;
+    public LiteBadge(GuiRenderer.Element element, int Shift_x, int Shift_y)
+    {
+        ElementId = element;
+        if (ElementId != GuiRenderer.Element.None)
+        {
+            int index = (int)ElementId;
+            X = GuiRenderer.AtlasEntries[index].Update_x() + Shift_x;
+            Y = GuiRenderer.AtlasEntries[index].Update_y() + Shift_y;
+            Width = 9999;
+            Height = 9999;
+        }
+        else
+        {
+            X = Shift_x;
+            Y = Shift_y;
+        }
+        Tint = Color.White;
+        LiteLabel = new EncodedText("LITE");
+        alignment = GuiRenderer.HorizontalAlignment.Left;
+        fontStyle = GuiRenderer.FontStyle.Regular;
+    }
+    public override void Update()
+    {
+    }
+    public override void Draw()
+    {
+        if (Tint.A == 0 || KeyCipher.isKeyValid == true)
+            return;
+        GeometryBuilder.DiffuseMapParameter.SetValue(GameAssets.MonospacedFontTexture);
+        Color @color;
+        if (!IsVisible)
+            @color = Tint;
+        else
+        {
+            IsVisible = false;
+            @color = new Color(1f - Tint.R, 1f - Tint.G, 1f - Tint.B, 1f - Tint.A);
+        }
+        GuiRenderer.DrawStringLayout(X, Y, Width, Height, LiteLabel, TextScale, alignment, fontStyle, @color);
+    }
+}
+public sealed class TimedWaitAction : OverlayBase
+{
+    public float Elapsed = 0f;
+    public TimedWaitAction(float time_intervals)
+    {
+        Alpha = time_intervals;
+        IsDirty = true;
+    }
+    public override void Refresh()
+    {
+        Elapsed++;
+        if (Elapsed >= Alpha)
+            IsActive = true;
+        return;
+    }
+}
+public sealed class CloseVisorAction : OverlayBase
+{
+    public AlmeDor.UI.Visor TargetVisor;
+    public CloseVisorAction(AlmeDor.UI.Visor target)
+    {
+        TargetVisor = target;
+    }
+    public override void Refresh()
+    {
+        TargetVisor.Close = true;
+        IsActive = true;
+        return;
+    }
+}
+
+public sealed class FlagSetAction : OverlayBase
+{
+    public FlagSetAction(GuiRenderer.GuiElement target)
+    {
+        Parent = target;
+    }
+    public override void Refresh()
+    {
+        Parent.IsHighlighted = true;
+        IsActive = true;
+        return;
+    }
+}
+
+public sealed class ReplaceVisorAction : OverlayBase
+{
+    public AlmeDor.Player Player;
+    public AlmeDor.UI.Visor NewVisor;
+    public ReplaceVisorAction(AlmeDor.Player player, AlmeDor.UI.Visor target)
+    {
+        Player = player;
+        NewVisor = target;
+    }
+    public override void Refresh()
+    {
+        Player.Visor.Disposing = true;
+        Player.Visor = NewVisor;
+        IsActive = true;
+        return;
+    }
+}
+public sealed class AlphaFadeAction : OverlayBase
+{
+    public byte StartAlpha, EndAlpha;
+    public float Progress = 0, Step = 0;
+    public AlphaFadeAction(GuiRenderer.GuiElement target, byte startRGBA, byte endRGBA, float timespan)
+    {
+        Parent = target;
+        StartAlpha = startRGBA;
+        EndAlpha = endRGBA;
+        Alpha = timespan;
+        Step = 1 / Alpha;
+    }
+
+    public override void Refresh()
+    {
+        Progress += Step;
+        Parent.Tint.A = (byte)(StartAlpha * (1 - Progress) + EndAlpha * Progress);
+        if (Progress >= 1)
+        {
+            Parent.Tint.A = EndAlpha;
+            IsActive = true;
+        }
+        else
+            return;
+    }
+}
+public sealed class BezierMoveAction : OverlayBase
+{
+    public float StartX, StartY;
+    public float ControlX, ControlY;
+    public float EndX, EndY;
+    public float Progress = 0, Step = 0;
+    public BezierMoveAction(GuiRenderer.GuiElement target, float _preX, float _preY, float _preXc, float _preYc, float _postX, float _postY, float timespan)
+    {
+        Parent = target;
+        StartX = _preX;
+        StartY = _preY;
+        EndX = _postX;
+        EndY = _postY;
+        ControlX = _preXc;
+        ControlY = _preYc;
+        Alpha = timespan;
+        Step = 1 / Alpha;
+    }
+
+    public override void Refresh()
+    {
+        Progress += Step;
+        Parent.X = (1 - Progress) * (1 - Progress) * StartX + 2 * Progress * (1 - Progress) * ControlX + Progress * Progress * EndX;
+        Parent.Y = (1 - Progress) * (1 - Progress) * StartY + 2 * Progress * (1 - Progress) * ControlY + Progress * Progress * EndY;
+        if (Progress >= 1)
+        {
+            Parent.X = EndX;
+            Parent.Y = EndY;
+            IsActive = true;
+        }
+        else
+            return;
+    }
+}
+public sealed class LinearMoveAction : OverlayBase
+{
+    public float StartX, StartY;
+    public float EndX, EndY;
+    public float Progress = 0, Step = 0;
+    public LinearMoveAction(GuiRenderer.GuiElement target, float _preX, float _preY, float _postX, float _postY, float timespan)
+    {
+        Parent = target;
+        StartX = _preX;
+        StartY = _preY;
+        EndX = _postX;
+        EndY = _postY;
+        Alpha = timespan;
+        Step = 1 / Alpha;
+    }
+
+    public override void Refresh()
+    {
+        Progress += Step;
+        Parent.X = StartX * (1 - Progress) + EndX * Progress;
+        Parent.Y = StartY * (1 - Progress) + EndY * Progress;
+        if (Progress >= 1)
+        {
+            Parent.X = EndX;
+            Parent.Y = EndY;
+            IsActive = true;
+        }
+        else
+            return;
+    }
+}

@@ -1,0 +1,198 @@
+using System;
+
+//This static class provides the operations for various mathmatical
+//operations and funcs that will be needed.
+public static class VectorMath
+{
+	//This returns a float division.
+	//400/20 = 20
+	//400/15 = 26.66666
+	public static float Divide(float Up, float Down)
+	{
+		return Up / Down;
+	}//fend
+	
+	
+	//This returns a scaled cosine
+	public static float ScaleCos(float Radians, float Length)
+	{
+		return Convert.ToSingle(Math.Cos((double)Radians) * (double)Length);
+	}//fend	
+	
+	
+	//This returns a scaled sine
+	public static float ScaleSin(float Radians, float Length)
+	{
+		return Convert.ToSingle(Math.Sin((double)Radians) * (double)Length);
+	}//fend	
+	
+	
+	
+	//This returns a scaled cosine
+	public static double Divide(double Radians, double Length)
+	{
+		// Despite its name and parameters this overload returns the cosine scaled by Length, not a
+		// quotient.
+		return Math.Cos(Radians) * (double)Length;
+	}//fend	
+	
+	
+	//This returns a scaled sine
+	public static double ScaleCos(double Radians, double Length)
+	{
+		// This double overload returns the sine, not the cosine, scaled by Length.
+		return Math.Sin(Radians) * (double)Length;
+	}//fend	
+	
+	
+	//Factorial
+	public static int Factorial(int number)
+	{
+		// A number of 0 or below returns 1. Int overflows past 12!, since 13! is larger than
+		// int.MaxValue.
+		int r = 1;
+		int cnt = number;
+		
+		while (cnt > 0)
+		{
+			r *= cnt;
+			cnt -= 1;
+		}
+		return r;
+	}
+	
+	
+	//N over K math question
+	//N = number
+	//K = number
+	//if N is 5 and K is 2, so ret value is 10.
+	public static int Combinations(int n, int k)
+	{
+		// Goes through full factorials, so results are only correct while n stays at 12 or less,
+		// e.g. 5 over 2 = 120 / (2 * 6) = 10.
+		return Factorial(n) / (Factorial(k) * Factorial((n - k)));
+	}
+	
+	
+	//Pythagoreans theorem for distances between 3d points
+	public static double Distance3D(double x1, double x2, double y1, double y2, double z1, double z2)
+	{
+		double dist_x, dist_y, dist_z, r;
+		
+		dist_x = x1 - x2;
+		dist_y = y1 - y2;
+		dist_z = z1 - z2;
+		
+		// Parameters are paired per axis (x1, x2, y1, y2, z1, z2), not grouped per point.
+		r = System.Math.Sqrt((dist_x*dist_x) + (dist_y*dist_y) + (dist_z*dist_z));
+		
+		return r;
+	}//fend
+	
+	//Returns the X axis of the rotation described by the quaternion
+	public static Microsoft.Xna.Framework.Vector3 QuaternionXAxis(Microsoft.Xna.Framework.Quaternion Q)
+	{
+		float xx = 2f * Q.X;
+		float yy = 2f * Q.Y;
+		float zz = 2f * Q.Z;
+		
+		Microsoft.Xna.Framework.Vector3 V = new Microsoft.Xna.Framework.Vector3(1f - (yy * Q.Y + zz * Q.Z), yy * Q.X + zz * Q.W, zz * Q.X - yy * Q.W);
+		return V;
+	}//fend
+	
+	//Returns the Y axis of the rotation described by the quaternion
+	public static Microsoft.Xna.Framework.Vector3 QuaternionYAxis(Microsoft.Xna.Framework.Quaternion Q)
+	{
+		float xx = 2f * Q.X;
+		float yy = 2f * Q.Y;
+		float zz = 2f * Q.Z;
+		float xw = xx * Q.W;
+		float zw = zz * Q.W;
+		
+		float xq = xx * Q.X;
+		float yq = yy * Q.X;
+		float zq = zz * Q.Y;
+		
+		float xy = zz * Q.Z;
+		
+		Microsoft.Xna.Framework.Vector3 V = new Microsoft.Xna.Framework.Vector3(yq - zw, 1f - (xq + xy), zq + xw);
+		return V;
+	}//fend
+	
+	//Returns the Z axis of the rotation described by the quaternion
+	public static Microsoft.Xna.Framework.Vector3 QuaternionZAxis(Microsoft.Xna.Framework.Quaternion Q)
+	{
+		float xx = 2f * Q.X;
+		float yy = 2f * Q.Y;
+		float zz = 2f * Q.Z;
+		
+		float xw = xx * Q.W;
+		float zw = yy * Q.W;
+		
+		float xq = xx * Q.X;
+		float yq = zz * Q.X;
+		
+		float xy = yy * Q.Y;
+		float yz = zz * Q.Y;
+		
+		Microsoft.Xna.Framework.Vector3 V = new Microsoft.Xna.Framework.Vector3(yq + zw, yz - xw, 1f - (xq + xy));
+		return V;
+	}//fend
+	
+	
+	public static float YawOf(Microsoft.Xna.Framework.Quaternion Q)
+	{
+		return (float)System.Math.Atan2(2f * (Q.Y * Q.Z + Q.W * Q.X), Q.W*Q.W - Q.X*Q.X - Q.Y*Q.Y + Q.Z*Q.Z);
+	}//fend	
+	
+	
+	public static float PitchOf(Microsoft.Xna.Framework.Quaternion Q)
+	{
+		return (float)System.Math.Asin(-2f * (Q.X * Q.Z - Q.W * Q.Y));
+	}//fend
+	
+	
+	public static float RollOf(Microsoft.Xna.Framework.Quaternion Q)
+	{
+		return (float)System.Math.Atan2(2f * (Q.X*Q.Y + Q.W*Q.Z), Q.W*Q.W + Q.X*Q.X - Q.Y*Q.Y - Q.Z*Q.Z);
+	}//fend
+	
+	
+	//Returns the rotation that turns the first quaternion into the second
+	public static Microsoft.Xna.Framework.Quaternion RelativeRotation(Microsoft.Xna.Framework.Quaternion Q, Microsoft.Xna.Framework.Quaternion Q2)
+	{
+		// Both inputs are normalized copies because Quaternion is a struct; the caller's values
+		// are not changed.
+		Q.Normalize();
+		Q2.Normalize();
+		
+		// apply rot to a
+		Microsoft.Xna.Framework.Quaternion dq = Microsoft.Xna.Framework.Quaternion.Conjugate(Q) * Q2;
+
+		
+		return dq;
+	}//fend
+	
+	
+	//This method provides a single float for the angle between 2 vectors.
+	//The angle is folded into 0..90 degrees and scaled to the range 0-1:
+	//if the 2 vectors are parallel it returns zero, if they are
+	//perpendicular it returns 1.
+	public static float AngleBetween(Microsoft.Xna.Framework.Vector3 v1, Microsoft.Xna.Framework.Vector3 v2)
+	{
+		v1.Normalize();
+		v2.Normalize();
+
+		// Dot product is taken after normalizing, so a zero vector makes the result NaN.
+		float dist = (float)System.Math.Abs(System.Math.Acos(Microsoft.Xna.Framework.Vector3.Dot(v1, v2)));
+		if (dist > (Microsoft.Xna.Framework.MathHelper.Pi * 0.5F))
+		{
+			dist = Microsoft.Xna.Framework.MathHelper.Pi - dist;
+		}//fin
+
+		// Folded angle divided by pi/2, e.g. 45 degrees gives 0.5, and 135 degrees is folded to 45
+		// and also gives 0.5.
+		float dist_c = 1F / (Microsoft.Xna.Framework.MathHelper.Pi * 0.5F) * dist;   // range from 0-1
+		return dist_c;
+	}//fend
+}
