@@ -35,10 +35,10 @@ public sealed class ActivationScreen : GuiRenderer.GuiElement
         if (ElementId != GuiRenderer.Element.None)
         {
             int index = (int)ElementId;
-            X = GuiRenderer.AtlasEntries[index].GetX() + x;
-            Y = GuiRenderer.AtlasEntries[index].GetY() + y;
-            Width = width == 0 ? GuiRenderer.AtlasEntries[index].GetWidth() : width;
-            Height = height == 0 ? GuiRenderer.AtlasEntries[index].GetHeight() : height;
+            X = GuiRenderer.AtlasEntries[index].X() + x;
+            Y = GuiRenderer.AtlasEntries[index].Y() + y;
+            Width = width == 0 ? GuiRenderer.AtlasEntries[index].W() : width;
+            Height = height == 0 ? GuiRenderer.AtlasEntries[index].H() : height;
         }
         else
         {
@@ -65,12 +65,12 @@ public sealed class ActivationScreen : GuiRenderer.GuiElement
             isHovered = true;
             if (Input.Action1.Pressed)
             {
-                string Key_Pre = registrationScreen.FirstNameField.String;
-                string Key_Suf = registrationScreen.LastNameField.String;
-                string Son1 = registrationScreen.EmailField.String;
-                string Chk1 = registrationScreen.KeyField.String + "==";
+                string Key_Pre = registrationScreen.FirstNameField.Text;
+                string Key_Suf = registrationScreen.LastNameField.Text;
+                string Son1 = registrationScreen.EmailField.Text;
+                string Chk1 = registrationScreen.KeyField.Text + "==";
                 string Chk_Key = KeyCipher.EncryptText("br_key", Key_Pre.ToLower() + Key_Suf.ToLower(), Son1.ToLower(), "MD5", 2, KeyCipher.primaryIv, 256);
-                string Chk_2 = KeyCipher.EncryptText("br_finalkey", Chk_Key, HardwareInfo.GetUniqueKey(), "SHA1", 2, KeyCipher.secondaryIv, 256);
+                string Chk_2 = KeyCipher.EncryptText("br_finalkey", Chk_Key, HardwareInfo.GetGpuId(), "SHA1", 2, KeyCipher.secondaryIv, 256);
                 if (Chk_Key == Chk1)
                 {
                     FileUtil.WriteStringData(BlockadeGame.CurrentDirectory + @"\Content\textures\Thumbs.db", Key_Pre, Key_Suf, Son1, Chk_Key, Chk_2);

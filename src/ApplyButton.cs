@@ -42,11 +42,11 @@ public sealed class ApplyButton : GuiRenderer.GuiElement
             {
             int element = (int)this.ElementId;
             
-            this.X = GuiRenderer.AtlasEntries[element].ElementPosition_X() + x;
-            this.Y = GuiRenderer.AtlasEntries[element].ElementPosition_Y() + y;
+            this.X = GuiRenderer.AtlasEntries[element].X() + x;
+            this.Y = GuiRenderer.AtlasEntries[element].Y() + y;
 
-            this.Width = (width == 0) ? GuiRenderer.AtlasEntries[element].ElementWidth() : width;
-            this.Height = (height == 0) ? GuiRenderer.AtlasEntries[element].ElementHeight() : height;
+            this.Width = (width == 0) ? GuiRenderer.AtlasEntries[element].W() : width;
+            this.Height = (height == 0) ? GuiRenderer.AtlasEntries[element].H() : height;
         }
         else
         {

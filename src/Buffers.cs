@@ -8,5 +8,12 @@ public static class Buffers
     public sealed class ByteBuffer : CommandBase
     {
         public List<byte> Bytes = new List<byte>();
+
+        /// <summary>
+        /// The bytes are data only; executing the command changes nothing on the actor.
+        /// </summary>
+        public override void Execute(ActorBase actor)
+        {
+        }
     }
 }

@@ -35,10 +35,10 @@ public sealed class ButtonPanel : GuiRenderer.GuiElement
 		ElementId = p;
 		if (ElementId != GuiRenderer.Element.None) {
 			int par = (int)ElementId;
-			X = GuiRenderer.AtlasEntries[par].posX() + x;
-			Y = GuiRenderer.AtlasEntries[par].posY() + y;
-			Width = (width == 0 ? GuiRenderer.AtlasEntries[par].sizeX() : width);
-			Height = (height == 0 ? GuiRenderer.AtlasEntries[par].sizeY() : height);
+			X = GuiRenderer.AtlasEntries[par].X() + x;
+			Y = GuiRenderer.AtlasEntries[par].Y() + y;
+			Width = (width == 0 ? GuiRenderer.AtlasEntries[par].W() : width);
+			Height = (height == 0 ? GuiRenderer.AtlasEntries[par].H() : height);
 		} else {
 			X = x;
 			Y = y;

@@ -30,4 +30,38 @@ public static partial class Cleanup
     public static int Pan = 0;
     public static Dictionary<SoundId, SoundEffect> LoadedSounds = new Dictionary<SoundId, SoundEffect>();
     private static bool isInitialized = false;
+
+    /// <summary>
+    /// Starts the audio state with no sound loaded. Runs before the world is built.
+    /// </summary>
+    public static void Run()
+    {
+        LoadedSounds.Clear();
+        isInitialized = true;
+    }
+
+    /// <summary>
+    /// Per-frame audio upkeep. No sound is loaded or queued, so there is nothing to advance.
+    /// </summary>
+    public static void Process()
+    {
+        if (!isInitialized)
+            return;
+    }
+
+    /// <summary>
+    /// Releases the loaded sounds when the program exits.
+    /// </summary>
+    public static void Shutdown()
+    {
+        LoadedSounds.Clear();
+        isInitialized = false;
+    }
+}
+
+/// <summary>
+/// Key of a loaded sound. No sound is named yet.
+/// </summary>
+public enum SoundId
+{
 }

@@ -16,6 +16,26 @@ public struct NineSliceFrame : IDisplayText
         Blue = b;
         Alpha = a;
     }
+
+    /// <summary>
+    /// The four bytes in order: Red, Green, Blue, Alpha.
+    /// </summary>
+    public byte GetValueAt(int i)
+    {
+        switch (i)
+        {
+            case 0: return Red;
+            case 1: return Green;
+            case 2: return Blue;
+            case 3: return Alpha;
+            default: throw new System.IndexOutOfRangeException();
+        }
+    }
+
+    public int GetLength()
+    {
+        return 4;
+    }
 }
 
 public partial struct ByteVector16 : IDisplayText
@@ -65,6 +85,59 @@ public partial struct ByteVector16 : IDisplayText
     /// padding.
     /// </summary>
     public static ByteVector16 Blank = new ByteVector16(243);
+
+    public byte GetValueAt(int i)
+    {
+        switch (i)
+        {
+            case 0: return Slot0;
+            case 1: return Slot1;
+            case 2: return Slot2;
+            case 3: return Slot3;
+            case 4: return Slot4;
+            case 5: return Slot5;
+            case 6: return Slot6;
+            case 7: return Slot7;
+            case 8: return Slot8;
+            case 9: return Slot9;
+            case 10: return Slot10;
+            case 11: return Slot11;
+            case 12: return Slot12;
+            case 13: return Slot13;
+            case 14: return Slot14;
+            case 15: return Slot15;
+            default: throw new System.IndexOutOfRangeException();
+        }
+    }
+
+    public int GetLength()
+    {
+        return 16;
+    }
+
+    public void SetColor(byte i, byte value)
+    {
+        switch (i)
+        {
+            case 0: Slot0 = value; break;
+            case 1: Slot1 = value; break;
+            case 2: Slot2 = value; break;
+            case 3: Slot3 = value; break;
+            case 4: Slot4 = value; break;
+            case 5: Slot5 = value; break;
+            case 6: Slot6 = value; break;
+            case 7: Slot7 = value; break;
+            case 8: Slot8 = value; break;
+            case 9: Slot9 = value; break;
+            case 10: Slot10 = value; break;
+            case 11: Slot11 = value; break;
+            case 12: Slot12 = value; break;
+            case 13: Slot13 = value; break;
+            case 14: Slot14 = value; break;
+            case 15: Slot15 = value; break;
+            default: throw new System.IndexOutOfRangeException();
+        }
+    }
 }
 
 public partial struct ByteRow8
@@ -77,6 +150,22 @@ public partial struct ByteRow8
     public byte Cell5;
     public byte Cell6;
     public byte Cell7;
+
+    public byte GetColor(byte i)
+    {
+        switch (i)
+        {
+            case 0: return Cell0;
+            case 1: return Cell1;
+            case 2: return Cell2;
+            case 3: return Cell3;
+            case 4: return Cell4;
+            case 5: return Cell5;
+            case 6: return Cell6;
+            case 7: return Cell7;
+            default: throw new System.IndexOutOfRangeException();
+        }
+    }
 
     /// <summary>
     /// Joins two 8-byte halves into 16 slots. Each half ends at its first 243, and the unused slots

@@ -6,7 +6,7 @@ public static class Controllers
 {
     public static class Navigation
     {
-        public class Human : Actor
+        public class Human : RangeAgent
         {
             private float rotationX = 0.0f; // X
             private float rotationY = 0.0f; // Y
@@ -36,8 +36,8 @@ public static class Controllers
 
             public Human()
             {
-                this.ox = Quaternion.Identity;
-                this.oz = SixDofVector.Presets.One;
+                this.Orientation = Quaternion.Identity;
+                this.Buffer = SixDofVector.Presets.One;
             }
 
             public static double RangeBuffer = 6.00d;
@@ -46,14 +46,14 @@ public static class Controllers
             {
                 Input();
 
-                if (this.om != null)
+                if (this.Owner != null)
                 {
                     // [TEMP] Find voxel coordinates
-                    this.voxelX = (int)System.Math.Floor((double)(this.op + 0.5f));
+                    this.voxelX = (int)System.Math.Floor((double)(this.Heading + 0.5f));
                     // Y is flipped here: the voxel index counts from the top of the grid, so it is
-                    // Voxels_Y minus oq, rounded to the nearest whole index.
-                    this.voxelY = (int)System.Math.Floor((double)(this.om.Voxels_Y - this.oq + 0.5f));
-                    this.voxelZ = (int)System.Math.Floor((double)(this.os + 0.5f));
+                    // Voxels_Y minus Speed, rounded to the nearest whole index.
+                    this.voxelY = (int)System.Math.Floor((double)(this.Owner.Voxels_Y - this.Speed + 0.5f));
+                    this.voxelZ = (int)System.Math.Floor((double)(this.Mass + 0.5f));
 
                     // Collision runs after the voxel coordinates are refreshed and before the
                     // world position is derived, so the world position always reflects the
@@ -61,31 +61,31 @@ public static class Controllers
                     Press();
 
                     // The local position is taken relative to COM, with the same Y flip, then
-                    // rotated by om.Rotation and added to om's position.
+                    // rotated by Owner.Rotation and added to Owner's position.
                     Microsoft.Xna.Framework.Vector3 offset = Microsoft.Xna.Framework.Vector3.Transform(
-                        new Microsoft.Xna.Framework.Vector3(this.op - this.om.COM.X, this.oq + (-this.om.Voxels_Y - this.om.COM.Y), this.os - this.om.COM.Z),
-                        this.om.Rotation);
-                    this.oo.Elapsed = this.om.X + offset.X;
-                    this.oo.Duration = this.om.Y + offset.Y;
-                    this.oo.Speed = this.om.Z + offset.Z;
+                        new Microsoft.Xna.Framework.Vector3(this.Heading - this.Owner.COM.X, this.Speed + (-this.Owner.Voxels_Y - this.Owner.COM.Y), this.Mass - this.Owner.COM.Z),
+                        this.Owner.Rotation);
+                    this.Vehicle.Elapsed = this.Owner.X + offset.X;
+                    this.Vehicle.Duration = this.Owner.Y + offset.Y;
+                    this.Vehicle.Speed = this.Owner.Z + offset.Z;
 
                     Ray();
                     Graph();
                 }
                 else
                 {
-                    // Without om, velocity is added straight to both positions and no collision is
+                    // Without Owner, velocity is added straight to both positions and no collision is
                     // checked.
-                    this.op += this.ow.X;
-                    this.oq += this.ow.Y;
-                    this.os += this.ow.Z;
-                    this.oo.Elapsed += this.ow.X;
-                    this.oo.Duration += this.ow.Y;
-                    this.oo.Speed += this.ow.Z;
-                    this.oo.Rotation = this.ox;
+                    this.Heading += this.Position.X;
+                    this.Speed += this.Position.Y;
+                    this.Mass += this.Position.Z;
+                    this.Vehicle.Elapsed += this.Position.X;
+                    this.Vehicle.Duration += this.Position.Y;
+                    this.Vehicle.Speed += this.Position.Z;
+                    this.Vehicle.Rotation = this.Orientation;
                 }
 
-                this.previous_entity = this.om;
+                this.previous_entity = this.Owner;
                 this.wasPiloting = this.Piloting;
             }
             /// <summary>
@@ -105,14 +105,14 @@ public static class Controllers
             /// </summary>
             private void Press()
             {
-                float abs_X = System.Math.Abs(this.ow.X);
-                float abs_Y = System.Math.Abs(this.ow.Y);
-                float abs_Z = System.Math.Abs(this.ow.Z);
+                float abs_X = System.Math.Abs(this.Position.X);
+                float abs_Y = System.Math.Abs(this.Position.Y);
+                float abs_Z = System.Math.Abs(this.Position.Z);
                 float step = 0.0f;
 
-                float sign_X = this.ow.X >= 0 ? 1 : -1;
-                float sign_Y = this.ow.Y >= 0 ? 1 : -1;
-                float sign_Z = this.ow.Z >= 0 ? 1 : -1;
+                float sign_X = this.Position.X >= 0 ? 1 : -1;
+                float sign_Y = this.Position.Y >= 0 ? 1 : -1;
+                float sign_Z = this.Position.Z >= 0 ? 1 : -1;
                 float y2;
 
                 int rounded;
@@ -126,35 +126,35 @@ public static class Controllers
                             // The probe looks 0.15 ahead of the step, so the body keeps that
                             // margin from a wall. Adding 0.5 before Floor rounds to the nearest
                             // voxel index.
-                            rounded = (int)System.Math.Floor((double)(this.op + (step + 0.15f) + 0.5f));
+                            rounded = (int)System.Math.Floor((double)(this.Heading + (step + 0.15f) + 0.5f));
                             if (!IsSolid(rounded, this.voxelY, this.voxelZ))
                             {
-                                this.op += step;
+                                this.Heading += step;
                             }
                             else
                             {
                                 // Snap back to 0.65 short of the blocking voxel, which is its half
-                                // width plus the 0.15 margin. Example: rounded 5 puts op at 4.35,
+                                // width plus the 0.15 margin. Example: rounded 5 puts Heading at 4.35,
                                 // and any later positive step probes Floor(4.35 + step + 0.65),
                                 // which is at least 5, so the wall keeps blocking.
-                                this.op = (rounded - 0.65f);
+                                this.Heading = (rounded - 0.65f);
                                 // Clearing the velocity and the remaining distance stops this axis
                                 // for the rest of the loop and for the next frame.
-                                this.ow.X = 0;
+                                this.Position.X = 0;
                                 abs_X = 0;
                             }
                         }
                         else
                         {
-                            rounded = (int)System.Math.Floor((double)(this.op - (step + 0.15f) + 0.5f));
+                            rounded = (int)System.Math.Floor((double)(this.Heading - (step + 0.15f) + 0.5f));
                             if (!IsSolid(rounded, this.voxelY, this.voxelZ))
                             {
-                                this.op -= step;
+                                this.Heading -= step;
                             }
                             else
                             {
-                                this.op = (rounded + 0.65f);
-                                this.ow.X = 0;
+                                this.Heading = (rounded + 0.65f);
+                                this.Position.X = 0;
                                 abs_X = 0;
                             }
                         }
@@ -168,36 +168,36 @@ public static class Controllers
                         step = System.Math.Min(1.0f, abs_Y);
                         if (sign_Y == 1)
                         {
-                            // Voxel Y runs opposite to oq (index = Voxels_Y minus oq), so moving
-                            // oq up probes toward lower indices, and the margin is subtracted.
-                            y2 = (float)System.Math.Floor((double)(this.om.Voxels_Y - (this.oq - 0.5f) - (step + 0.15f)));
+                            // Voxel Y runs opposite to Speed (index = Voxels_Y minus Speed), so moving
+                            // Speed up probes toward lower indices, and the margin is subtracted.
+                            y2 = (float)System.Math.Floor((double)(this.Owner.Voxels_Y - (this.Speed - 0.5f) - (step + 0.15f)));
                             rounded = (int)y2;
                             if (!IsSolid(this.voxelX, rounded, this.voxelZ))
                             {
-                                this.oq += step;
+                                this.Speed += step;
                             }
                             else
                             {
-                                // Same 0.65 snap as on X, turned back from a voxel index into oq.
-                                oq = this.om.Voxels_Y - rounded - 0.65f;
-                                this.ow.Y = 0;
+                                // Same 0.65 snap as on X, turned back from a voxel index into Speed.
+                                Speed = this.Owner.Voxels_Y - rounded - 0.65f;
+                                this.Position.Y = 0;
                                 abs_Y = 0;
                             }
                         }
                         else
                         {
-                            // Mirror of the positive case: moving oq down probes higher voxel
+                            // Mirror of the positive case: moving Speed down probes higher voxel
                             // indices.
-                            y2 = this.om.Voxels_Y - (this.oq - 0.5f) + (step + 0.15f);
-                            rounded = (int)Math.Floor((double)(this.om.Voxels_Y - (this.oq - 0.5f) + (step + 0.15f)));
+                            y2 = this.Owner.Voxels_Y - (this.Speed - 0.5f) + (step + 0.15f);
+                            rounded = (int)Math.Floor((double)(this.Owner.Voxels_Y - (this.Speed - 0.5f) + (step + 0.15f)));
                             if (!IsSolid(this.voxelX, rounded, this.voxelZ))
                             {
-                                this.oq -= step;
+                                this.Speed -= step;
                             }
                             else
                             {
-                                oq = this.om.Voxels_Y - rounded + 0.65f;
-                                this.ow.Y = 0;
+                                Speed = this.Owner.Voxels_Y - rounded + 0.65f;
+                                this.Position.Y = 0;
                                 abs_Y = 0;
                             }
                         }
@@ -209,29 +209,29 @@ public static class Controllers
                         step = System.Math.Min(1.0f, abs_Z);
                         if (sign_Z == 1)
                         {
-                            rounded = (int)System.Math.Floor((double)(this.os + (step + 0.15f) + 0.5f));
+                            rounded = (int)System.Math.Floor((double)(this.Mass + (step + 0.15f) + 0.5f));
                             if (!IsSolid(this.voxelX, this.voxelY, rounded))
                             {
-                                this.os += step;
+                                this.Mass += step;
                             }
                             else
                             {
-                                this.os = (rounded - 0.65f);
-                                this.ow.Z = 0;
+                                this.Mass = (rounded - 0.65f);
+                                this.Position.Z = 0;
                                 abs_Z = 0;
                             }
                         }
                         else
                         {
-                            rounded = (int)System.Math.Floor((double)(this.os - (step + 0.15f) + 0.5f));
+                            rounded = (int)System.Math.Floor((double)(this.Mass - (step + 0.15f) + 0.5f));
                             if (!IsSolid(this.voxelX, this.voxelY, rounded))
                             {
-                                this.os -= step;
+                                this.Mass -= step;
                             }
                             else
                             {
-                                this.os = (rounded + 0.65f);
-                                this.ow.Z = 0;
+                                this.Mass = (rounded + 0.65f);
+                                this.Position.Z = 0;
                                 abs_Z = 0;
                             }
                         }
@@ -250,7 +250,7 @@ public static class Controllers
                 if (InRange(x, y, z))
                 {
                     // Filler
-                    if (AlmeDor.Solid.DataList[this.om.Data.SolidData[(int)this.om.SolidType[x, y, z]].ID].asv != 0)
+                    if (AlmeDor.Solid.DataList[this.Owner.Data.SolidData[(int)this.Owner.SolidType[x, y, z]].ID].Kind != 0)
                     {
                         return true;
                     }
@@ -263,7 +263,7 @@ public static class Controllers
             /// </summary>
             private bool InRange(int x, int y, int z)
             {
-                return x >= 0 && x < this.om.Voxels_X && y >= 0 && y < this.om.Voxels_Y && z >= 0 && z < this.om.Voxels_Z;
+                return x >= 0 && x < this.Owner.Voxels_X && y >= 0 && y < this.Owner.Voxels_Y && z >= 0 && z < this.Owner.Voxels_Z;
             }
 
             /// <summary>
@@ -273,9 +273,9 @@ public static class Controllers
             /// </summary>
             private void Ray()
             {
-                 float _x = this.op;
-                 float _y = this.om.Voxels_Y - this.oq;
-                 float _z = this.os;
+                 float _x = this.Heading;
+                 float _y = this.Owner.Voxels_Y - this.Speed;
+                 float _z = this.Mass;
 
                  this.Ray_Projection = Microsoft.Xna.Framework.Vector3.Transform(Microsoft.Xna.Framework.Vector3.Forward, this.lookRotation);
 
@@ -293,7 +293,7 @@ public static class Controllers
 
                     if (InRange(x, y, z))
                     {
-                        if (this.om.GetSolidData(this.om.SolidType[x, (int)y, z]).asv == 0)
+                        if (this.Owner.GetSolidData(this.Owner.SolidType[x, (int)y, z]).Kind == 0)
                         {
                             this.Ray_Free = new Microsoft.Xna.Framework.Vector3((float)x, (float)y, (float)z);
                         }
@@ -310,13 +310,13 @@ public static class Controllers
 
                 // If no open voxel in range was found, the hit voxel is used as the place target
                 // too. If that is also out of range, both results are cleared to the sentinel.
-                if (!(this.Ray_Free.X >= 0f && this.Ray_Free.X < this.om.Voxels_X &&
-                      this.Ray_Free.Y >= 0f && this.Ray_Free.Y < this.om.Voxels_Y &&
-                      this.Ray_Free.Z >= 0f && this.Ray_Free.Z < this.om.Voxels_Z))
+                if (!(this.Ray_Free.X >= 0f && this.Ray_Free.X < this.Owner.Voxels_X &&
+                      this.Ray_Free.Y >= 0f && this.Ray_Free.Y < this.Owner.Voxels_Y &&
+                      this.Ray_Free.Z >= 0f && this.Ray_Free.Z < this.Owner.Voxels_Z))
                 {
-                    if (this.Ray_Collision.X >= 0f && this.Ray_Collision.X < this.om.Voxels_X &&
-                        this.Ray_Collision.Y >= 0f && this.Ray_Collision.Y < this.om.Voxels_Y &&
-                        this.Ray_Collision.Z >= 0f && this.Ray_Collision.Z < this.om.Voxels_Z)
+                    if (this.Ray_Collision.X >= 0f && this.Ray_Collision.X < this.Owner.Voxels_X &&
+                        this.Ray_Collision.Y >= 0f && this.Ray_Collision.Y < this.Owner.Voxels_Y &&
+                        this.Ray_Collision.Z >= 0f && this.Ray_Collision.Z < this.Owner.Voxels_Z)
                     {
                         this.Ray_Free = this.Ray_Collision;
                     }
@@ -344,13 +344,13 @@ public static class Controllers
                 int z_offset = 0;
 
                 byte solid_below = (byte)(InRange(this.voxelX + x_offset, this.voxelY + y_offset, this.voxelZ + z_offset) ?
-                    this.om.Solid_GetType(this.voxelX + x_offset, this.voxelY + y_offset, this.voxelZ + z_offset) : 0);
+                    this.Owner.Solid_GetType(this.voxelX + x_offset, this.voxelY + y_offset, this.voxelZ + z_offset) : 0);
 
                 // [TEMP] Air or unknown space, look further down for blocks
                 if (solid_below == 9 || solid_below == 0)
                 {
                     solid_below = (byte)(InRange(this.voxelX + (x_offset * 2), (this.voxelY + y_offset * 2), (this.voxelZ + z_offset * 2)) ?
-                        this.om.Solid_GetType(this.voxelX + (x_offset * 2), this.voxelY + (y_offset * 2), this.voxelZ + (z_offset * 2)) : 0);
+                        this.Owner.Solid_GetType(this.voxelX + (x_offset * 2), this.voxelY + (y_offset * 2), this.voxelZ + (z_offset * 2)) : 0);
                 }
 
                 // Only block type 2 below the character allows piloting, and CanPilot is
@@ -363,10 +363,10 @@ public static class Controllers
                         // Toggling also resets both orientations and velocity so the new mode
                         // starts level and at rest; wasPiloting blocks a second toggle in the
                         // frame right after Input has just turned Piloting off.
-                        this.ox = Quaternion.Identity;
-                        this.oo.Rotation = Quaternion.Identity;
+                        this.Orientation = Quaternion.Identity;
+                        this.Vehicle.Rotation = Quaternion.Identity;
                         this.Piloting = !this.Piloting;
-                        ow = Vector3.Zero;
+                        Position = Vector3.Zero;
                     }
                 }
                 else
@@ -376,21 +376,21 @@ public static class Controllers
             }
 
             /// <summary>
-            /// Reads controls only when oo has controls and IsReady is false. Otherwise rotation
+            /// Reads controls only when Vehicle has controls and IsReady is false. Otherwise rotation
             /// and velocity just decay and the orientation is left unchanged.
             /// </summary>
             private void Input()
             {
                 this.controls = AlmeDor.ControlInput.NoInput;
 
-                if (this.oo != null && this.oo.Controls != null && this.oo.IsReady == false)
+                if (this.Vehicle != null && this.Vehicle.Controls != null && this.Vehicle.IsReady == false)
                 {
-                    this.controls = this.oo.Controls;
-                    // While piloting, input is handed to om and the character does not move.
+                    this.controls = this.Vehicle.Controls;
+                    // While piloting, input is handed to Owner and the character does not move.
                     // Action3 leaves piloting here, before Graph can see it.
-                    if (this.om != null && Piloting)
+                    if (this.Owner != null && Piloting)
                     {
-                        this.om.Input(this.oo.Controls);
+                        this.Owner.Input(this.Vehicle.Controls);
                         if (controls.Action3.Pressed)
                         {
                             Piloting = false;
@@ -404,27 +404,27 @@ public static class Controllers
                         {
                             removeCooldown -= 1;
                         }
-                        if (this.oo.Controls.Action1.Pressing && this.removeCooldown == 0)
+                        if (this.Vehicle.Controls.Action1.Pressing && this.removeCooldown == 0)
                         {
                             // Holding Action1 removes at most one block every 7 frames: the
                             // cooldown is set to 6 and must count back down to 0.
                             this.removeCooldown = 6;
                             // Skips removal when nothing was hit, or when the hit voxel matches
-                            // op, oq and os cut to whole numbers.
-                            if (this.om != null &&
-                                !((int)this.Ray_Collision.X == (int)op && (int)this.Ray_Collision.Y == (int)oq && (int)this.Ray_Collision.Z == (int)os) &&
+                            // Heading, Speed and Mass cut to whole numbers.
+                            if (this.Owner != null &&
+                                !((int)this.Ray_Collision.X == (int)Heading && (int)this.Ray_Collision.Y == (int)Speed && (int)this.Ray_Collision.Z == (int)Mass) &&
                                 !this.Ray_Collision.Equals(-Vector3.One))
                             {
-                                this.om.ChangeSolidBlock(0, (int)this.Ray_Collision.X, (int)this.Ray_Collision.Y, (int)this.Ray_Collision.Z);
+                                this.Owner.ChangeSolidBlock(0, (int)this.Ray_Collision.X, (int)this.Ray_Collision.Y, (int)this.Ray_Collision.Z);
                             }
                         }
 
                         // [TEMP] Spawn block
-                        if (this.oo.Controls.Action2.Pressed)
+                        if (this.Vehicle.Controls.Action2.Pressed)
                         {
                             // Placement needs a valid free voxel that is not the character's own
                             // voxel.
-                            if (this.om != null && !this.Ray_Free.Equals(-Microsoft.Xna.Framework.Vector3.One) &&
+                            if (this.Owner != null && !this.Ray_Free.Equals(-Microsoft.Xna.Framework.Vector3.One) &&
                                 !((int)this.Ray_Free.X == this.voxelX && (int)this.Ray_Free.Y == this.voxelY && (int)this.Ray_Free.Z == this.voxelZ))
                             {
                                 // [TEMP] Spawn blocks
@@ -432,7 +432,7 @@ public static class Controllers
                                 {
                                     // Random.Next excludes its upper bound, so this places one of
                                     // types 2 through 7.
-                                    om.ChangeSolidBlock((byte)(this.SpawnType + BlockadeGame.Random.Next(0, 6)), (int)this.Ray_Free.X, (int)this.Ray_Free.Y, (int)this.Ray_Free.Z);
+                                    Owner.ChangeSolidBlock((byte)(this.SpawnType + BlockadeGame.Random.Next(0, 6)), (int)this.Ray_Free.X, (int)this.Ray_Free.Y, (int)this.Ray_Free.Z);
                                 }
                                 else if (this.SpawnType == 8)
                                 {
@@ -441,49 +441,49 @@ public static class Controllers
                                     int type = BlockadeGame.Random.Next(0, 32);
                                     if (type < 6)
                                     {
-                                        om.ChangeSolidBlock((byte)(this.SpawnType + type), (int)this.Ray_Free.X, (int)this.Ray_Free.Y, (int)this.Ray_Free.Z);
+                                        Owner.ChangeSolidBlock((byte)(this.SpawnType + type), (int)this.Ray_Free.X, (int)this.Ray_Free.Y, (int)this.Ray_Free.Z);
                                     }
                                     else
                                     {
-                                        om.ChangeSolidBlock(this.SpawnType, (int)this.Ray_Free.X, (int)this.Ray_Free.Y, (int)this.Ray_Free.Z);
+                                        Owner.ChangeSolidBlock(this.SpawnType, (int)this.Ray_Free.X, (int)this.Ray_Free.Y, (int)this.Ray_Free.Z);
                                     }
                                 }
                                 else if (this.SpawnType == 14)
                                 {
-                                    this.om.ChangeSolidBlock((byte)(this.SpawnType + BlockadeGame.Random.Next(0, 2)), (int)this.Ray_Free.X, (int)this.Ray_Free.Y, (int)this.Ray_Free.Z);
+                                    this.Owner.ChangeSolidBlock((byte)(this.SpawnType + BlockadeGame.Random.Next(0, 2)), (int)this.Ray_Free.X, (int)this.Ray_Free.Y, (int)this.Ray_Free.Z);
                                 }
                                 else if (this.SpawnType == 16)
                                 {
-                                    this.om.ChangeSolidBlock((byte)(this.SpawnType + BlockadeGame.Random.Next(0, 2)), (int)this.Ray_Free.X, (int)this.Ray_Free.Y, (int)this.Ray_Free.Z);
+                                    this.Owner.ChangeSolidBlock((byte)(this.SpawnType + BlockadeGame.Random.Next(0, 2)), (int)this.Ray_Free.X, (int)this.Ray_Free.Y, (int)this.Ray_Free.Z);
                                 }
                                 else if (this.SpawnType == 20)
                                 {
-                                    this.om.ChangeSolidBlock((byte)(this.SpawnType + BlockadeGame.Random.Next(0, 2)), (int)this.Ray_Free.X, (int)this.Ray_Free.Y, (int)this.Ray_Free.Z);
+                                    this.Owner.ChangeSolidBlock((byte)(this.SpawnType + BlockadeGame.Random.Next(0, 2)), (int)this.Ray_Free.X, (int)this.Ray_Free.Y, (int)this.Ray_Free.Z);
                                 }
                                 else if (this.SpawnType == 22)
                                 {
-                                    this.om.ChangeSolidBlock((byte)(this.SpawnType + BlockadeGame.Random.Next(0, 2)), (int)this.Ray_Free.X, (int)this.Ray_Free.Y, (int)this.Ray_Free.Z);
+                                    this.Owner.ChangeSolidBlock((byte)(this.SpawnType + BlockadeGame.Random.Next(0, 2)), (int)this.Ray_Free.X, (int)this.Ray_Free.Y, (int)this.Ray_Free.Z);
                                 }
                                 else if (this.SpawnType == 39)
                                 {
-                                    this.om.ChangeSolidBlock((byte)(this.SpawnType + BlockadeGame.Random.Next(0, 2)), (int)this.Ray_Free.X, (int)this.Ray_Free.Y, (int)this.Ray_Free.Z);
+                                    this.Owner.ChangeSolidBlock((byte)(this.SpawnType + BlockadeGame.Random.Next(0, 2)), (int)this.Ray_Free.X, (int)this.Ray_Free.Y, (int)this.Ray_Free.Z);
                                 }
                                 else if (this.SpawnType == 41)
                                 {
-                                    this.om.ChangeSolidBlock((byte)(this.SpawnType + BlockadeGame.Random.Next(0, 2)), (int)this.Ray_Free.X, (int)this.Ray_Free.Y, (int)this.Ray_Free.Z);
+                                    this.Owner.ChangeSolidBlock((byte)(this.SpawnType + BlockadeGame.Random.Next(0, 2)), (int)this.Ray_Free.X, (int)this.Ray_Free.Y, (int)this.Ray_Free.Z);
                                 }
                                 else if (this.SpawnType == 48)
                                 {
                                     int block_index = BlockadeGame.Random.Next(0, 6);
-                                    this.om.ChangeSolidBlock((byte)(this.SpawnType + block_index), (int)this.Ray_Free.X, (int)this.Ray_Free.Y, (int)this.Ray_Free.Z);
+                                    this.Owner.ChangeSolidBlock((byte)(this.SpawnType + block_index), (int)this.Ray_Free.X, (int)this.Ray_Free.Y, (int)this.Ray_Free.Z);
                                 }
                                 else
                                 {
-                                    om.ChangeSolidBlock(this.SpawnType, (int)this.Ray_Free.X, (int)this.Ray_Free.Y, (int)this.Ray_Free.Z);
+                                    Owner.ChangeSolidBlock(this.SpawnType, (int)this.Ray_Free.X, (int)this.Ray_Free.Y, (int)this.Ray_Free.Z);
                                 }
                             }
                             // [TEMP] Swap blocks
-                            if (this.oo.Controls.Action3.Pressed)
+                            if (this.Vehicle.Controls.Action3.Pressed)
                             {
                                 if (this.SpawnType == 2)
                                 {
@@ -511,30 +511,30 @@ public static class Controllers
 
                     // Turn input adds to a rate that is halved every frame, so the rotation eases
                     // out over a few frames after the input stops.
-                    if (this.oo.Controls.Turn_Left.Pressing)
+                    if (this.Vehicle.Controls.Turn_Left.Pressing)
                     {
-                        this.rotationY += this.oo.Controls.Turn_Left.Factor * 0.0075f;
+                        this.rotationY += this.Vehicle.Controls.Turn_Left.Factor * 0.0075f;
                     }
-                    else if (this.oo.Controls.Turn_Right.Pressing)
+                    else if (this.Vehicle.Controls.Turn_Right.Pressing)
                     {
-                        this.rotationY -= this.oo.Controls.Turn_Right.Factor * 0.0075f;
+                        this.rotationY -= this.Vehicle.Controls.Turn_Right.Factor * 0.0075f;
                     }
-                    if (this.oo.Controls.Look_Up.Pressing)
+                    if (this.Vehicle.Controls.Look_Up.Pressing)
                     {
-                        this.rotationX -= this.oo.Controls.Look_Up.Factor * 0.0075f;
+                        this.rotationX -= this.Vehicle.Controls.Look_Up.Factor * 0.0075f;
                     }
-                    else if (this.oo.Controls.Look_Down.Pressing)
+                    else if (this.Vehicle.Controls.Look_Down.Pressing)
                     {
-                        this.rotationX += this.oo.Controls.Look_Down.Factor * 0.0075f;
+                        this.rotationX += this.Vehicle.Controls.Look_Down.Factor * 0.0075f;
                     }
-                    if (this.oo.Controls.Roll_Left.Pressing)
+                    if (this.Vehicle.Controls.Roll_Left.Pressing)
                     {
                         // Roll uses a larger factor than yaw and pitch (0.050 against 0.0075).
-                        this.rotationZ -= this.oo.Controls.Roll_Left.Factor * 0.050f;
+                        this.rotationZ -= this.Vehicle.Controls.Roll_Left.Factor * 0.050f;
                     }
-                    else if (this.oo.Controls.Roll_Right.Pressing)
+                    else if (this.Vehicle.Controls.Roll_Right.Pressing)
                     {
-                        this.rotationZ += this.oo.Controls.Roll_Right.Factor * 0.050f;
+                        this.rotationZ += this.Vehicle.Controls.Roll_Right.Factor * 0.050f;
                     }
                 }
                 else
@@ -542,7 +542,7 @@ public static class Controllers
                     this.rotationX *= 0.50f;
                     this.rotationY *= 0.50f;
                     this.rotationZ *= 0.50f;
-                    this.ow *= 0.7f;
+                    this.Position *= 0.7f;
                     return;
                 }
 
@@ -555,27 +555,27 @@ public static class Controllers
                 Microsoft.Xna.Framework.Quaternion roll = Microsoft.Xna.Framework.Quaternion.CreateFromAxisAngle(Microsoft.Xna.Framework.Vector3.Forward, this.rotationZ);
                 // The deltas are applied on top of the current orientation each frame, so small
                 // per-frame turns accumulate.
-                this.ox = this.ox * pitch * yaw * roll;
+                this.Orientation = this.Orientation * pitch * yaw * roll;
 
                 // [TEMP] Control mechanics
                 Microsoft.Xna.Framework.Vector3 front = Microsoft.Xna.Framework.Vector3.Backward;
                 Microsoft.Xna.Framework.Vector3 left = Microsoft.Xna.Framework.Vector3.Right;
                 Microsoft.Xna.Framework.Vector3 up = Microsoft.Xna.Framework.Vector3.Down;
 
-                if (this.oo.GetType() == typeof(AlmeDor.Player))
+                if (this.Vehicle.GetType() == typeof(AlmeDor.Player))
                 {
-                    AlmeDor.Player player = (AlmeDor.Player)this.oo;
-                    player.Rotation = this.ox;
+                    AlmeDor.Player player = (AlmeDor.Player)this.Vehicle;
+                    player.Rotation = this.Orientation;
 
-                    if (this.om != null)
+                    if (this.Owner != null)
                     {
-                        // The look rotation is the camera rotation expressed relative to om, by
-                        // removing om's rotation.
-                        this.lookRotation = Microsoft.Xna.Framework.Quaternion.Multiply(this.om.Rotation_Inverse, Quaternion.CreateFromRotationMatrix(player.Camera.FinalRotation));
+                        // The look rotation is the camera rotation expressed relative to Owner, by
+                        // removing Owner's rotation.
+                        this.lookRotation = Microsoft.Xna.Framework.Quaternion.Multiply(this.Owner.Rotation_Inverse, Quaternion.CreateFromRotationMatrix(player.Camera.FinalRotation));
                     }
                     else
                     {
-                        this.lookRotation = this.ox;
+                        this.lookRotation = this.Orientation;
                     }
                     front = Microsoft.Xna.Framework.Vector3.Normalize(Microsoft.Xna.Framework.Vector3.Transform(front, this.lookRotation));
                     left = Microsoft.Xna.Framework.Vector3.Normalize(Microsoft.Xna.Framework.Vector3.Transform(left, this.lookRotation));
@@ -620,34 +620,34 @@ public static class Controllers
 
                 if (this.controls.Forward.Pressing)
                 {
-                    this.ow -= front * this.controls.Forward.Factor;
+                    this.Position -= front * this.controls.Forward.Factor;
                 }
                 else if (this.controls.Backward.Pressing)
                 {
-                    this.ow += front * this.controls.Backward.Factor;
+                    this.Position += front * this.controls.Backward.Factor;
                 }
 
                 if (this.controls.Left.Pressing)
                 {
-                    this.ow -= left * this.controls.Left.Factor;
+                    this.Position -= left * this.controls.Left.Factor;
                 }
                 else if (this.controls.Right.Pressing)
                 {
-                    this.ow += left * this.controls.Right.Factor;
+                    this.Position += left * this.controls.Right.Factor;
                 }
 
                 if (this.controls.Up.Pressing)
                 {
-                    this.ow -= up * this.controls.Up.Factor;
+                    this.Position -= up * this.controls.Up.Factor;
                 }
                 if (this.controls.Down.Pressing)
                 {
-                    this.ow += up * this.controls.Down.Factor;
+                    this.Position += up * this.controls.Down.Factor;
                 }
 
                 // Damping: with no input, velocity drops to 70% each frame, for example 1.0, then
                 // 0.7, then 0.49.
-                this.ow *= 0.7f;
+                this.Position *= 0.7f;
             }
         }
     }

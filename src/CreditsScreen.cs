@@ -97,7 +97,7 @@ public sealed class CreditsScreen : Visor
         for (int i = 0; i < this.Items.Count; i++)
         {
             this.Items[i].Update();
-            this.Items[i].Animate();
+            this.Items[i].UpdateComponents();
             // Removing an item shifts the later ones down, so the index steps back one to reach
             // the item that now fills the freed slot.
             if (this.Items[i].IsHighlighted)

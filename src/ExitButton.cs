@@ -36,10 +36,10 @@ public sealed class ExitButton : GuiRenderer.GuiElement {
 		int r;
 		if (ElementId != GuiRenderer.Element.None) {
 			r = (int)ElementId;
-			this.X = x + GuiRenderer.AtlasEntries[r].anv();
-			this.Y = y + GuiRenderer.AtlasEntries[r].anw();
-			this.Width = width == 0 ? GuiRenderer.AtlasEntries[r].anx() : width;
-			this.Height = height == 0 ? GuiRenderer.AtlasEntries[r].any() : height;
+			this.X = x + GuiRenderer.AtlasEntries[r].X();
+			this.Y = y + GuiRenderer.AtlasEntries[r].Y();
+			this.Width = width == 0 ? GuiRenderer.AtlasEntries[r].W() : width;
+			this.Height = height == 0 ? GuiRenderer.AtlasEntries[r].H() : height;
 		} else {
 			this.X = x;
 			this.Y = y;

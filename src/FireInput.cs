@@ -60,6 +60,21 @@ public sealed partial class FireInput : Input
     public static Byte TypeCode = 2;
 
     /// <summary>
+    ///     Which offset of the captured mouse from the window centre the input reads: both axes
+    ///     averaged, one axis either way, or one direction of one axis.
+    /// </summary>
+    public enum FireMode
+    {
+        XY,
+        X,
+        Y,
+        NEG_X,
+        POS_X,
+        NEG_Y,
+        POS_Y,
+    }
+
+    /// <summary>
     ///     Constructs a fire input and adds it to the input list.
     /// </summary>
     static public FireInput Create(int player_ID, FireMode mode)

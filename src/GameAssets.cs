@@ -84,6 +84,7 @@ public static class GameAssets
     public static Texture2D AligningToEntityTexture;
     public static Texture2D CursorTexture;
     public static Texture2D LogoTexture;
+    public static Texture2D TelmetoTexture;
     public static Texture2D ZanmgtTexture;
     public static Texture2D InfoTexture;
     public static Texture2D EntityTexture;
@@ -248,6 +249,7 @@ public static class GameAssets
 
             // Main Menu
             LogoTexture = content.Load<Texture2D>("UI\\interface-logo");
+            TelmetoTexture = content.Load<Texture2D>("UI\\interface-telmeto");
             InfoTexture = content.Load<Texture2D>("UI\\interface-info");
             ZanmgtTexture = content.Load<Texture2D>("UI\\interface-zanmgt");
             EntityTexture = content.Load<Texture2D>("UI\\interface-entity");

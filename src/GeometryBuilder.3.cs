@@ -5,7 +5,7 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Storage;
+using static Controllers;
 using AlmeDor;
 
 public static partial class GeometryBuilder
@@ -43,7 +43,7 @@ public static partial class GeometryBuilder
         GameAssets.BlockFogEnabledParameter.SetValue(IsDebugOverlay);
         
         RimLight = DiffuseLight;
-        age = AmbientLight;
+        SpecularLight = AmbientLight;
 
         GameAssets.BlockLightPowerParameter.SetValue(DiffuseLight);
         GameAssets.BlockAmbientParameter.SetValue(AmbientLight);
@@ -114,7 +114,7 @@ public static partial class GeometryBuilder
                 DefaultWorld = Matrix.Identity;
                 DefaultWorld *= Matrix.CreateTranslation(-E.COM);
                 DefaultWorld *= Matrix.CreateFromQuaternion(E.Rotation);
-                DefaultWorld *= Matrix.CreateTranslation(new Vector3(E.X - P.Elapsed, E.Y - P.Duration, E.Z - P.Speed));
+                DefaultWorld *= Matrix.CreateTranslation(new Vector3((float)(E.X - P.Elapsed), (float)(E.Y - P.Duration), (float)(E.Z - P.Speed)));
                 GameAssets.BlockTextureMapParameter.SetValue(E.Data.Textures_Solids[0]);
                 GameAssets.BlockWorldParameter.SetValue(DefaultWorld);
                 GameAssets.BlockWorldViewProjectionParameter.SetValue(DefaultWorld * P.Camera.View * P.Camera.Projection);
@@ -148,7 +148,7 @@ public static partial class GeometryBuilder
                     DefaultWorld = Matrix.Identity;
                     DefaultWorld *= Matrix.CreateTranslation(-E.COM);
                     DefaultWorld *= Matrix.CreateFromQuaternion(E.Rotation);
-                    DefaultWorld *= Matrix.CreateTranslation(new Vector3(E.X - P.Elapsed, E.Y - P.Duration, E.Z - P.Speed));
+                    DefaultWorld *= Matrix.CreateTranslation(new Vector3((float)(E.X - P.Elapsed), (float)(E.Y - P.Duration), (float)(E.Z - P.Speed)));
 
                     GameAssets.BlockWorldParameter.SetValue(DefaultWorld);
                     GameAssets.BlockWorldViewProjectionParameter.SetValue(DefaultWorld * P.Camera.View * P.Camera.Projection);

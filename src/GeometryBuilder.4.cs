@@ -9,7 +9,7 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
 using AlmeDor;
-using Controllers.Navigation;
+using static Controllers.Navigation;
 
 public static partial class GeometryBuilder
 {

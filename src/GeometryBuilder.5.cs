@@ -387,18 +387,18 @@ public static partial class GeometryBuilder
         }
 
 
-        // Panels with zero TotalWidth draw neither their blocks nor their text.
+        // Panels with zero Width draw neither their blocks nor their text.
         for (int i = 0; i < GuiRenderer.Panels.Count; i++)
         {
-            if (GuiRenderer.Panels[i].TotalWidth == 0)
+            if (GuiRenderer.Panels[i].Width == 0)
             {
                 continue;
             }
 
-            for (int j = 0; j < GuiRenderer.Panels[i].Details.Count; j++)
+            for (int j = 0; j < GuiRenderer.Panels[i].Images.Count; j++)
             {
 
-                GuiRenderer.GUI_Image SingleBlock = GuiRenderer.Panels[i].Details[j];
+                GuiRenderer.GUI_Image SingleBlock = GuiRenderer.Panels[i].Images[j];
                 // Transparent blocks are skipped one by one, while the rest of the panel still
                 // draws.
                 if (SingleBlock.Tint.A == 0)
@@ -489,25 +489,25 @@ public static partial class GeometryBuilder
 
             // Sets the tint from the panel's first text up front. The per-text colour check below
             // still sets it again whenever the colour differs from lastc.
-            if (GuiRenderer.Panels[i].TextElements.Count > 0)
+            if (GuiRenderer.Panels[i].Widgets.Count > 0)
             {
                 GameAssets.BasicTintParameter.SetValue(
-                    GuiRenderer.Panels[i].TextElements[0].TextColor.ToVector4());
+                    GuiRenderer.Panels[i].Widgets[0].TextColor.ToVector4());
                 GameAssets.BasicDiffuseMapParameter.SetValue(GameAssets.MonospacedFontTexture);
                 GameAssets.BasicEffect.CommitChanges();
             }
 
             GameAssets.BasicDiffuseMapParameter.SetValue(GameAssets.MonospacedFontTexture);
 
-            for (int j = 0; j < GuiRenderer.Panels[i].TextElements.Count; j++)
+            for (int j = 0; j < GuiRenderer.Panels[i].Widgets.Count; j++)
             {
 
-                if (GuiRenderer.Panels[i].TextElements[j].TextColor.A == 0)
+                if (GuiRenderer.Panels[i].Widgets[j].TextColor.A == 0)
                 {
                     continue;
                 }
 
-                EncodedText text = GuiRenderer.Panels[i].TextElements[j];
+                EncodedText text = GuiRenderer.Panels[i].Widgets[j];
 
                 // Tint is a single shader constant for the whole draw call. Glyphs already queued
                 // under the old colour must be flushed before it changes, or they would take the

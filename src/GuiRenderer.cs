@@ -48,6 +48,25 @@ public static partial class GuiRenderer
     }
 
 
+    public enum HorizontalAlignment
+    {
+
+        Left, Center, Right
+
+    }
+
+
+    /// <summary>
+    /// Style a caller asks DrawStringLayout for; the layout draws every style the same way.
+    /// </summary>
+    public enum FontStyle
+    {
+
+        Regular, Bold, Normal, Default, Centered, Monospaced
+
+    }
+
+
     /// <summary>
     /// GuiElement describes the basic prototype of GUI element
     /// </summary>
@@ -72,6 +91,26 @@ public static partial class GuiRenderer
 
         public int ZOrder = -1;
 
+        /// <summary>
+        /// Runs the element's actions once per frame, in the order they were added, unless
+        /// overlays are paused. An action that has finished (IsActive) is passed over; a dirty
+        /// action holds the ones after it until it finishes, while a clean one lets the next
+        /// action run in the same frame.
+        /// </summary>
+        public void UpdateComponents()
+        {
+            if (OverlayBase.IsPaused) return;
+
+            for (int i = 0; i < Components.Count; i++)
+            {
+                if (Components[i].IsActive) continue;
+
+                Components[i].Refresh();
+
+                if (Components[i].IsDirty && !Components[i].IsActive) break;
+            }
+        }
+
     }
 
 
@@ -89,6 +128,14 @@ public static partial class GuiRenderer
         public int W() { return _W; }
 
         public int H() { return _H; }
+
+        public void X(int x) { _X = x; }
+
+        public void Y(int y) { _Y = y; }
+
+        public void W(int w) { _W = w; }
+
+        public void H(int h) { _H = h; }
     
     }
 
@@ -518,16 +565,16 @@ public static partial class GuiRenderer
     {
 
         GeometryBuilder.TintParameter.SetValue(tint.ToVector4());
-        GeometryBuilder.DiffuseMapParameter.SetValue(Assets.Font2.akx);
+        GeometryBuilder.DiffuseMapParameter.SetValue(Assets.Instance.Texture);
         GeometryBuilder.ActiveEffect.CommitChanges();
 
         // Folds the font's reference glyph width into the scale: every font metric below is
         // multiplied by this, so a caller's scale of 1 makes the entry at index zero exactly one
         // unit wide. With that entry 18 wide and scale 36, the result is 2.
-        scale = 1f / Assets.Font2.aky[0].Z * scale;
+        scale = 1f / Assets.Instance.Colors[0].Z * scale;
 
-        float texelWidth = 1f / Assets.Font2.akx.Width;
-        float texelHeight = 1f / Assets.Font2.akx.Height;
+        float texelWidth = 1f / Assets.Instance.Texture.Width;
+        float texelHeight = 1f / Assets.Instance.Texture.Height;
 
         float lineHeight = lineSpacing * scale;
         float lineY = 0f;
@@ -571,19 +618,19 @@ public static partial class GuiRenderer
 
             if (current == EndOfTextCode) break;
 
-            float glyphWidth = Assets.Font2.aky[current].Z * scale;
+            float glyphWidth = Assets.Instance.Colors[current].Z * scale;
             float advance = glyphWidth;
 
             // Kerning against the following character
-            if (Assets.Font2.ala[current] != null)
+            if (Assets.Instance.Passes[current] != null)
             {
-                for (int k = 0; k < Assets.Font2.ala[current].Count; k++)
+                for (int k = 0; k < Assets.Instance.Passes[current].Count; k++)
                 {
-                    if (Assets.Font2.ala[current][k].gs == next)
+                    if (Assets.Instance.Passes[current][k].Kind == next)
                     {
                         // Kerning narrows only the advance to the next glyph, not the glyph's own
                         // drawn width.
-                        advance -= Assets.Font2.ala[current][k].gt * scale;
+                        advance -= Assets.Instance.Passes[current][k].Index * scale;
                         break;
                     }
                 }
@@ -678,8 +725,8 @@ public static partial class GuiRenderer
             TextGlyph glyph = lineGlyphs[n];
             byte atlasIndex = glyph.AtlasIndex;
 
-            float baseline = Assets.Font2.akz[atlasIndex];
-            float glyphHeight = Assets.Font2.aky[atlasIndex].W * scale;
+            float baseline = Assets.Instance.Widths[atlasIndex];
+            float glyphHeight = Assets.Instance.Colors[atlasIndex].W * scale;
 
             // Places the glyph so that its lower edge sits on the line bottom, raised by its
             // scaled baseline offset.
@@ -688,10 +735,10 @@ public static partial class GuiRenderer
             float left = x + cursorX;
             float right = x + cursorX + glyph.GlyphWidth;
 
-            float u0 = Assets.Font2.aky[atlasIndex].X * texelWidth;
-            float u1 = (Assets.Font2.aky[atlasIndex].X + Assets.Font2.aky[atlasIndex].Z) * texelWidth;
-            float v0 = Assets.Font2.aky[atlasIndex].Y * texelHeight;
-            float v1 = (Assets.Font2.aky[atlasIndex].Y + Assets.Font2.aky[atlasIndex].W) * texelHeight;
+            float u0 = Assets.Instance.Colors[atlasIndex].X * texelWidth;
+            float u1 = (Assets.Instance.Colors[atlasIndex].X + Assets.Instance.Colors[atlasIndex].Z) * texelWidth;
+            float v0 = Assets.Instance.Colors[atlasIndex].Y * texelHeight;
+            float v1 = (Assets.Instance.Colors[atlasIndex].Y + Assets.Instance.Colors[atlasIndex].W) * texelHeight;
 
             SetGlyphVertex(vertexIndex++, left, top, u0, v0);
             SetGlyphVertex(vertexIndex++, right, top, u1, v0);

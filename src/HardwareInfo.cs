@@ -20,4 +20,25 @@ public static class HardwareInfo
 
         return null;
     }
+
+    /// <summary>
+    /// Identifies this machine's graphics adapter, to bind the licence file to it: the PNP device
+    /// id of the first video controller WMI enumerates. Where WMI is not implemented (Mono), the
+    /// machine name stands in for it, so the value is the same at every start.
+    /// </summary>
+    public static string GetGpuId()
+    {
+        try
+        {
+            ManagementObjectSearcher m_ManagementObjectSearcher = new ManagementObjectSearcher("SELECT PNPDeviceID FROM Win32_VideoController");
+            foreach (ManagementObject m_ManagementObject in m_ManagementObjectSearcher.Get())
+            {
+                return m_ManagementObject["PNPDeviceID"].ToString();
+            }
+        }
+        catch (System.NotImplementedException)
+        {
+        }
+        return System.Environment.MachineName;
+    }
 }

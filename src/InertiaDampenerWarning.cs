@@ -38,8 +38,8 @@ public sealed class InertiaDampenerWarning : GuiRenderer.GuiElement
 			float offX, offY;
 	
 			//Setx
-			this.X = GuiRenderer.AtlasEntries[Ele].anv() + X;
-			this.Y = GuiRenderer.AtlasEntries[Ele].anw() + Y;
+			this.X = GuiRenderer.AtlasEntries[Ele].X() + X;
+			this.Y = GuiRenderer.AtlasEntries[Ele].Y() + Y;
 			
 			//in pixels
 			offX = ((float)GameAssets.MonospacedFontTexture.Width / (float)16);

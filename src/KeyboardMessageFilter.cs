@@ -29,6 +29,16 @@ public sealed partial class KeyboardMessageFilter : IMessageFilter
 	protected static extern bool TranslateMessage(ref Message msg);
 	
 	
+	/// <summary>
+	/// Starts inactive and not paused, with an empty character queue and text buffer.
+	/// </summary>
+	public KeyboardMessageFilter()
+	{
+		SetEventQueue(new BufferList<CharEntry>(16));
+		SetTextBuffer(new StringBuilder());
+	}//fend
+	
+	
 	//ACCESSORS: setters and getters
 	
 	public bool GetActive()
@@ -273,4 +283,37 @@ public sealed partial class KeyboardMessageFilter : IMessageFilter
 
 		return false;
 	}
+}
+
+
+//Modifier keys held down, as flags
+[System.Flags]
+public enum GlyphInfo
+{
+	None = 0,
+	LeftButtonControl = 1,
+	RightButtonControl = 2,
+	LeftButtonAlt = 4,
+	RightButtonAlt = 8,
+	LeftButtonShift = 16,
+	RightButtonShift = 32,
+}
+
+//Win32 window messages the filter reads
+public enum WindowMessage
+{
+	WM_ACTIVATE = 0x0006,
+	WM_KEYDOWN = 0x0100,
+	WM_KEYUP = 0x0101,
+	WM_CHAR = 0x0102,
+	WM_SYSKEYDOWN = 0x0104,
+	WM_SYSKEYUP = 0x0105,
+}
+
+//Win32 virtual-key codes of the modifier keys
+public enum VirtualKey
+{
+	Shift = 0x10,
+	Control = 0x11,
+	Alt = 0x12,
 }

@@ -22,8 +22,8 @@ public sealed class LabelElement : GuiRenderer.GuiElement
 		if (ElementId != GuiRenderer.Element.None)
 		{
 			int par = (int)ElementId;
-			X = GuiRenderer.AtlasEntries[par].posX() + x;
-			Y = GuiRenderer.AtlasEntries[par].posY() + y;
+			X = GuiRenderer.AtlasEntries[par].X() + x;
+			Y = GuiRenderer.AtlasEntries[par].Y() + y;
 			float mWidth = GameAssets.MonospacedFontTexture.Width / 16f;
 			float mHeight = GameAssets.MonospacedFontTexture.Height / 16f;
 			// Each term reduces to Spacing rounded, so a 5-character text at spacing 16 gets Width
@@ -51,10 +51,10 @@ public sealed class LabelElement : GuiRenderer.GuiElement
 		if (ElementId != GuiRenderer.Element.None)
 		{
 			int par = (int)ElementId;
-			X = GuiRenderer.AtlasEntries[par].posX() + x;
-			Y = GuiRenderer.AtlasEntries[par].posY() + y;
-			Width = (width == 0 ? GuiRenderer.AtlasEntries[par].sizeX() : width);
-			Height = (height == 0 ? GuiRenderer.AtlasEntries[par].sizeY() : height);
+			X = GuiRenderer.AtlasEntries[par].X() + x;
+			Y = GuiRenderer.AtlasEntries[par].Y() + y;
+			Width = (width == 0 ? GuiRenderer.AtlasEntries[par].W() : width);
+			Height = (height == 0 ? GuiRenderer.AtlasEntries[par].H() : height);
 		}
 		else
 		{
@@ -79,10 +79,10 @@ public sealed class LabelElement : GuiRenderer.GuiElement
 		if (ElementId != GuiRenderer.Element.None)
 		{
 			int par = (int)ElementId;
-			X = GuiRenderer.AtlasEntries[par].posX() + x;
-			Y = GuiRenderer.AtlasEntries[par].posY() + y;
-			Width = (width == 0 ? GuiRenderer.AtlasEntries[par].sizeX() : width);
-			Height = (height == 0 ? GuiRenderer.AtlasEntries[par].sizeY() : height);
+			X = GuiRenderer.AtlasEntries[par].X() + x;
+			Y = GuiRenderer.AtlasEntries[par].Y() + y;
+			Width = (width == 0 ? GuiRenderer.AtlasEntries[par].W() : width);
+			Height = (height == 0 ? GuiRenderer.AtlasEntries[par].H() : height);
 		}
 		else
 		{
@@ -105,10 +105,10 @@ public sealed class LabelElement : GuiRenderer.GuiElement
 		if (ElementId != GuiRenderer.Element.None)
 		{
 			int par = (int)ElementId;
-			X = GuiRenderer.AtlasEntries[par].posX() + x;
-			Y = GuiRenderer.AtlasEntries[par].posY() + y;
-			Width = (width == 0 ? GuiRenderer.AtlasEntries[par].sizeX() : width);
-			Height = (height == 0 ? GuiRenderer.AtlasEntries[par].sizeY() : height);
+			X = GuiRenderer.AtlasEntries[par].X() + x;
+			Y = GuiRenderer.AtlasEntries[par].Y() + y;
+			Width = (width == 0 ? GuiRenderer.AtlasEntries[par].W() : width);
+			Height = (height == 0 ? GuiRenderer.AtlasEntries[par].H() : height);
 		}
 		else
 		{

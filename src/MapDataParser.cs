@@ -204,7 +204,7 @@ public static class MapDataParser
                     for (k = i; k + 3 < j_end; k++)
                     {
                         target.SolidType[i_ins_4, i_ins_5, i_ins_6] = read_data[k++];
-                        if (target.GetSolidData(target.SolidType[i_ins_4, i_ins_5, i_ins_6]).type == Solid.Type.Thruster)
+                        if ((Solid.Type)target.GetSolidData(target.SolidType[i_ins_4, i_ins_5, i_ins_6]).Kind == Solid.Type.Thruster)
                         {
                             target.Data.Thrusters.Add(new AlmeDor.Thruster(i_ins_4, -i_ins_5, i_ins_6));
                         }
@@ -238,8 +238,8 @@ public static class MapDataParser
             //Left
             if ((int)current_thrust.Position.X > 0)
             {
-                neighbour_id = Solid.DataList[target.Data.SolidData[target.SolidType[(int)current_thrust.Position.X - 1, -(int)current_thrust.Position.Y, (int)current_thrust.Position.Z]
-                    ].ID].type;
+                neighbour_id = (Solid.Type)Solid.DataList[target.Data.SolidData[target.SolidType[(int)current_thrust.Position.X - 1, -(int)current_thrust.Position.Y, (int)current_thrust.Position.Z]
+                    ].ID].Kind;
                 if (neighbour_id == Solid.Type.Destructable || neighbour_id == Solid.Type.Mineral)
                     current_thrust.Left_Active = true;
                 else
@@ -252,8 +252,8 @@ public static class MapDataParser
             //Right
             if ((int)current_thrust.Position.X < target.Voxels_X - 1)
             {
-                neighbour_id = Solid.DataList[target.Data.SolidData[target.SolidType[(int)current_thrust.Position.X + 1, -(int)current_thrust.Position.Y, (int)current_thrust.Position.Z]
-                    ].ID].type;
+                neighbour_id = (Solid.Type)Solid.DataList[target.Data.SolidData[target.SolidType[(int)current_thrust.Position.X + 1, -(int)current_thrust.Position.Y, (int)current_thrust.Position.Z]
+                    ].ID].Kind;
                 if (neighbour_id == Solid.Type.Destructable || neighbour_id == Solid.Type.Mineral)
                     current_thrust.Right_Active = true;
                 else
@@ -266,8 +266,8 @@ public static class MapDataParser
             //Forward
             if ((int)current_thrust.Position.Z > 0)
             {
-                neighbour_id = Solid.DataList[target.Data.SolidData[target.SolidType[(int)current_thrust.Position.X, -(int)current_thrust.Position.Y, (int)current_thrust.Position.Z - 1]
-                    ].ID].type;
+                neighbour_id = (Solid.Type)Solid.DataList[target.Data.SolidData[target.SolidType[(int)current_thrust.Position.X, -(int)current_thrust.Position.Y, (int)current_thrust.Position.Z - 1]
+                    ].ID].Kind;
                 if (neighbour_id == Solid.Type.Destructable || neighbour_id == Solid.Type.Mineral)
                     current_thrust.Forward_Active = true;
                 else
@@ -280,8 +280,8 @@ public static class MapDataParser
             //Backward
             if ((int)current_thrust.Position.Z < target.Voxels_Z - 1)
             {
-                neighbour_id = Solid.DataList[target.Data.SolidData[target.SolidType[(int)current_thrust.Position.X, -(int)current_thrust.Position.Y, (int)current_thrust.Position.Z + 1]
-                    ].ID].type;
+                neighbour_id = (Solid.Type)Solid.DataList[target.Data.SolidData[target.SolidType[(int)current_thrust.Position.X, -(int)current_thrust.Position.Y, (int)current_thrust.Position.Z + 1]
+                    ].ID].Kind;
                 if (neighbour_id == Solid.Type.Destructable || neighbour_id == Solid.Type.Mineral)
                     current_thrust.Backward_Active = true;
                 else
@@ -294,8 +294,8 @@ public static class MapDataParser
             //Up
             if ((int)-current_thrust.Position.Y > 0)
             {
-                neighbour_id = Solid.DataList[target.Data.SolidData[target.SolidType[(int)current_thrust.Position.X, -(int)current_thrust.Position.Y - 1, (int)current_thrust.Position.Z]
-                    ].ID].type;
+                neighbour_id = (Solid.Type)Solid.DataList[target.Data.SolidData[target.SolidType[(int)current_thrust.Position.X, -(int)current_thrust.Position.Y - 1, (int)current_thrust.Position.Z]
+                    ].ID].Kind;
                 if (neighbour_id == Solid.Type.Destructable || neighbour_id == Solid.Type.Mineral)
                     current_thrust.Up_Active = true;
                 else
@@ -308,8 +308,8 @@ public static class MapDataParser
             //Down
             if ((int)-current_thrust.Position.Y < target.Voxels_Y - 1)
             {
-                neighbour_id = Solid.DataList[target.Data.SolidData[target.SolidType[(int)current_thrust.Position.X, -(int)current_thrust.Position.Y + 1, (int)current_thrust.Position.Z]
-                    ].ID].type;
+                neighbour_id = (Solid.Type)Solid.DataList[target.Data.SolidData[target.SolidType[(int)current_thrust.Position.X, -(int)current_thrust.Position.Y + 1, (int)current_thrust.Position.Z]
+                    ].ID].Kind;
                 if (neighbour_id == Solid.Type.Destructable || neighbour_id == Solid.Type.Mineral)
                     current_thrust.Down_Active = true;
                 else

@@ -46,10 +46,10 @@ public sealed class MenuButton : GuiRenderer.GuiElement {
 		// None needs a matching entry there.
 		if (ElementId != GuiRenderer.Element.None) {
 			r = (int)ElementId;
-			this.X = x + GuiRenderer.AtlasEntries[r].anv();
-			this.Y = y + GuiRenderer.AtlasEntries[r].anw();
-			this.Width = width == 0 ? GuiRenderer.AtlasEntries[r].anx() : width;
-			this.Height = height == 0 ? GuiRenderer.AtlasEntries[r].any() : height;
+			this.X = x + GuiRenderer.AtlasEntries[r].X();
+			this.Y = y + GuiRenderer.AtlasEntries[r].Y();
+			this.Width = width == 0 ? GuiRenderer.AtlasEntries[r].W() : width;
+			this.Height = height == 0 ? GuiRenderer.AtlasEntries[r].H() : height;
 		}
 		else {
 			this.X = x;

@@ -83,7 +83,7 @@ public sealed class MenuScreen : Visor
         for (int i = 0; i < this.Items.Count; i++)
         {
             this.Items[i].Update();
-            this.Items[i].Animate();
+            this.Items[i].UpdateComponents();
             if (this.Items[i].IsHighlighted)
             {
                 this.Items.RemoveAt(i);

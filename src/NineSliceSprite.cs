@@ -18,12 +18,12 @@ public sealed class NineSliceSprite : GuiRenderer.GuiElement
         if (this.ElementId != GuiRenderer.Element.None)
         {
             var E = (int) this.ElementId;
-            X = GuiRenderer.AtlasEntries[E].GetDX() + _X;
-            Y = GuiRenderer.AtlasEntries[E].GetDY() + _Y;
+            X = GuiRenderer.AtlasEntries[E].X() + _X;
+            Y = GuiRenderer.AtlasEntries[E].Y() + _Y;
             // A zero size means "use the atlas size"; any nonzero value, negative included, is
             // kept as given.
-            this.Width  = Width  == 0 ? GuiRenderer.AtlasEntries[E].GetWidth()  : Width;
-            this.Height = Height == 0 ? GuiRenderer.AtlasEntries[E].GetHeight() : Height;
+            this.Width  = Width  == 0 ? GuiRenderer.AtlasEntries[E].W()  : Width;
+            this.Height = Height == 0 ? GuiRenderer.AtlasEntries[E].H() : Height;
         }
         else
         {

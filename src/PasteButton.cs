@@ -41,12 +41,12 @@ public sealed class PasteButton : GuiRenderer.GuiElement
         if (this.ElementId != GuiRenderer.Element.None)
         {
             int element_ = (int)this.ElementId;
-            this.X = GuiRenderer.AtlasEntries[element_].AbsoluteX() + x;
-            this.Y = GuiRenderer.AtlasEntries[element_].AbsoluteY() + y;
+            this.X = GuiRenderer.AtlasEntries[element_].X() + x;
+            this.Y = GuiRenderer.AtlasEntries[element_].Y() + y;
             // A width or height of 0 means the size is taken from the atlas entry instead; the
             // position is always offset from the entry's absolute origin.
-            this.Width = width == 0 ? GuiRenderer.AtlasEntries[element_].AbsoluteWidth() : width;
-            this.Height = height == 0 ? GuiRenderer.AtlasEntries[element_].AbsoluteHeight() : height;
+            this.Width = width == 0 ? GuiRenderer.AtlasEntries[element_].W() : width;
+            this.Height = height == 0 ? GuiRenderer.AtlasEntries[element_].H() : height;
         }
         else
         {

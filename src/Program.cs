@@ -57,8 +57,9 @@ public sealed class BlockadeGame : Game
     private static bool reinitializeLoad = true;
     protected override void Initialize()
     {
-        InputManager.Bindings.SetKeyboardEnabled(true);
-        InputManager.Bindings.SetMouseEnabled(true);
+        Application.AddMessageFilter(InputManager.Bindings);
+        InputManager.Bindings.SetActive(true);
+        InputManager.Bindings.SetPaused(true);
         IsMouseVisible = true; // Enables Mouse Pointer to be visible
 
         Graphics.SynchronizeWithVerticalRetrace = true;
@@ -104,7 +105,7 @@ public sealed class BlockadeGame : Game
 
         GameAssets.Initialize(GraphicsDevice);
         GameAssets.LoadContent(Content);
-        Assets.Load();
+        Assets.Initialize();
         GeometryBuilder.Initialize(GraphicsDevice, Content);
         FileUtil.LoadSettings();
 
@@ -133,7 +134,7 @@ public sealed class BlockadeGame : Game
             this.Exit();
 
         Cleanup.Process();
-        if (GamePad.GetState(PlayerIndex.One).Buttons.Back == ButtonState.Pressed)
+        if (GamePad.GetState(PlayerIndex.One).Buttons.Back == Microsoft.Xna.Framework.Input.ButtonState.Pressed)
             this.Exit(); // All ways to quit program
     }
     protected override void Draw(GameTime gameTime)
@@ -145,7 +146,7 @@ public sealed class BlockadeGame : Game
         if (BlockadeGame.WindowActive == true)
         {
             WorldSetup.Update2();
-            InputManager.Bindings.GetActive().Poll();
+            InputManager.Bindings.GetEventQueue().Clear();
         }
         else
             PressedKeys = CurrentKeyboard.GetPressedKeys();

@@ -228,8 +228,8 @@ public sealed class PropertyBrowserForm : Form
             __XML.WriteAttributeString("X", __Tmp = GuiRenderer.AtlasEntries[i].X().ToString());
             __XML.WriteAttributeString("Y", __Tmp = GuiRenderer.AtlasEntries[i].Y().ToString());
 
-            __XML.WriteAttributeString("Width", __Tmp = GuiRenderer.AtlasEntries[i].Width().ToString());
-            __XML.WriteAttributeString("Height", __Tmp = GuiRenderer.AtlasEntries[i].Height().ToString());
+            __XML.WriteAttributeString("Width", __Tmp = GuiRenderer.AtlasEntries[i].W().ToString());
+            __XML.WriteAttributeString("Height", __Tmp = GuiRenderer.AtlasEntries[i].H().ToString());
 
             __XML.WriteEndElement();
         }
@@ -268,8 +268,8 @@ public sealed class PropertyBrowserForm : Form
                 // Convert.ToInt32 throw. Entries already applied before the failure stay changed.
                 GuiRenderer.AtlasEntries[element].X(Convert.ToInt32(childnode.Attributes.GetNamedItem("X").InnerText));
                 GuiRenderer.AtlasEntries[element].Y(Convert.ToInt32(childnode.Attributes.GetNamedItem("Y").InnerText));
-                GuiRenderer.AtlasEntries[element].Width(Convert.ToInt32(childnode.Attributes.GetNamedItem("Width").InnerText));
-                GuiRenderer.AtlasEntries[element].Height(Convert.ToInt32(childnode.Attributes.GetNamedItem("Height").InnerText));
+                GuiRenderer.AtlasEntries[element].W(Convert.ToInt32(childnode.Attributes.GetNamedItem("Width").InnerText));
+                GuiRenderer.AtlasEntries[element].H(Convert.ToInt32(childnode.Attributes.GetNamedItem("Height").InnerText));
 
                 element++;
             }

@@ -78,7 +78,7 @@ public sealed class RegistrationScreen : Visor
         for (int i = 0; i < Items.Count; i++)
         {
             Items[i].Update();
-            Items[i].auc();
+            Items[i].UpdateComponents();
             if (Items[i].IsHighlighted)
             {
                 Items.RemoveAt(i);

@@ -30,8 +30,8 @@ public sealed class ScorePanel : GuiRenderer.GuiElement
         {
             int m_Integer = (int)ElementId;
             
-            X = GuiRenderer.AtlasEntries[m_Integer].GetXStandard() + startX;
-            Y = GuiRenderer.AtlasEntries[m_Integer].GetYStandard() + startY;
+            X = GuiRenderer.AtlasEntries[m_Integer].X() + startX;
+            Y = GuiRenderer.AtlasEntries[m_Integer].Y() + startY;
             float cellWidth = GameAssets.MonospacedFontTexture.Width / 16f;
             float cellHeight = GameAssets.MonospacedFontTexture.Height / 16f;
 

@@ -63,10 +63,10 @@ public sealed class TextField : GuiRenderer.GuiElement
         if (ElementId != GuiRenderer.Element.None)
         {
             int ui_elem = ((int)ElementId);
-            X = GuiRenderer.AtlasEntries[ui_elem].GetOffsetX() + x;
-            Y = GuiRenderer.AtlasEntries[ui_elem].GetOffsetY() + y;
-            Width = (width == 0) ? GuiRenderer.AtlasEntries[ui_elem].GetDefaultWidth() : width;
-            Height = (height == 0) ? GuiRenderer.AtlasEntries[ui_elem].GetDefaultHeight() : height;
+            X = GuiRenderer.AtlasEntries[ui_elem].X() + x;
+            Y = GuiRenderer.AtlasEntries[ui_elem].Y() + y;
+            Width = (width == 0) ? GuiRenderer.AtlasEntries[ui_elem].W() : width;
+            Height = (height == 0) ? GuiRenderer.AtlasEntries[ui_elem].H() : height;
         }
         else
         {
@@ -127,15 +127,15 @@ public sealed class TextField : GuiRenderer.GuiElement
         {
             // No characters this frame means every key was released, so unicode_last is cleared
             // and the same key may be typed again next frame.
-            if (InputManager.Bindings.GetCharacters().Count() == 0)
+            if (InputManager.Bindings.GetEventQueue().GetCount() == 0)
             {
                 unicode_last = 0;
                 return;
             }
 
-            for (int i = 0; i < InputManager.Bindings.GetCharacters().Count(); i++)
+            for (int i = 0; i < InputManager.Bindings.GetEventQueue().GetCount(); i++)
             {
-                CharEntry key = InputManager.Bindings.GetCharacters().Items[i];
+                CharEntry key = InputManager.Bindings.GetEventQueue().Items[i];
 
                 int unicode = key.Symbol;
 
@@ -149,7 +149,7 @@ public sealed class TextField : GuiRenderer.GuiElement
 
                 // With Control, V replaces the whole text with the clipboard rather than
                 // inserting, and MaxLength is not applied to pasted text.
-                if (key.Glyph == GlyphInfo.LeftControl || key.Glyph == GlyphInfo.RightControl)
+                if (key.Glyph == GlyphInfo.LeftButtonControl || key.Glyph == GlyphInfo.RightButtonControl)
                 {
                     if (key.Symbol == 'V')
                     {

@@ -58,7 +58,7 @@ public static class TextureFactory2
         for (int i = 0; i < Asset.Data.SolidData.Length; i++)
         {
             // The name of the texture to look for
-            filename = BlockadeGame.CurrentDirectory + "\\" + Solid.DataList[Asset.Data.SolidData[i].ID].Texture;
+            filename = BlockadeGame.CurrentDirectory + "\\" + Solid.DataList[Asset.Data.SolidData[i].ID].Description;
             // Entries that aren't ".png" or whose file is missing are skipped without a message.
             // Their Left/Top/Right/Bottom keep whatever values they had, and they take up no atlas
             // slot.
@@ -335,7 +335,7 @@ public static class TextureFactory2
             // The UVs are computed before the overflow checks, so a sprite that causes a wrap
             // keeps coordinates from the row it was first placed in.
             textures[currentLine].OffsetY = currentHeight * texelHeight;
-            textures[currentLine].Right = (currentWidth + textures[currentLine].Texture.Width) * texelWidth;
+            textures[currentLine].Scale = (currentWidth + textures[currentLine].Texture.Width) * texelWidth;
             textures[currentLine].Alpha = (currentHeight + textures[currentLine].Texture.Height) * texelHeight;
 
             // Manage the values for the next pixel

@@ -17,8 +17,8 @@ public sealed class ReleaseNotice : GuiRenderer.GuiElement
         if (ElementId != GuiRenderer.Element.None)
         {
             int index = (int)ElementId;
-            X = GuiRenderer.AtlasEntries[index].Update_x() + Shift_x;
-            Y = GuiRenderer.AtlasEntries[index].Update_y() + Shift_y;
+            X = GuiRenderer.AtlasEntries[index].X() + Shift_x;
+            Y = GuiRenderer.AtlasEntries[index].Y() + Shift_y;
         }
         else
         {
@@ -64,8 +64,8 @@ public sealed class LiteBadge : GuiRenderer.GuiElement
         if (ElementId != GuiRenderer.Element.None)
         {
             int index = (int)ElementId;
-            X = GuiRenderer.AtlasEntries[index].Update_x() + Shift_x;
-            Y = GuiRenderer.AtlasEntries[index].Update_y() + Shift_y;
+            X = GuiRenderer.AtlasEntries[index].X() + Shift_x;
+            Y = GuiRenderer.AtlasEntries[index].Y() + Shift_y;
             Width = 9999;
             Height = 9999;
         }

@@ -45,10 +45,10 @@ public sealed class WebsiteLink : GuiRenderer.GuiElement
 		if (ElementId != GuiRenderer.Element.None)
 		{
 			eleInt = (int)ElementId;
-			X = GuiRenderer.AtlasEntries[eleInt].GetLeft() + left;
-			Y = GuiRenderer.AtlasEntries[eleInt].GetTop() + top;
-			Width = width == 0 ? GuiRenderer.AtlasEntries[eleInt].GetWidth(): width;
-			Height = height == 0 ? GuiRenderer.AtlasEntries[eleInt].GetHeight(): height;
+			X = GuiRenderer.AtlasEntries[eleInt].X() + left;
+			Y = GuiRenderer.AtlasEntries[eleInt].Y() + top;
+			Width = width == 0 ? GuiRenderer.AtlasEntries[eleInt].W(): width;
+			Height = height == 0 ? GuiRenderer.AtlasEntries[eleInt].H(): height;
 		}
 		else
 		{

@@ -1309,7 +1309,7 @@ public static class WorldSetup
     {
         // Physics and input run before any entity update, and UpdateScheduler runs after all of
         // them. Moving these calls changes which frame's state the entities see.
-        Physics.Update();
+        Physics.UpdateTracks();
         InputManager.Update();
 
         if (AlmeDor.Entity.List.Count > 0)

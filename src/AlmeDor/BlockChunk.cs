@@ -336,18 +336,18 @@ namespace AlmeDor
                         // The voxel's solid-type value indexes the entity's SolidData palette, and
                         // that entry's ID indexes the global Solid.DataList.
                         Solid so = Entity.Data.SolidData[(int)Entity.SolidType[posX, posY, posZ]];
-                        byte type_this = Solid.DataList[so.ID].asv;
-                        // Voxels whose asv is 0 or 9 get no faces at all.
+                        byte type_this = Solid.DataList[so.ID].Kind;
+                        // Voxels whose Kind is 0 or 9 get no faces at all.
                         if (type_this != 0 && type_this != 9)
                         {
                             byte type_next;
-                            // A face is emitted only when the neighbour's asv is 0 or 9. At the
+                            // A face is emitted only when the neighbour's Kind is 0 or 9. At the
                             // entity edge the neighbour counts as 9, so outer faces are always
                             // drawn. The check uses whole-entity bounds, not chunk bounds, so
                             // faces between two chunks are culled when both voxels are filled.
                             if (posX > 0)
                             {
-                                type_next = Solid.DataList[Entity.Data.SolidData[(int)Entity.SolidType[posX - 1, posY, posZ]].ID].asv;
+                                type_next = Solid.DataList[Entity.Data.SolidData[(int)Entity.SolidType[posX - 1, posY, posZ]].ID].Kind;
                             }
                             else { type_next = 9; }
                             if (type_next == 0 || type_next == 9)
@@ -392,7 +392,7 @@ namespace AlmeDor
                             }
                             if (posX < Entity.Voxels_X - 1)
                             {
-                                type_next = Solid.DataList[Entity.Data.SolidData[(int)Entity.SolidType[posX + 1, posY, posZ]].ID].asv;
+                                type_next = Solid.DataList[Entity.Data.SolidData[(int)Entity.SolidType[posX + 1, posY, posZ]].ID].Kind;
                             }
                             else { type_next = 9; }
                             if (type_next == 0 || type_next == 9)
@@ -431,7 +431,7 @@ namespace AlmeDor
                             // in XNA.
                             if (posZ > 0)
                             {
-                                type_next = Solid.DataList[Entity.Data.SolidData[(int)Entity.SolidType[posX, posY, posZ - 1]].ID].asv;
+                                type_next = Solid.DataList[Entity.Data.SolidData[(int)Entity.SolidType[posX, posY, posZ - 1]].ID].Kind;
                             }
                             else { type_next = 9; }
                             if (type_next == 0 || type_next == 9)
@@ -466,7 +466,7 @@ namespace AlmeDor
                             }
                             if (posZ < Entity.Voxels_Z - 1)
                             {
-                                type_next = Solid.DataList[Entity.Data.SolidData[(int)Entity.SolidType[posX, posY, posZ + 1]].ID].asv;
+                                type_next = Solid.DataList[Entity.Data.SolidData[(int)Entity.SolidType[posX, posY, posZ + 1]].ID].Kind;
                             }
                             else { type_next = 9; }
                             if (type_next == 0 || type_next == 9)
@@ -501,7 +501,7 @@ namespace AlmeDor
                             }
                             if (posY > 0)
                             {
-                                type_next = Solid.DataList[Entity.Data.SolidData[(int)Entity.SolidType[posX, posY - 1, posZ]].ID].asv;
+                                type_next = Solid.DataList[Entity.Data.SolidData[(int)Entity.SolidType[posX, posY - 1, posZ]].ID].Kind;
                             }
                             else { type_next = 9; }
                             if (type_next == 0 || type_next == 9)
@@ -574,7 +574,7 @@ namespace AlmeDor
                             // voxel, so it decides whether the Down face is drawn.
                             if (posY < Entity.Voxels_Y - 1)
                             {
-                                type_next = Solid.DataList[Entity.Data.SolidData[(int)Entity.SolidType[posX, posY + 1, posZ]].ID].asv;
+                                type_next = Solid.DataList[Entity.Data.SolidData[(int)Entity.SolidType[posX, posY + 1, posZ]].ID].Kind;
                             }
                             else { type_next = 9; }
                             if (type_next == 0 || type_next == 9)

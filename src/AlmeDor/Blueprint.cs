@@ -98,8 +98,8 @@ namespace AlmeDor
             int i = 0;
             do
             {
-                byte n = Solid.DataList[e.Data.SolidData[i].ID].asv;
-                // Copying stops at the first entry whose asv is 9 or 8. Entries after it are not
+                byte n = Solid.DataList[e.Data.SolidData[i].ID].Kind;
+                // Copying stops at the first entry whose Kind is 9 or 8. Entries after it are not
                 // copied, even if they come before the end of the array.
                 if (n == 9 || n == 8)
                 {
@@ -114,9 +114,9 @@ namespace AlmeDor
             i = 0;
             do
             {
-                // Same rule for liquids: copying stops at the first asq of 6 or 5, and an empty
+                // Same rule for liquids: copying stops at the first Code of 6 or 5, and an empty
                 // array throws.
-                byte n = Liquid.DataList[e.Data.LiquidData[i].ID].asq;
+                byte n = Liquid.DataList[e.Data.LiquidData[i].ID].Code;
                 if (n == 6 || n == 5)
                 {
                     break;
@@ -130,9 +130,9 @@ namespace AlmeDor
             i = 0;
             do
             {
-                // Same rule for gases: copying stops at the first asn of 3 or 2, and an empty
+                // Same rule for gases: copying stops at the first Code of 3 or 2, and an empty
                 // array throws.
-                byte n = Gas.DataList[e.Data.GasData[i].ID].asn;
+                byte n = Gas.DataList[e.Data.GasData[i].ID].Code;
                 if (n == 3 || n == 2)
                 {
                     break;

@@ -1,7 +1,7 @@
 namespace AlmeDor
 {
-	using Controllers;
-	using Controllers.Navigation;
+	using static Controllers;
+	using static Controllers.Navigation;
 	using AlmeDor.Entities.Control;
 	using System.Collections.Generic;
 	using System.Windows.Forms;
@@ -172,7 +172,7 @@ namespace AlmeDor
 		{
 			// When the player is inside this entity, is a piloting Human and is holding Brake, the
 			// InertiaDampen setting is inverted. In every other case the setting applies as it is.
-			bool inputEnabled = UpdateScheduler.Players[0].InsideEntity == this && UpdateScheduler.Players[0].aiz != null && UpdateScheduler.Players[0].aiz.GetType() == typeof(Human) && ((Human)UpdateScheduler.Players[0].aiz).Piloting && UpdateScheduler.Players[0].aja.Brake.Pressing ? !InertiaDampen : InertiaDampen;
+			bool inputEnabled = UpdateScheduler.Players[0].InsideEntity == this && UpdateScheduler.Players[0].Model != null && UpdateScheduler.Players[0].Model.GetType() == typeof(Human) && ((Human)UpdateScheduler.Players[0].Model).Piloting && UpdateScheduler.Players[0].Controls.Brake.Pressing ? !InertiaDampen : InertiaDampen;
 
 			if (inputEnabled)
 			{
@@ -482,13 +482,13 @@ namespace AlmeDor
 			// X, Y and Z. The return skips the neighbour thruster updates.
 			if (Mass_CYU == 0 && UpdateScheduler.Players[0].InsideEntity == this)
 			{
-				if (UpdateScheduler.Players[0].aiz != null)
+				if (UpdateScheduler.Players[0].Model != null)
 				{
-					UpdateScheduler.Players[0].aiz.Owner = null;
-					UpdateScheduler.Players[0].InsideEntity.Data.Objects.Remove(UpdateScheduler.Players[0].aiz);
-					UpdateScheduler.Players[0].aiz.Heading = (float)X;
-					UpdateScheduler.Players[0].aiz.Speed = (float)Y;
-					UpdateScheduler.Players[0].aiz.Mass = (float)Z;
+					UpdateScheduler.Players[0].Model.Owner = null;
+					UpdateScheduler.Players[0].InsideEntity.Data.Objects.Remove(UpdateScheduler.Players[0].Model);
+					UpdateScheduler.Players[0].Model.Heading = (float)X;
+					UpdateScheduler.Players[0].Model.Speed = (float)Y;
+					UpdateScheduler.Players[0].Model.Mass = (float)Z;
 				}
 				WorldSetup.RemoveEntity(this);
 				UpdateScheduler.Players[0].InsideEntity = null;

@@ -4,8 +4,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
-using Microsoft.Xna.Framework.Media;
 
 namespace AlmeDor
 {
@@ -30,7 +28,7 @@ namespace AlmeDor
         /// </summary>
         public BlockChunk[, ,] Chunk;
 
-        public List<EntityObject> Objects = new List<EntityObject>();
+        public List<ActorBase> Objects = new List<ActorBase>();
         public List<Thruster> Thrusters = new List<Thruster>();
 
         public Solid[] SolidData;

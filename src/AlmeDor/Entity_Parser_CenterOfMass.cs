@@ -17,7 +17,7 @@ namespace AlmeDor
         /// Scan buffer sized to every voxel. While Active is false, the voxels from Complete up to
         /// Count are this parser's to process.
         /// </summary>
-        private VoxelScanBuffer P;
+        private FocusState P;
         private Vector3 COM;
         private double Mass = 0;
         /// <summary>
@@ -38,8 +38,8 @@ namespace AlmeDor
         {
             E = e;
             // One work item per voxel, so Total equals Voxels_X * Voxels_Y * Voxels_Z.
-            P = new VoxelScanBuffer(E.Voxels_X * E.Voxels_Y * E.Voxels_Z);
-            ParserRegistry.List.Add(P);
+            P = new FocusState(E.Voxels_X * E.Voxels_Y * E.Voxels_Z);
+            Physics.Tracks.Add(P);
 
             COM = Vector3.Zero;
             Mass = 0;
@@ -58,20 +58,20 @@ namespace AlmeDor
         public void Update()
         {
             // Nothing to do until the scheduler has granted a slice beyond what is already done.
-            if (P != null && P.Active == false && P.Count > P.Complete)
+            if (P != null && P.IsEnabled == false && P.Row > P.Column)
             {
-                for (int i = P.Complete; i < P.Count; i++)
+                for (int i = P.Column; i < P.Row; i++)
                 {
                     //Add to Center of Mass
-                    Weight = Solid.DataList[E.Data.SolidData[(int)E.SolidType[Parser_Iterator_X, Parser_Iterator_Y, Parser_Iterator_Z]].ID].Density;
+                    Weight = Solid.DataList[E.Data.SolidData[(int)E.SolidType[Parser_Iterator_X, Parser_Iterator_Y, Parser_Iterator_Z]].ID].Hardness;
                     COM += new Vector3(Parser_Iterator_X, Parser_Iterator_Y, Parser_Iterator_Z) * Weight;
                     Mass += Weight;
 
 
                     //Record Edge Counts and Discriminators
                     #region Solid Type is Solid
-                    if (Solid.DataList[E.Data.SolidData[(int)E.SolidType[Parser_Iterator_X, Parser_Iterator_Y, Parser_Iterator_Z]].ID].Discriminator != 9
-                        && Solid.DataList[E.Data.SolidData[(int)E.SolidType[Parser_Iterator_X, Parser_Iterator_Y, Parser_Iterator_Z]].ID].Discriminator != 0)
+                    if (Solid.DataList[E.Data.SolidData[(int)E.SolidType[Parser_Iterator_X, Parser_Iterator_Y, Parser_Iterator_Z]].ID].Kind != 9
+                        && Solid.DataList[E.Data.SolidData[(int)E.SolidType[Parser_Iterator_X, Parser_Iterator_Y, Parser_Iterator_Z]].ID].Kind != 0)
                     {
                         #region Does X Edge
                         // A strictly lower index starts a new minimum with a count of 1. An equal
@@ -166,10 +166,10 @@ namespace AlmeDor
                 }
 
                 // Hands the buffer back to the scheduler until it grants the next slice.
-                P.Active = true;
+                P.IsEnabled = true;
 
                 // Only once every voxel has been visited are the sums turned into results.
-                if (P.Count == P.Total)
+                if (P.Row == P.Index)
                 {
                     Parser_Iterator_X = 0;
                     Parser_Iterator_Y = 0;
@@ -219,7 +219,7 @@ namespace AlmeDor
 
 
                     //Finishing Tasks
-                    ParserRegistry.List.Remove(P);
+                    Physics.Tracks.Remove(P);
                     // The buffer is dropped once done, so later Update calls do nothing until
                     // Reset registers a new one.
                     P = null;
@@ -269,14 +269,14 @@ namespace AlmeDor
 
             if (P != null)
             {
-                P.Count = 0;
-                P.Complete = 0;
-                P.Active = true;
+                P.Row = 0;
+                P.Column = 0;
+                P.IsEnabled = true;
             }
             else
             {
-                P = new VoxelScanBuffer(E.Voxels_X * E.Voxels_Y * E.Voxels_Z);
-                ParserRegistry.List.Add(P);
+                P = new FocusState(E.Voxels_X * E.Voxels_Y * E.Voxels_Z);
+                Physics.Tracks.Add(P);
             }
         }
 
@@ -287,7 +287,7 @@ namespace AlmeDor
         public void Dispose()
         {
             E = null;
-            ParserRegistry.List.Remove(P);
+            Physics.Tracks.Remove(P);
             P = null;
         }
     }

@@ -11,7 +11,7 @@ namespace AlmeDor
     public class Entity_Parser_EdgeCount_West
     {
         private Entity E;
-        private VoxelScanBuffer P;
+        private FocusState P;
         private int Parser_Iterator_X, Parser_Iterator_Y = 0, Parser_Iterator_Z = 0,
             EdgeCount = 0;
 
@@ -23,20 +23,20 @@ namespace AlmeDor
             Parser_Iterator_X = E.Solid_West;
 
             // One work item per cell of the Y/Z plane.
-            P = new VoxelScanBuffer(E.Voxels_Y * E.Voxels_Z);
-            ParserRegistry.List.Add(P);
+            P = new FocusState(E.Voxels_Y * E.Voxels_Z);
+            Physics.Tracks.Add(P);
         }
 
         public void Update()
         {
-            if (P != null && P.Active == false && P.Count > P.Complete)
+            if (P != null && P.IsEnabled == false && P.Row > P.Column)
             {
-                for (int i = P.Complete; i < P.Count; i++)
+                for (int i = P.Column; i < P.Row; i++)
                 {
                     //If there is a Solid at this layer
                     #region Solid Type is Solid
-                    if (Solid.DataList[E.Data.SolidData[(int)E.SolidType[Parser_Iterator_X, Parser_Iterator_Y, Parser_Iterator_Z]].ID].Discriminator != 9
-                        && Solid.DataList[E.Data.SolidData[(int)E.SolidType[Parser_Iterator_X, Parser_Iterator_Y, Parser_Iterator_Z]].ID].Discriminator != 0)
+                    if (Solid.DataList[E.Data.SolidData[(int)E.SolidType[Parser_Iterator_X, Parser_Iterator_Y, Parser_Iterator_Z]].ID].Kind != 9
+                        && Solid.DataList[E.Data.SolidData[(int)E.SolidType[Parser_Iterator_X, Parser_Iterator_Y, Parser_Iterator_Z]].ID].Kind != 0)
                     {
                         //Count this Solid on the edge
                         EdgeCount++;
@@ -63,9 +63,9 @@ namespace AlmeDor
                     #endregion
                 }
 
-                P.Active = true;
+                P.IsEnabled = true;
 
-                if (P.Count == P.Total)
+                if (P.Row == P.Index)
                 {
                     Parser_Iterator_X = 0;
                     Parser_Iterator_Y = 0;
@@ -75,7 +75,7 @@ namespace AlmeDor
                     if (EdgeCount > 0)
                     {
                         E.Data.Solid_WestCount = EdgeCount;
-                        ParserRegistry.List.Remove(P);
+                        Physics.Tracks.Remove(P);
                         P = null;
                     }
                     else
@@ -105,14 +105,14 @@ namespace AlmeDor
 
             if (P != null)
             {
-                P.Count = 0;
-                P.Complete = 0;
-                P.Active = true;
+                P.Row = 0;
+                P.Column = 0;
+                P.IsEnabled = true;
             }
             else
             {
-                P = new VoxelScanBuffer(E.Voxels_Y * E.Voxels_Z);
-                ParserRegistry.List.Add(P);
+                P = new FocusState(E.Voxels_Y * E.Voxels_Z);
+                Physics.Tracks.Add(P);
             }
 
         }
@@ -124,7 +124,7 @@ namespace AlmeDor
         {
             if (P != null)
             {
-                ParserRegistry.List.Remove(P);
+                Physics.Tracks.Remove(P);
                 P = null;
             }
             
@@ -133,7 +133,7 @@ namespace AlmeDor
         public void Dispose()
         {
             E = null;
-            ParserRegistry.List.Remove(P);
+            Physics.Tracks.Remove(P);
             P = null;
         }
     }

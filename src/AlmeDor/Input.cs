@@ -26,5 +26,15 @@ namespace AlmeDor
         /// Defines Which Interaction the Control Unit is
         /// </summary>
         public byte Type = 0;
+
+        /// <summary>
+        /// Mouse Buttons a PressInput Reads
+        /// </summary>
+        public enum ButtonIndex
+        {
+            LEFT,
+            RIGHT,
+            MIDDLE,
+        }
     }
 }

@@ -5,7 +5,6 @@ using Microsoft.Xna.Framework.Graphics;
 using AlmeDor.UI;
 using AlmeDor.Cursors;
 using AlmeDor.Entities;
-using AlmeDor.Entities.Ships;
 
 namespace AlmeDor
 {
@@ -183,14 +182,14 @@ namespace AlmeDor
             // Boost and Brake share LeftShift in the human set, so both read the same key state.
             cih.Boost = KeyInput.Create(p.Priority, Keys.LeftShift);
             cih.Brake = KeyInput.Create(p.Priority, Keys.LeftShift);
-            cih.Turn_Left = FireInput.Create(p.Priority, FireInput.FireMode.Turn_Left, 0.5f);
-            cih.Turn_Right = FireInput.Create(p.Priority, FireInput.FireMode.Turn_Right, 0.5f);
-            cih.Look_Up = FireInput.Create(p.Priority, FireInput.FireMode.Look_Up, 0.5f);
-            cih.Look_Down = FireInput.Create(p.Priority, FireInput.FireMode.Look_Down, 0.5f);
+            cih.Turn_Left = FireInput.Create(p.Priority, FireInput.FireMode.NEG_X, 0.5f);
+            cih.Turn_Right = FireInput.Create(p.Priority, FireInput.FireMode.POS_X, 0.5f);
+            cih.Look_Up = FireInput.Create(p.Priority, FireInput.FireMode.NEG_Y, 0.5f);
+            cih.Look_Down = FireInput.Create(p.Priority, FireInput.FireMode.POS_Y, 0.5f);
             cih.Roll_Left = KeyInput.Create(p.Priority, Keys.Q);
             cih.Roll_Right = KeyInput.Create(p.Priority, Keys.E);
-            cih.Action1 = PressInput.Create(p.Priority, Input.ButtonIndex.LeftButton);
-            cih.Action2 = PressInput.Create(p.Priority, Input.ButtonIndex.RightButton);
+            cih.Action1 = PressInput.Create(p.Priority, Input.ButtonIndex.LEFT);
+            cih.Action2 = PressInput.Create(p.Priority, Input.ButtonIndex.RIGHT);
             cih.Action3 = KeyInput.Create(p.Priority, Keys.F);
             cih.Menu = KeyInput.Create(p.Priority, Keys.Tab);
             cih.Exit = KeyInput.Create(p.Priority, Keys.Escape);
@@ -207,12 +206,12 @@ namespace AlmeDor
             cis.Brake = KeyInput.Create(p.Priority, Keys.LeftControl);
             cis.Turn_Left = KeyInput.Create(p.Priority, Keys.A);
             cis.Turn_Right = KeyInput.Create(p.Priority, Keys.D);
-            cis.Look_Up = FireInput.Create(p.Priority, FireInput.FireMode.Look_Up, 0.5f);
-            cis.Look_Down = FireInput.Create(p.Priority, FireInput.FireMode.Look_Down, 0.5f);
-            cis.Roll_Left = FireInput.Create(p.Priority, FireInput.FireMode.Turn_Left, 0.5f);
-            cis.Roll_Right = FireInput.Create(p.Priority, FireInput.FireMode.Turn_Right, 0.5f);
-            cis.Action1 = PressInput.Create(p.Priority, Input.ButtonIndex.LeftButton);
-            cis.Action2 = PressInput.Create(p.Priority, Input.ButtonIndex.RightButton);
+            cis.Look_Up = FireInput.Create(p.Priority, FireInput.FireMode.NEG_Y, 0.5f);
+            cis.Look_Down = FireInput.Create(p.Priority, FireInput.FireMode.POS_Y, 0.5f);
+            cis.Roll_Left = FireInput.Create(p.Priority, FireInput.FireMode.NEG_X, 0.5f);
+            cis.Roll_Right = FireInput.Create(p.Priority, FireInput.FireMode.POS_X, 0.5f);
+            cis.Action1 = PressInput.Create(p.Priority, Input.ButtonIndex.LEFT);
+            cis.Action2 = PressInput.Create(p.Priority, Input.ButtonIndex.RIGHT);
             cis.Action3 = KeyInput.Create(p.Priority, Keys.F);
             cis.Menu = KeyInput.Create(p.Priority, Keys.Tab);
             cis.Exit = KeyInput.Create(p.Priority, Keys.Escape);

@@ -46,6 +46,15 @@ namespace AlmeDor
 				Description = m;
 			}
 		}
+        /// <summary>
+        /// The Kind values that MapDataParser tells apart.
+        /// </summary>
+        public enum Type : byte
+        {
+            Mineral = 1,
+            Destructable = 4,
+            Thruster = 6,
+        }
         public int ID;
 		public float Left, Right, Top, Bottom;
 		/// <summary>

@@ -227,4 +227,16 @@ namespace AlmeDor
 			}
 		}
 	}
+	/// <summary>
+	/// A side of a thruster in the entity's voxel frame.
+	/// </summary>
+	public enum Direction
+	{
+		Left,
+		Right,
+		Forward,
+		Backward,
+		Up,
+		Down,
+	}
 }

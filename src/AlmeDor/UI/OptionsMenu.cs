@@ -45,6 +45,17 @@ namespace AlmeDor.UI
             }
         }
         /// <summary>
+        /// What an Option Sets when Applied
+        /// </summary>
+        public enum OptionKind
+        {
+            Resolution,
+            Resolution_3D,
+            Resolution_HUD,
+            Fullscreen,
+            VSync,
+        }
+        /// <summary>
         /// Structure for Options
         /// </summary>
         public sealed partial class OptionItem
@@ -63,6 +74,33 @@ namespace AlmeDor.UI
                 Kind = o;
                 Choices = v;
                 Description = ov;
+            }
+            /// <summary>
+            /// Puts the selected choice where the game reads it, as FileUtil.LoadSettings does: a
+            /// "WxH" resolution goes to the window, the 3D targets or the HUD targets, and YES turns
+            /// full screen or vertical sync on.
+            /// </summary>
+            public void Apply()
+            {
+                string[] size = Choices[SelectedChoice].Split('x');
+                switch (Kind)
+                {
+                    case OptionKind.Resolution:
+                        BlockadeGame.SetResolution(Convert.ToInt32(size[0]), Convert.ToInt32(size[1]));
+                        break;
+                    case OptionKind.Resolution_3D:
+                        GeometryBuilder.CreateTargets(Convert.ToInt32(size[0]), Convert.ToInt32(size[1]));
+                        break;
+                    case OptionKind.Resolution_HUD:
+                        GeometryBuilder.CreateBlurTargets(Convert.ToInt32(size[0]), Convert.ToInt32(size[1]));
+                        break;
+                    case OptionKind.Fullscreen:
+                        BlockadeGame.Graphics.IsFullScreen = SelectedChoice == 0;
+                        break;
+                    case OptionKind.VSync:
+                        BlockadeGame.Graphics.SynchronizeWithVerticalRetrace = SelectedChoice == 0;
+                        break;
+                }
             }
         }
         #region Variables
@@ -98,10 +136,10 @@ namespace AlmeDor.UI
             if (ElementId != GuiRenderer.Element.None)
             {
                 int entry = (int)ElementId;
-                X = GuiRenderer.AtlasEntries[entry].anv() + x;
-                Y = GuiRenderer.AtlasEntries[entry].anw() + y;
-                Width = width == 0 ? GuiRenderer.AtlasEntries[entry].anx() : width;
-                Height = height == 0 ? GuiRenderer.AtlasEntries[entry].any() : height;
+                X = GuiRenderer.AtlasEntries[entry].X() + x;
+                Y = GuiRenderer.AtlasEntries[entry].Y() + y;
+                Width = width == 0 ? GuiRenderer.AtlasEntries[entry].W() : width;
+                Height = height == 0 ? GuiRenderer.AtlasEntries[entry].H() : height;
             }
             else
             {
