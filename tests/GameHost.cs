@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Windows.Forms;
 using AlmeDor;
+using AlmeDor.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -17,6 +18,8 @@ public static class GameHost
     public static string Caption;
     public static Type FirstScreen;
     public static bool SkyboxLoaded;
+    public static byte LogoAlpha;
+    public static bool ClosedByExitButton;
     public static string Directory;
     static bool started;
 
@@ -34,16 +37,67 @@ public static class GameHost
         int ticks = 0;
         probe.Tick += delegate
         {
-            if (++ticks < 10) return;
+            if (++ticks == 10)
+            {
+                Caption = game.Window.Title;
+                FirstScreen = Player.Visor.GetType();
+                SkyboxLoaded = GameAssets.PlaceholderSpriteE.Texture != null;
+                LogoAlpha = Player.Visor.Items[1].Tint.A;
+            }
+            // Once the credits have given way to the home screen and its EXIT button has slid in,
+            // the button is clicked.
+            HomeScreen home = Player.Visor as HomeScreen;
+            if (home == null || home.Items[1].Y != 620) return;
             probe.Stop();
-            Caption = game.Window.Title;
-            FirstScreen = UpdateScheduler.Players[0].Visor.GetType();
-            SkyboxLoaded = GameAssets.PlaceholderSpriteE.Texture != null;
-            game.Exit();
+            ClosedByExitButton = true;
+            Click(home, home.Items[1], home.Items[1].X + 10, home.Items[1].Y + 10);
         };
         probe.Start();
         game.Run();
     }
 
     public static Player Player { get { return UpdateScheduler.Players[0]; } }
+
+    /// <summary>
+    /// One update of an element with the cursor at (x, y) and Action1 pressed, as the input code
+    /// sets them on the frame the left button goes down.
+    /// </summary>
+    public static void Click(Visor screen, GuiRenderer.GuiElement element, float x, float y)
+    {
+        screen.Cursor.X = x;
+        screen.Cursor.Y = y;
+        Player.Controls_Human.Action1.Pressed = Player.Controls_Human.Action1.Pressing = true;
+        element.Update();
+        element.UpdateComponents();
+        Player.Controls_Human.Action1.Pressed = Player.Controls_Human.Action1.Pressing = false;
+    }
+
+    /// <summary>
+    /// Frames of a screen's own Update with the cursor held at (x, y); the screen's cursor takes
+    /// the mouse position again after its items, so it is put back before each frame.
+    /// </summary>
+    public static void Frames(Visor screen, int count, float x, float y)
+    {
+        for (int i = 0; i < count; i++)
+        {
+            screen.Cursor.X = x;
+            screen.Cursor.Y = y;
+            screen.Update();
+        }
+    }
+
+    /// <summary>
+    /// One frame of a screen with the cursor at (x, y) and Action1 pressed.
+    /// </summary>
+    public static void ClickFrame(Visor screen, float x, float y)
+    {
+        Player.Controls_Human.Action1.Pressed = Player.Controls_Human.Action1.Pressing = true;
+        Frames(screen, 1, x, y);
+        Player.Controls_Human.Action1.Pressed = Player.Controls_Human.Action1.Pressing = false;
+    }
+
+    public static T Field<T>(object o, string name)
+    {
+        return (T)o.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(o);
+    }
 }
