@@ -343,6 +343,7 @@ namespace AlmeDor.UI
                         if (P.Controls.Action1.Pressed)
                         {
                             Modified = true;
+                            OptionLists[Selected].FocusedOption = i;
                             // Increments the Value of the Option
                             OptionLists[Selected].Options[i].SelectedChoice ++;
                             if (OptionLists[Selected].Options[i].SelectedChoice == OptionLists[Selected].Options[i].Choices.Count)
@@ -353,6 +354,7 @@ namespace AlmeDor.UI
                         if (P.Controls.Action2.Pressed)
                         {
                             Modified = true;
+                            OptionLists[Selected].FocusedOption = i;
                             // Decrements the Value of the Option
                             OptionLists[Selected].Options[i].SelectedChoice--;
                             // Wraps from -1 to the last choice, so both buttons move around the
@@ -450,6 +452,7 @@ namespace AlmeDor.UI
                 }
             }
             BlockadeGame.Graphics.ApplyChanges();
+            Modified = false;
         }
         #endregion
     }
