@@ -96,6 +96,8 @@ public sealed class PasteButton : GuiRenderer.GuiElement
                 // Clipboard access from Windows Forms needs the STA thread that Main is marked
                 // with.
                 string pasteContent = System.Windows.Forms.Clipboard.GetText();
+                if (pasteContent.Length > this.Text.MaxLength)
+                    pasteContent = pasteContent.Substring(0, this.Text.MaxLength);
                 // The layout and the raw text are both replaced, so the field shows exactly what
                 // was pasted.
                 this.Text.Layout = new EncodedText(pasteContent);

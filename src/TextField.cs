@@ -148,12 +148,14 @@ public sealed class TextField : GuiRenderer.GuiElement
                 }
 
                 // With Control, V replaces the whole text with the clipboard rather than
-                // inserting, and MaxLength is not applied to pasted text.
+                // inserting, cut to MaxLength.
                 if (key.Glyph == GlyphInfo.LeftButtonControl || key.Glyph == GlyphInfo.RightButtonControl)
                 {
                     if (key.Symbol == 'V')
                     {
                         string clipboard = System.Windows.Forms.Clipboard.GetText();
+                        if (clipboard.Length > MaxLength)
+                            clipboard = clipboard.Substring(0, MaxLength);
                         Layout = new EncodedText(clipboard);
                         Text = clipboard;
                     }

@@ -1,7 +1,11 @@
 // Stand-in for XNA Framework 3.1 input. Keyboard.GetState gives the keys really held: a message
 // filter registered before the game's own sees every key message of the game's window and passes
-// it on, so keys are seen even while a later filter consumes them. Mouse.GetState gives the real
-// pointer in the window's client area and its buttons. No game pad is connected.
+// it on, so keys are seen even while a later filter consumes them. It also hands the later
+// filters key messages flagged as Windows flags them: Mono marks every key-down as a repeat
+// (lParam bit 30) and sets the extended-key bit (24) of a key-down at random, so the filter sets
+// bit 30 only for a key already held and clears bit 24 on the modifier keys, whose left and
+// right keys Mono does not tell apart by it. Mouse.GetState gives the real pointer in the
+// window's client area and its buttons. No game pad is connected.
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
@@ -18,10 +22,10 @@ namespace Microsoft.Xna.Framework.Input
     /// <summary>Windows' virtual-key codes, as in XNA.</summary>
     public enum Keys
     {
-        None = 0, Back = 0x08, Tab = 0x09, Enter = 0x0D, Escape = 0x1B, Space = 0x20,
+        Back = 0x08, Tab = 0x09, Enter = 0x0D, Escape = 0x1B, Space = 0x20,
         A = 0x41, C = 0x43, D = 0x44, E = 0x45, F = 0x46, Q = 0x51, S = 0x53, W = 0x57,
         Add = 0x6B, Subtract = 0x6D, Divide = 0x6F,
-        LeftShift = 0xA0, RightShift = 0xA1, LeftControl = 0xA2, RightControl = 0xA3, LeftAlt = 0xA4, RightAlt = 0xA5,
+        LeftShift = 0xA0, LeftControl = 0xA2,
         OemSemicolon = 0xBA, OemPlus = 0xBB, OemComma = 0xBC, OemMinus = 0xBD, OemPeriod = 0xBE, OemQuestion = 0xBF,
         OemTilde = 0xC0, OemOpenBrackets = 0xDB, OemPipe = 0xDC, OemCloseBrackets = 0xDD, OemQuotes = 0xDE, OemBackslash = 0xE2,
     }
@@ -62,25 +66,26 @@ namespace Microsoft.Xna.Framework.Input
             public bool PreFilterMessage(ref Message m)
             {
                 const int WM_KEYDOWN = 0x100, WM_KEYUP = 0x101, WM_SYSKEYDOWN = 0x104, WM_SYSKEYUP = 0x105, WM_KILLFOCUS = 0x08;
-                if (m.Msg == WM_KEYDOWN || m.Msg == WM_SYSKEYDOWN)
-                    held.Add(ToKey(m));
-                else if (m.Msg == WM_KEYUP || m.Msg == WM_SYSKEYUP)
-                    held.Remove(ToKey(m));
-                else if (m.Msg == WM_KILLFOCUS)
+                const long Repeat = 0x40000000, Extended = 0x01000000;
+                if (m.Msg == WM_KILLFOCUS)
                     held.Clear();
-                return false;
-            }
+                if (m.Msg != WM_KEYDOWN && m.Msg != WM_SYSKEYDOWN && m.Msg != WM_KEYUP && m.Msg != WM_SYSKEYUP)
+                    return false;
 
-            private static Keys ToKey(Message m)
-            {
-                bool extended = ((long)m.LParam & 0x01000000) != 0;
-                switch ((int)(long)m.WParam)
+                int virtualKey = (int)(long)m.WParam;
+                Keys key = virtualKey == 0x10 ? Keys.LeftShift : virtualKey == 0x11 ? Keys.LeftControl : virtualKey == 0x12 ? (Keys)0xA4 : (Keys)virtualKey;
+                long lParam = (long)m.LParam;
+                if (virtualKey >= 0x10 && virtualKey <= 0x12)
+                    lParam &= ~Extended;
+                if (m.Msg == WM_KEYDOWN || m.Msg == WM_SYSKEYDOWN)
                 {
-                    case 0x10: return Keys.LeftShift;
-                    case 0x11: return extended ? Keys.RightControl : Keys.LeftControl;
-                    case 0x12: return extended ? Keys.RightAlt : Keys.LeftAlt;
-                    default: return (Keys)(int)(long)m.WParam;
+                    lParam = held.Contains(key) ? lParam | Repeat : lParam & ~Repeat;
+                    held.Add(key);
                 }
+                else
+                    held.Remove(key);
+                m.LParam = (IntPtr)lParam;
+                return false;
             }
         }
     }
