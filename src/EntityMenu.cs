@@ -103,17 +103,24 @@ public	double SpawnDistance = 40.0;
 			return;
 		}
 
-		if (buttonSelected == 0 && Player.InsideEntity != null)
-		{
-			FileUtil.OpenMapDialog(Player.InsideEntity);
-		}
-		else if (buttonSelected == 1 && Player.InsideEntity != null)
-		{
-			FileUtil.SaveMapDialog(Player.InsideEntity);
-		}
-		else if (buttonSelected == 2)
+		if (buttonSelected == 2)
 		{
 			WorldSetup.SpawnEntity(Player.Elapsed + SpawnDistance, Player.Duration, Player.Speed);
+		}
+		else if (buttonSelected != -1 && Player.InsideEntity != null)
+		{
+			// The program's keyboard filter would take the keys typed into the file dialog, so it
+			// is off while the dialog is open.
+			InputManager.Bindings.SetActive(false);
+			if (buttonSelected == 0)
+			{
+				FileUtil.OpenMapDialog(Player.InsideEntity);
+			}
+			else
+			{
+				FileUtil.SaveMapDialog(Player.InsideEntity);
+			}
+			InputManager.Bindings.SetActive(true);
 		}
 	}
 

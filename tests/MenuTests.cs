@@ -87,7 +87,9 @@ public class MenuTests
         home.Update();
         player.Controls.Exit.Pressed = false;
         home.Update();
-        Assert.IsType<GameHudScreen>(player.Visor);
+        GameHudScreen hud = Assert.IsType<GameHudScreen>(player.Visor);
+        GameHost.Frames(hud, 1, 640, 360);
+        Assert.False(player.IsReady);
     }
 
     [Fact]

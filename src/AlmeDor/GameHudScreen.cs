@@ -76,6 +76,9 @@ namespace AlmeDor
 		public override void Update()
 		{
 			this.TabIndex_Locked = false;
+			// Set every frame, as the menu screens set it back: this screen is built when its
+			// change is queued, and a menu screen may still update in between.
+			this.Player.IsReady = false;
 			// An item that reports IsHighlighted after updating is removed, and i is stepped back
 			// so the item that slides into its slot is not skipped.
 			for (int i = 0; i < this.Items.Count; i++)
