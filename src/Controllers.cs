@@ -482,29 +482,29 @@ public static class Controllers
                                     Owner.ChangeSolidBlock(this.SpawnType, (int)this.Ray_Free.X, (int)this.Ray_Free.Y, (int)this.Ray_Free.Z);
                                 }
                             }
-                            // [TEMP] Swap blocks
-                            if (this.Vehicle.Controls.Action3.Pressed)
+                        }
+                        // [TEMP] Swap blocks
+                        if (this.Vehicle.Controls.Action3.Pressed)
+                        {
+                            if (this.SpawnType == 2)
                             {
-                                if (this.SpawnType == 2)
-                                {
-                                    this.SpawnType = 5;
-                                }
-                                else if (this.SpawnType == 5)
-                                {
-                                    this.SpawnType = 11;
-                                }
-                                else if (this.SpawnType == 11)
-                                {
-                                    this.SpawnType = 12;
-                                }
-                                else if (this.SpawnType == 12)
-                                {
-                                    this.SpawnType = 13;
-                                }
-                                else if (this.SpawnType == 13)
-                                {
-                                    this.SpawnType = 2;
-                                }
+                                this.SpawnType = 5;
+                            }
+                            else if (this.SpawnType == 5)
+                            {
+                                this.SpawnType = 11;
+                            }
+                            else if (this.SpawnType == 11)
+                            {
+                                this.SpawnType = 12;
+                            }
+                            else if (this.SpawnType == 12)
+                            {
+                                this.SpawnType = 13;
+                            }
+                            else if (this.SpawnType == 13)
+                            {
+                                this.SpawnType = 2;
                             }
                         }
                     }

@@ -96,6 +96,41 @@ public static class GameHost
         Player.Controls_Human.Action1.Pressed = Player.Controls_Human.Action1.Pressing = false;
     }
 
+    /// <summary>
+    /// Frames of the world as WorldSetup.Update2 runs them, without reading the real keyboard and
+    /// mouse into the inputs, so a test's control states stay as it set them.
+    /// </summary>
+    public static void World(int frames)
+    {
+        for (int f = 0; f < frames; f++)
+        {
+            Physics.UpdateTracks();
+            for (int i = 0; i < Entity.List.Count; i++)
+                Entity.List[i].Update();
+            UpdateScheduler.UpdateAll();
+        }
+    }
+
+    /// <summary>
+    /// A one-chunk craft far from the default ones, filled and built as WorldSetup.SpawnEntity
+    /// builds one, and run until its parsers have worked out its mass.
+    /// </summary>
+    public static Entity Craft(double x, Func<int, int, int, byte> fill)
+    {
+        Entity craft = new Entity(Blueprints.LoadedBlueprints[0]);
+        craft.Activate();
+        craft.X = x; craft.Y = 0; craft.Z = 0;
+        for (int i = 0; i < craft.Voxels_X; i++)
+            for (int j = 0; j < craft.Voxels_Y; j++)
+                for (int k = 0; k < craft.Voxels_Z; k++)
+                    craft.SolidType[i, j, k] = fill(i, j, k);
+        TextureFactory2.BuildSolidAtlas(craft);
+        craft.RebulidChunksInf();
+        Entity.List.Add(craft);
+        for (int f = 0; f < 3000 && craft.Mass_CYU == 0; f++) World(1);
+        return craft;
+    }
+
     public static T Field<T>(object o, string name)
     {
         return (T)o.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(o);

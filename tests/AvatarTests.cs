@@ -1,0 +1,125 @@
+using AlmeDor;
+using Microsoft.Xna.Framework;
+using Xunit;
+
+public class AvatarTests
+{
+    Player player;
+    Controllers.Navigation.Human human;
+
+    public AvatarTests()
+    {
+        GameHost.Start();
+        player = GameHost.Player;
+        human = (Controllers.Navigation.Human)player.Model;
+        player.Visor = new GameHudScreen(player);
+        player.Rotation = human.Orientation = Quaternion.Identity;
+        human.SpawnType = 2;
+    }
+
+    /// <summary>
+    /// Puts the avatar free at a world position and runs a frame, in which it boards a craft that
+    /// is close enough; aboard, it is then placed at the given voxel, at rest.
+    /// </summary>
+    void Board(Entity craft, float x, float y, float z)
+    {
+        if (player.InsideEntity != null) player.InsideEntity.Data.Objects.Remove(human);
+        player.InsideEntity = null;
+        human.Owner = null;
+        human.Position = Vector3.Zero;
+        player.Elapsed = craft.X; player.Duration = craft.Y; player.Speed = craft.Z;
+        GameHost.World(1);
+        Assert.Same(craft, player.InsideEntity);
+        human.Heading = x; human.Speed = craft.Voxels_Y - y; human.Mass = z;
+        GameHost.World(2);
+    }
+
+    static byte Wall(int x, int y, int z) { return (byte)(x == 10 || z == 2 || z == 3 ? 2 : 0); }
+
+    [Fact]
+    public void HeldKeyMovesTheAvatarThatWayUntilABlockStopsIt()
+    {
+        Entity craft = GameHost.Craft(20000, Wall);
+        Board(craft, 5, 8, 8);
+        player.Controls.Right.Pressing = true;
+        try
+        {
+            GameHost.World(5);
+            Assert.InRange(human.Heading, 5.05f, 9.34f);
+            GameHost.World(60);
+            Assert.Equal(9.35f, human.Heading, 3);
+            Assert.Equal(8f, human.Mass, 3);
+        }
+        finally
+        {
+            player.Controls.Right.Pressing = false;
+            WorldSetup.RemoveEntity(craft);
+        }
+    }
+
+    [Fact]
+    public void AvatarBoardsACloseCraftAndLeavesWhenFar()
+    {
+        Entity craft = GameHost.Craft(30000, Wall);
+        try
+        {
+            Board(craft, 5, 8, 8);
+            Assert.Contains(human, craft.Data.Objects);
+            human.Heading = 200;
+            GameHost.World(2);
+            Assert.Null(player.InsideEntity);
+            Assert.DoesNotContain(human, craft.Data.Objects);
+            Assert.Contains(craft, Entity.List);
+        }
+        finally
+        {
+            WorldSetup.RemoveEntity(craft);
+        }
+    }
+
+    [Fact]
+    public void RemovingAndPlacingBlocksChangesTheCraftsVoxelsAndMass()
+    {
+        Entity craft = GameHost.Craft(40000, Wall);
+        try
+        {
+            Board(craft, 5, 8, 8);
+            double mass = craft.Mass_CYU;
+            float hardness = craft.GetSolidData(2).Hardness;
+
+            player.Controls.Action1.Pressing = true;
+            GameHost.World(1);
+            player.Controls.Action1.Pressing = false;
+            Assert.Equal(0, craft.SolidType[5, 8, 3]);
+            Assert.Equal(mass - hardness, craft.Mass_CYU, 3);
+
+            player.Controls.Action3.Pressed = true;
+            GameHost.World(1);
+            player.Controls.Action3.Pressed = false;
+            Assert.Equal(5, human.SpawnType);
+
+            player.Controls.Action2.Pressed = true;
+            GameHost.World(1);
+            player.Controls.Action2.Pressed = false;
+            Assert.Equal(5, craft.SolidType[5, 8, 3]);
+            Assert.Equal(mass - hardness + craft.GetSolidData(5).Hardness, craft.Mass_CYU, 3);
+        }
+        finally
+        {
+            WorldSetup.RemoveEntity(craft);
+        }
+    }
+
+    [Fact]
+    public void RemovingACraftsLastBlockRemovesTheCraftAsTheAvatarLeaves()
+    {
+        Entity craft = GameHost.Craft(50000, (x, y, z) => (byte)(x == 5 && y == 8 && z == 3 ? 2 : 0));
+        Board(craft, 5, 8, 8);
+        player.Controls.Action1.Pressing = true;
+        GameHost.World(1);
+        player.Controls.Action1.Pressing = false;
+        GameHost.World(1);
+        Assert.DoesNotContain(craft, Entity.List);
+        Assert.Null(player.InsideEntity);
+    }
+}
