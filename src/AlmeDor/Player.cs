@@ -43,6 +43,10 @@ namespace AlmeDor
                 }
             }
 
+            // The starship keys are the controls while the model pilots an entity, and the human keys
+            // otherwise.
+            Controls = Model is Controllers.Navigation.Human && ((Controllers.Navigation.Human)Model).Piloting ? Controls_Starship : Controls_Human;
+
             if(Visor != null)
             {
                 Visor.Update();
@@ -160,8 +164,8 @@ namespace AlmeDor
             p.Model = h;
             p.Controls_Human = cih;
             p.Controls_Starship = cis;
-            // Starts with the human controls active; Controls_Starship is set up but not selected
-            // here.
+            // Starts with the human controls active; Update selects Controls_Starship while the
+            // model pilots.
             p.Controls = p.Controls_Human;
             p.Camera = c;
             // Delay, taken from the human model, widens the enter and exit distance in
