@@ -30,6 +30,9 @@ public static class GameHost
         Directory = Path.GetDirectoryName(typeof(GameHost).Assembly.Location);
         System.IO.Directory.SetCurrentDirectory(Directory);
         File.Delete(Path.Combine(Directory, "Settings.xml"));
+        string entities = Path.Combine(Directory, "Entities");
+        System.IO.Directory.CreateDirectory(entities);
+        File.WriteAllBytes(Path.Combine(entities, "Default2.brd"), BrdFile.Default2());
 
         BlockadeGame game = new BlockadeGame();
         Timer probe = new Timer();
@@ -54,6 +57,7 @@ public static class GameHost
         };
         probe.Start();
         game.Run();
+        System.IO.Directory.Delete(entities, true);
     }
 
     public static Player Player { get { return UpdateScheduler.Players[0]; } }
