@@ -173,13 +173,6 @@ public static class GameAssets
 
             content = contentManager;
 
-            PlaceholderSpriteA = new SpriteHandle(DarkBlueFillTexture);
-            PlaceholderSpriteB = new SpriteHandle(DarkBlueFillTexture);
-            PlaceholderSpriteC = new SpriteHandle(DarkBlueFillTexture);
-            PlaceholderSpriteD = new SpriteHandle(DarkBlueFillTexture);
-            PlaceholderSpriteE = new SpriteHandle(DarkBlueFillTexture);
-            PlaceholderSpriteF = new SpriteHandle(DarkBlueFillTexture);
-
             // Effect Textures
             ThrustFrontTexture = content.Load<Texture2D>("Effects\\thrust-front");
             ThrustFrontFullTexture = content.Load<Texture2D>("Effects\\thrust-front-full");
@@ -293,6 +286,17 @@ public static class GameAssets
             Texture2D translucentNavyFill = TranslucentNavyFillTexture;
             translucentNavyFill.SetData<Color>(
                 new Color[] { new Color(0, 0, 0.02f, 0.65f) });
+
+            // The placeholder sprites are made once the fill they start from exists, and are
+            // packed into the sprite atlas, AtlasRegions. The skybox faces replace their textures
+            // on the first update.
+            PlaceholderSpriteA = new SpriteHandle(DarkBlueFillTexture);
+            PlaceholderSpriteB = new SpriteHandle(DarkBlueFillTexture);
+            PlaceholderSpriteC = new SpriteHandle(DarkBlueFillTexture);
+            PlaceholderSpriteD = new SpriteHandle(DarkBlueFillTexture);
+            PlaceholderSpriteE = new SpriteHandle(DarkBlueFillTexture);
+            PlaceholderSpriteF = new SpriteHandle(DarkBlueFillTexture);
+            PackSprites(new System.Collections.Generic.List<SpriteHandle> { PlaceholderSpriteA, PlaceholderSpriteB, PlaceholderSpriteC, PlaceholderSpriteD, PlaceholderSpriteE, PlaceholderSpriteF });
 
             // Effects
             ClearEffect = content.Load<Effect>("Shaders\\ClearShader");

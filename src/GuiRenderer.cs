@@ -73,7 +73,13 @@ public static partial class GuiRenderer
     public abstract class GuiElement
     {
 
-        public float X, Y, Width, Height;
+        /// <summary>
+        /// Properties, so that the UI property browser's grid shows and edits them.
+        /// </summary>
+        public float X { get; set; }
+        public float Y { get; set; }
+        public float Width { get; set; }
+        public float Height { get; set; }
 
         public List<GuiElement> Children;
         public GuiElement Parent;

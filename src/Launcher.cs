@@ -22,7 +22,14 @@ static class Launcher
         if (doneXNA31 && doneXNA32 && doneDOTNET35)
         {
             using (BlockadeGame game = new BlockadeGame())
+            {
+                // "ui" or "textures" on the command line opens the UI property browser or the
+                // texture editor beside the game, once its content is loaded.
+                Form tool = null;
+                if (args.Length > 0)
+                    Application.Idle += delegate { if (tool == null) (tool = args[0] == "ui" ? (Form)new PropertyBrowserForm() : new TextureEditorForm()).Show(); };
                 game.Run();
+            }
         }
         else
         {

@@ -184,6 +184,16 @@ public sealed class PropertyBrowserForm : Form
         {
             this.lstGUI.Items.Add(Enum.GetName(typeof(GuiRenderer.Element), i));
         }
+        this.LoadLayout();
+    }
+    /// <summary>
+    /// Event occures when the window is closed: the ui positioning is saved.
+    /// </summary>
+    /// <param name="sender">Objekt da es ausgelöst hat.</param>
+    /// <param name="e">Event Daten.</param>
+    private void frmUI_PropertyGrid_FormClosed(object sender, FormClosedEventArgs e)
+    {
+        this.SaveLayout();
     }
     /// <summary>
     /// Raised every new tick to update the properties live ingame.
@@ -458,6 +468,7 @@ public sealed class PropertyBrowserForm : Form
         this.Name = "frmUI_PropertyGrid";
         this.Text = "UI_PropertyGrid";
         this.Load += new System.EventHandler(this.frmUI_PropertyGrid_Load);
+        this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.frmUI_PropertyGrid_FormClosed);
         this.ResumeLayout(false);
         this.PerformLayout();
     }

@@ -341,9 +341,10 @@ public sealed class TextureEditorForm : Form
         // The source rectangle is the top-left 16x16 pixels of the texture.
         w = 16;
         h = 16;
-        // Image.FromFile throws if either file is absent from the game directory.
-        m_Bitmap_01 = (Bitmap)(Image.FromFile(BlockadeGame.CurrentDirectory + "\\btn_colorpicker.png"));
-        m_Bitmap_02 = (Bitmap)(Image.FromFile(BlockadeGame.CurrentDirectory + "\\btn_shape.png"));
+        // Image.FromFile throws if either file is absent from the game directory. The path is
+        // joined with the system's separator, as Image.FromFile reads it without path mapping.
+        m_Bitmap_01 = (Bitmap)(Image.FromFile(System.IO.Path.Combine(BlockadeGame.CurrentDirectory, "btn_colorpicker.png")));
+        m_Bitmap_02 = (Bitmap)(Image.FromFile(System.IO.Path.Combine(BlockadeGame.CurrentDirectory, "btn_shape.png")));
         if (shouldUpdateTexHeight)
         {
             m_Palette_Color_01.BackColor = c0;
@@ -403,7 +404,7 @@ public sealed class TextureEditorForm : Form
     }
     private Bitmap Texture2DAbsoluteIndex(Microsoft.Xna.Framework.Graphics.Texture2D t)
     {
-        this.Name = "Texture - " + sCur.ToString();
+        this.Text = "Texture - " + sCur.ToString();
         Bitmap tempBitmap = null;
         // Only Color-format textures are converted. Any other format returns null and shows the
         // error box.
