@@ -17,30 +17,13 @@ public class AvatarTests
         human.SpawnType = 2;
     }
 
-    /// <summary>
-    /// Puts the avatar free at a world position and runs a frame, in which it boards a craft that
-    /// is close enough; aboard, it is then placed at the given voxel, at rest.
-    /// </summary>
-    void Board(Entity craft, float x, float y, float z)
-    {
-        if (player.InsideEntity != null) player.InsideEntity.Data.Objects.Remove(human);
-        player.InsideEntity = null;
-        human.Owner = null;
-        human.Position = Vector3.Zero;
-        player.Elapsed = craft.X; player.Duration = craft.Y; player.Speed = craft.Z;
-        GameHost.World(1);
-        Assert.Same(craft, player.InsideEntity);
-        human.Heading = x; human.Speed = craft.Voxels_Y - y; human.Mass = z;
-        GameHost.World(2);
-    }
-
     static byte Wall(int x, int y, int z) { return (byte)(x == 10 || z == 2 || z == 3 ? 2 : 0); }
 
     [Fact]
     public void HeldKeyMovesTheAvatarThatWayUntilABlockStopsIt()
     {
         Entity craft = GameHost.Craft(20000, Wall);
-        Board(craft, 5, 8, 8);
+        GameHost.Board(craft, 5, 8, 8);
         player.Controls.Right.Pressing = true;
         try
         {
@@ -63,7 +46,7 @@ public class AvatarTests
         Entity craft = GameHost.Craft(30000, Wall);
         try
         {
-            Board(craft, 5, 8, 8);
+            GameHost.Board(craft, 5, 8, 8);
             Assert.Contains(human, craft.Data.Objects);
             human.Heading = 200;
             GameHost.World(2);
@@ -83,7 +66,7 @@ public class AvatarTests
         Entity craft = GameHost.Craft(40000, Wall);
         try
         {
-            Board(craft, 5, 8, 8);
+            GameHost.Board(craft, 5, 8, 8);
             double mass = craft.Mass_CYU;
             float hardness = craft.GetSolidData(2).Hardness;
 
@@ -114,7 +97,7 @@ public class AvatarTests
     public void RemovingACraftsLastBlockRemovesTheCraftAsTheAvatarLeaves()
     {
         Entity craft = GameHost.Craft(50000, (x, y, z) => (byte)(x == 5 && y == 8 && z == 3 ? 2 : 0));
-        Board(craft, 5, 8, 8);
+        GameHost.Board(craft, 5, 8, 8);
         player.Controls.Action1.Pressing = true;
         GameHost.World(1);
         player.Controls.Action1.Pressing = false;

@@ -48,15 +48,7 @@ public class CraftTests
         ControlInput ship = player.Controls_Starship;
         try
         {
-            if (player.InsideEntity != null) player.InsideEntity.Data.Objects.Remove(human);
-            player.InsideEntity = null;
-            human.Owner = null;
-            human.Piloting = false;
-            player.Elapsed = craft.X; player.Duration = craft.Y; player.Speed = craft.Z;
-            GameHost.World(1);
-            Assert.Same(craft, player.InsideEntity);
-            human.Heading = 8; human.Speed = craft.Voxels_Y - 8; human.Mass = 8;
-            GameHost.World(2);
+            GameHost.Board(craft, 8, 8, 8);
             Assert.True(human.CanPilot);
 
             player.Controls.Action3.Pressed = true;

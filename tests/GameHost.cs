@@ -135,6 +135,25 @@ public static class GameHost
         return craft;
     }
 
+    /// <summary>
+    /// Puts the avatar free, at rest, at a craft's position and runs a frame, in which it boards
+    /// the craft; aboard, it is then placed at the given voxel.
+    /// </summary>
+    public static void Board(Entity craft, float x, float y, float z)
+    {
+        Controllers.Navigation.Human human = (Controllers.Navigation.Human)Player.Model;
+        if (Player.InsideEntity != null) Player.InsideEntity.Data.Objects.Remove(human);
+        Player.InsideEntity = null;
+        human.Owner = null;
+        human.Piloting = false;
+        human.Position = Microsoft.Xna.Framework.Vector3.Zero;
+        Player.Elapsed = craft.X; Player.Duration = craft.Y; Player.Speed = craft.Z;
+        World(1);
+        Assert.Same(craft, Player.InsideEntity);
+        human.Heading = x; human.Speed = craft.Voxels_Y - y; human.Mass = z;
+        World(2);
+    }
+
     public static T Field<T>(object o, string name)
     {
         return (T)o.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(o);
