@@ -45,8 +45,6 @@ public static partial class Cleanup
     /// </summary>
     public static void Process()
     {
-        if (!isInitialized)
-            return;
     }
 
     /// <summary>
