@@ -302,13 +302,13 @@ public static class TextureFactory2
     /// Shelf packing. Sprites are sorted largest first and laid out left to right in rows; a new
     /// row starts when a sprite is too wide or has a different height. When the rows go past the
     /// atlas height, the collected sprites are baked into an atlas. Each sprite's Texture is
-    /// replaced by the atlas it was baked into, and its OffsetX/OffsetY/Right/Alpha are set as UVs.
+    /// replaced by the atlas it was baked into, and its OffsetX/OffsetY/Scale/Alpha are set as UVs.
     /// textures must not be empty, because textures[0] is read before the loop.
     /// </summary>
     public static void PackTextures(List<SpriteHandle> textures, Rectangle atlasDimensions, out List<TextureHolder> atlases)
     {
         // UVs are pixel positions times these values. For example, in a 512-wide atlas a sprite at
-        // x = 128 and 64 pixels wide gets OffsetX 0.25 and Right 0.375.
+        // x = 128 and 64 pixels wide gets OffsetX 0.25 and Scale 0.375.
         float texelWidth = 1f / atlasDimensions.Width;
         float texelHeight = 1f / atlasDimensions.Height;
 

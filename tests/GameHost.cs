@@ -38,25 +38,35 @@ public static class GameHost
         Timer probe = new Timer();
         probe.Interval = 100;
         int ticks = 0;
+        bool clicked = false, timedOut = false;
         probe.Tick += delegate
         {
             if (++ticks == 10)
             {
                 Caption = game.Window.Title;
                 FirstScreen = Player.Visor.GetType();
-                SkyboxLoaded = GameAssets.PlaceholderSpriteE.Texture != null;
+                // The up face's placeholder is 16x16; before it loads, the sprite holds the
+                // 512x512 atlas it was packed into.
+                SkyboxLoaded = GameAssets.PlaceholderSpriteE.Texture.Width == 16;
                 LogoAlpha = Player.Visor.Items[1].Tint.A;
+            }
+            // Should EXIT not end the run, the probe ends it after 30 s.
+            if (ticks == 300)
+            {
+                timedOut = true;
+                game.Exit();
             }
             // Once the credits have given way to the home screen and its EXIT button has slid in,
             // the button is clicked.
             HomeScreen home = Player.Visor as HomeScreen;
-            if (home == null || home.Items[1].Y != 620) return;
-            probe.Stop();
-            ClosedByExitButton = true;
+            if (clicked || home == null || home.Items[1].Y != 620) return;
+            clicked = true;
             Click(home, home.Items[1], home.Items[1].X + 10, home.Items[1].Y + 10);
         };
         probe.Start();
         game.Run();
+        probe.Stop();
+        ClosedByExitButton = clicked && !timedOut;
         System.IO.Directory.Delete(entities, true);
     }
 

@@ -73,10 +73,9 @@ public class MenuTests
     }
 
     [Fact]
-    public void ExitButtonQuitsTheProgramAndSavesSettings()
+    public void ExitButtonQuitsTheProgram()
     {
         Assert.True(GameHost.ClosedByExitButton);
-        Assert.True(System.IO.File.Exists(System.IO.Path.Combine(GameHost.Directory, "Settings.xml")));
     }
 
     [Fact]

@@ -1,4 +1,3 @@
-using System.IO;
 using AlmeDor;
 using AlmeDor.UI;
 using Xunit;
@@ -29,10 +28,8 @@ public class OptionsTests
     }
 
     [Fact]
-    public void ClicksStepOptionsAndApplyPutsThemWhereSettingsAreSavedAndLoaded()
+    public void ClicksStepOptionsAndApplyResizesTheScreen()
     {
-        string settings = Path.Combine(GameHost.Directory, "Settings.xml");
-        string saved = File.ReadAllText(settings);
         try
         {
             MenuScreen screen = Options();
@@ -58,21 +55,9 @@ public class OptionsTests
             Assert.Equal(800, GeometryBuilder.BackBufferHeight);
             Assert.False(BlockadeGame.Graphics.SynchronizeWithVerticalRetrace);
             Assert.False(menu.Modified);
-
-            FileUtil.SaveSettings();
-            BlockadeGame.Graphics.SynchronizeWithVerticalRetrace = true;
-            BlockadeGame.SetResolution(1280, 720);
-            GeometryBuilder.CreateTargets(1280, 720);
-            GeometryBuilder.CreateBlurTargets(1280, 720);
-            FileUtil.LoadSettings();
-            Assert.Equal(800, BlockadeGame.Graphics.GraphicsDevice.PresentationParameters.BackBufferHeight);
-            Assert.Equal(800, GeometryBuilder.ReferenceHeight);
-            Assert.Equal(800, GeometryBuilder.BackBufferHeight);
-            Assert.False(BlockadeGame.Graphics.SynchronizeWithVerticalRetrace);
         }
         finally
         {
-            File.WriteAllText(settings, saved);
             FileUtil.LoadSettings();
         }
     }

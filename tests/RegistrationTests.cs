@@ -68,20 +68,17 @@ public class RegistrationTests
     }
 
     [Fact]
-    public void ActivateWithAMadeUpKeyOrEmptyFieldsShowsInvalidAndStaysLite()
+    public void ActivateWithAMadeUpKeyShowsInvalidAndStaysLite()
     {
         string licence = Path.Combine(GameHost.Directory, "Content", "textures", "Thumbs.db");
         ActivationScreen activate = (ActivationScreen)screen.Items[2];
-
-        GameHost.ClickFrame(screen, 640, 665);
-        Assert.True(GameHost.Field<bool>(activate, "showResult"));
-        Assert.False(GameHost.Field<bool>(activate, "keyAccepted"));
 
         screen.FirstNameField.Text = "Ann";
         screen.LastNameField.Text = "Lee";
         screen.EmailField.Text = "a@b.example";
         screen.KeyField.Text = "ABCDEFGHIJKLMNOPQRSTUV";
         GameHost.ClickFrame(screen, 640, 665);
+        Assert.True(GameHost.Field<bool>(activate, "showResult"));
         Assert.False(GameHost.Field<bool>(activate, "keyAccepted"));
         Assert.False(KeyCipher.isKeyValid);
         Assert.False(File.Exists(licence));

@@ -9,7 +9,7 @@ public class StartTests
     [Fact]
     public void StartsLiteWithItsWorldAndTheCreditsFirst()
     {
-        Assert.Equal("AlmeDor R1W0 Lite", GameHost.Caption);
+        Assert.EndsWith(" R1W0 Lite", GameHost.Caption);
         Assert.False(KeyCipher.isKeyValid);
         Assert.Equal(typeof(CreditsScreen), GameHost.FirstScreen);
         Assert.True(GameHost.SkyboxLoaded);

@@ -14,8 +14,8 @@ namespace AlmeDor
     {
         private Entity E;
         /// <summary>
-        /// Scan buffer sized to every voxel. While Active is false, the voxels from Complete up to
-        /// Count are this parser's to process.
+        /// Scan buffer sized to every voxel. While IsEnabled is false, the voxels from Column up to
+        /// Row are this parser's to process.
         /// </summary>
         private FocusState P;
         private Vector3 COM;
@@ -37,7 +37,7 @@ namespace AlmeDor
         public Entity_Parser_CenterOfMass(Entity e)
         {
             E = e;
-            // One work item per voxel, so Total equals Voxels_X * Voxels_Y * Voxels_Z.
+            // One work item per voxel, so Index equals Voxels_X * Voxels_Y * Voxels_Z.
             P = new FocusState(E.Voxels_X * E.Voxels_Y * E.Voxels_Z);
             Physics.Tracks.Add(P);
 
@@ -244,7 +244,7 @@ namespace AlmeDor
 
         /// <summary>
         /// Clears all sums and restarts the scan from voxel 0. An existing buffer is rewound and
-        /// left Active so it waits for a new grant. Otherwise a fresh buffer is registered.
+        /// left IsEnabled so it waits for a new grant. Otherwise a fresh buffer is registered.
         /// </summary>
         public void Reset()
         {

@@ -93,7 +93,7 @@ namespace AlmeDor
 
         /// <summary>
         /// Restarts the scan on the current Solid_Bottom layer. An existing buffer is rewound and
-        /// left Active to await a grant.
+        /// left IsEnabled to await a grant.
         /// </summary>
         public void Reset()
         {

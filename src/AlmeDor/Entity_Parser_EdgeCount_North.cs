@@ -92,7 +92,7 @@ namespace AlmeDor
 
         /// <summary>
         /// Rescans the current Solid_North layer from its first cell. An existing buffer is rewound
-        /// and left Active to await a grant.
+        /// and left IsEnabled to await a grant.
         /// </summary>
         public void Reset()
         {
