@@ -142,6 +142,14 @@ public static partial class GuiRenderer
         public void W(int w) { _W = w; }
 
         public void H(int h) { _H = h; }
+
+        /// <summary>
+        /// Properties, so that the UI property browser's grid shows and edits them.
+        /// </summary>
+        public int Left { get { return _X; } set { _X = value; } }
+        public int Top { get { return _Y; } set { _Y = value; } }
+        public int Width { get { return _W; } set { _W = value; } }
+        public int Height { get { return _H; } set { _H = value; } }
     
     }
 

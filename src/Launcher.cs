@@ -26,8 +26,17 @@ static class Launcher
                 // "ui" or "textures" on the command line opens the UI property browser or the
                 // texture editor beside the game, once its content is loaded.
                 Form tool = null;
-                if (args.Length > 0)
-                    Application.Idle += delegate { if (tool == null) (tool = args[0] == "ui" ? (Form)new PropertyBrowserForm() : new TextureEditorForm()).Show(); };
+                if (args.Length > 0 && (args[0] == "ui" || args[0] == "textures"))
+                    Application.Idle += delegate
+                    {
+                        if (tool != null)
+                            return;
+                        if (args[0] == "ui")
+                            tool = new PropertyBrowserForm();
+                        else
+                            tool = new TextureEditorForm();
+                        tool.Show();
+                    };
                 game.Run();
             }
         }

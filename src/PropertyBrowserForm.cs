@@ -27,6 +27,7 @@ public sealed class PropertyBrowserForm : Form
     private System.Windows.Forms.Label label6;
     private System.Windows.Forms.ListBox lstItems_Sub4;
     private System.ComponentModel.IContainer components = null;
+    private bool hasFocus;
 
     /// <summary>
     /// Creates the form and initializes all components.
@@ -194,6 +195,7 @@ public sealed class PropertyBrowserForm : Form
     private void frmUI_PropertyGrid_FormClosed(object sender, FormClosedEventArgs e)
     {
         this.SaveLayout();
+        InputManager.Bindings.SetActive(true);
     }
     /// <summary>
     /// Raised every new tick to update the properties live ingame.
@@ -202,6 +204,13 @@ public sealed class PropertyBrowserForm : Form
     /// <param name="e">Event Daten.</param>
     private void tmrUpdate_Tick(object sender, EventArgs e)
     {
+        // The game's keyboard filter takes the key messages of every window of the thread, so it
+        // is off while this window holds the focus, and the grid gets the keys typed into it.
+        if (this.ContainsFocus != this.hasFocus)
+        {
+            this.hasFocus = this.ContainsFocus;
+            InputManager.Bindings.SetActive(!this.hasFocus);
+        }
         // This runs about 30 times a second at the 33 ms interval. Only the exact type GUI_Image
         // is matched, because GetType equality excludes subclasses. That type is kept visible
         // while it is selected in lstItems.

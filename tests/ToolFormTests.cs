@@ -1,4 +1,6 @@
+using System;
 using System.IO;
+using System.Threading;
 using System.Windows.Forms;
 using AlmeDor;
 using Xunit;
@@ -36,22 +38,36 @@ public class ToolFormTests
     }
 
     [Fact]
-    public void SaveLayoutThenLoadLayoutRestoresAMovedEntry()
+    public void BrowserGetsTheKeysTypedIntoItAndKeepsAnEntrySetInItsGridInUIXml()
     {
-        PropertyBrowserForm form = new PropertyBrowserForm();
+        IMessageFilter filter = InputManager.Bindings;
         GuiRenderer.AtlasEntry deck = GuiRenderer.AtlasEntries[(int)GuiRenderer.Element.ControlDeck];
+        PropertyBrowserForm form = new PropertyBrowserForm();
         try
         {
-            deck.X(33); deck.Y(44); deck.W(55); deck.H(66);
-            form.SaveLayout();
-            deck.X(0); deck.Y(0); deck.W(0); deck.H(0);
-            form.LoadLayout();
-            Assert.Equal(new[] { 33, 44, 55, 66 }, new[] { deck.X(), deck.Y(), deck.W(), deck.H() });
+            form.Show();
+            Control<ListBox>(form, "lstGUI").SelectedIndex = (int)GuiRenderer.Element.ControlDeck;
+            PropertyGrid grid = Control<PropertyGrid>(form, "pgdItem");
+            grid.Focus();
+            for (int i = 0; i < 20; i++) { Application.DoEvents(); Thread.Sleep(10); }
+            Message typed = Message.Create(grid.Handle, 0x100, (IntPtr)'4', (IntPtr)1);
+            Assert.False(filter.PreFilterMessage(ref typed));
+
+            GridItem top = grid.SelectedGridItem.Parent.GridItems["Top"];
+            top.PropertyDescriptor.SetValue(grid.SelectedObject, top.PropertyDescriptor.Converter.ConvertFromString("44"));
+            form.Close();
+            Message released = Message.Create(IntPtr.Zero, 0x101, (IntPtr)'4', (IntPtr)unchecked((int)0xC0000001));
+            Assert.True(filter.PreFilterMessage(ref released));
+
+            deck.Y(0);
+            form = new PropertyBrowserForm();
+            form.Show();
+            Assert.Equal(44, deck.Y());
         }
         finally
         {
-            deck.X(0); deck.Y(0); deck.W(0); deck.H(0);
-            form.Dispose();
+            deck.Y(0);
+            form.Close();
             File.Delete(Path.Combine(GameHost.Directory, "UI.xml"));
         }
     }
