@@ -108,7 +108,7 @@ public sealed class ActivationScreen : GuiRenderer.GuiElement
         if (IsVisible)
         {
             IsVisible = false;
-            color = new Color((float)(1 - Tint.R), (float)(1 - Tint.G), (float)(1 - Tint.B), (float)(1 - Tint.A));
+            color = new Color(1f - Tint.R / 255f, 1f - Tint.G / 255f, 1f - Tint.B / 255f, 1f - Tint.A / 255f);
         }
         else if (isHovered)
         {

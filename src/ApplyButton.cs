@@ -132,7 +132,7 @@ public sealed class ApplyButton : GuiRenderer.GuiElement
         if (IsVisible)
         {
             IsVisible = false;
-            color = new Microsoft.Xna.Framework.Graphics.Color((float)(1 - Tint.R), (float)(1 - Tint.G), (float)(1 - Tint.B), (float)(1 - Tint.A));
+            color = new Microsoft.Xna.Framework.Graphics.Color(1f - Tint.R / 255f, 1f - Tint.G / 255f, 1f - Tint.B / 255f, 1f - Tint.A / 255f);
         }
         else
             {

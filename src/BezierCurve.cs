@@ -19,12 +19,12 @@ public sealed class BezierCurve
         {
             int pointsLength = (int)ControlPoints.Count;
             float t = i_30;
-            Vector2 lerpVector = (float)Math.Pow((1 - t), ControlPoints.Count) * ControlPoints[0];
+            Vector2 lerpVector = (float)Math.Pow((1 - t), pointsLength - 1) * ControlPoints[0];
             for (int index = 1; index < ControlPoints.Count - 1; ++index)
             {
-                lerpVector += VectorMath.Combinations(pointsLength, index) * (float)Math.Pow((1 - t), pointsLength - 1) * (t * ControlPoints[index]);
+                lerpVector += VectorMath.Combinations(pointsLength - 1, index) * (float)Math.Pow((1 - t), pointsLength - 1 - index) * ((float)Math.Pow(t, index) * ControlPoints[index]);
             }
-            lerpVector += (float)Math.Pow(t, ControlPoints.Count) * ControlPoints[ControlPoints.Count - 1];
+            lerpVector += (float)Math.Pow(t, pointsLength - 1) * ControlPoints[ControlPoints.Count - 1];
             Vector2 ReturnValue = lerpVector;
             return ReturnValue;
         }

@@ -93,9 +93,8 @@ public sealed class ButtonPanel : GuiRenderer.GuiElement
 		else
 		{
 			IsVisible = false;
-			// The channels are bytes, so 1 - R keeps only the low byte. R = 0 gives 1 and R = 255
-			// gives 2 after wrapping, not 255 - R.
-			newCol = new Microsoft.Xna.Framework.Graphics.Color(1 - Tint.R, 1 - Tint.G, 1 - Tint.B, 1 - Tint.A);
+			// Each byte channel is taken as 0 to 1 and inverted, alpha included.
+			newCol = new Microsoft.Xna.Framework.Graphics.Color(1f - Tint.R / 255f, 1f - Tint.G / 255f, 1f - Tint.B / 255f, 1f - Tint.A / 255f);
 		}
 		GeometryBuilder.TintParameter.SetValue(newCol.ToVector4());
 		GeometryBuilder.ActiveEffect.CommitChanges();

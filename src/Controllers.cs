@@ -409,10 +409,10 @@ public static class Controllers
                             // Holding Action1 removes at most one block every 7 frames: the
                             // cooldown is set to 6 and must count back down to 0.
                             this.removeCooldown = 6;
-                            // Skips removal when nothing was hit, or when the hit voxel matches
-                            // Heading, Speed and Mass cut to whole numbers.
+                            // Skips removal when nothing was hit, or when the hit voxel is the
+                            // character's own voxel.
                             if (this.Owner != null &&
-                                !((int)this.Ray_Collision.X == (int)Heading && (int)this.Ray_Collision.Y == (int)Speed && (int)this.Ray_Collision.Z == (int)Mass) &&
+                                !((int)this.Ray_Collision.X == this.voxelX && (int)this.Ray_Collision.Y == this.voxelY && (int)this.Ray_Collision.Z == this.voxelZ) &&
                                 !this.Ray_Collision.Equals(-Vector3.One))
                             {
                                 this.Owner.ChangeSolidBlock(0, (int)this.Ray_Collision.X, (int)this.Ray_Collision.Y, (int)this.Ray_Collision.Z);

@@ -53,13 +53,12 @@ public sealed class EncodedText : IDisplayText
             this.EncodedBytes[i] = EncodeChar(text[i]);
     }
     /// <summary>
-    /// The glyph size cancels out here: glyphSize * (1 / glyphSize * Zoom) is just Zoom, rounded,
-    /// so Zoom 1.4 gives 1 and Zoom 1.5 gives 2 (round-to-even on .5 values), whatever the text
-    /// length or font size.
+    /// The side of one glyph cell as drawn: the glyph size times Zoom, rounded, so a 16-pixel
+    /// glyph at Zoom 1.5 gives 24.
     /// </summary>
     public int MeasureWidth()
     {
-        int i = (int)Math.Round(this.glyphSize * (1f / this.glyphSize * this.Zoom));
+        int i = (int)Math.Round(this.glyphSize * this.Zoom);
         return i;
     }
     /// <summary>

@@ -90,7 +90,7 @@ public sealed class ExitButton : GuiRenderer.GuiElement {
 		}
 		else {
 			IsVisible = false;
-			col = new Color(1 - Tint.R, 1 - Tint.G, 1 - Tint.B, 1 - Tint.A);
+			col = new Color(1f - Tint.R / 255f, 1f - Tint.G / 255f, 1f - Tint.B / 255f, 1f - Tint.A / 255f);
 		}
 		GeometryBuilder.TintParameter.SetValue(col.ToVector4());
 		GeometryBuilder.ActiveEffect.CommitChanges();

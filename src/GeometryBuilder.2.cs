@@ -241,11 +241,11 @@ public static partial class GeometryBuilder
         {
             ParticleVertexPool[quad * 4] = new VertexPositionTexture(new Vector3(-1f, -1f, 0f), new Vector2(0f, 0f));
             ParticleVertexPool[1 + quad * 4] = new VertexPositionTexture(new Vector3(1f, -1f, 0f), new Vector2(1f, 0f));
-            // The pool quads list their corners in the order bottom-left, bottom-right, top-right,
-            // top-left. The logo and shadow quads use a different order, so their index lists are
-            // not interchangeable with these.
-            ParticleVertexPool[2 + quad * 4] = new VertexPositionTexture(new Vector3(1f, 1f, 0f), new Vector2(0f, 1f));
-            ParticleVertexPool[3 + quad * 4] = new VertexPositionTexture(new Vector3(-1f, 1f, 0f), new Vector2(1f, 1f));
+            // The pool quads list their corners in the order bottom-left, bottom-right, top-left,
+            // top-right, as the glyph writers fill them, so ParticleIndexPool's two triangles
+            // cover the whole quad.
+            ParticleVertexPool[2 + quad * 4] = new VertexPositionTexture(new Vector3(-1f, 1f, 0f), new Vector2(0f, 1f));
+            ParticleVertexPool[3 + quad * 4] = new VertexPositionTexture(new Vector3(1f, 1f, 0f), new Vector2(1f, 1f));
         }
         TitleVertices[0] = new VertexPositionTexture(new Vector3(-1f, -1f, 0f), new Vector2(0f, 0f));
         TitleVertices[1] = new VertexPositionTexture(new Vector3(1f, -1f, 0f), new Vector2(1f, 0f));

@@ -72,7 +72,7 @@ public static partial class GeometryBuilder
     #region Primary Process
     public static void ApplyVertexDeclaration()
     {
-        Device.VertexDeclaration = new VertexDeclaration(Device, VertexPositionNormalTexture.VertexElements);
+        Device.VertexDeclaration = PositionTextureDeclaration;
     }
     /// <summary>
     /// Step order is fixed: the block pass opens, ships and thrusters are drawn inside it, the pass

@@ -542,12 +542,10 @@ public static partial class GeometryBuilder
                     Thruster temporary = Entity_Current.Data.Thrusters[k];
                     if (temporary.Thrusting_Forward)
                     {
-                        // The flag is cleared as soon as it is seen, so the flame shows for only
-                        // one frame unless the flag is set again before the next draw. Because the
-                        // clear happens inside the player loop, only the first player's pass
-                        // through this loop sees the flag set. Later players get both glows but no
-                        // flame for that thruster.
-                        temporary.Thrusting_Forward = false;
+                        // The flag is cleared in the last player's pass, so the flame shows for
+                        // only one frame unless the flag is set again before the next draw, and
+                        // every player sees it.
+                        if (i == UpdateScheduler.Players.Count - 1) temporary.Thrusting_Forward = false;
                         Vector3 location = temporary.Position;
 
                         // The first forward flame quad lies in the XZ plane and spans 1.5 in X.
@@ -606,7 +604,7 @@ public static partial class GeometryBuilder
                     // the same 0.31 to 2.51 range and the same texture orientation.
                     if (temporary.Thrusting_Backward)
                     {
-                        temporary.Thrusting_Backward = false;
+                        if (i == UpdateScheduler.Players.Count - 1) temporary.Thrusting_Backward = false;
                         Vector3 location = temporary.Position;
 
                         ShadowQuads[0].Position.X = location.X - flameHalfWidth;
@@ -659,7 +657,7 @@ public static partial class GeometryBuilder
                     // spans Y, crossing on the X axis.
                     if (temporary.Thrusting_Left)
                     {
-                        temporary.Thrusting_Left = false;
+                        if (i == UpdateScheduler.Players.Count - 1) temporary.Thrusting_Left = false;
                         Vector3 location = temporary.Position;
 
                         ShadowQuads[0].Position.X = location.X - flameLength;
@@ -710,7 +708,7 @@ public static partial class GeometryBuilder
                     }
                     if (temporary.Thrusting_Right)
                     {
-                        temporary.Thrusting_Right = false;
+                        if (i == UpdateScheduler.Players.Count - 1) temporary.Thrusting_Right = false;
                         Vector3 location = temporary.Position;
 
                         ShadowQuads[0].Position.X = location.X + flameLength;
@@ -763,7 +761,7 @@ public static partial class GeometryBuilder
                     // X. As with the glows, up extends toward -Y and down toward +Y.
                     if (temporary.Thrusting_Up)
                     {
-                        temporary.Thrusting_Up = false;
+                        if (i == UpdateScheduler.Players.Count - 1) temporary.Thrusting_Up = false;
                         Vector3 location = temporary.Position;
 
                         ShadowQuads[0].Position.X = location.X;
@@ -814,7 +812,7 @@ public static partial class GeometryBuilder
                     }
                     if (temporary.Thrusting_Down)
                     {
-                        temporary.Thrusting_Down = false;
+                        if (i == UpdateScheduler.Players.Count - 1) temporary.Thrusting_Down = false;
                         Vector3 location = temporary.Position;
 
                         ShadowQuads[0].Position.X = location.X;
@@ -876,8 +874,7 @@ public static partial class GeometryBuilder
         {
             Player_Current = UpdateScheduler.Players[i];
             // This test depends only on the marker's own state, not on the player. When the marker
-            // is disabled or nothing is focused, every iteration skips, nothing is drawn, and
-            // depth testing stays off after the method returns.
+            // is disabled or nothing is focused, every iteration skips and nothing is drawn.
             if (!IsEnabled || FocusEntity == null) continue;
             // Players whose model is exactly a Human that is piloting get no marker. The exact
             // type comparison means a type derived from Human is not treated as one here, and any
@@ -971,12 +968,9 @@ public static partial class GeometryBuilder
             ShadowQuads[3].TextureCoordinate.Y = (float)1;
             Device.DrawUserIndexedPrimitives<VertexPositionNormalTexture>
                 (PrimitiveType.TriangleList, ShadowQuads, 0, 4, quadIndices, 0, 2);
-
-            // Depth testing is switched back on after the first player's marker. Markers for any
-            // further players are then drawn depth-tested and can be hidden by geometry in front
-            // of them.
-            Device.RenderState.DepthBufferEnable = true;
         }
+        // Depth testing is switched back on once every player's marker is drawn.
+        Device.RenderState.DepthBufferEnable = true;
         #endregion
 
         // Counter-clockwise culling is restored for whatever is drawn next. The blend state and

@@ -198,9 +198,9 @@ public static partial class GeometryBuilder
                 quadVertices[1].TextureCoordinate.X = textureT2;
                 quadVertices[1].TextureCoordinate.Y = textureT1;
                 quadVertices[2].TextureCoordinate.X = textureS2;
-                quadVertices[2].TextureCoordinate.Y = textureT1;
+                quadVertices[2].TextureCoordinate.Y = textureS1;
                 quadVertices[3].TextureCoordinate.X = textureS2;
-                quadVertices[3].TextureCoordinate.Y = textureS1;
+                quadVertices[3].TextureCoordinate.Y = textureT1;
             }
             else
             {
@@ -219,9 +219,9 @@ public static partial class GeometryBuilder
                 quadVertices[0].TextureCoordinate.Y = textureS1 + ScreenSize.Y;
                 quadVertices[1].TextureCoordinate.X = textureT2;
                 quadVertices[1].TextureCoordinate.Y = textureS1 + ScreenSize.Y;
-                quadVertices[2].TextureCoordinate.X = textureT2;
+                quadVertices[2].TextureCoordinate.X = textureS2;
                 quadVertices[2].TextureCoordinate.Y = textureT1 + ScreenSize.Y;
-                quadVertices[3].TextureCoordinate.X = textureS2;
+                quadVertices[3].TextureCoordinate.X = textureT2;
                 quadVertices[3].TextureCoordinate.Y = textureT1 + ScreenSize.Y;
             }
 
@@ -717,9 +717,10 @@ public static partial class GeometryBuilder
             }
         }
 
-        // Free-standing texts all use the font texture. lastc carries over from the panels, so a
-        // matching colour skips a redundant tint update.
+        // Free-standing texts all use the font texture. lastc is reset, so the first text sets
+        // its tint and commits the texture, whatever the last panel drew.
         GameAssets.BasicDiffuseMapParameter.SetValue(GameAssets.MonospacedFontTexture);
+        lastc = new Color(255, 255, 255, 0);
 
         for (int i = 0; i < EncodedText.AllTexts.Count; i++)
         {

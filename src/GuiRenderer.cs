@@ -286,7 +286,7 @@ public static partial class GuiRenderer
             OverlayImages.Add(new GUI_Image(x + width - cornerWidth, y, cornerWidth, cornerHeight, tint, GameAssets.BorderCornerTexture, true, false, false));
 
             // The vertical edges use the rotated repeat texture.
-            OverlayImages.Add(new GUI_Image(x, y + cornerWidth, cornerWidth, height - cornersHeight, tint, GameAssets.BorderRepeatTexture, false, false, true));
+            OverlayImages.Add(new GUI_Image(x, y + cornerHeight, cornerWidth, height - cornersHeight, tint, GameAssets.BorderRepeatTexture, false, false, true));
             OverlayImages.Add(new GUI_Image(x + cornerWidth, y + cornerHeight, width - cornersWidth, height - cornersHeight, tint));
             OverlayImages.Add(new GUI_Image(x + width - cornerWidth, y + cornerHeight, cornerWidth, height - cornersHeight, tint, GameAssets.BorderRepeatTexture, true, false, true));
 
@@ -407,7 +407,7 @@ public static partial class GuiRenderer
 
             // Frames advance until the last index is reached, one step each time FrameTimer runs
             // out, and then stop there.
-            if (FrameIndex != Animation.EncodedBytes.Length - 1)
+            if (FrameIndex < Animation.EncodedBytes.Length - 1)
             {
 
                 if (FrameTimer > 0) FrameTimer -= 1;

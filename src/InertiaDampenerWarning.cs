@@ -107,9 +107,8 @@ public sealed class InertiaDampenerWarning : GuiRenderer.GuiElement
 		else
 		{
 			this.IsVisible = false;
-			// Channels are bytes, so 1 minus a value of 0 to 255 is 1 or below; the float Color
-			// constructor clamps these into the 0 to 1 range.
-			Draw_Color = new Microsoft.Xna.Framework.Graphics.Color((float)(1 - this.Tint.R), (float)(1 - this.Tint.G), (float)(1 - this.Tint.B), (float)(1 - this.Tint.A));
+			// Each byte channel is taken as 0 to 1 and inverted, alpha included.
+			Draw_Color = new Microsoft.Xna.Framework.Graphics.Color(1f - this.Tint.R / 255f, 1f - this.Tint.G / 255f, 1f - this.Tint.B / 255f, 1f - this.Tint.A / 255f);
 		}//fin
 	
 		GuiRenderer.DrawStringLayout(this.X, this.Y, this.Width, this.Height, this.Caption, this.IconWidth, GuiRenderer.HorizontalAlignment.Center, GuiRenderer.FontStyle.Monospaced, Draw_Color);

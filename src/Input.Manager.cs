@@ -43,6 +43,7 @@ public static class InputManager
                 // The pair counts as held while either part is held, and keeps its own counter, so
                 // Pressed is true only on the first frame of holding; pressing the second part
                 // while the first is down does not trigger it again.
+                ITKeys.Released = ITKeys.Pressing && !ITKeys.First.Pressing && !ITKeys.Second.Pressing;
                 ITKeys.Pressing = ITKeys.First.Pressing || ITKeys.Second.Pressing;
                 if (ITKeys.Pressing) ITKeys.Counter++;
                 else ITKeys.Counter = 0;

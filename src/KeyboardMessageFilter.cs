@@ -271,6 +271,7 @@ public sealed partial class KeyboardMessageFilter : IMessageFilter
 				if (KeyChar == '\r')
 					KeyChar = '\n';
 				
+				GetTextBuffer().Append(KeyChar);
 				return true;
 				//- - - - - - - - - -
 				

@@ -144,9 +144,9 @@ public sealed class LabelElement : GuiRenderer.GuiElement
 		else
 		{
 			IsVisible = false;
-			// The inverted color is used for one frame only, and the byte channels wrap on 1 -
-			// value.
-			newCol = new Microsoft.Xna.Framework.Graphics.Color(1 - Tint.R, 1 - Tint.G, 1 - Tint.B, 1 - Tint.A);
+			// The inverted color is used for one frame only; each channel is inverted in the 0 to
+			// 1 range.
+			newCol = new Microsoft.Xna.Framework.Graphics.Color(1f - Tint.R / 255f, 1f - Tint.G / 255f, 1f - Tint.B / 255f, 1f - Tint.A / 255f);
 		}
 		GuiRenderer.DrawStringLayout(X, Y, Width, Height, Content, Spacing, _h, _v, newCol);
 	}

@@ -8,7 +8,7 @@ using Microsoft.Xna.Framework.Input;
 /// </summary>
 public static class LookupTables
 {
-    public static short[,] Products;
+    public static ushort[,] Products;
     public static byte[,] Quotients;
     public static byte[,] Remainders;
 
@@ -18,7 +18,7 @@ public static class LookupTables
     {
         const short SIZE = Byte.MaxValue + 1;
 
-        Products = new short[SIZE, SIZE];
+        Products = new ushort[SIZE, SIZE];
         Quotients = new byte[SIZE, SIZE];
         Remainders = new byte[SIZE, SIZE];
 
@@ -28,7 +28,7 @@ public static class LookupTables
         {
             for (short b = 0; b < SIZE; b++)
             {
-                Products[a, b] = (short)(a * b);
+                Products[a, b] = (ushort)(a * b);
                 // Division by zero is avoided by storing 0 whenever either operand is 0.
                 Quotients[a, b] = (byte)((a != 0 && b != 0) ? (a / b) : 0);
                 Remainders[a, b] = (byte)((a != 0 && b != 0) ? (a % b) : 0);

@@ -359,14 +359,13 @@ public	float MarginY = 12f;
 					// This clears IsVisible inside the loop, so only the first row gets the
 					// inverted color and later rows take the normal colors.
 					IsVisible = false;
-					// Color channels are bytes 0 to 255, so 1 - channel is zero or negative before
-					// it reaches the float constructor.
-					textColor = new Color((float)(1 - Tint.R), (float)(1 - Tint.G), (float)(1 - Tint.B), (float)(1 - Tint.A));
+					// Each byte channel is taken as 0 to 1 and inverted, alpha included.
+					textColor = new Color(1f - Tint.R / 255f, 1f - Tint.G / 255f, 1f - Tint.B / 255f, 1f - Tint.A / 255f);
 				}
 				GuiRenderer.DrawStringLayout(
 
 					X + MarginX, Y + MarginY + 40 * i,
-					Width,
+					Width - MarginX * 2,
 					Height - MarginY * 2,
 
 					items[i], FontSize, GuiRenderer.HorizontalAlignment.Center, GuiRenderer.FontStyle.Bold, textColor);
@@ -390,7 +389,7 @@ public	float MarginY = 12f;
 			else
 			{
 				IsVisible = false;
-				textColor = new Color((float)(1 - Tint.R), (float)(1 - Tint.G), (float)(1 - Tint.B), (float)(1 - Tint.A));
+				textColor = new Color(1f - Tint.R / 255f, 1f - Tint.G / 255f, 1f - Tint.B / 255f, 1f - Tint.A / 255f);
 			}
 
 

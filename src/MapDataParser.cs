@@ -56,10 +56,14 @@ public static class MapDataParser
         Solid.Type neighbour_id;
         if (target.Data == null)
             target.Data = new EntityData();
-        target.Data.Thrusters.Clear();
-        target.Data.SolidData = new Solid[256];
-        target.Data.LiquidData = new Liquid[16];
-        target.Data.GasData = new Gas[16];
+        // A call that resumes after NeedsMoreData keeps the palettes and thrusters read so far.
+        if (ResumeOffset == 0)
+        {
+            target.Data.Thrusters.Clear();
+            target.Data.SolidData = new Solid[256];
+            target.Data.LiquidData = new Liquid[16];
+            target.Data.GasData = new Gas[16];
+        }
         for (i = ResumeOffset; i < read_data.Length; i++)
         {
             if (awaitingTag)
@@ -199,7 +203,7 @@ public static class MapDataParser
                         i_ins_6 = 0;
                     }
                     readingVoxels = true;
-                    j = 4 * (target.Voxels_X * target.Voxels_Y * target.Voxels_Z - (i_ins_4 + i_ins_5 * target.Voxels_X + i_ins_6 * target.Voxels_X * target.Voxels_Y));
+                    j = 4 * (target.Voxels_X * target.Voxels_Y * target.Voxels_Z - (i_ins_6 + i_ins_5 * target.Voxels_Z + i_ins_4 * target.Voxels_Z * target.Voxels_Y));
                     int j_end = Math.Min(i + j, read_data.Length);
                     for (k = i; k + 3 < j_end; k++)
                     {
@@ -223,7 +227,16 @@ public static class MapDataParser
                             i_ins_4++;
                         }
                     }
-                    i += k;
+                    // Voxels cut off by the end of the data are read on a resumed call, from the
+                    // first voxel not yet read.
+                    if (i + j > read_data.Length)
+                    {
+                        NeedsMoreData = true;
+                        BytesConsumed += k;
+                        abort = true;
+                        break;
+                    }
+                    i = k - 1;
                     awaitingTag = true;
                     break;
                 default:

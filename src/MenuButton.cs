@@ -105,7 +105,7 @@ public sealed class MenuButton : GuiRenderer.GuiElement {
 				col = hoverColor;
 		} else {
 			IsVisible = false;
-			col = new Color(1 - Tint.R, 1 - Tint.G, 1 - Tint.B, 1 - Tint.A);
+			col = new Color(1f - Tint.R / 255f, 1f - Tint.G / 255f, 1f - Tint.B / 255f, 1f - Tint.A / 255f);
 		}
 		// The tint goes into the effect before CommitChanges, because quads drawn afterwards use
 		// whatever was last committed.

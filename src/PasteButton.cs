@@ -133,7 +133,7 @@ public sealed class PasteButton : GuiRenderer.GuiElement
             // IsVisible acts as a one-shot flag: it is cleared here, so the inverted tint is shown
             // for a single draw only.
             this.IsVisible = false;
-            tint = new Color((float)(1 - this.Tint.R), (float)(1 - this.Tint.G), (float)(1 - this.Tint.B), (float)(1 - this.Tint.A));
+            tint = new Color(1f - this.Tint.R / 255f, 1f - this.Tint.G / 255f, 1f - this.Tint.B / 255f, 1f - this.Tint.A / 255f);
         }
         GeometryBuilder.TintParameter.SetValue(tint.ToVector4());
 

@@ -9,8 +9,8 @@ public static class Physics
     private static int sortIteratorFirst = 0,
                       sortIteratorSecond = 0;
     /// <summary>
-    /// At most 1000 steps per call. The iterators are static, so the next call resumes at the same
-    /// track index.
+    /// At most 1000 steps per call. The track iterator is static, so the next call resumes at the
+    /// same track index.
     /// </summary>
     public static void UpdateTracks()
     {
@@ -28,9 +28,11 @@ public static class Physics
         {
             if (!Tracks[sortIteratorFirst].IsEnabled) continue;
             // Each enabled track is handled once: it is disabled, its old Row is saved in Column,
-            // and Row is advanced toward Index.
+            // and Row is advanced toward Index. The step count starts at 0 for each track, so none
+            // is left over from a track that ran out of steps or left the list.
             Tracks[sortIteratorFirst].IsEnabled = false;
             Tracks[sortIteratorFirst].Column = Tracks[sortIteratorFirst].Row;
+            sortIteratorSecond = 0;
             for (; sortIteratorSecond < Tracks[sortIteratorFirst].Index; sortIteratorSecond++)
             {
                 Tracks[sortIteratorFirst].Row++;

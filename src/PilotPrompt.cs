@@ -56,10 +56,13 @@ public sealed class PilotPrompt : GuiRenderer.GuiElement
 
 	public override void Update()
 	{
-		// State is refreshed only while the player is inside an entity. Otherwise the last values
-		// stay and the prompt may keep drawing.
+		// State is read from the model only while the player is inside an entity; outside one
+		// there is nothing to pilot.
 		if (p.InsideEntity == null)
+		{
+			CanPilot = false;
 			return;
+		}
 		if (p.Model != null)
 		{
 			CanPilot = ((Controllers.Navigation.Human)p.Model).CanPilot;
@@ -81,9 +84,9 @@ public sealed class PilotPrompt : GuiRenderer.GuiElement
 		else
 		{
 			IsVisible = false;
-			// The inverted color flashes for one frame and then IsVisible is cleared. Byte
-			// channels make 1 - R wrap rather than give 255 - R.
-			newCol = new Microsoft.Xna.Framework.Graphics.Color(1 - Tint.R, 1 - Tint.G, 1 - Tint.B, 1 - Tint.A);
+			// The inverted color flashes for one frame and then IsVisible is cleared. Each
+			// channel is inverted in the 0 to 1 range.
+			newCol = new Microsoft.Xna.Framework.Graphics.Color(1f - Tint.R / 255f, 1f - Tint.G / 255f, 1f - Tint.B / 255f, 1f - Tint.A / 255f);
 		}
 		if (!IsPiloting)
 			GuiRenderer.DrawStringLayout(X, Y, Width, 20, PilotText, FontSize, GuiRenderer.HorizontalAlignment.Center, GuiRenderer.FontStyle.Centered, newCol);

@@ -96,7 +96,7 @@ public sealed class ScorePanel : GuiRenderer.GuiElement
         else
         {
             IsVisible = false;
-            spriteColor = new Microsoft.Xna.Framework.Graphics.Color((float)(1 - Tint.R), (float)(1 - Tint.G), (float)(1 - Tint.B), (float)(1 - Tint.A));
+            spriteColor = new Microsoft.Xna.Framework.Graphics.Color(1f - Tint.R / 255f, 1f - Tint.G / 255f, 1f - Tint.B / 255f, 1f - Tint.A / 255f);
         }
 
         GuiRenderer.DrawString(X, Y   , Width, Height, MassTitle, LabelScale, spriteColor);

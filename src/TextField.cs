@@ -242,9 +242,8 @@ public sealed class TextField : GuiRenderer.GuiElement
         if (IsVisible)
         {
             IsVisible = false;
-            // Inverts each channel of Tint; Color's byte channels wrap, so 1 - R gives 1 for R 0
-            // and 2 for R 255 after truncation.
-            color_texture = new Color(1 - Tint.R, 1 - Tint.G, 1 - Tint.B, 1 - Tint.A);
+            // Inverts each channel of Tint in the 0 to 1 range, alpha included.
+            color_texture = new Color(1f - Tint.R / 255f, 1f - Tint.G / 255f, 1f - Tint.B / 255f, 1f - Tint.A / 255f);
         }
         else
         {

@@ -376,9 +376,11 @@ public sealed class TextureEditorForm : Form
         if (GameAssets.AtlasRegions[sCur].Texture != null)
         {
             Bitmap tempBitmap = Texture2DAbsoluteIndex(GameAssets.AtlasRegions[sCur].Texture);
-            // A failed conversion keeps the previous bitmap on screen.
+            // A failed conversion keeps the previous bitmap on screen; a new one replaces it and
+            // the old one is released.
             if (tempBitmap != null)
             {
+                if (m_Bitmap_00 != null) m_Bitmap_00.Dispose();
                 m_Bitmap_00 = tempBitmap;
             }
         }
@@ -397,6 +399,7 @@ public sealed class TextureEditorForm : Form
             Bitmap tempBitmap = Texture2DAbsoluteIndex(GameAssets.AtlasRegions[sCur].Texture);
             if (tempBitmap != null)
             {
+                if (m_Bitmap_00 != null) m_Bitmap_00.Dispose();
                 m_Bitmap_00 = tempBitmap;
             }
         }

@@ -57,11 +57,10 @@ public sealed class TextureFactory
 		
 		for (int i = 0; i < cs.Length; i++)
 		{
-			// Each channel is multiplied by pct and cast straight to byte; a factor above 1 can
-			// overflow a bright channel instead of clamping it, e.g. 200 * 1.5 = 300.
-			cs[i].R = (byte)((float)cs[i].R / 1F * pct);
-			cs[i].G = (byte)((float)cs[i].G / 1F * pct);
-			cs[i].B = (byte)((float)cs[i].B / 1F * pct);
+			// Each channel is multiplied by pct and held at 255, e.g. 200 * 1.5 gives 255.
+			cs[i].R = (byte)System.Math.Min(255F, (float)cs[i].R / 1F * pct);
+			cs[i].G = (byte)System.Math.Min(255F, (float)cs[i].G / 1F * pct);
+			cs[i].B = (byte)System.Math.Min(255F, (float)cs[i].B / 1F * pct);
 		}//next
 		
 		r.SetData(cs);

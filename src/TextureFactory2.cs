@@ -55,7 +55,7 @@ public static class TextureFactory2
         // This buffer is reused for every texture, which only works because every accepted texture
         // has exactly PixelWidth * PixelHeight pixels.
         Color[] opendTextureData = new Color[PixelWidth * PixelHeight];
-        for (int i = 0; i < Asset.Data.SolidData.Length; i++)
+        for (int i = 0; i < Asset.Data.SolidData.Length && CurrentHeight < textureHeight; i++)
         {
             // The name of the texture to look for
             filename = BlockadeGame.CurrentDirectory + "\\" + Solid.DataList[Asset.Data.SolidData[i].ID].Description;
@@ -120,9 +120,8 @@ public static class TextureFactory2
                     {
                         newY = y - PixelGap;
                     }
-                    // The destination index is row-major in the 1024-wide atlas. Nothing here
-                    // checks that the square stays within the atlas, so more than 64 accepted
-                    // textures would index past the end of the array.
+                    // The destination index is row-major in the 1024-wide atlas. Textures past
+                    // the 64 squares that fill the atlas are left out by the loop's test.
                     finalTextureData[CurrentWidth + x + (CurrentHeight + y) * textureWidth] = opendTextureData[newWidth + newY * PixelWidth];
                 }
             }
@@ -387,15 +386,12 @@ public static class TextureFactory2
                     }
 
                     atlasWidth += newImages[tex].Texture.Width;
-                    // This indexes textures by the newImages position tex, so it only matches the
-                    // sprite just baked for the first atlas; later atlases compare against earlier
-                    // entries of the sorted list.
-                    if (!(atlasWidth <= atlasDimensions.Width && textures[tex].Texture.Height == idealHeight))
+                    if (!(atlasWidth <= atlasDimensions.Width && newImages[tex].Texture.Height == idealHeight))
                     {
                         atlasWidth = 0;
                         atlasHeight += idealHeight;
                     }
-                    idealHeight = textures[tex].Texture.Height;
+                    idealHeight = newImages[tex].Texture.Height;
                     offsetWidth = atlasWidth;
                     offsetHeight = atlasHeight;
                     // From here on this SpriteHandle points at the shared atlas, and its own
@@ -411,9 +407,8 @@ public static class TextureFactory2
                 newAtlas.SetData(atlasData);
 
                 atlases.Add(new TextureHolder(newAtlas));
-                // newImages is not cleared here. Sprites already baked stay in it and are baked
-                // again into the next atlas, and at that point their Texture is the previous
-                // atlas.
+                // The next atlas starts with none of the sprites baked into this one.
+                newImages.Clear();
                 currentWidth = 0;
                 currentHeight = 0;
             }
@@ -455,14 +450,13 @@ public static class TextureFactory2
                 }
 
                 atlasWidth += newImages[tex].Texture.Width;
-                // This test also adds the width of the current sprite, unlike the one in the main
-                // loop, so this atlas can wrap its rows at a different point from the UVs.
-                if (!(atlasWidth + newImages[tex].Texture.Width <= atlasDimensions.Width && textures[tex].Texture.Height == idealHeight))
+                // The same row test as in the main loop, so the sprites land where their UVs point.
+                if (!(atlasWidth <= atlasDimensions.Width && newImages[tex].Texture.Height == idealHeight))
                 {
                     atlasWidth = 0;
                     atlasHeight += idealHeight;
                 }
-                idealHeight = textures[tex].Texture.Height;
+                idealHeight = newImages[tex].Texture.Height;
                 offsetWidth = atlasWidth;
                 offsetHeight = atlasHeight;
                 newImages[tex].Texture = null;
@@ -740,8 +734,8 @@ public static class TextureFactory2
                 float noiseTop = chunkTop + incrementHeight * h + padding;
 
                 // add in noise
-                noiseLeft += BlockadeGame.Random.Next((int)incrementWidth - padding * 2);
-                noiseTop += BlockadeGame.Random.Next((int)incrementHeight - padding * 2);
+                noiseLeft += BlockadeGame.Random.Next(Math.Max(0, (int)incrementWidth - padding * 2));
+                noiseTop += BlockadeGame.Random.Next(Math.Max(0, (int)incrementHeight - padding * 2));
 
                 // Set the corresponding pixel
                 colorArray[(int)noiseLeft + (int)noiseTop * textureWidth] = Color.White;
@@ -786,8 +780,8 @@ public static class TextureFactory2
                 float noiseTop = chunkTop + incrementHeight * h + padding;
 
                 // add in noise
-                noiseLeft += BlockadeGame.Random.Next((int)incrementWidth - padding * 2);
-                noiseTop += BlockadeGame.Random.Next((int)incrementHeight - padding * 2);
+                noiseLeft += BlockadeGame.Random.Next(Math.Max(0, (int)incrementWidth - padding * 2));
+                noiseTop += BlockadeGame.Random.Next(Math.Max(0, (int)incrementHeight - padding * 2));
 
                 // Set the corresponding pixel
                 int textureIndex = (int)noiseLeft + (int)noiseTop * textureWidth;
@@ -858,8 +852,8 @@ public static class TextureFactory2
                 float noiseTop = chunkTop + incrementHeight * h + padding;
 
                 // add in noise
-                noiseLeft += BlockadeGame.Random.Next((int)incrementWidth - padding * 2);
-                noiseTop += BlockadeGame.Random.Next((int)incrementHeight - padding * 2);
+                noiseLeft += BlockadeGame.Random.Next(Math.Max(0, (int)incrementWidth - padding * 2));
+                noiseTop += BlockadeGame.Random.Next(Math.Max(0, (int)incrementHeight - padding * 2));
 
                 // Find the pixel corresponding to the texture
                 int textureIndex = (int)noiseLeft + (int)noiseTop * textureWidth;

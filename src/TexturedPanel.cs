@@ -46,8 +46,8 @@ public sealed class TexturedPanel : GuiRenderer.GuiElement
 		else
 		{
 			IsVisible = false;
-			// The inverted tint is done in vector space (0..1), so unlike the text elements it
-			// gives a true complement. It is a one-frame flash that clears IsVisible.
+			// The inverted tint is done in vector space (0..1), a true complement. It is a
+			// one-frame flash that clears IsVisible.
 			GeometryBuilder.TintParameter.SetValue(Vector4.One - Tint.ToVector4());
 		}
 		GeometryBuilder.ActiveEffect.CommitChanges();
@@ -56,10 +56,9 @@ public sealed class TexturedPanel : GuiRenderer.GuiElement
 		float x2 = 0;
 		float y1 = 0;
 		float y2 = 0;
-		// The half-texel offset uses the border corner texture's size, not img's, so the shift
-		// only matches textures of that size.
-		float hUV = 0.5f / GameAssets.BorderCornerBOneTexture.Width;
-		float vUV = 0.5f / GameAssets.BorderCornerBOneTexture.Height;
+		// The half-texel offset uses the size of img, the texture drawn.
+		float hUV = 0.5f / img.Width;
+		float vUV = 0.5f / img.Height;
 		GeometryBuilder.ComputeClipRect(X, Y, Width, Height, ref x1, ref y1, ref x2, ref y2);
 		GeometryBuilder.quadVertices[0].Position.X = x1;
 		GeometryBuilder.quadVertices[1].Position.X = x2;

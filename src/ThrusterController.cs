@@ -20,10 +20,10 @@ public sealed class ThrusterController : EntityControl
     }
     public override void Update()
     {
+        Motion_Positional1 = Vector3.Zero;
+        Motion_Rotational1 = Vector3.Zero;
         if (ControlInput != null)
         {
-            Motion_Positional1 = Vector3.Zero;
-            Motion_Rotational1 = Vector3.Zero;
             Delta1 = 0.1;
             for (Count1 = 0; Count1 < ED.Thrusters.Count; ++Count1)
             {

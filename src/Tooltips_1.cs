@@ -42,7 +42,7 @@ public sealed class ReleaseNotice : GuiRenderer.GuiElement
         else
         {
             IsVisible = false;
-            @color = new Color(0f, 0f, 0f, 1f - Tint.A);
+            @color = new Color(0f, 0f, 0f, 1f - Tint.A / 255f);
         }
         GuiRenderer.DrawString(X, Y + 56, 9999, 9999, TitleLabel, TextScale, @color);
         GuiRenderer.DrawString(X + 160, Y, 9999, 9999, SubtitleLabel, TextScale, @color);
@@ -93,7 +93,7 @@ public sealed class LiteBadge : GuiRenderer.GuiElement
         else
         {
             IsVisible = false;
-            @color = new Color(1f - Tint.R, 1f - Tint.G, 1f - Tint.B, 1f - Tint.A);
+            @color = new Color(1f - Tint.R / 255f, 1f - Tint.G / 255f, 1f - Tint.B / 255f, 1f - Tint.A / 255f);
         }
         GuiRenderer.DrawStringLayout(X, Y, Width, Height, LiteLabel, TextScale, alignment, fontStyle, @color);
     }

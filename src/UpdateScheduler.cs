@@ -16,15 +16,13 @@ public static class UpdateScheduler
     {
         UpdateScheduler.phase = !UpdateScheduler.phase;
         UpdateScheduler.index = 0;
-        // do/while runs the body before testing, so an empty Entities list throws on index 0.
         // Entities added during Update are reached in the same pass because Count is read each
         // time.
-        do
+        while (UpdateScheduler.index < UpdateScheduler.Entities.Count)
         {
             UpdateScheduler.Entities[UpdateScheduler.index].IsPhaseActive = UpdateScheduler.phase;
             UpdateScheduler.Entities[UpdateScheduler.index].Update();
             UpdateScheduler.index++;
         }
-        while (UpdateScheduler.index < UpdateScheduler.Entities.Count);
     }
 }

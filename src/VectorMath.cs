@@ -28,20 +28,17 @@ public static class VectorMath
 	
 	
 	
-	//This returns a scaled cosine
+	//This returns a double division.
 	public static double Divide(double Radians, double Length)
 	{
-		// Despite its name and parameters this overload returns the cosine scaled by Length, not a
-		// quotient.
-		return Math.Cos(Radians) * (double)Length;
+		return Radians / Length;
 	}//fend	
 	
 	
-	//This returns a scaled sine
+	//This returns a scaled cosine
 	public static double ScaleCos(double Radians, double Length)
 	{
-		// This double overload returns the sine, not the cosine, scaled by Length.
-		return Math.Sin(Radians) * (double)Length;
+		return Math.Cos(Radians) * (double)Length;
 	}//fend	
 	
 	
@@ -68,9 +65,12 @@ public static class VectorMath
 	//if N is 5 and K is 2, so ret value is 10.
 	public static int Combinations(int n, int k)
 	{
-		// Goes through full factorials, so results are only correct while n stays at 12 or less,
-		// e.g. 5 over 2 = 120 / (2 * 6) = 10.
-		return Factorial(n) / (Factorial(k) * Factorial((n - k)));
+		// Multiplies and divides one factor at a time, so no full factorial overflows; each step
+		// is itself a whole N over K, e.g. 5 over 2 = (4 / 1) * 5 / 2 = 10.
+		long r = 1;
+		for (int i = 1; i <= k; i++)
+			r = r * (n - k + i) / i;
+		return (int)r;
 	}
 	
 	
@@ -183,8 +183,9 @@ public static class VectorMath
 		v1.Normalize();
 		v2.Normalize();
 
-		// Dot product is taken after normalizing, so a zero vector makes the result NaN.
-		float dist = (float)System.Math.Abs(System.Math.Acos(Microsoft.Xna.Framework.Vector3.Dot(v1, v2)));
+		// Dot product is taken after normalizing, so a zero vector makes the result NaN. Rounding
+		// can put it just past 1 for parallel vectors, so it is clamped to Acos's range.
+		float dist = (float)System.Math.Abs(System.Math.Acos(System.Math.Min(1f, System.Math.Max(-1f, Microsoft.Xna.Framework.Vector3.Dot(v1, v2)))));
 		if (dist > (Microsoft.Xna.Framework.MathHelper.Pi * 0.5F))
 		{
 			dist = Microsoft.Xna.Framework.MathHelper.Pi - dist;

@@ -117,11 +117,10 @@ public sealed class WebsiteLink : GuiRenderer.GuiElement
 		}
 		else
 		{
-			// IsVisible gives an inverted color for a single draw and is then cleared. The
-			// inverted channels come from 1 minus byte values, so they are zero or negative before
-			// conversion.
+			// IsVisible gives an inverted color for a single draw and is then cleared. Each
+			// channel is inverted in the 0 to 1 range.
 			IsVisible = false;
-			color = new Color((float)(1 - Tint.R), (float)(1 - Tint.G), (float)(1 - Tint.B), (float)(1 - Tint.A));
+			color = new Color(1f - Tint.R / 255f, 1f - Tint.G / 255f, 1f - Tint.B / 255f, 1f - Tint.A / 255f);
 		}
 		GeometryBuilder.TintParameter.SetValue(color.ToVector4());
 		GeometryBuilder.ActiveEffect.CommitChanges();

@@ -31,6 +31,8 @@ public class BrdTests
             Entity read = new Entity(Blueprints.LoadedBlueprints[0]);
             FileUtil.LoadMap(file, read);
             Assert.False(MapDataParser.InvalidHeader || MapDataParser.NeedsMoreData || MapDataParser.VersionTooNew);
+            // Until its parsers have run, the craft's reach is half its box's diagonal.
+            Assert.Equal(System.Math.Sqrt(3 * 16 * 16) / 2, read.CollisionSphereRadius, 6);
             Assert.Equal(new[] { craft.Chunks_X, craft.Chunks_Y, craft.Chunks_Z }, new[] { read.Chunks_X, read.Chunks_Y, read.Chunks_Z });
             for (int i = 0; i < 256; i++) Assert.Equal(craft.Data.SolidData[i].ID, read.Data.SolidData[i].ID);
             for (int i = 0; i < 16; i++) Assert.Equal(craft.Data.LiquidData[i].ID, read.Data.LiquidData[i].ID);
@@ -49,12 +51,14 @@ public class BrdTests
         }
     }
 
-    [Fact]
-    public void TruncatedFileIsRefused()
+    [Theory]
+    [InlineData(500)]
+    [InlineData(5000)]
+    public void TruncatedFileIsRefused(int length)
     {
         string file = Path.Combine(GameHost.Directory, "truncated.brd");
         byte[] whole = BrdFile.Default2();
-        System.Array.Resize(ref whole, 500);
+        System.Array.Resize(ref whole, length);
         File.WriteAllBytes(file, whole);
         try
         {

@@ -38,6 +38,49 @@ public class CraftTests
     }
 
     [Fact]
+    public void RemovingTheLastBlockLeavesTheCraftWhereItWas()
+    {
+        Entity craft = GameHost.Craft(75000, (x, y, z) => (byte)(x == 4 && y == 3 && z == 4 ? Hull : 0));
+        try
+        {
+            double x = craft.X;
+            craft.ChangeSolidBlock(0, 4, 3, 4);
+            Assert.Equal(0, craft.Mass_CYU);
+            Assert.Equal(x, craft.X);
+            Assert.Equal(new Vector3(4, -3, 4), craft.COM);
+        }
+        finally
+        {
+            WorldSetup.RemoveEntity(craft);
+        }
+    }
+
+    [Fact]
+    public void ATrackLeftDisabledWhenTheStepsRunOutDoesNotStarveTheNext()
+    {
+        System.Collections.Generic.List<FocusState> tracks = new System.Collections.Generic.List<FocusState>(Physics.Tracks);
+        try
+        {
+            // This one runs out of steps and stays disabled, as a parser that has not run yet
+            // leaves it.
+            FocusState stalled = new FocusState(1500);
+            FocusState next = new FocusState(600);
+            Physics.Tracks.Clear();
+            Physics.Tracks.Add(stalled);
+            Physics.UpdateTracks();
+            Assert.Equal(1000, stalled.Row);
+            Physics.Tracks.Add(next);
+            Physics.UpdateTracks();
+            Assert.Equal(600, next.Row);
+        }
+        finally
+        {
+            Physics.Tracks.Clear();
+            Physics.Tracks.AddRange(tracks);
+        }
+    }
+
+    [Fact]
     public void PilotedCraftGainsVelocityForwardAndSpinFromItsThrusters()
     {
         Entity craft = GameHost.Craft(80000, (x, y, z) => (byte)(y == 9 ? Hull : 0));

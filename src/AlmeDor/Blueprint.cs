@@ -78,9 +78,7 @@ namespace AlmeDor
         /// <param name="e">The blueprint owner.</param>
         public Blueprint(Entity e)
         {
-            // Built before ID is assigned below, so the name carries the default UInt64.MaxValue
-            // rather than the entity's ID.
-            Path_VoxelData = e.Name + " " + ID.ToString();
+            Path_VoxelData = e.Name + " " + e.ID.ToString();
             CollisionSphereRadius = e.CollisionSphereRadius;
 
             // The chunk counts are stored in the CellSize fields. Both are bytes, so each count is
@@ -93,55 +91,44 @@ namespace AlmeDor
             LiquidData = new List<Liquid>();
             GasData = new List<Gas>();
 
-            // This do/while reads element 0 before checking the length, so an empty SolidData
-            // array throws.
             int i = 0;
-            do
+            while (i < e.Data.SolidData.Length)
             {
                 byte n = Solid.DataList[e.Data.SolidData[i].ID].Kind;
-                // Copying stops at the first entry whose Kind is 9 or 8. Entries after it are not
-                // copied, even if they come before the end of the array.
-                if (n == 9 || n == 8)
+                // Entries whose Kind is 9 or 8 are skipped; every other entry is copied.
+                if (n != 9 && n != 8)
                 {
-                    break;
+                    SolidData.Add(e.Data.SolidData[i]);
                 }
 
-                SolidData.Add(e.Data.SolidData[i]);
-
                 i++;
-            } while (i < e.Data.SolidData.Length);
+            }
 
             i = 0;
-            do
+            while (i < e.Data.LiquidData.Length)
             {
-                // Same rule for liquids: copying stops at the first Code of 6 or 5, and an empty
-                // array throws.
+                // Same rule for liquids: entries whose Code is 6 or 5 are skipped.
                 byte n = Liquid.DataList[e.Data.LiquidData[i].ID].Code;
-                if (n == 6 || n == 5)
+                if (n != 6 && n != 5)
                 {
-                    break;
+                    LiquidData.Add(e.Data.LiquidData[i]);
                 }
 
-                LiquidData.Add(e.Data.LiquidData[i]);
-
                 i++;
-            } while (i < e.Data.LiquidData.Length);
+            }
 
             i = 0;
-            do
+            while (i < e.Data.GasData.Length)
             {
-                // Same rule for gases: copying stops at the first Code of 3 or 2, and an empty
-                // array throws.
+                // Same rule for gases: entries whose Code is 3 or 2 are skipped.
                 byte n = Gas.DataList[e.Data.GasData[i].ID].Code;
-                if (n == 3 || n == 2)
+                if (n != 3 && n != 2)
                 {
-                    break;
+                    GasData.Add(e.Data.GasData[i]);
                 }
 
-                GasData.Add(e.Data.GasData[i]);
-
                 i++;
-            } while (i < e.Data.GasData.Length);
+            }
 
             ID = e.ID;
             // Every construction registers the blueprint again. Building twice from the same

@@ -33,8 +33,8 @@ namespace AlmeDor
 		{
 			this.Blueprint = blueprint;
 
-			if (this.Blueprint.ID != ulong.MaxValue)
-				this.ID = LastID + 1;
+			if (this.Blueprint.ID == ulong.MaxValue)
+				this.ID = ++LastID;
 			else
 				this.ID = this.Blueprint.ID;
 
@@ -299,10 +299,14 @@ namespace AlmeDor
 			{
 				// Removing mass Old at coordinate x: new COM = (COM*M - x*Old)/(M - Old). Example:
 				// M=10, COM.X=5, block at x=9 with Old=2 gives (50-18)/8 = 4. Y uses the opposite
-				// sign because COM.Y is kept as a negated voxel y.
-				COM.X = (float)((COM.X - (x / this.Mass_CYU) * Old) / (this.Mass_CYU - Old) * this.Mass_CYU);
-				COM.Y = (float)((COM.Y + (y / this.Mass_CYU) * Old) / (this.Mass_CYU - Old) * this.Mass_CYU);
-				COM.Z = (float)((COM.Z - (z / this.Mass_CYU) * Old) / (this.Mass_CYU - Old) * this.Mass_CYU);
+				// sign because COM.Y is kept as a negated voxel y. The last block's removal leaves
+				// no mass to divide by, so the COM stays where it was.
+				if (this.Mass_CYU != Old)
+				{
+					COM.X = (float)((COM.X - (x / this.Mass_CYU) * Old) / (this.Mass_CYU - Old) * this.Mass_CYU);
+					COM.Y = (float)((COM.Y + (y / this.Mass_CYU) * Old) / (this.Mass_CYU - Old) * this.Mass_CYU);
+					COM.Z = (float)((COM.Z - (z / this.Mass_CYU) * Old) / (this.Mass_CYU - Old) * this.Mass_CYU);
+				}
 
 				// The COM shift is turned into world space and added to the position. This keeps
 				// the remaining blocks fixed in the world while the ship's reference point moves
@@ -314,7 +318,7 @@ namespace AlmeDor
 				Z += change.Z;
 
 				// Mass is lowered only after the COM formulas above, because they divide by the
-				// old total. If the old mass equals Old, the divisor is zero.
+				// old total.
 				this.Mass_CYU -= Old;
 			}
 
@@ -878,9 +882,8 @@ namespace AlmeDor
 			LiquidDisplay = new byte[Voxels_X, Voxels_Y, Voxels_Z];
 			Data.Textures_Solids = new Texture2D[1];
 
-            // The radius here is the full box diagonal, not half the diagonal as in
-            // Update_Collision.
-            CollisionSphereRadius = Math.Sqrt((Voxels_X * Voxels_X) + (Voxels_Y * Voxels_Y) + (Voxels_Z * Voxels_Z));
+            // Half the box diagonal, as in Update_Collision.
+            CollisionSphereRadius = Math.Sqrt((Voxels_X * Voxels_X) + (Voxels_Y * Voxels_Y) + (Voxels_Z * Voxels_Z)) * 0.5;
 
 			for (int x = 0; x < Chunks_X; x++)
 				for (int y = 0; y < Chunks_Y; y++)
@@ -918,6 +921,21 @@ namespace AlmeDor
 
 			Data.Parser_ECW.Dispose();
 			Data.Parser_ECW = null;
+
+			Data.Parser_ECE.Dispose();
+			Data.Parser_ECE = null;
+
+			Data.Parser_ECN.Dispose();
+			Data.Parser_ECN = null;
+
+			Data.Parser_ECS.Dispose();
+			Data.Parser_ECS = null;
+
+			Data.Parser_ECT.Dispose();
+			Data.Parser_ECT = null;
+
+			Data.Parser_ECB.Dispose();
+			Data.Parser_ECB = null;
 
 			for (int x = 0; x < Chunks_X; x++)
 				for (int y = 0; y < Chunks_Y; y++)
