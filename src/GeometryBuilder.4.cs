@@ -520,6 +520,7 @@ public static partial class GeometryBuilder
         for (int i = 0; i < UpdateScheduler.Players.Count; i++)
         {
             Player_Current = UpdateScheduler.Players[i];
+            bool lastPlayer = i == UpdateScheduler.Players.Count - 1;
             for (int j = 0; j < Entity.List.Count; j++)
             {
                 Entity_Current = Entity.List[j];
@@ -545,7 +546,7 @@ public static partial class GeometryBuilder
                         // The flag is cleared in the last player's pass, so the flame shows for
                         // only one frame unless the flag is set again before the next draw, and
                         // every player sees it.
-                        if (i == UpdateScheduler.Players.Count - 1) temporary.Thrusting_Forward = false;
+                        if (lastPlayer) temporary.Thrusting_Forward = false;
                         Vector3 location = temporary.Position;
 
                         // The first forward flame quad lies in the XZ plane and spans 1.5 in X.
@@ -604,7 +605,7 @@ public static partial class GeometryBuilder
                     // the same 0.31 to 2.51 range and the same texture orientation.
                     if (temporary.Thrusting_Backward)
                     {
-                        if (i == UpdateScheduler.Players.Count - 1) temporary.Thrusting_Backward = false;
+                        if (lastPlayer) temporary.Thrusting_Backward = false;
                         Vector3 location = temporary.Position;
 
                         ShadowQuads[0].Position.X = location.X - flameHalfWidth;
@@ -657,7 +658,7 @@ public static partial class GeometryBuilder
                     // spans Y, crossing on the X axis.
                     if (temporary.Thrusting_Left)
                     {
-                        if (i == UpdateScheduler.Players.Count - 1) temporary.Thrusting_Left = false;
+                        if (lastPlayer) temporary.Thrusting_Left = false;
                         Vector3 location = temporary.Position;
 
                         ShadowQuads[0].Position.X = location.X - flameLength;
@@ -708,7 +709,7 @@ public static partial class GeometryBuilder
                     }
                     if (temporary.Thrusting_Right)
                     {
-                        if (i == UpdateScheduler.Players.Count - 1) temporary.Thrusting_Right = false;
+                        if (lastPlayer) temporary.Thrusting_Right = false;
                         Vector3 location = temporary.Position;
 
                         ShadowQuads[0].Position.X = location.X + flameLength;
@@ -761,7 +762,7 @@ public static partial class GeometryBuilder
                     // X. As with the glows, up extends toward -Y and down toward +Y.
                     if (temporary.Thrusting_Up)
                     {
-                        if (i == UpdateScheduler.Players.Count - 1) temporary.Thrusting_Up = false;
+                        if (lastPlayer) temporary.Thrusting_Up = false;
                         Vector3 location = temporary.Position;
 
                         ShadowQuads[0].Position.X = location.X;
@@ -812,7 +813,7 @@ public static partial class GeometryBuilder
                     }
                     if (temporary.Thrusting_Down)
                     {
-                        if (i == UpdateScheduler.Players.Count - 1) temporary.Thrusting_Down = false;
+                        if (lastPlayer) temporary.Thrusting_Down = false;
                         Vector3 location = temporary.Position;
 
                         ShadowQuads[0].Position.X = location.X;
