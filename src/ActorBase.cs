@@ -9,18 +9,18 @@ public abstract class ActorBase
 	//The vehicle this actor belongs to
 	public GameEntity Vehicle;
 	
-	//Movement
-	public float Heading;
-	public float Speed;
+	//Position in the owning entity's voxel frame (Z below)
+	public float X;
+	public float Y;
 	
 	//Physical state
-	public float Mass;
+	public float Z;
 	public float Health;
 	public float Radius;
 	public float Temperature;
 
-	//Placement in the world
-	public Microsoft.Xna.Framework.Vector3 Position;
+	//Motion and facing
+	public Microsoft.Xna.Framework.Vector3 Velocity;
 	public Microsoft.Xna.Framework.Quaternion Orientation;
 	
 	/// <summary>

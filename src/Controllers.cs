@@ -49,11 +49,11 @@ public static class Controllers
                 if (this.Owner != null)
                 {
                     // [TEMP] Find voxel coordinates
-                    this.voxelX = (int)System.Math.Floor((double)(this.Heading + 0.5f));
+                    this.voxelX = (int)System.Math.Floor((double)(this.X + 0.5f));
                     // Y is flipped here: the voxel index counts from the top of the grid, so it is
                     // Voxels_Y minus Speed, rounded to the nearest whole index.
-                    this.voxelY = (int)System.Math.Floor((double)(this.Owner.Voxels_Y - this.Speed + 0.5f));
-                    this.voxelZ = (int)System.Math.Floor((double)(this.Mass + 0.5f));
+                    this.voxelY = (int)System.Math.Floor((double)(this.Owner.Voxels_Y - this.Y + 0.5f));
+                    this.voxelZ = (int)System.Math.Floor((double)(this.Z + 0.5f));
 
                     // Collision runs after the voxel coordinates are refreshed and before the
                     // world position is derived, so the world position always reflects the
@@ -63,11 +63,11 @@ public static class Controllers
                     // The local position is taken relative to COM, with the same Y flip, then
                     // rotated by Owner.Rotation and added to Owner's position.
                     Microsoft.Xna.Framework.Vector3 offset = Microsoft.Xna.Framework.Vector3.Transform(
-                        new Microsoft.Xna.Framework.Vector3(this.Heading - this.Owner.COM.X, this.Speed + (-this.Owner.Voxels_Y - this.Owner.COM.Y), this.Mass - this.Owner.COM.Z),
+                        new Microsoft.Xna.Framework.Vector3(this.X - this.Owner.COM.X, this.Y + (-this.Owner.Voxels_Y - this.Owner.COM.Y), this.Z - this.Owner.COM.Z),
                         this.Owner.Rotation);
-                    this.Vehicle.Elapsed = this.Owner.X + offset.X;
-                    this.Vehicle.Duration = this.Owner.Y + offset.Y;
-                    this.Vehicle.Speed = this.Owner.Z + offset.Z;
+                    this.Vehicle.X = this.Owner.X + offset.X;
+                    this.Vehicle.Y = this.Owner.Y + offset.Y;
+                    this.Vehicle.Z = this.Owner.Z + offset.Z;
 
                     Ray();
                     Graph();
@@ -76,12 +76,12 @@ public static class Controllers
                 {
                     // Without Owner, velocity is added straight to both positions and no collision is
                     // checked.
-                    this.Heading += this.Position.X;
-                    this.Speed += this.Position.Y;
-                    this.Mass += this.Position.Z;
-                    this.Vehicle.Elapsed += this.Position.X;
-                    this.Vehicle.Duration += this.Position.Y;
-                    this.Vehicle.Speed += this.Position.Z;
+                    this.X += this.Velocity.X;
+                    this.Y += this.Velocity.Y;
+                    this.Z += this.Velocity.Z;
+                    this.Vehicle.X += this.Velocity.X;
+                    this.Vehicle.Y += this.Velocity.Y;
+                    this.Vehicle.Z += this.Velocity.Z;
                     this.Vehicle.Rotation = this.Orientation;
                 }
 
@@ -105,14 +105,14 @@ public static class Controllers
             /// </summary>
             private void Press()
             {
-                float abs_X = System.Math.Abs(this.Position.X);
-                float abs_Y = System.Math.Abs(this.Position.Y);
-                float abs_Z = System.Math.Abs(this.Position.Z);
+                float abs_X = System.Math.Abs(this.Velocity.X);
+                float abs_Y = System.Math.Abs(this.Velocity.Y);
+                float abs_Z = System.Math.Abs(this.Velocity.Z);
                 float step = 0.0f;
 
-                float sign_X = this.Position.X >= 0 ? 1 : -1;
-                float sign_Y = this.Position.Y >= 0 ? 1 : -1;
-                float sign_Z = this.Position.Z >= 0 ? 1 : -1;
+                float sign_X = this.Velocity.X >= 0 ? 1 : -1;
+                float sign_Y = this.Velocity.Y >= 0 ? 1 : -1;
+                float sign_Z = this.Velocity.Z >= 0 ? 1 : -1;
                 float y2;
 
                 int rounded;
@@ -126,35 +126,35 @@ public static class Controllers
                             // The probe looks 0.15 ahead of the step, so the body keeps that
                             // margin from a wall. Adding 0.5 before Floor rounds to the nearest
                             // voxel index.
-                            rounded = (int)System.Math.Floor((double)(this.Heading + (step + 0.15f) + 0.5f));
+                            rounded = (int)System.Math.Floor((double)(this.X + (step + 0.15f) + 0.5f));
                             if (!IsSolid(rounded, this.voxelY, this.voxelZ))
                             {
-                                this.Heading += step;
+                                this.X += step;
                             }
                             else
                             {
                                 // Snap back to 0.65 short of the blocking voxel, which is its half
-                                // width plus the 0.15 margin. Example: rounded 5 puts Heading at 4.35,
+                                // width plus the 0.15 margin. Example: rounded 5 puts X at 4.35,
                                 // and any later positive step probes Floor(4.35 + step + 0.65),
                                 // which is at least 5, so the wall keeps blocking.
-                                this.Heading = (rounded - 0.65f);
+                                this.X = (rounded - 0.65f);
                                 // Clearing the velocity and the remaining distance stops this axis
                                 // for the rest of the loop and for the next frame.
-                                this.Position.X = 0;
+                                this.Velocity.X = 0;
                                 abs_X = 0;
                             }
                         }
                         else
                         {
-                            rounded = (int)System.Math.Floor((double)(this.Heading - (step + 0.15f) + 0.5f));
+                            rounded = (int)System.Math.Floor((double)(this.X - (step + 0.15f) + 0.5f));
                             if (!IsSolid(rounded, this.voxelY, this.voxelZ))
                             {
-                                this.Heading -= step;
+                                this.X -= step;
                             }
                             else
                             {
-                                this.Heading = (rounded + 0.65f);
-                                this.Position.X = 0;
+                                this.X = (rounded + 0.65f);
+                                this.Velocity.X = 0;
                                 abs_X = 0;
                             }
                         }
@@ -170,17 +170,17 @@ public static class Controllers
                         {
                             // Voxel Y runs opposite to Speed (index = Voxels_Y minus Speed), so moving
                             // Speed up probes toward lower indices, and the margin is subtracted.
-                            y2 = (float)System.Math.Floor((double)(this.Owner.Voxels_Y - (this.Speed - 0.5f) - (step + 0.15f)));
+                            y2 = (float)System.Math.Floor((double)(this.Owner.Voxels_Y - (this.Y - 0.5f) - (step + 0.15f)));
                             rounded = (int)y2;
                             if (!IsSolid(this.voxelX, rounded, this.voxelZ))
                             {
-                                this.Speed += step;
+                                this.Y += step;
                             }
                             else
                             {
                                 // Same 0.65 snap as on X, turned back from a voxel index into Speed.
-                                Speed = this.Owner.Voxels_Y - rounded - 0.65f;
-                                this.Position.Y = 0;
+                                Y = this.Owner.Voxels_Y - rounded - 0.65f;
+                                this.Velocity.Y = 0;
                                 abs_Y = 0;
                             }
                         }
@@ -188,16 +188,16 @@ public static class Controllers
                         {
                             // Mirror of the positive case: moving Speed down probes higher voxel
                             // indices.
-                            y2 = this.Owner.Voxels_Y - (this.Speed - 0.5f) + (step + 0.15f);
-                            rounded = (int)Math.Floor((double)(this.Owner.Voxels_Y - (this.Speed - 0.5f) + (step + 0.15f)));
+                            y2 = this.Owner.Voxels_Y - (this.Y - 0.5f) + (step + 0.15f);
+                            rounded = (int)Math.Floor((double)(this.Owner.Voxels_Y - (this.Y - 0.5f) + (step + 0.15f)));
                             if (!IsSolid(this.voxelX, rounded, this.voxelZ))
                             {
-                                this.Speed -= step;
+                                this.Y -= step;
                             }
                             else
                             {
-                                Speed = this.Owner.Voxels_Y - rounded + 0.65f;
-                                this.Position.Y = 0;
+                                Y = this.Owner.Voxels_Y - rounded + 0.65f;
+                                this.Velocity.Y = 0;
                                 abs_Y = 0;
                             }
                         }
@@ -209,29 +209,29 @@ public static class Controllers
                         step = System.Math.Min(1.0f, abs_Z);
                         if (sign_Z == 1)
                         {
-                            rounded = (int)System.Math.Floor((double)(this.Mass + (step + 0.15f) + 0.5f));
+                            rounded = (int)System.Math.Floor((double)(this.Z + (step + 0.15f) + 0.5f));
                             if (!IsSolid(this.voxelX, this.voxelY, rounded))
                             {
-                                this.Mass += step;
+                                this.Z += step;
                             }
                             else
                             {
-                                this.Mass = (rounded - 0.65f);
-                                this.Position.Z = 0;
+                                this.Z = (rounded - 0.65f);
+                                this.Velocity.Z = 0;
                                 abs_Z = 0;
                             }
                         }
                         else
                         {
-                            rounded = (int)System.Math.Floor((double)(this.Mass - (step + 0.15f) + 0.5f));
+                            rounded = (int)System.Math.Floor((double)(this.Z - (step + 0.15f) + 0.5f));
                             if (!IsSolid(this.voxelX, this.voxelY, rounded))
                             {
-                                this.Mass -= step;
+                                this.Z -= step;
                             }
                             else
                             {
-                                this.Mass = (rounded + 0.65f);
-                                this.Position.Z = 0;
+                                this.Z = (rounded + 0.65f);
+                                this.Velocity.Z = 0;
                                 abs_Z = 0;
                             }
                         }
@@ -273,9 +273,9 @@ public static class Controllers
             /// </summary>
             private void Ray()
             {
-                 float _x = this.Heading;
-                 float _y = this.Owner.Voxels_Y - this.Speed;
-                 float _z = this.Mass;
+                 float _x = this.X;
+                 float _y = this.Owner.Voxels_Y - this.Y;
+                 float _z = this.Z;
 
                  this.Ray_Projection = Microsoft.Xna.Framework.Vector3.Transform(Microsoft.Xna.Framework.Vector3.Forward, this.lookRotation);
 
@@ -366,7 +366,7 @@ public static class Controllers
                         this.Orientation = Quaternion.Identity;
                         this.Vehicle.Rotation = Quaternion.Identity;
                         this.Piloting = !this.Piloting;
-                        Position = Vector3.Zero;
+                        Velocity = Vector3.Zero;
                     }
                 }
                 else
@@ -542,7 +542,7 @@ public static class Controllers
                     this.rotationX *= 0.50f;
                     this.rotationY *= 0.50f;
                     this.rotationZ *= 0.50f;
-                    this.Position *= 0.7f;
+                    this.Velocity *= 0.7f;
                     return;
                 }
 
@@ -620,34 +620,34 @@ public static class Controllers
 
                 if (this.controls.Forward.Pressing)
                 {
-                    this.Position -= front * this.controls.Forward.Factor;
+                    this.Velocity -= front * this.controls.Forward.Factor;
                 }
                 else if (this.controls.Backward.Pressing)
                 {
-                    this.Position += front * this.controls.Backward.Factor;
+                    this.Velocity += front * this.controls.Backward.Factor;
                 }
 
                 if (this.controls.Left.Pressing)
                 {
-                    this.Position -= left * this.controls.Left.Factor;
+                    this.Velocity -= left * this.controls.Left.Factor;
                 }
                 else if (this.controls.Right.Pressing)
                 {
-                    this.Position += left * this.controls.Right.Factor;
+                    this.Velocity += left * this.controls.Right.Factor;
                 }
 
                 if (this.controls.Up.Pressing)
                 {
-                    this.Position -= up * this.controls.Up.Factor;
+                    this.Velocity -= up * this.controls.Up.Factor;
                 }
                 if (this.controls.Down.Pressing)
                 {
-                    this.Position += up * this.controls.Down.Factor;
+                    this.Velocity += up * this.controls.Down.Factor;
                 }
 
                 // Damping: with no input, velocity drops to 70% each frame, for example 1.0, then
                 // 0.7, then 0.49.
-                this.Position *= 0.7f;
+                this.Velocity *= 0.7f;
             }
         }
     }

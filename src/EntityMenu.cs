@@ -105,7 +105,7 @@ public	double SpawnDistance = 40.0;
 
 		if (buttonSelected == 2)
 		{
-			WorldSetup.SpawnEntity(Player.Elapsed + SpawnDistance, Player.Duration, Player.Speed);
+			WorldSetup.SpawnEntity(Player.X + SpawnDistance, Player.Y, Player.Z);
 		}
 		else if (buttonSelected != -1 && Player.InsideEntity != null)
 		{

@@ -8,10 +8,10 @@ using Microsoft.Xna.Framework;
 public abstract class GameEntity
 {
     public string Tag;
-    public double Elapsed;
-    public double Duration;
-    public double Speed;
-    public double Delay;
+    public double X;
+    public double Y;
+    public double Z;
+    public double RangeBuffer;
     public Quaternion Rotation = Quaternion.Identity;
     public Vector3 Position;
     public ActorBase Model;

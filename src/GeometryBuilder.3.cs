@@ -114,7 +114,7 @@ public static partial class GeometryBuilder
                 DefaultWorld = Matrix.Identity;
                 DefaultWorld *= Matrix.CreateTranslation(-E.COM);
                 DefaultWorld *= Matrix.CreateFromQuaternion(E.Rotation);
-                DefaultWorld *= Matrix.CreateTranslation(new Vector3((float)(E.X - P.Elapsed), (float)(E.Y - P.Duration), (float)(E.Z - P.Speed)));
+                DefaultWorld *= Matrix.CreateTranslation(new Vector3((float)(E.X - P.X), (float)(E.Y - P.Y), (float)(E.Z - P.Z)));
                 GameAssets.BlockTextureMapParameter.SetValue(E.Data.Textures_Solids[0]);
                 GameAssets.BlockWorldParameter.SetValue(DefaultWorld);
                 GameAssets.BlockWorldViewProjectionParameter.SetValue(DefaultWorld * P.Camera.View * P.Camera.Projection);
@@ -148,7 +148,7 @@ public static partial class GeometryBuilder
                     DefaultWorld = Matrix.Identity;
                     DefaultWorld *= Matrix.CreateTranslation(-E.COM);
                     DefaultWorld *= Matrix.CreateFromQuaternion(E.Rotation);
-                    DefaultWorld *= Matrix.CreateTranslation(new Vector3((float)(E.X - P.Elapsed), (float)(E.Y - P.Duration), (float)(E.Z - P.Speed)));
+                    DefaultWorld *= Matrix.CreateTranslation(new Vector3((float)(E.X - P.X), (float)(E.Y - P.Y), (float)(E.Z - P.Z)));
 
                     GameAssets.BlockWorldParameter.SetValue(DefaultWorld);
                     GameAssets.BlockWorldViewProjectionParameter.SetValue(DefaultWorld * P.Camera.View * P.Camera.Projection);

@@ -125,14 +125,14 @@ public static partial class GeometryBuilder
                 DefaultWorld = Matrix.Identity;
                 DefaultWorld *= Matrix.CreateTranslation(-Entity_Current.COM);
                 DefaultWorld *= Matrix.CreateFromQuaternion(Entity_Current.Rotation);
-                // Each axis is taken as the entity coordinate minus the player's Elapsed, Duration
-                // and Speed values, subtracted in double before the cast to float. Keeping the
+                // Each axis is taken as the entity coordinate minus the player's X, Y and Z
+                // values, subtracted in double before the cast to float. Keeping the
                 // subtraction in double holds the precision of large absolute coordinates, and
                 // only the small relative offset is squeezed into float.
                 DefaultWorld *= Matrix.CreateTranslation(new Vector3(
-                    (float)(Entity_Current.X - Player_Current.Elapsed),
-                    (float)(Entity_Current.Y - Player_Current.Duration),
-                    (float)(Entity_Current.Z - Player_Current.Speed)));
+                    (float)(Entity_Current.X - Player_Current.X),
+                    (float)(Entity_Current.Y - Player_Current.Y),
+                    (float)(Entity_Current.Z - Player_Current.Z)));
 
                 GameAssets.BlockWorldParameter.SetValue(DefaultWorld);
                 // The world matrix is combined with this player's view and projection, not the
@@ -341,9 +341,9 @@ public static partial class GeometryBuilder
                 DefaultWorld *= Matrix.CreateTranslation(-Entity_Current.COM);
                 DefaultWorld *= Matrix.CreateFromQuaternion(Entity_Current.Rotation);
                 DefaultWorld *= Matrix.CreateTranslation(new Vector3(
-                    (float)(Entity_Current.X - Player_Current.Elapsed),
-                    (float)(Entity_Current.Y - Player_Current.Duration),
-                    (float)(Entity_Current.Z - Player_Current.Speed)));
+                    (float)(Entity_Current.X - Player_Current.X),
+                    (float)(Entity_Current.Y - Player_Current.Y),
+                    (float)(Entity_Current.Z - Player_Current.Z)));
 
                 GameAssets.BlockWorldParameter.SetValue(DefaultWorld);
                 GameAssets.BlockWorldViewProjectionParameter.SetValue(DefaultWorld * Player_Current.Camera.View * Player_Current.Camera.Projection);
@@ -530,9 +530,9 @@ public static partial class GeometryBuilder
                 DefaultWorld *= Matrix.CreateTranslation(-Entity_Current.COM);
                 DefaultWorld *= Matrix.CreateFromQuaternion(Entity_Current.Rotation);
                 DefaultWorld *= Matrix.CreateTranslation(new Vector3(
-                    (float)(Entity_Current.X - Player_Current.Elapsed),
-                    (float)(Entity_Current.Y - Player_Current.Duration),
-                    (float)(Entity_Current.Z - Player_Current.Speed)));
+                    (float)(Entity_Current.X - Player_Current.X),
+                    (float)(Entity_Current.Y - Player_Current.Y),
+                    (float)(Entity_Current.Z - Player_Current.Z)));
 
                 GameAssets.BlockWorldParameter.SetValue(DefaultWorld);
                 GameAssets.BlockWorldViewProjectionParameter.SetValue(DefaultWorld * Player_Current.Camera.View * Player_Current.Camera.Projection);
@@ -888,9 +888,9 @@ public static partial class GeometryBuilder
             DefaultWorld = Matrix.Identity;
             DefaultWorld *= Matrix.CreateFromQuaternion(FocusEntity.Rotation);
             DefaultWorld *= Matrix.CreateTranslation(new Vector3(
-                (float)(FocusEntity.X - Player_Current.Elapsed),
-                (float)(FocusEntity.Y - Player_Current.Duration),
-                (float)(FocusEntity.Z - Player_Current.Speed)));
+                (float)(FocusEntity.X - Player_Current.X),
+                (float)(FocusEntity.Y - Player_Current.Y),
+                (float)(FocusEntity.Z - Player_Current.Z)));
 
             GameAssets.BlockWorldParameter.SetValue(DefaultWorld);
             GameAssets.BlockWorldViewProjectionParameter.SetValue(DefaultWorld * Player_Current.Camera.View * Player_Current.Camera.Projection);

@@ -145,7 +145,7 @@ public sealed class BlockadeGame : Game
 
         if (BlockadeGame.WindowActive == true)
         {
-            WorldSetup.Update2();
+            WorldSetup.Update();
             InputManager.Bindings.GetEventQueue().Clear();
         }
         else

@@ -5,14 +5,14 @@ using Microsoft.Xna.Framework;
 //Player Entity Controls
 public sealed class ThrusterController : EntityControl
 {
-    private Vector3 Motion_Positional1 = Vector3.Zero;
-    private Vector3 Motion_Rotational1 = Vector3.Zero;
-    private Vector3 Ve1 = Vector3.Zero;
-    private Vector3 Force1 = Vector3.Zero;
-    private Vector3 Ve2 = Vector3.Zero;
-    private double Delta1 = 1.0;
-    int Count1;
-    Thruster Thruster_Active;
+    private Vector3 Motion_Positional = Vector3.Zero;
+    private Vector3 Motion_Rotational = Vector3.Zero;
+    private Vector3 Offset = Vector3.Zero;
+    private Vector3 Force = Vector3.Zero;
+    private Vector3 Direction = Vector3.Zero;
+    private double Delta = 1.0;
+    int Index;
+    Thruster Thruster_Current;
     public ThrusterController(Entity Entity)
     {
         this.Entity = Entity;
@@ -20,329 +20,328 @@ public sealed class ThrusterController : EntityControl
     }
     public override void Update()
     {
-        Motion_Positional1 = Vector3.Zero;
-        Motion_Rotational1 = Vector3.Zero;
+        Motion_Positional = Vector3.Zero;
+        Motion_Rotational = Vector3.Zero;
         if (ControlInput != null)
         {
-            Delta1 = 0.1;
-            for (Count1 = 0; Count1 < ED.Thrusters.Count; ++Count1)
+            Delta = 0.1;
+            for (Index = 0; Index < ED.Thrusters.Count; ++Index)
             {
-                Thruster_Active = ED.Thrusters[Count1];
-                Ve1 = Thruster_Active.Position - Entity.COM;
-                float flippedY = Ve1.Y * -1f;
-                Ve1.Y = flippedY;
+                Thruster_Current = ED.Thrusters[Index];
+                Offset = Thruster_Current.Position - Entity.COM;
+                Offset.Y *= -1f;
                 if (ControlInput.Left.Pressing)
                 {
-                    Thruster_Active.Thrusting_Right = true;
-                    Force1 = Vector3.Right;
-                    Thruster_Calculation_1();
+                    Thruster_Current.Thrusting_Right = true;
+                    Force = Vector3.Right;
+                    Thrust_Move();
                 }
                 if (ControlInput.Right.Pressing)
                 {
-                    Thruster_Active.Thrusting_Left = true;
-                    Force1 = Vector3.Left;
-                    Thruster_Calculation_1();
+                    Thruster_Current.Thrusting_Left = true;
+                    Force = Vector3.Left;
+                    Thrust_Move();
                 }
                 if (ControlInput.Forward.Pressing)
                 {
-                    Thruster_Active.Thrusting_Backward = true;
-                    Force1 = Vector3.Backward;
-                    Thruster_Calculation_1();
+                    Thruster_Current.Thrusting_Backward = true;
+                    Force = Vector3.Backward;
+                    Thrust_Move();
                 }
                 if (ControlInput.Backward.Pressing)
                 {
-                    Thruster_Active.Thrusting_Forward = true;
-                    Force1 = Vector3.Forward;
-                    Thruster_Calculation_1();
+                    Thruster_Current.Thrusting_Forward = true;
+                    Force = Vector3.Forward;
+                    Thrust_Move();
                 }
                 if (ControlInput.Up.Pressing)
                 {
-                    Thruster_Active.Thrusting_Up = true;
-                    Force1 = Vector3.Down;
-                    Thruster_Calculation_1();
+                    Thruster_Current.Thrusting_Up = true;
+                    Force = Vector3.Down;
+                    Thrust_Move();
                 }
                 if (ControlInput.Down.Pressing)
                 {
-                    Thruster_Active.Thrusting_Down = true;
-                    Force1 = Vector3.Up;
-                    Thruster_Calculation_1();
+                    Thruster_Current.Thrusting_Down = true;
+                    Force = Vector3.Up;
+                    Thrust_Move();
                 }
                 if (ControlInput.Roll_Left.Pressing)
                 {
-                    Thruster_Calculation_2();
+                    Thrust_RollLeft();
                 }
                 if (ControlInput.Roll_Right.Pressing)
                 {
-                    Thruster_Calculation_3();
+                    Thrust_RollRight();
                 }
                 if (ControlInput.Turn_Left.Pressing)
                 {
-                    Thruster_Calculation_4();
+                    Thrust_TurnLeft();
                 }
                 if (ControlInput.Turn_Right.Pressing)
                 {
-                    Thruster_Calculation_5();
+                    Thrust_TurnRight();
                 }
                 if (ControlInput.Look_Up.Pressing)
                 {
-                    Thruster_Calculation_6();
+                    Thrust_PitchUp();
                 }
                 if (ControlInput.Look_Down.Pressing)
                 {
-                    Thruster_Calculation_7();
+                    Thrust_PitchDown();
                 }
             }
         }
-        Entity.X_Motion += Motion_Positional1.X;
-        Entity.Y_Motion += Motion_Positional1.Y;
-        Entity.Z_Motion += Motion_Positional1.Z;
-        Entity.Pitch_Motion += Motion_Rotational1.X;
-        Entity.Yaw_Motion += Motion_Rotational1.Y;
-        Entity.Roll_Motion += Motion_Rotational1.Z;
+        Entity.X_Motion += Motion_Positional.X;
+        Entity.Y_Motion += Motion_Positional.Y;
+        Entity.Z_Motion += Motion_Positional.Z;
+        Entity.Pitch_Motion += Motion_Rotational.X;
+        Entity.Yaw_Motion += Motion_Rotational.Y;
+        Entity.Roll_Motion += Motion_Rotational.Z;
     }
-    private void Thruster_Calculation_1()//movement
+    private void Thrust_Move()
     {
-        if (Ve1 == Vector3.Zero)
-            Ve2 = Force1;
+        if (Offset == Vector3.Zero)
+            Direction = Force;
         else
-            Ve2 = Ve1;
-        Ve2.Normalize();
-        Motion_Positional1 -= Vector3.Transform(Force1 * (float)((1.0 / Entity.Mass_CYU) * Delta1), Entity.Rotation);
-        Vector3 torque = Vector3.Cross(Ve1, Force1);
-        if (Force1 == Vector3.Down || Force1 == Vector3.Up)
+            Direction = Offset;
+        Direction.Normalize();
+        Motion_Positional -= Vector3.Transform(Force * (float)((1.0 / Entity.Mass_CYU) * Delta), Entity.Rotation);
+        Vector3 torque = Vector3.Cross(Offset, Force);
+        if (Force == Vector3.Down || Force == Vector3.Up)
         {
             torque.X *= -1f;
             torque.Z *= -1f;
         }
         torque.Y *= -1f;
-        Motion_Rotational1 += torque * (float)((1.0 / Entity.Mass_CYU) * Delta1);
+        Motion_Rotational += torque * (float)((1.0 / Entity.Mass_CYU) * Delta);
     }
-    private void Thruster_Calculation_2()//roll left
+    private void Thrust_RollLeft()
     {
-        if (ED.Thrusters[Count1].Position.X > Entity.COM.X)
+        if (ED.Thrusters[Index].Position.X > Entity.COM.X)
         {
-            if (ED.Thrusters[Count1].Position.Y > Entity.COM.Y)
+            if (ED.Thrusters[Index].Position.Y > Entity.COM.Y)
             {
-                Force1 = Vector3.Right;
-                Thruster_Active.Thrusting_Right = true;
+                Force = Vector3.Right;
+                Thruster_Current.Thrusting_Right = true;
             }
             else
             {
-                Force1 = Vector3.Up;
-                Thruster_Active.Thrusting_Up = true;
+                Force = Vector3.Up;
+                Thruster_Current.Thrusting_Up = true;
             }
         }
         else
         {
-            if (ED.Thrusters[Count1].Position.Y >= Entity.COM.Y)
+            if (ED.Thrusters[Index].Position.Y >= Entity.COM.Y)
             {
-                Force1 = Vector3.Down;
-                Thruster_Active.Thrusting_Down = true;
+                Force = Vector3.Down;
+                Thruster_Current.Thrusting_Down = true;
             }
             else
             {
-                Force1 = Vector3.Left;
-                Thruster_Active.Thrusting_Left = true;
+                Force = Vector3.Left;
+                Thruster_Current.Thrusting_Left = true;
             }
         }
-        if (Ve1 == Vector3.Zero)
-            Ve2 = Force1;
+        if (Offset == Vector3.Zero)
+            Direction = Force;
         else
-            Ve2 = Ve1;
-        Ve2.Normalize();
-        Motion_Positional1 -= Vector3.Transform(Force1 * (float)((1.0 / Entity.Mass_CYU) * Delta1), Entity.Rotation);
-        Vector3 torque = Vector3.Cross(Ve1, Force1);
+            Direction = Offset;
+        Direction.Normalize();
+        Motion_Positional -= Vector3.Transform(Force * (float)((1.0 / Entity.Mass_CYU) * Delta), Entity.Rotation);
+        Vector3 torque = Vector3.Cross(Offset, Force);
         torque.Y *= -1f;
-        Motion_Rotational1 += torque * (float)((1.0 / Entity.Mass_CYU) * Delta1);
+        Motion_Rotational += torque * (float)((1.0 / Entity.Mass_CYU) * Delta);
     }
-    private void Thruster_Calculation_3()//roll right
+    private void Thrust_RollRight()
     {
-        if (ED.Thrusters[Count1].Position.X > Entity.COM.X)
+        if (ED.Thrusters[Index].Position.X > Entity.COM.X)
         {
-            if (ED.Thrusters[Count1].Position.Y >= Entity.COM.Y)
+            if (ED.Thrusters[Index].Position.Y >= Entity.COM.Y)
             {
-                Force1 = Vector3.Down;
-                Thruster_Active.Thrusting_Down = true;
+                Force = Vector3.Down;
+                Thruster_Current.Thrusting_Down = true;
             }
             else
             {
-                Force1 = Vector3.Right;
-                Thruster_Active.Thrusting_Right = true;
+                Force = Vector3.Right;
+                Thruster_Current.Thrusting_Right = true;
             }
         }
         else
         {
-            if (ED.Thrusters[Count1].Position.Y > Entity.COM.Y)
+            if (ED.Thrusters[Index].Position.Y > Entity.COM.Y)
             {
-                Force1 = Vector3.Left;
-                Thruster_Active.Thrusting_Left = true;
+                Force = Vector3.Left;
+                Thruster_Current.Thrusting_Left = true;
             }
             else
             {
-                Force1 = Vector3.Up;
-                Thruster_Active.Thrusting_Up = true;
+                Force = Vector3.Up;
+                Thruster_Current.Thrusting_Up = true;
             }
         }
-        if (Ve1 == Vector3.Zero)
-            Ve2 = Force1;
+        if (Offset == Vector3.Zero)
+            Direction = Force;
         else
-            Ve2 = Ve1;
-        Ve2.Normalize();
-        Motion_Positional1 -= Vector3.Transform(Force1 * (float)((1.0 / Entity.Mass_CYU) * Delta1), Entity.Rotation);
-        Vector3 torque = Vector3.Cross(Ve1, Force1);
+            Direction = Offset;
+        Direction.Normalize();
+        Motion_Positional -= Vector3.Transform(Force * (float)((1.0 / Entity.Mass_CYU) * Delta), Entity.Rotation);
+        Vector3 torque = Vector3.Cross(Offset, Force);
         torque.Y *= -1f;
-        Motion_Rotational1 += torque * (float)((1.0 / Entity.Mass_CYU) * Delta1);
+        Motion_Rotational += torque * (float)((1.0 / Entity.Mass_CYU) * Delta);
     }
-    private void Thruster_Calculation_4()//rotate left
+    private void Thrust_TurnLeft()
     {
-        if (ED.Thrusters[Count1].Position.X > Entity.COM.X)
+        if (ED.Thrusters[Index].Position.X > Entity.COM.X)
         {
-            if (ED.Thrusters[Count1].Position.Z > Entity.COM.Z)
+            if (ED.Thrusters[Index].Position.Z > Entity.COM.Z)
             {
-                Force1 = Vector3.Backward;
-                Thruster_Active.Thrusting_Backward = true;
+                Force = Vector3.Backward;
+                Thruster_Current.Thrusting_Backward = true;
             }
             else
             {
-                Force1 = Vector3.Right;
-                Thruster_Active.Thrusting_Right = true;
+                Force = Vector3.Right;
+                Thruster_Current.Thrusting_Right = true;
             }
         }
         else
         {
-            if (ED.Thrusters[Count1].Position.Z >= Entity.COM.Z)
+            if (ED.Thrusters[Index].Position.Z >= Entity.COM.Z)
             {
-                Force1 = Vector3.Left;
-                Thruster_Active.Thrusting_Left = true;
+                Force = Vector3.Left;
+                Thruster_Current.Thrusting_Left = true;
             }
             else
             {
-                Force1 = Vector3.Forward;
-                Thruster_Active.Thrusting_Forward = true;
+                Force = Vector3.Forward;
+                Thruster_Current.Thrusting_Forward = true;
             }
         }
-        if (Ve1 == Vector3.Zero)
-            Ve2 = Force1;
+        if (Offset == Vector3.Zero)
+            Direction = Force;
         else
-            Ve2 = Ve1;
-        Ve2.Normalize();
-        Motion_Positional1 -= Vector3.Transform(Force1 * (float)((1.0 / Entity.Mass_CYU) * Delta1), Entity.Rotation);
-        Vector3 torque = Vector3.Cross(Ve1, Force1);
+            Direction = Offset;
+        Direction.Normalize();
+        Motion_Positional -= Vector3.Transform(Force * (float)((1.0 / Entity.Mass_CYU) * Delta), Entity.Rotation);
+        Vector3 torque = Vector3.Cross(Offset, Force);
         torque.Y *= -1f;
-        Motion_Rotational1 += torque * (float)((1.0 / Entity.Mass_CYU) * Delta1);
+        Motion_Rotational += torque * (float)((1.0 / Entity.Mass_CYU) * Delta);
     }
-    private void Thruster_Calculation_5()//rotate right
+    private void Thrust_TurnRight()
     {
-        if (ED.Thrusters[Count1].Position.X > Entity.COM.X)
+        if (ED.Thrusters[Index].Position.X > Entity.COM.X)
         {
-            if (ED.Thrusters[Count1].Position.Z > Entity.COM.Z)
+            if (ED.Thrusters[Index].Position.Z > Entity.COM.Z)
             {
-                Force1 = Vector3.Right;
-                Thruster_Active.Thrusting_Right = true;
+                Force = Vector3.Right;
+                Thruster_Current.Thrusting_Right = true;
             }
             else
             {
-                Force1 = Vector3.Forward;
-                Thruster_Active.Thrusting_Forward = true;
+                Force = Vector3.Forward;
+                Thruster_Current.Thrusting_Forward = true;
             }
         }
         else
         {
-            if (ED.Thrusters[Count1].Position.Z >= Entity.COM.Z)
+            if (ED.Thrusters[Index].Position.Z >= Entity.COM.Z)
             {
-                Force1 = Vector3.Backward;
-                Thruster_Active.Thrusting_Backward = true;
+                Force = Vector3.Backward;
+                Thruster_Current.Thrusting_Backward = true;
             }
             else
             {
-                Force1 = Vector3.Left;
-                Thruster_Active.Thrusting_Left = true;
+                Force = Vector3.Left;
+                Thruster_Current.Thrusting_Left = true;
             }
         }
-        if (Ve1 == Vector3.Zero)
-            Ve2 = Force1;
+        if (Offset == Vector3.Zero)
+            Direction = Force;
         else
-            Ve2 = Ve1;
-        Ve2.Normalize();
-        Motion_Positional1 -= Vector3.Transform(Force1 * (float)((1.0 / Entity.Mass_CYU) * Delta1), Entity.Rotation);
-        Vector3 torque = Vector3.Cross(Ve1, Force1);
+            Direction = Offset;
+        Direction.Normalize();
+        Motion_Positional -= Vector3.Transform(Force * (float)((1.0 / Entity.Mass_CYU) * Delta), Entity.Rotation);
+        Vector3 torque = Vector3.Cross(Offset, Force);
         torque.Y *= -1f;
-        Motion_Rotational1 += torque * (float)((1.0 / Entity.Mass_CYU) * Delta1);
+        Motion_Rotational += torque * (float)((1.0 / Entity.Mass_CYU) * Delta);
     }
-    private void Thruster_Calculation_6()//pitch up
+    private void Thrust_PitchUp()
     {
-        if (ED.Thrusters[Count1].Position.Z > Entity.COM.Z)
+        if (ED.Thrusters[Index].Position.Z > Entity.COM.Z)
         {
-            if (ED.Thrusters[Count1].Position.Y >= Entity.COM.Y)
+            if (ED.Thrusters[Index].Position.Y >= Entity.COM.Y)
             {
-                Force1 = Vector3.Down;
-                Thruster_Active.Thrusting_Down = true;
+                Force = Vector3.Down;
+                Thruster_Current.Thrusting_Down = true;
             }
             else
             {
-                Force1 = Vector3.Backward;
-                Thruster_Active.Thrusting_Backward = true;
+                Force = Vector3.Backward;
+                Thruster_Current.Thrusting_Backward = true;
             }
         }
         else
         {
-            if (ED.Thrusters[Count1].Position.Y > Entity.COM.Y)
+            if (ED.Thrusters[Index].Position.Y > Entity.COM.Y)
             {
-                Force1 = Vector3.Forward;
-                Thruster_Active.Thrusting_Forward = true;
+                Force = Vector3.Forward;
+                Thruster_Current.Thrusting_Forward = true;
             }
             else
             {
-                Force1 = Vector3.Up;
-                Thruster_Active.Thrusting_Up = true;
+                Force = Vector3.Up;
+                Thruster_Current.Thrusting_Up = true;
             }
         }
-        if (Ve1 == Vector3.Zero)
-            Ve2 = Force1;
+        if (Offset == Vector3.Zero)
+            Direction = Force;
         else
-            Ve2 = Ve1;
-        Ve2.Normalize();
-        Motion_Positional1 -= Vector3.Transform(Force1 * (float)((1.0 / Entity.Mass_CYU) * Delta1), Entity.Rotation);
-        Vector3 torque = Vector3.Cross(Ve1, Force1);
+            Direction = Offset;
+        Direction.Normalize();
+        Motion_Positional -= Vector3.Transform(Force * (float)((1.0 / Entity.Mass_CYU) * Delta), Entity.Rotation);
+        Vector3 torque = Vector3.Cross(Offset, Force);
         torque.Y *= -1f;
-        Motion_Rotational1 += torque * (float)((1.0 / Entity.Mass_CYU) * Delta1);
+        Motion_Rotational += torque * (float)((1.0 / Entity.Mass_CYU) * Delta);
     }
-    private void Thruster_Calculation_7()//pitch down
+    private void Thrust_PitchDown()
     {
-        if (ED.Thrusters[Count1].Position.Z > Entity.COM.Z)
+        if (ED.Thrusters[Index].Position.Z > Entity.COM.Z)
         {
-            if (ED.Thrusters[Count1].Position.Y > Entity.COM.Y)
+            if (ED.Thrusters[Index].Position.Y > Entity.COM.Y)
             {
-                Force1 = Vector3.Backward;
-                Thruster_Active.Thrusting_Backward = true;
+                Force = Vector3.Backward;
+                Thruster_Current.Thrusting_Backward = true;
             }
             else
             {
-                Force1 = Vector3.Up;
-                Thruster_Active.Thrusting_Up = true;
+                Force = Vector3.Up;
+                Thruster_Current.Thrusting_Up = true;
             }
         }
         else
         {
-            if (ED.Thrusters[Count1].Position.Y >= Entity.COM.Y)
+            if (ED.Thrusters[Index].Position.Y >= Entity.COM.Y)
             {
-                Force1 = Vector3.Down;
-                Thruster_Active.Thrusting_Down = true;
+                Force = Vector3.Down;
+                Thruster_Current.Thrusting_Down = true;
             }
             else
             {
-                Force1 = Vector3.Forward;
-                Thruster_Active.Thrusting_Forward = true;
+                Force = Vector3.Forward;
+                Thruster_Current.Thrusting_Forward = true;
             }
         }
-        if (Ve1 == Vector3.Zero)
-            Ve2 = Force1;
+        if (Offset == Vector3.Zero)
+            Direction = Force;
         else
-            Ve2 = Ve1;
-        Ve2.Normalize();
-        Motion_Positional1 -= Vector3.Transform(Force1 * (float)((1.0 / Entity.Mass_CYU) * Delta1), Entity.Rotation);
-        Vector3 torque = Vector3.Cross(Ve1, Force1);
+            Direction = Offset;
+        Direction.Normalize();
+        Motion_Positional -= Vector3.Transform(Force * (float)((1.0 / Entity.Mass_CYU) * Delta), Entity.Rotation);
+        Vector3 torque = Vector3.Cross(Offset, Force);
         torque.Y *= -1f;
-        Motion_Rotational1 += torque * (float)((1.0 / Entity.Mass_CYU) * Delta1);
+        Motion_Rotational += torque * (float)((1.0 / Entity.Mass_CYU) * Delta);
     }
 }

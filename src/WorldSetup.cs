@@ -1288,7 +1288,7 @@ public static class WorldSetup
             }
         }
 
-        // The entity joins the list only once its meshes are built, so Update2 never sees it half
+        // The entity joins the list only once its meshes are built, so Update never sees it half
         // made.
         AlmeDor.Entity.List.Add(en);
 
@@ -1305,11 +1305,11 @@ public static class WorldSetup
         en = null;
     }
 
-    public static void Update2() //Primary entity loop
+    public static void Update() //Primary entity loop
     {
-        // Physics and input run before any entity update, and UpdateScheduler runs after all of
+        // The parsers' work and input run before any entity update, and UpdateScheduler runs after all of
         // them. Moving these calls changes which frame's state the entities see.
-        Physics.UpdateTracks();
+        ParserRegistry.Update();
         InputManager.Update();
 
         if (AlmeDor.Entity.List.Count > 0)
@@ -1323,7 +1323,7 @@ public static class WorldSetup
             // an empty list from indexing element 0.
             do
             {
-                AlmeDor.Entity.List[UpdateIndex].Data.Loopflip = LoopFlip;
+                AlmeDor.Entity.List[UpdateIndex].Data.LoopFlip = LoopFlip;
                 AlmeDor.Entity.List[UpdateIndex].Update();
                 UpdateIndex += 1;
             } while (!(UpdateIndex >= AlmeDor.Entity.List.Count));

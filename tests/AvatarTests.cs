@@ -28,10 +28,10 @@ public class AvatarTests
         try
         {
             GameHost.World(5);
-            Assert.InRange(human.Heading, 5.05f, 9.34f);
+            Assert.InRange(human.X, 5.05f, 9.34f);
             GameHost.World(60);
-            Assert.Equal(9.35f, human.Heading, 3);
-            Assert.Equal(8f, human.Mass, 3);
+            Assert.Equal(9.35f, human.X, 3);
+            Assert.Equal(8f, human.Z, 3);
         }
         finally
         {
@@ -48,7 +48,7 @@ public class AvatarTests
         {
             GameHost.Board(craft, 5, 8, 8);
             Assert.Contains(human, craft.Data.Objects);
-            human.Heading = 200;
+            human.X = 200;
             GameHost.World(2);
             Assert.Null(player.InsideEntity);
             Assert.DoesNotContain(human, craft.Data.Objects);

@@ -58,25 +58,25 @@ public class CraftTests
     [Fact]
     public void ATrackLeftDisabledWhenTheStepsRunOutDoesNotStarveTheNext()
     {
-        System.Collections.Generic.List<FocusState> tracks = new System.Collections.Generic.List<FocusState>(Physics.Tracks);
+        System.Collections.Generic.List<VoxelScanBuffer> tracks = new System.Collections.Generic.List<VoxelScanBuffer>(ParserRegistry.List);
         try
         {
             // This one runs out of steps and stays disabled, as a parser that has not run yet
             // leaves it.
-            FocusState stalled = new FocusState(1500);
-            FocusState next = new FocusState(600);
-            Physics.Tracks.Clear();
-            Physics.Tracks.Add(stalled);
-            Physics.UpdateTracks();
-            Assert.Equal(1000, stalled.Row);
-            Physics.Tracks.Add(next);
-            Physics.UpdateTracks();
-            Assert.Equal(600, next.Row);
+            VoxelScanBuffer stalled = new VoxelScanBuffer(1500);
+            VoxelScanBuffer next = new VoxelScanBuffer(600);
+            ParserRegistry.List.Clear();
+            ParserRegistry.List.Add(stalled);
+            ParserRegistry.Update();
+            Assert.Equal(1000, stalled.Count);
+            ParserRegistry.List.Add(next);
+            ParserRegistry.Update();
+            Assert.Equal(600, next.Count);
         }
         finally
         {
-            Physics.Tracks.Clear();
-            Physics.Tracks.AddRange(tracks);
+            ParserRegistry.List.Clear();
+            ParserRegistry.List.AddRange(tracks);
         }
     }
 

@@ -118,7 +118,7 @@ public static class GameHost
     {
         for (int f = 0; f < frames; f++)
         {
-            Physics.UpdateTracks();
+            ParserRegistry.Update();
             for (int i = 0; i < Entity.List.Count; i++)
                 Entity.List[i].Update();
             UpdateScheduler.UpdateAll();
@@ -139,7 +139,7 @@ public static class GameHost
                 for (int k = 0; k < craft.Voxels_Z; k++)
                     craft.SolidType[i, j, k] = fill(i, j, k);
         TextureFactory2.BuildSolidAtlas(craft);
-        craft.RebulidChunksInf();
+        craft.RebuildChunksAll();
         Entity.List.Add(craft);
         for (int f = 0; f < 3000 && craft.Mass_CYU == 0; f++) World(1);
         return craft;
@@ -156,11 +156,11 @@ public static class GameHost
         Player.InsideEntity = null;
         human.Owner = null;
         human.Piloting = false;
-        human.Position = Microsoft.Xna.Framework.Vector3.Zero;
-        Player.Elapsed = craft.X; Player.Duration = craft.Y; Player.Speed = craft.Z;
+        human.Velocity = Microsoft.Xna.Framework.Vector3.Zero;
+        Player.X = craft.X; Player.Y = craft.Y; Player.Z = craft.Z;
         World(1);
         Assert.Same(craft, Player.InsideEntity);
-        human.Heading = x; human.Speed = craft.Voxels_Y - y; human.Mass = z;
+        human.X = x; human.Y = craft.Voxels_Y - y; human.Z = z;
         World(2);
     }
 

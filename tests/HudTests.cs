@@ -74,9 +74,9 @@ public class HudTests
         GameHost.ClickFrame(hud, 100, 380);
         Assert.Equal(count + 1, Entity.List.Count);
         Entity spawned = Entity.List[count];
-        Assert.Equal(player.Elapsed + menu.SpawnDistance, spawned.X);
-        Assert.Equal(player.Duration, spawned.Y);
-        Assert.Equal(player.Speed, spawned.Z);
+        Assert.Equal(player.X + menu.SpawnDistance, spawned.X);
+        Assert.Equal(player.Y, spawned.Y);
+        Assert.Equal(player.Z, spawned.Z);
         WorldSetup.RemoveEntity(spawned);
     }
 }

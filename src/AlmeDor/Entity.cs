@@ -479,10 +479,10 @@ namespace AlmeDor
 
             SolidType[x, y, z] = solid;
 
-            RebulidChunksXYZ(x, y, z);
+            RebuildChunksXYZ(x, y, z);
 
 			// Once the ship has no mass left, the player's occupant is detached and the entity is
-			// removed. The occupant's Heading, Speed and Mass fields are set to the ship's world
+			// removed. The occupant's X, Y and Z fields are set to the ship's world
 			// X, Y and Z. The return skips the neighbour thruster updates.
 			if (Mass_CYU == 0 && UpdateScheduler.Players[0].InsideEntity == this)
 			{
@@ -490,9 +490,9 @@ namespace AlmeDor
 				{
 					UpdateScheduler.Players[0].Model.Owner = null;
 					UpdateScheduler.Players[0].InsideEntity.Data.Objects.Remove(UpdateScheduler.Players[0].Model);
-					UpdateScheduler.Players[0].Model.Heading = (float)X;
-					UpdateScheduler.Players[0].Model.Speed = (float)Y;
-					UpdateScheduler.Players[0].Model.Mass = (float)Z;
+					UpdateScheduler.Players[0].Model.X = (float)X;
+					UpdateScheduler.Players[0].Model.Y = (float)Y;
+					UpdateScheduler.Players[0].Model.Z = (float)Z;
 				}
 				WorldSetup.RemoveEntity(this);
 				UpdateScheduler.Players[0].InsideEntity = null;
@@ -592,7 +592,7 @@ namespace AlmeDor
 
         #region Rebuild
 
-		public void RebulidChunksInf()
+		public void RebuildChunksAll()
 		{
 			for (int x = 0; x < Chunks_X; x++)
 				for (int y = 0; y < Chunks_Y; y++)
@@ -606,7 +606,7 @@ namespace AlmeDor
 		/// voxel. Example with ChunkSize 16: x=16 gives chunk 1 with mod 0, so chunk 0 is rebuilt
 		/// too.
 		/// </summary>
-		public void RebulidChunksXYZ(int x, int y, int z)
+		public void RebuildChunksXYZ(int x, int y, int z)
 		{
 			int mod_x = x % ChunkSize;
 			int mod_y = y % ChunkSize;
@@ -1011,15 +1011,15 @@ namespace AlmeDor
 		public void AdjustObjectToEntitySpace(double x, double y, double z, ActorBase o)
 		{
 			Vector3 ObjectPosition = Vector3.Transform(new Vector3((float)(x - this.X), (float)(y - this.Y), (float)(z - this.Z)), Rotation_Inverse);
-			Vector3 ObjectVelocity = Vector3.Transform(new Vector3(o.Position.X, o.Position.Y, o.Position.Z), Rotation_Inverse);
+			Vector3 ObjectVelocity = Vector3.Transform(o.Velocity, Rotation_Inverse);
 
-			o.Heading = ObjectPosition.X + this.COM.X;
-			o.Speed = ObjectPosition.Y - (-this.Voxels_Y - this.COM.Y);
-			o.Mass = ObjectPosition.Z + this.COM.Z;
+			o.X = ObjectPosition.X + this.COM.X;
+			o.Y = ObjectPosition.Y - (-this.Voxels_Y - this.COM.Y);
+			o.Z = ObjectPosition.Z + this.COM.Z;
 
-			o.Position.X = ObjectVelocity.X;
-			o.Position.Y = ObjectVelocity.Y;
-			o.Position.Z = ObjectVelocity.Z;
+			o.Velocity.X = ObjectVelocity.X;
+			o.Velocity.Y = ObjectVelocity.Y;
+			o.Velocity.Z = ObjectVelocity.Z;
 		}
 
 		/// <summary>
@@ -1028,9 +1028,9 @@ namespace AlmeDor
 		/// </summary>
 		public DVector3 GetAdjustObjectToGalaxySpace(ActorBase o)
 		{
-			double X = o.Heading - Voxels_XHalf;
-			double Y = o.Speed - Voxels_YHalf;
-			double Z = o.Mass - Voxels_ZHalf;
+			double X = o.X - Voxels_XHalf;
+			double Y = o.Y - Voxels_YHalf;
+			double Z = o.Z - Voxels_ZHalf;
 
 			// Pitch
 			double Cos = Math.Cos(Pitch);

@@ -21,7 +21,7 @@ namespace AlmeDor
         public int[, ,][] Indices_Tween_Lateral_Liquid,
             Indices_Tween_Vertical_Liquid, Indices_Tween_Longitudinal_Liquid;
 
-        public bool Loopflip;
+        public bool LoopFlip;
         
         /// <summary>
         /// Chunk grid indexed [x, y, z], matching the voxel indexing the parsers use.

@@ -14,10 +14,10 @@ namespace AlmeDor
     {
         private Entity E;
         /// <summary>
-        /// Scan buffer sized to every voxel. While IsEnabled is false, the voxels from Column up to
-        /// Row are this parser's to process.
+        /// Scan buffer sized to every voxel. While Active is false, the voxels from Complete up to
+        /// Count are this parser's to process.
         /// </summary>
-        private FocusState P;
+        private VoxelScanBuffer P;
         private Vector3 COM;
         private double Mass = 0;
         /// <summary>
@@ -38,8 +38,8 @@ namespace AlmeDor
         {
             E = e;
             // One work item per voxel, so Index equals Voxels_X * Voxels_Y * Voxels_Z.
-            P = new FocusState(E.Voxels_X * E.Voxels_Y * E.Voxels_Z);
-            Physics.Tracks.Add(P);
+            P = new VoxelScanBuffer(E.Voxels_X * E.Voxels_Y * E.Voxels_Z);
+            ParserRegistry.List.Add(P);
 
             COM = Vector3.Zero;
             Mass = 0;
@@ -58,9 +58,9 @@ namespace AlmeDor
         public void Update()
         {
             // Nothing to do until the scheduler has granted a slice beyond what is already done.
-            if (P != null && P.IsEnabled == false && P.Row > P.Column)
+            if (P != null && P.Active == false && P.Count > P.Complete)
             {
-                for (int i = P.Column; i < P.Row; i++)
+                for (int i = P.Complete; i < P.Count; i++)
                 {
                     //Add to Center of Mass
                     Weight = Solid.DataList[E.Data.SolidData[(int)E.SolidType[Parser_Iterator_X, Parser_Iterator_Y, Parser_Iterator_Z]].ID].Hardness;
@@ -166,10 +166,10 @@ namespace AlmeDor
                 }
 
                 // Hands the buffer back to the scheduler until it grants the next slice.
-                P.IsEnabled = true;
+                P.Active = true;
 
                 // Only once every voxel has been visited are the sums turned into results.
-                if (P.Row == P.Index)
+                if (P.Count == P.Total)
                 {
                     Parser_Iterator_X = 0;
                     Parser_Iterator_Y = 0;
@@ -219,7 +219,7 @@ namespace AlmeDor
 
 
                     //Finishing Tasks
-                    Physics.Tracks.Remove(P);
+                    ParserRegistry.List.Remove(P);
                     // The buffer is dropped once done, so later Update calls do nothing until
                     // Reset registers a new one.
                     P = null;
@@ -244,7 +244,7 @@ namespace AlmeDor
 
         /// <summary>
         /// Clears all sums and restarts the scan from voxel 0. An existing buffer is rewound and
-        /// left IsEnabled so it waits for a new grant. Otherwise a fresh buffer is registered.
+        /// left Active so it waits for a new grant. Otherwise a fresh buffer is registered.
         /// </summary>
         public void Reset()
         {
@@ -269,14 +269,14 @@ namespace AlmeDor
 
             if (P != null)
             {
-                P.Row = 0;
-                P.Column = 0;
-                P.IsEnabled = true;
+                P.Count = 0;
+                P.Complete = 0;
+                P.Active = true;
             }
             else
             {
-                P = new FocusState(E.Voxels_X * E.Voxels_Y * E.Voxels_Z);
-                Physics.Tracks.Add(P);
+                P = new VoxelScanBuffer(E.Voxels_X * E.Voxels_Y * E.Voxels_Z);
+                ParserRegistry.List.Add(P);
             }
         }
 
@@ -287,7 +287,7 @@ namespace AlmeDor
         public void Dispose()
         {
             E = null;
-            Physics.Tracks.Remove(P);
+            ParserRegistry.List.Remove(P);
             P = null;
         }
     }

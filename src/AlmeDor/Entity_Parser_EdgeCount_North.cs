@@ -11,7 +11,7 @@ namespace AlmeDor
     public class Entity_Parser_EdgeCount_North
     {
         private Entity E;
-        private FocusState P;
+        private VoxelScanBuffer P;
         private int Parser_Iterator_X = 0, Parser_Iterator_Y = 0, Parser_Iterator_Z,
             EdgeCount = 0;
 
@@ -23,15 +23,15 @@ namespace AlmeDor
             Parser_Iterator_Z = E.Solid_North;
 
             // One work item per cell of the X/Y plane.
-            P = new FocusState(E.Voxels_X * E.Voxels_Y);
-            Physics.Tracks.Add(P);
+            P = new VoxelScanBuffer(E.Voxels_X * E.Voxels_Y);
+            ParserRegistry.List.Add(P);
         }
 
         public void Update()
         {
-            if (P != null && P.IsEnabled == false && P.Row > P.Column)
+            if (P != null && P.Active == false && P.Count > P.Complete)
             {
-                for (int i = P.Column; i < P.Row; i++)
+                for (int i = P.Complete; i < P.Count; i++)
                 {
                     //If there is a Solid at this layer
                     #region Solid Type is Solid
@@ -63,9 +63,9 @@ namespace AlmeDor
                     #endregion
                 }
 
-                P.IsEnabled = true;
+                P.Active = true;
 
-                if (P.Row == P.Index)
+                if (P.Count == P.Total)
                 {
                     Parser_Iterator_X = 0;
                     Parser_Iterator_Y = 0;
@@ -75,7 +75,7 @@ namespace AlmeDor
                     if (EdgeCount > 0)
                     {
                         E.Data.Solid_NorthCount = EdgeCount;
-                        Physics.Tracks.Remove(P);
+                        ParserRegistry.List.Remove(P);
                         P = null;
                     }
                     else
@@ -92,7 +92,7 @@ namespace AlmeDor
 
         /// <summary>
         /// Rescans the current Solid_North layer from its first cell. An existing buffer is rewound
-        /// and left IsEnabled to await a grant.
+        /// and left Active to await a grant.
         /// </summary>
         public void Reset()
         {
@@ -104,14 +104,14 @@ namespace AlmeDor
 
             if (P != null)
             {
-                P.Row = 0;
-                P.Column = 0;
-                P.IsEnabled = true;
+                P.Count = 0;
+                P.Complete = 0;
+                P.Active = true;
             }
             else
             {
-                P = new FocusState(E.Voxels_X * E.Voxels_Y);
-                Physics.Tracks.Add(P);
+                P = new VoxelScanBuffer(E.Voxels_X * E.Voxels_Y);
+                ParserRegistry.List.Add(P);
             }
 
         }
@@ -123,7 +123,7 @@ namespace AlmeDor
         {
             if (P != null)
             {
-                Physics.Tracks.Remove(P);
+                ParserRegistry.List.Remove(P);
                 P = null;
             }
             
@@ -132,7 +132,7 @@ namespace AlmeDor
         public void Dispose()
         {
             E = null;
-            Physics.Tracks.Remove(P);
+            ParserRegistry.List.Remove(P);
             P = null;
         }
     }

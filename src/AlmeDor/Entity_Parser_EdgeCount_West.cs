@@ -11,7 +11,7 @@ namespace AlmeDor
     public class Entity_Parser_EdgeCount_West
     {
         private Entity E;
-        private FocusState P;
+        private VoxelScanBuffer P;
         private int Parser_Iterator_X, Parser_Iterator_Y = 0, Parser_Iterator_Z = 0,
             EdgeCount = 0;
 
@@ -23,15 +23,15 @@ namespace AlmeDor
             Parser_Iterator_X = E.Solid_West;
 
             // One work item per cell of the Y/Z plane.
-            P = new FocusState(E.Voxels_Y * E.Voxels_Z);
-            Physics.Tracks.Add(P);
+            P = new VoxelScanBuffer(E.Voxels_Y * E.Voxels_Z);
+            ParserRegistry.List.Add(P);
         }
 
         public void Update()
         {
-            if (P != null && P.IsEnabled == false && P.Row > P.Column)
+            if (P != null && P.Active == false && P.Count > P.Complete)
             {
-                for (int i = P.Column; i < P.Row; i++)
+                for (int i = P.Complete; i < P.Count; i++)
                 {
                     //If there is a Solid at this layer
                     #region Solid Type is Solid
@@ -63,9 +63,9 @@ namespace AlmeDor
                     #endregion
                 }
 
-                P.IsEnabled = true;
+                P.Active = true;
 
-                if (P.Row == P.Index)
+                if (P.Count == P.Total)
                 {
                     Parser_Iterator_X = 0;
                     Parser_Iterator_Y = 0;
@@ -75,7 +75,7 @@ namespace AlmeDor
                     if (EdgeCount > 0)
                     {
                         E.Data.Solid_WestCount = EdgeCount;
-                        Physics.Tracks.Remove(P);
+                        ParserRegistry.List.Remove(P);
                         P = null;
                     }
                     else
@@ -93,7 +93,7 @@ namespace AlmeDor
 
         /// <summary>
         /// Rescans the current Solid_West layer from its first cell. An existing buffer is rewound
-        /// and left IsEnabled to await a grant.
+        /// and left Active to await a grant.
         /// </summary>
         public void Reset()
         {
@@ -105,14 +105,14 @@ namespace AlmeDor
 
             if (P != null)
             {
-                P.Row = 0;
-                P.Column = 0;
-                P.IsEnabled = true;
+                P.Count = 0;
+                P.Complete = 0;
+                P.Active = true;
             }
             else
             {
-                P = new FocusState(E.Voxels_Y * E.Voxels_Z);
-                Physics.Tracks.Add(P);
+                P = new VoxelScanBuffer(E.Voxels_Y * E.Voxels_Z);
+                ParserRegistry.List.Add(P);
             }
 
         }
@@ -124,7 +124,7 @@ namespace AlmeDor
         {
             if (P != null)
             {
-                Physics.Tracks.Remove(P);
+                ParserRegistry.List.Remove(P);
                 P = null;
             }
             
@@ -133,7 +133,7 @@ namespace AlmeDor
         public void Dispose()
         {
             E = null;
-            Physics.Tracks.Remove(P);
+            ParserRegistry.List.Remove(P);
             P = null;
         }
     }

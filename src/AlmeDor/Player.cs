@@ -60,7 +60,7 @@ namespace AlmeDor
             }
         }
         /// <summary>
-        /// Boards the first entity whose collision sphere, widened by Delay, contains the player,
+        /// Boards the first entity whose collision sphere, widened by RangeBuffer, contains the player,
         /// and leaves once the player is at or beyond that same distance.
         /// </summary>
         private void EnterExitEntity()
@@ -71,10 +71,8 @@ namespace AlmeDor
                 // ignored this frame.
                 for (int i = 0; i < Entity.List.Count; i++)
                 {
-                    // Elapsed, Duration and Speed are passed as the player's X, Y and Z here and
-                    // in the exit test below.
-                    if (VectorMath.Distance3D(Elapsed, Entity.List[i].X, Duration, Entity.List[i].Y, Speed, Entity.List[i].Z)
-                        < Entity.List[i].CollisionSphereRadius + Delay)
+                                        if (VectorMath.Distance3D(X, Entity.List[i].X, Y, Entity.List[i].Y, Z, Entity.List[i].Z)
+                        < Entity.List[i].CollisionSphereRadius + RangeBuffer)
                     {
                         InsideEntity = Entity.List[i];
                         if (Model != null)
@@ -83,7 +81,7 @@ namespace AlmeDor
                             // The model is moved into the entity's local space before it joins the
                             // entity's object list, so its position is relative to the entity from
                             // then on.
-                            InsideEntity.AdjustObjectToEntitySpace(Elapsed, Duration, Speed, Model);
+                            InsideEntity.AdjustObjectToEntitySpace(X, Y, Z, Model);
                             InsideEntity.Data.Objects.Add(Model);
                             // Removes the entity's rotation from the player's rotation so the
                             // model's local orientation, combined with the entity's rotation,
@@ -97,10 +95,10 @@ namespace AlmeDor
             }
             else
             {
-                // Uses >= against the same radius plus Delay as boarding, so a player exactly on
+                // Uses >= against the same radius plus RangeBuffer as boarding, so a player exactly on
                 // the boundary counts as outside and no distance is both inside and outside.
-                if (VectorMath.Distance3D(Elapsed, InsideEntity.X, Duration, InsideEntity.Y, Speed, InsideEntity.Z)
-                    >= InsideEntity.CollisionSphereRadius + Delay)
+                if (VectorMath.Distance3D(X, InsideEntity.X, Y, InsideEntity.Y, Z, InsideEntity.Z)
+                    >= InsideEntity.CollisionSphereRadius + RangeBuffer)
                 {
                     if (Model != null)
                     {
@@ -108,13 +106,13 @@ namespace AlmeDor
                         InsideEntity.Data.Objects.Remove(Model);
                         // Rotates the local position back by the entity's rotation; only rotation
                         // is applied here, with no entity translation added.
-                        Vector3 v = Vector3.Transform(new Vector3(Model.Position.X, Model.Position.Y, Model.Position.Z), InsideEntity.Rotation);
-                        Model.Heading = (float)Elapsed;
-                        Model.Speed = (float)Duration;
-                        Model.Mass = (float)Speed;
-                        Model.Position.X = v.X;
-                        Model.Position.Y = v.Y;
-                        Model.Position.Z = v.Z;
+                        Vector3 v = Vector3.Transform(Model.Velocity, InsideEntity.Rotation);
+                        Model.X = (float)X;
+                        Model.Y = (float)Y;
+                        Model.Z = (float)Z;
+                        Model.Velocity.X = v.X;
+                        Model.Velocity.Y = v.Y;
+                        Model.Velocity.Z = v.Z;
                         // The reverse of the boarding step: the entity's rotation is put back in
                         // front so the world orientation carries on when leaving.
                         Model.Orientation = InsideEntity.Rotation * Rotation;
@@ -168,9 +166,9 @@ namespace AlmeDor
             // model pilots.
             p.Controls = p.Controls_Human;
             p.Camera = c;
-            // Delay, taken from the human model, widens the enter and exit distance in
+            // RangeBuffer, taken from the human model, widens the enter and exit distance in
             // EnterExitEntity.
-            p.Delay = h.GetRangeBuffer();
+            p.RangeBuffer = h.GetRangeBuffer();
             p.Visor = new CreditsScreen(p);
             h.Enabled = true;
             h.Vehicle = p;
