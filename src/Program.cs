@@ -133,7 +133,7 @@ public sealed class BlockadeGame : Game
         if (BlockadeGame.KeepRunning == true) // Quicker way for any subclasses to shut down program
             this.Exit();
 
-        Cleanup.Process();
+        SoundSystem.Process();
         if (GamePad.GetState(PlayerIndex.One).Buttons.Back == Microsoft.Xna.Framework.Input.ButtonState.Pressed)
             this.Exit(); // All ways to quit program
     }
@@ -161,7 +161,7 @@ public sealed class BlockadeGame : Game
     protected override void OnExiting(Object sender, EventArgs args)
     {
         FileUtil.SaveSettings();
-        Cleanup.Shutdown();
+        SoundSystem.Shutdown();
         base.OnExiting(sender, args);
     }
 

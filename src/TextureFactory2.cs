@@ -58,7 +58,7 @@ public static class TextureFactory2
         for (int i = 0; i < Asset.Data.SolidData.Length && CurrentHeight < textureHeight; i++)
         {
             // The name of the texture to look for
-            filename = BlockadeGame.CurrentDirectory + "\\" + Solid.DataList[Asset.Data.SolidData[i].ID].Description;
+            filename = BlockadeGame.CurrentDirectory + "\\" + Solid.DataList[Asset.Data.SolidData[i].ID].Texture;
             // Entries that aren't ".png" or whose file is missing are skipped without a message.
             // Their Left/Top/Right/Bottom keep whatever values they had, and they take up no atlas
             // slot.

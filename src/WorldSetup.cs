@@ -8,13 +8,13 @@ public static class WorldSetup
 
     public static Vector3 UpVector = Vector3.Up;
     /// <summary>
-    /// Cleanup runs first, and the GUI atlas and render tables are set up before any entity is
-    /// built. CreateDefaultEntities calls BuildSolidAtlas and meshes chunks, and the player is
+    /// The sound system starts first, and the GUI atlas and render tables are set up before any
+    /// entity is built. CreateDefaultEntities calls BuildSolidAtlas and meshes chunks, and the player is
     /// created last, once the entity list is filled.
     /// </summary>
     public static void Initialize()
     {
-        Cleanup.Run();
+        SoundSystem.Run();
 
         GuiRenderer.InitAtlasEntries();
         RenderTables.InitializeTables();

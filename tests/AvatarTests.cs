@@ -68,13 +68,13 @@ public class AvatarTests
         {
             GameHost.Board(craft, 5, 8, 8);
             double mass = craft.Mass_CYU;
-            float hardness = craft.GetSolidData(2).Hardness;
+            float density = craft.GetSolidData(2).Density;
 
             player.Controls.Action1.Pressing = true;
             GameHost.World(1);
             player.Controls.Action1.Pressing = false;
             Assert.Equal(0, craft.SolidType[5, 8, 3]);
-            Assert.Equal(mass - hardness, craft.Mass_CYU, 3);
+            Assert.Equal(mass - density, craft.Mass_CYU, 3);
 
             player.Controls.Action3.Pressed = true;
             GameHost.World(1);
@@ -85,7 +85,7 @@ public class AvatarTests
             GameHost.World(1);
             player.Controls.Action2.Pressed = false;
             Assert.Equal(5, craft.SolidType[5, 8, 3]);
-            Assert.Equal(mass - hardness + craft.GetSolidData(5).Hardness, craft.Mass_CYU, 3);
+            Assert.Equal(mass - density + craft.GetSolidData(5).Density, craft.Mass_CYU, 3);
         }
         finally
         {

@@ -264,7 +264,7 @@ namespace AlmeDor
 		{
 			Vector3 oldCOM = this.COM;
 			Vector3 change;
-			float Old = Solid.DataList[Data.SolidData[SolidType[x, y, z]].ID].Hardness;
+			float Old = Solid.DataList[Data.SolidData[SolidType[x, y, z]].ID].Density;
 			byte Old_Solid = Solid.DataList[Data.SolidData[SolidType[x, y, z]].ID].Kind;
 
 			if (Old_Solid == 6)
@@ -323,7 +323,7 @@ namespace AlmeDor
 			}
 
 			oldCOM = this.COM;
-			Old = Solid.DataList[Data.SolidData[solid].ID].Hardness;
+			Old = Solid.DataList[Data.SolidData[solid].ID].Density;
 			Old_Solid = Solid.DataList[Data.SolidData[solid].ID].Kind;
 
 			if (Old_Solid == 6)

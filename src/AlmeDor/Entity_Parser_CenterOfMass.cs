@@ -63,7 +63,7 @@ namespace AlmeDor
                 for (int i = P.Complete; i < P.Count; i++)
                 {
                     //Add to Center of Mass
-                    Weight = Solid.DataList[E.Data.SolidData[(int)E.SolidType[Parser_Iterator_X, Parser_Iterator_Y, Parser_Iterator_Z]].ID].Hardness;
+                    Weight = Solid.DataList[E.Data.SolidData[(int)E.SolidType[Parser_Iterator_X, Parser_Iterator_Y, Parser_Iterator_Z]].ID].Density;
                     COM += new Vector3(Parser_Iterator_X, Parser_Iterator_Y, Parser_Iterator_Z) * Weight;
                     Mass += Weight;
 

@@ -26,24 +26,24 @@ namespace AlmeDor
             /// </summary>
             public string Name;
             /// <summary>
-            /// The hardness of the solid.
+            /// The mass of one block of the solid.
             /// </summary>
-            public float Hardness;
+            public float Density;
             /// <summary>
             /// The kind of the solid.
             /// </summary>
             public byte Kind;
             /// <summary>
-            /// Additional information of the solid.
+            /// The path of the solid's texture image, relative to the program's folder.
             /// </summary>
-            public string Description;
+            public string Texture;
 
-            public SolidRecord(string n, float w, byte t, string m)
+            public SolidRecord(string name, float density, byte kind, string texture)
 			{
-				Name = n;
-				Hardness = w;
-				Kind = t;
-				Description = m;
+				Name = name;
+				Density = density;
+				Kind = kind;
+				Texture = texture;
 			}
 		}
         /// <summary>

@@ -8,7 +8,7 @@ using Microsoft.Xna.Framework.Audio;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
 
-public static partial class Cleanup
+public static partial class SoundSystem
 {
     /// <summary>
     /// Windows multimedia command interface. Commands are plain strings, and any reply text goes
