@@ -11,22 +11,20 @@ public sealed class BezierCurve
     {
     }
 
-    public Vector2 PointAt(float i_30)
+    public Vector2 PointAt(float t)
     {
         // With zero or one control point, Vector2.Zero is returned. That cannot be told apart from
         // a real point at the origin.
         if (ControlPoints.Count > 1)
         {
-            int pointsLength = (int)ControlPoints.Count;
-            float t = i_30;
+            int pointsLength = ControlPoints.Count;
             Vector2 lerpVector = (float)Math.Pow((1 - t), pointsLength - 1) * ControlPoints[0];
             for (int index = 1; index < ControlPoints.Count - 1; ++index)
             {
                 lerpVector += VectorMath.Combinations(pointsLength - 1, index) * (float)Math.Pow((1 - t), pointsLength - 1 - index) * ((float)Math.Pow(t, index) * ControlPoints[index]);
             }
             lerpVector += (float)Math.Pow(t, pointsLength - 1) * ControlPoints[ControlPoints.Count - 1];
-            Vector2 ReturnValue = lerpVector;
-            return ReturnValue;
+            return lerpVector;
         }
         return Vector2.Zero;
     }

@@ -3,24 +3,24 @@ using System;
 //Growable list of entries.
 //Push adds an entry at the end and doubles the storage when it is full,
 //Pop takes the last entry back off.
-public sealed class BufferList<T0>
+public sealed class BufferList<T>
 {
 	//Stored entries
-	public T0[] Items;
+	public T[] Items;
 	
 	//Number of entries in the list
-	private int Num_Waiting; 
+	private int count; 
 	
 	
 	/// <summary>
 	/// A negative size is treated as 0; the first push then grows the storage to 1.
 	/// </summary>
-	public BufferList(int TSize)
+	public BufferList(int size)
 	{
-		if (TSize < 0)
-			TSize = 0;
+		if (size < 0)
+			size = 0;
 		
-		Items = new T0[TSize];
+		Items = new T[size];
 	}//fend
 	
 	
@@ -34,31 +34,31 @@ public sealed class BufferList<T0>
 	//Returns the number in the buffer
 	public int GetCount()
 	{
-		return Num_Waiting;
+		return count;
 	}//fend
 	
 	
-	private void SetCount(int TValue)
+	private void SetCount(int value)
 	{
-		Num_Waiting = TValue;
+		count = value;
 	}//fend
 	
 	
 	//Pushes an object to the new spot
-	public void Push(ref T0 it)
+	public void Push(ref T item)
 	{
 		//If the buffer is full, then extend it
 		if (this.GetCount() == Items.Length)
 		{
 			// Doubles capacity, e.g. 4 to 8; Max with 1 is needed because 0 shifted is still 0.
-			T0[] new_array = new T0[System.Math.Max(1, Items.Length << 1)];
+			T[] new_array = new T[System.Math.Max(1, Items.Length << 1)];
 			System.Array.Copy(Items, 0, new_array, 0, Items.Length);
 
 			Items = new_array;
 		}//fin
 
 		//Adds the new one.
-		Items[this.GetCount()] = it;
+		Items[this.GetCount()] = item;
 			
 		//Adds one to the current buffer.
 		this.SetCount(this.GetCount() + 1);
@@ -67,14 +67,14 @@ public sealed class BufferList<T0>
 	
 	//Pops the last object.
 	//Throws if the buffer is empty.
-	public void Pop(out T0 Out)
+	public void Pop(out T item)
 	{
 		if (this.GetCount() < 1)
 			throw (new System.InvalidOperationException());
 
-		Out = Items[this.GetCount() - 1];
+		item = Items[this.GetCount() - 1];
 		// The freed slot is reset to default so the array holds no reference to the removed entry.
-		Items[this.GetCount() - 1] = default(T0);
+		Items[this.GetCount() - 1] = default(T);
 
 		//Remove One
 		this.SetCount(this.GetCount() - 1);
@@ -85,11 +85,11 @@ public sealed class BufferList<T0>
 	//This sets them all back to nulls.
 	public void Clear()
 	{
-		int ii;
+		int i;
 		
-		for (ii = 0; ii < this.GetCount(); ii++)
+		for (i = 0; i < this.GetCount(); i++)
 		{
-			Items[ii] = default(T0);
+			Items[i] = default(T);
 		}//fin
 			
 
@@ -99,10 +99,10 @@ public sealed class BufferList<T0>
 	
 	//Flushes the Buffer and returns its contents in one go
 	//as an Array Segment of the whole thing.
-	public void ToSegment(out System.ArraySegment<T0> Out)
+	public void ToSegment(out System.ArraySegment<T> segment)
 	{
 		//gimmie data
-		Out = new System.ArraySegment<T0>(Items, 0, this.GetCount());
+		segment = new System.ArraySegment<T>(Items, 0, this.GetCount());
 		
 		//clear it
 		this.SetCount(0);

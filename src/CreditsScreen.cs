@@ -86,10 +86,10 @@ public sealed class CreditsScreen : Visor
         int last = this.Items.Count - 1;
         // Each sequence takes 60 steps to fade in, 90 to hold and 60 to fade out, 210 in total.
         this.Items[last].Components.Add(new AlphaFadeAction(this.Items[last], 0, 255, 60));
-        this.Items[last].Components[this.Items[last].Components.Count - 1].IsDirty = true;
+        this.Items[last].Components[this.Items[last].Components.Count - 1].IsBlocking = true;
         this.Items[last].Components.Add(new TimedWaitAction(90));
         this.Items[last].Components.Add(new AlphaFadeAction(this.Items[last], 255, 0, 60));
-        this.Items[last].Components[this.Items[last].Components.Count - 1].IsDirty = true;
+        this.Items[last].Components[this.Items[last].Components.Count - 1].IsBlocking = true;
     }
 
     public override void Update()

@@ -20,11 +20,11 @@ public sealed class CurveState
     /// All three points start at the given position, so the curve begins as a single point with
     /// Time zero.
     /// </summary>
-    public CurveState(Vector2 m_Vector2_5)
+    public CurveState(Vector2 position)
     {
-    	Start = m_Vector2_5;
-        Current = m_Vector2_5;
-        End = m_Vector2_5;
+    	Start = position;
+        Current = position;
+        End = position;
         Time        = 0;
     }
 }

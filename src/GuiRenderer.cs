@@ -99,9 +99,9 @@ public static partial class GuiRenderer
 
         /// <summary>
         /// Runs the element's actions once per frame, in the order they were added, unless
-        /// overlays are paused. An action that has finished (IsActive) is passed over; a dirty
-        /// action holds the ones after it until it finishes, while a clean one lets the next
-        /// action run in the same frame.
+        /// overlays are paused. An action that has finished is passed over; a blocking action holds
+        /// the ones after it until it finishes, while any other lets the next action run in the
+        /// same frame.
         /// </summary>
         public void UpdateComponents()
         {
@@ -109,11 +109,11 @@ public static partial class GuiRenderer
 
             for (int i = 0; i < Components.Count; i++)
             {
-                if (Components[i].IsActive) continue;
+                if (Components[i].IsFinished) continue;
 
                 Components[i].Refresh();
 
-                if (Components[i].IsDirty && !Components[i].IsActive) break;
+                if (Components[i].IsBlocking && !Components[i].IsFinished) break;
             }
         }
 
@@ -160,11 +160,11 @@ public static partial class GuiRenderer
         public byte AtlasIndex;
         public float GlyphWidth, Advance;
 
-        public TextGlyph(byte iid, float iwidth, float iadvance)
+        public TextGlyph(byte atlasIndex, float glyphWidth, float advance)
         {
-            AtlasIndex = iid;
-            GlyphWidth = iwidth;
-            Advance = iadvance;
+            AtlasIndex = atlasIndex;
+            GlyphWidth = glyphWidth;
+            Advance = advance;
         }
 
     }

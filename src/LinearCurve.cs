@@ -8,11 +8,8 @@ public sealed class LinearCurve
     /// <summary>
     /// Vector2.Lerp does not clamp, so t outside 0 to 1 extrapolates past Start or End.
     /// </summary>
-    public Vector2 Lerp(float i_30)
+    public Vector2 Lerp(float t)
     {
-        float t = i_30;
-        Vector2 lerpVector = Vector2.Lerp(Start, End, t);
-        Vector2 ReturnValue = lerpVector;
-        return ReturnValue;
+        return Vector2.Lerp(Start, End, t);
     }
 }

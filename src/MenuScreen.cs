@@ -39,15 +39,15 @@ public sealed class MenuScreen : Visor
         this.Items.Add(new ApplyButton(GuiRenderer.Element.ControlDeck, 1000, 720, 180, 90, Color.Red, Player.Controls_Human, Cursor, this));
         // Items[1] is the apply button; it slides up from y 720 to y 630 over 30 steps.
         this.Items[this.Items.Count - 1].Components.Add(new LinearMoveAction(this.Items[1], this.Items[1].X, this.Items[1].Y, 1000, 630, 30));
-        // The new move action is marked dirty as soon as it is added, which sets it apart from the
+        // The new move action is marked blocking as soon as it is added, which sets it apart from the
         // home screen, where the move actions are added without this flag.
-        this.Items[this.Items.Count - 1].Components[0].IsDirty = true;
+        this.Items[this.Items.Count - 1].Components[0].IsBlocking = true;
 
         this.Items.Add(new ButtonPanel(GuiRenderer.Element.ControlDeck, 100, 720, 180, 90, GeometryBuilder.AccentColor, Player.Controls_Human, Cursor, this));
         // Items[2] is the second button; it rises to y 630 on the left, at x 100, mirroring the
         // apply button.
         this.Items[this.Items.Count - 1].Components.Add(new LinearMoveAction(this.Items[2], this.Items[2].X, this.Items[2].Y, 100, 630, 30));
-        this.Items[this.Items.Count - 1].Components[0].IsDirty = true;
+        this.Items[this.Items.Count - 1].Components[0].IsBlocking = true;
 
         // Options
         this.Items.Add(new OptionsMenu(

@@ -8,9 +8,9 @@ public abstract class OverlayBase
     /// </summary>
     public static bool IsPaused;
     public GuiRenderer.GuiElement Parent;
-    public float Alpha;
-    public bool IsActive;
-    public bool IsDirty;
+    public float Duration;
+    public bool IsFinished;
+    public bool IsBlocking;
     /// <summary>
     /// Each overlay defines how it rebuilds itself.
     /// </summary>

@@ -13,11 +13,8 @@ public sealed class QuadraticBezier
     /// <summary>
     /// t=0 gives Start and t=1 gives End. At 0.5 the weights are 0.25, 0.5, 0.25. t is not clamped.
     /// </summary>
-    public Vector2 Evaluate(float i_30)
+    public Vector2 Evaluate(float t)
     {
-        float t = i_30;
-        Vector2 m_Vector07 = (float)Math.Pow((1f - t), 2) * Start + 2 * t * (1f - t) * Control + (float)Math.Pow(t, 2) * End;
-        Vector2 ReturnValue = m_Vector07;
-        return ReturnValue;
+        return (float)Math.Pow((1f - t), 2) * Start + 2 * t * (1f - t) * Control + (float)Math.Pow(t, 2) * End;
     }
 }

@@ -6,18 +6,18 @@ using Microsoft.Xna.Framework.Graphics;
 /// </summary>
 public sealed class TexturedPanel : GuiRenderer.GuiElement
 {
-	Texture2D img;
+	Texture2D image;
 
-	public TexturedPanel(GuiRenderer.Element p, int x, int y, int width, int height, Texture2D c)
+	public TexturedPanel(GuiRenderer.Element element, int x, int y, int width, int height, Texture2D texture)
 	{
-		ElementId = p;
+		ElementId = element;
 		if (ElementId != GuiRenderer.Element.None)
 		{
-			int par = (int)ElementId;
-			X = GuiRenderer.AtlasEntries[par].X() + x;
-			Y = GuiRenderer.AtlasEntries[par].Y() + y;
-			Width = (width == 0 ? GuiRenderer.AtlasEntries[par].W() : width);
-			Height = (height == 0 ? GuiRenderer.AtlasEntries[par].H() : height);
+			int index = (int)ElementId;
+			X = GuiRenderer.AtlasEntries[index].X() + x;
+			Y = GuiRenderer.AtlasEntries[index].Y() + y;
+			Width = (width == 0 ? GuiRenderer.AtlasEntries[index].W() : width);
+			Height = (height == 0 ? GuiRenderer.AtlasEntries[index].H() : height);
 		}
 		else
 		{
@@ -27,7 +27,7 @@ public sealed class TexturedPanel : GuiRenderer.GuiElement
 			Height = height;
 		}
 		Tint = Microsoft.Xna.Framework.Graphics.Color.White;
-		img = c;
+		image = texture;
 	}
 
 	public override void Update()
@@ -38,7 +38,7 @@ public sealed class TexturedPanel : GuiRenderer.GuiElement
 	{
 		if (Tint.A == 0)
 			return;
-		GeometryBuilder.DiffuseMapParameter.SetValue(img);
+		GeometryBuilder.DiffuseMapParameter.SetValue(image);
 		if (!IsVisible)
 		{
 			GeometryBuilder.TintParameter.SetValue(Tint.ToVector4());
@@ -57,8 +57,8 @@ public sealed class TexturedPanel : GuiRenderer.GuiElement
 		float y1 = 0;
 		float y2 = 0;
 		// The half-texel offset uses the size of img, the texture drawn.
-		float hUV = 0.5f / img.Width;
-		float vUV = 0.5f / img.Height;
+		float hUV = 0.5f / image.Width;
+		float vUV = 0.5f / image.Height;
 		GeometryBuilder.ComputeClipRect(X, Y, Width, Height, ref x1, ref y1, ref x2, ref y2);
 		GeometryBuilder.quadVertices[0].Position.X = x1;
 		GeometryBuilder.quadVertices[1].Position.X = x2;

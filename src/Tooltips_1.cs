@@ -103,14 +103,14 @@ public sealed class TimedWaitAction : OverlayBase
     public float Elapsed = 0f;
     public TimedWaitAction(float time_intervals)
     {
-        Alpha = time_intervals;
-        IsDirty = true;
+        Duration = time_intervals;
+        IsBlocking = true;
     }
     public override void Refresh()
     {
         Elapsed++;
-        if (Elapsed >= Alpha)
-            IsActive = true;
+        if (Elapsed >= Duration)
+            IsFinished = true;
         return;
     }
 }
@@ -124,7 +124,7 @@ public sealed class CloseVisorAction : OverlayBase
     public override void Refresh()
     {
         TargetVisor.Close = true;
-        IsActive = true;
+        IsFinished = true;
         return;
     }
 }
@@ -138,7 +138,7 @@ public sealed class FlagSetAction : OverlayBase
     public override void Refresh()
     {
         Parent.IsHighlighted = true;
-        IsActive = true;
+        IsFinished = true;
         return;
     }
 }
@@ -156,7 +156,7 @@ public sealed class ReplaceVisorAction : OverlayBase
     {
         Player.Visor.Disposing = true;
         Player.Visor = NewVisor;
-        IsActive = true;
+        IsFinished = true;
         return;
     }
 }
@@ -169,8 +169,8 @@ public sealed class AlphaFadeAction : OverlayBase
         Parent = target;
         StartAlpha = startRGBA;
         EndAlpha = endRGBA;
-        Alpha = timespan;
-        Step = 1 / Alpha;
+        Duration = timespan;
+        Step = 1 / Duration;
     }
 
     public override void Refresh()
@@ -180,7 +180,7 @@ public sealed class AlphaFadeAction : OverlayBase
         if (Progress >= 1)
         {
             Parent.Tint.A = EndAlpha;
-            IsActive = true;
+            IsFinished = true;
         }
         else
             return;
@@ -201,8 +201,8 @@ public sealed class BezierMoveAction : OverlayBase
         EndY = _postY;
         ControlX = _preXc;
         ControlY = _preYc;
-        Alpha = timespan;
-        Step = 1 / Alpha;
+        Duration = timespan;
+        Step = 1 / Duration;
     }
 
     public override void Refresh()
@@ -214,7 +214,7 @@ public sealed class BezierMoveAction : OverlayBase
         {
             Parent.X = EndX;
             Parent.Y = EndY;
-            IsActive = true;
+            IsFinished = true;
         }
         else
             return;
@@ -232,8 +232,8 @@ public sealed class LinearMoveAction : OverlayBase
         StartY = _preY;
         EndX = _postX;
         EndY = _postY;
-        Alpha = timespan;
-        Step = 1 / Alpha;
+        Duration = timespan;
+        Step = 1 / Duration;
     }
 
     public override void Refresh()
@@ -245,7 +245,7 @@ public sealed class LinearMoveAction : OverlayBase
         {
             Parent.X = EndX;
             Parent.Y = EndY;
-            IsActive = true;
+            IsFinished = true;
         }
         else
             return;

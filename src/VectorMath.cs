@@ -7,38 +7,38 @@ public static class VectorMath
 	//This returns a float division.
 	//400/20 = 20
 	//400/15 = 26.66666
-	public static float Divide(float Up, float Down)
+	public static float Divide(float numerator, float denominator)
 	{
-		return Up / Down;
+		return numerator / denominator;
 	}//fend
 	
 	
 	//This returns a scaled cosine
 	public static float ScaleCos(float Radians, float Length)
 	{
-		return Convert.ToSingle(Math.Cos((double)Radians) * (double)Length);
+		return Convert.ToSingle(Math.Cos(Radians) * Length);
 	}//fend	
 	
 	
 	//This returns a scaled sine
 	public static float ScaleSin(float Radians, float Length)
 	{
-		return Convert.ToSingle(Math.Sin((double)Radians) * (double)Length);
+		return Convert.ToSingle(Math.Sin(Radians) * Length);
 	}//fend	
 	
 	
 	
 	//This returns a double division.
-	public static double Divide(double Radians, double Length)
+	public static double Divide(double numerator, double denominator)
 	{
-		return Radians / Length;
+		return numerator / denominator;
 	}//fend	
 	
 	
 	//This returns a scaled cosine
 	public static double ScaleCos(double Radians, double Length)
 	{
-		return Math.Cos(Radians) * (double)Length;
+		return Math.Cos(Radians) * Length;
 	}//fend	
 	
 	
@@ -92,51 +92,48 @@ public static class VectorMath
 	//Returns the X axis of the rotation described by the quaternion
 	public static Microsoft.Xna.Framework.Vector3 QuaternionXAxis(Microsoft.Xna.Framework.Quaternion Q)
 	{
-		float xx = 2f * Q.X;
-		float yy = 2f * Q.Y;
-		float zz = 2f * Q.Z;
+		float x2 = 2f * Q.X;
+		float y2 = 2f * Q.Y;
+		float z2 = 2f * Q.Z;
 		
-		Microsoft.Xna.Framework.Vector3 V = new Microsoft.Xna.Framework.Vector3(1f - (yy * Q.Y + zz * Q.Z), yy * Q.X + zz * Q.W, zz * Q.X - yy * Q.W);
-		return V;
+		return new Microsoft.Xna.Framework.Vector3(1f - (y2 * Q.Y + z2 * Q.Z), y2 * Q.X + z2 * Q.W, z2 * Q.X - y2 * Q.W);
 	}//fend
 	
 	//Returns the Y axis of the rotation described by the quaternion
 	public static Microsoft.Xna.Framework.Vector3 QuaternionYAxis(Microsoft.Xna.Framework.Quaternion Q)
 	{
-		float xx = 2f * Q.X;
-		float yy = 2f * Q.Y;
-		float zz = 2f * Q.Z;
-		float xw = xx * Q.W;
-		float zw = zz * Q.W;
+		float x2 = 2f * Q.X;
+		float y2 = 2f * Q.Y;
+		float z2 = 2f * Q.Z;
+		float wx = x2 * Q.W;
+		float wz = z2 * Q.W;
 		
-		float xq = xx * Q.X;
-		float yq = yy * Q.X;
-		float zq = zz * Q.Y;
+		float xx = x2 * Q.X;
+		float xy = y2 * Q.X;
+		float yz = z2 * Q.Y;
 		
-		float xy = zz * Q.Z;
+		float zz = z2 * Q.Z;
 		
-		Microsoft.Xna.Framework.Vector3 V = new Microsoft.Xna.Framework.Vector3(yq - zw, 1f - (xq + xy), zq + xw);
-		return V;
+		return new Microsoft.Xna.Framework.Vector3(xy - wz, 1f - (xx + zz), yz + wx);
 	}//fend
 	
 	//Returns the Z axis of the rotation described by the quaternion
 	public static Microsoft.Xna.Framework.Vector3 QuaternionZAxis(Microsoft.Xna.Framework.Quaternion Q)
 	{
-		float xx = 2f * Q.X;
-		float yy = 2f * Q.Y;
-		float zz = 2f * Q.Z;
+		float x2 = 2f * Q.X;
+		float y2 = 2f * Q.Y;
+		float z2 = 2f * Q.Z;
 		
-		float xw = xx * Q.W;
-		float zw = yy * Q.W;
+		float wx = x2 * Q.W;
+		float wy = y2 * Q.W;
 		
-		float xq = xx * Q.X;
-		float yq = zz * Q.X;
+		float xx = x2 * Q.X;
+		float xz = z2 * Q.X;
 		
-		float xy = yy * Q.Y;
-		float yz = zz * Q.Y;
+		float yy = y2 * Q.Y;
+		float yz = z2 * Q.Y;
 		
-		Microsoft.Xna.Framework.Vector3 V = new Microsoft.Xna.Framework.Vector3(yq + zw, yz - xw, 1f - (xq + xy));
-		return V;
+		return new Microsoft.Xna.Framework.Vector3(xz + wy, yz - wx, 1f - (xx + yy));
 	}//fend
 	
 	
@@ -167,10 +164,7 @@ public static class VectorMath
 		Q2.Normalize();
 		
 		// apply rot to a
-		Microsoft.Xna.Framework.Quaternion dq = Microsoft.Xna.Framework.Quaternion.Conjugate(Q) * Q2;
-
-		
-		return dq;
+		return Microsoft.Xna.Framework.Quaternion.Conjugate(Q) * Q2;
 	}//fend
 	
 	

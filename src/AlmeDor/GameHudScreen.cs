@@ -28,7 +28,7 @@ namespace AlmeDor
 			this.Items[this.Items.Count - 1].Components.Add(new AlphaFadeAction(this.Items[this.Items.Count - 1], 255, 0, 30f));
 			// Components[3] is the closing fade-out, the fourth action added to this item, so
 			// inserting an action before it changes which one gets flagged.
-			this.Items[this.Items.Count - 1].Components[3].IsDirty = true;
+			this.Items[this.Items.Count - 1].Components[3].IsBlocking = true;
 			this.Items[this.Items.Count - 1].Components.Add(new FlagSetAction(this.Items[this.Items.Count - 1]));
 			this.Items.Add(new TexturedPanel(GuiRenderer.Element.ControlDeck, 10, 4, 1260, 2, GameAssets.WhiteFillTexture));
 			this.Items[this.Items.Count - 1].Tint = GeometryBuilder.AccentColor;

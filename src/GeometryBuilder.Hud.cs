@@ -163,11 +163,11 @@ public static partial class GeometryBuilder
             // Pixel to clip space: x * ClipScale.X - 1 maps the left edge to -1. Y is negated and
             // offset by +1 because clip-space Y points up while screen pixels grow downward. For
             // example, with ClipScale.X = 2/1280, x = 640 gives 0.
-            float sx = (GuiRenderer.OverlayImages[i].X * ClipScale.X) - 1.0f;
-            float sy = (GuiRenderer.OverlayImages[i].X + GuiRenderer.OverlayImages[i].Width)
+            float left = (GuiRenderer.OverlayImages[i].X * ClipScale.X) - 1.0f;
+            float right = (GuiRenderer.OverlayImages[i].X + GuiRenderer.OverlayImages[i].Width)
                 * ClipScale.X - 1.0f;
-            float sx2 = (GuiRenderer.OverlayImages[i].Y * -ClipScale.Y) + 1.0f;
-            float sy2 = (GuiRenderer.OverlayImages[i].Y + GuiRenderer.OverlayImages[i].Height) *
+            float top = (GuiRenderer.OverlayImages[i].Y * -ClipScale.Y) + 1.0f;
+            float bottom = (GuiRenderer.OverlayImages[i].Y + GuiRenderer.OverlayImages[i].Height) *
                 -ClipScale.Y + 1.0f;
 
             float textureS1 = 0f;
@@ -225,15 +225,15 @@ public static partial class GeometryBuilder
                 quadVertices[3].TextureCoordinate.Y = textureT1 + ScreenSize.Y;
             }
 
-            quadVertices[0].Position.X = sx;
-            quadVertices[1].Position.X = sy;
-            quadVertices[2].Position.X = sx;
-            quadVertices[3].Position.X = sy;
+            quadVertices[0].Position.X = left;
+            quadVertices[1].Position.X = right;
+            quadVertices[2].Position.X = left;
+            quadVertices[3].Position.X = right;
 
-            quadVertices[0].Position.Y = sx2;
-            quadVertices[1].Position.Y = sx2;
-            quadVertices[2].Position.Y = sy2;
-            quadVertices[3].Position.Y = sy2;
+            quadVertices[0].Position.Y = top;
+            quadVertices[1].Position.Y = top;
+            quadVertices[2].Position.Y = bottom;
+            quadVertices[3].Position.Y = bottom;
 
 
             Device.DrawUserIndexedPrimitives(
@@ -259,10 +259,10 @@ public static partial class GeometryBuilder
         Device.RenderState.AlphaBlendEnable = true;
         // The font texture is a 16 x 16 grid of equal cells. For example, a 256-pixel-wide texture
         // gives 16-pixel cells.
-        int textH = GameAssets.MonospacedFontTexture.Width / 16;
-        int textV = GameAssets.MonospacedFontTexture.Height / 16;
-        int V;
-        int W;
+        int cellWidth = GameAssets.MonospacedFontTexture.Width / 16;
+        int cellHeight = GameAssets.MonospacedFontTexture.Height / 16;
+        int glyphHeight;
+        int glyphWidth;
         int TextCount = 0;
         int TextVertInc = 0;
         // Most glyphs one batch can hold. The pool needs room for limit * 4 vertices, and the
@@ -270,11 +270,11 @@ public static partial class GeometryBuilder
         int limit = 1400;
         // Size of one texel in texture coordinates, used to turn cell pixel offsets into 0..1
         // coordinates.
-        float totalX = 1f / GameAssets.MonospacedFontTexture.Width;
-        float totalY = 1f / GameAssets.MonospacedFontTexture.Height;
+        float texelWidth = 1f / GameAssets.MonospacedFontTexture.Width;
+        float texelHeight = 1f / GameAssets.MonospacedFontTexture.Height;
         // Starts with zero alpha. Zero-alpha texts are always skipped, so the first text drawn
-        // always differs from lastc and sets the tint.
-        Color lastc = new Color(255, 255, 255, 0);
+        // always differs from lastTint and sets the tint.
+        Color lastTint = new Color(255, 255, 255, 0);
 
         for (int i = 0; i < GuiRenderer.BorderImages.Count; i++)
         {
@@ -303,11 +303,11 @@ public static partial class GeometryBuilder
             // Commits the new texture and tint inside the active pass so this quad picks them up.
             GameAssets.BasicEffect.CommitChanges();
 
-            float sx = (GuiRenderer.BorderImages[i].X * ClipScale.X) - 1.0f;
-            float sy = (GuiRenderer.BorderImages[i].X + GuiRenderer.BorderImages[i].Width)
+            float left = (GuiRenderer.BorderImages[i].X * ClipScale.X) - 1.0f;
+            float right = (GuiRenderer.BorderImages[i].X + GuiRenderer.BorderImages[i].Width)
                 * ClipScale.X - 1.0f;
-            float sx2 = (GuiRenderer.BorderImages[i].Y * -ClipScale.Y) + 1.0f;
-            float sy2 = (GuiRenderer.BorderImages[i].Y + GuiRenderer.BorderImages[i].Height) *
+            float top = (GuiRenderer.BorderImages[i].Y * -ClipScale.Y) + 1.0f;
+            float bottom = (GuiRenderer.BorderImages[i].Y + GuiRenderer.BorderImages[i].Height) *
                 -ClipScale.Y + 1.0f;
 
             float textureSL = GuiRenderer.BorderImages[i].Src_L;
@@ -371,15 +371,15 @@ public static partial class GeometryBuilder
                 quadVertices[3].TextureCoordinate.Y = textureSB + halfHeight;
             }
 
-            quadVertices[0].Position.X = sx;
-            quadVertices[1].Position.X = sy;
-            quadVertices[2].Position.X = sx;
-            quadVertices[3].Position.X = sy;
+            quadVertices[0].Position.X = left;
+            quadVertices[1].Position.X = right;
+            quadVertices[2].Position.X = left;
+            quadVertices[3].Position.X = right;
 
-            quadVertices[0].Position.Y = sx2;
-            quadVertices[1].Position.Y = sx2;
-            quadVertices[2].Position.Y = sy2;
-            quadVertices[3].Position.Y = sy2;
+            quadVertices[0].Position.Y = top;
+            quadVertices[1].Position.Y = top;
+            quadVertices[2].Position.Y = bottom;
+            quadVertices[3].Position.Y = bottom;
 
             Device.DrawUserIndexedPrimitives(
                 PrimitiveType.TriangleList, quadVertices, 0, 4, quadIndices, 0, 2);
@@ -398,42 +398,42 @@ public static partial class GeometryBuilder
             for (int j = 0; j < GuiRenderer.Panels[i].Images.Count; j++)
             {
 
-                GuiRenderer.GUI_Image SingleBlock = GuiRenderer.Panels[i].Images[j];
+                GuiRenderer.GUI_Image image = GuiRenderer.Panels[i].Images[j];
                 // Transparent blocks are skipped one by one, while the rest of the panel still
                 // draws.
-                if (SingleBlock.Tint.A == 0)
+                if (image.Tint.A == 0)
                 {
                     continue;
                 }
-                GameAssets.BasicDiffuseMapParameter.SetValue(SingleBlock.Image);
-                GameAssets.BasicTintParameter.SetValue(SingleBlock.Tint.ToVector4());
+                GameAssets.BasicDiffuseMapParameter.SetValue(image.Image);
+                GameAssets.BasicTintParameter.SetValue(image.Tint.ToVector4());
                 GameAssets.BasicEffect.CommitChanges();
 
-                float sx = (SingleBlock.X * ClipScale.X) - 1.0f;
-                float sy = (SingleBlock.X + SingleBlock.Width)
+                float left = (image.X * ClipScale.X) - 1.0f;
+                float right = (image.X + image.Width)
                     * ClipScale.X - 1.0f;
-                float sx2 = (SingleBlock.Y * -ClipScale.Y) + 1.0f;
-                float sy2 = (SingleBlock.Y + SingleBlock.Height)
+                float top = (image.Y * -ClipScale.Y) + 1.0f;
+                float bottom = (image.Y + image.Height)
                     * -ClipScale.Y + 1.0f;
 
-                float textureSL = SingleBlock.Src_L;
-                float textureST = SingleBlock.Src_T;
-                float textureSR = SingleBlock.Src_R;
-                float textureSB = SingleBlock.Src_B;
+                float textureSL = image.Src_L;
+                float textureST = image.Src_T;
+                float textureSR = image.Src_R;
+                float textureSB = image.Src_B;
 
 
-                float halfWidth = 0.5f / SingleBlock.Image.Width;
-                float halfHeight = 0.5f / SingleBlock.Image.Height;
+                float halfWidth = 0.5f / image.Image.Width;
+                float halfHeight = 0.5f / image.Image.Height;
 
 
-                if (SingleBlock.Rotate90 == true)
+                if (image.Rotate90 == true)
                 {
-                    if (SingleBlock.Flip_H == true)
+                    if (image.Flip_H == true)
                     {
                         textureST = 1f - halfWidth - halfWidth;
                         textureSB = 0f - halfWidth - halfWidth;
                     }
-                    if (SingleBlock.Flip_V == true)
+                    if (image.Flip_V == true)
                     {
                         textureSL = 1f - halfHeight - halfHeight;
                         textureSR = 0f - halfHeight - halfHeight;
@@ -451,12 +451,12 @@ public static partial class GeometryBuilder
                 }
                 else
                 {
-                    if (SingleBlock.Flip_H == true)
+                    if (image.Flip_H == true)
                     {
                         textureSL = 1f - halfWidth - halfWidth;
                         textureSR = 0f - halfWidth - halfWidth;
                     }
-                    if (SingleBlock.Flip_V == true)
+                    if (image.Flip_V == true)
                     {
                         textureST = 1f - halfHeight - halfHeight;
                         textureSB = 0f - halfHeight - halfHeight;
@@ -472,15 +472,15 @@ public static partial class GeometryBuilder
                     quadVertices[3].TextureCoordinate.Y = textureSB + halfHeight;
                 }
 
-                quadVertices[0].Position.X = sx;
-                quadVertices[1].Position.X = sy;
-                quadVertices[2].Position.X = sx;
-                quadVertices[3].Position.X = sy;
+                quadVertices[0].Position.X = left;
+                quadVertices[1].Position.X = right;
+                quadVertices[2].Position.X = left;
+                quadVertices[3].Position.X = right;
 
-                quadVertices[0].Position.Y = sx2;
-                quadVertices[1].Position.Y = sx2;
-                quadVertices[2].Position.Y = sy2;
-                quadVertices[3].Position.Y = sy2;
+                quadVertices[0].Position.Y = top;
+                quadVertices[1].Position.Y = top;
+                quadVertices[2].Position.Y = bottom;
+                quadVertices[3].Position.Y = bottom;
 
                 Device.DrawUserIndexedPrimitives(
                     PrimitiveType.TriangleList, quadVertices, 0, 4, quadIndices, 0, 2);
@@ -488,7 +488,7 @@ public static partial class GeometryBuilder
             }
 
             // Sets the tint from the panel's first text up front. The per-text colour check below
-            // still sets it again whenever the colour differs from lastc.
+            // still sets it again whenever the colour differs from lastTint.
             if (GuiRenderer.Panels[i].Widgets.Count > 0)
             {
                 GameAssets.BasicTintParameter.SetValue(
@@ -512,7 +512,7 @@ public static partial class GeometryBuilder
                 // Tint is a single shader constant for the whole draw call. Glyphs already queued
                 // under the old colour must be flushed before it changes, or they would take the
                 // new tint.
-                if (lastc != text.TextColor)
+                if (lastTint != text.TextColor)
                 {
                     if (TextCount > 0)
                     {
@@ -527,7 +527,7 @@ public static partial class GeometryBuilder
                     GameAssets.BasicEffect.CommitChanges();
                 }
 
-                lastc = text.TextColor;
+                lastTint = text.TextColor;
                 float halfWidth = 0.5f / GameAssets.MonospacedFontTexture.Width;
                 float halfHeight = 0.5f / GameAssets.MonospacedFontTexture.Height;
 
@@ -543,8 +543,8 @@ public static partial class GeometryBuilder
                     for (int m = 0; m < text.EncodedBytes.Length; m++)
                     {
                         // Each glyph cell is square, with both sides equal to MeasureWidth.
-                        W = text.MeasureWidth();
-                        V = W;
+                        glyphWidth = text.MeasureWidth();
+                        glyphHeight = glyphWidth;
 
                         // Byte 243 ends the text early. Bytes after it are never drawn.
                         if (text.EncodedBytes[m] == 243)
@@ -554,8 +554,8 @@ public static partial class GeometryBuilder
 
                         // The byte selects a cell in the 16 x 16 atlas through the two lookup
                         // tables. Multiplying by the cell size gives the cell's pixel corner.
-                        int charX = LookupTables.Remainders[text.EncodedBytes[m], 16] * textH;
-                        int charY = LookupTables.Quotients[text.EncodedBytes[m], 16] * textV;
+                        int charX = LookupTables.Remainders[text.EncodedBytes[m], 16] * cellWidth;
+                        int charY = LookupTables.Quotients[text.EncodedBytes[m], 16] * cellHeight;
 
                         // Four vertices per glyph, in the order top-left, top-right, bottom-left,
                         // bottom-right. TextVertInc always advances by 4 per glyph, which keeps it
@@ -565,36 +565,36 @@ public static partial class GeometryBuilder
                         ParticleVertexPool[TextVertInc].Position.Y =
                           ((text.OffsetY + currentV) * -ClipScale.Y) + 1.0f;
                         ParticleVertexPool[TextVertInc].TextureCoordinate.X =
-                          charX * totalX + halfWidth;
+                          charX * texelWidth + halfWidth;
                         ParticleVertexPool[TextVertInc++].TextureCoordinate.Y =
-                          charY * totalY + halfHeight;
+                          charY * texelHeight + halfHeight;
 
                         ParticleVertexPool[TextVertInc].Position.X =
-                          ((text.OffsetX + currentH + W) * ClipScale.X) - 1.0f;
+                          ((text.OffsetX + currentH + glyphWidth) * ClipScale.X) - 1.0f;
                         ParticleVertexPool[TextVertInc].Position.Y =
                           ((text.OffsetY + currentV) * -ClipScale.Y) + 1.0f;
                         ParticleVertexPool[TextVertInc].TextureCoordinate.X =
-                          (charX + textH) * totalX + halfWidth;
+                          (charX + cellWidth) * texelWidth + halfWidth;
                         ParticleVertexPool[TextVertInc++].TextureCoordinate.Y =
-                          charY * totalY + halfHeight;
+                          charY * texelHeight + halfHeight;
 
                         ParticleVertexPool[TextVertInc].Position.X =
                           ((text.OffsetX + currentH) * ClipScale.X) - 1.0f;
                         ParticleVertexPool[TextVertInc].Position.Y =
-                          ((text.OffsetY + currentV + V) * -ClipScale.Y) + 1.0f;
+                          ((text.OffsetY + currentV + glyphHeight) * -ClipScale.Y) + 1.0f;
                         ParticleVertexPool[TextVertInc].TextureCoordinate.X =
-                          charX * totalX + halfWidth;
+                          charX * texelWidth + halfWidth;
                         ParticleVertexPool[TextVertInc++].TextureCoordinate.Y =
-                          (charY + textV) * totalY + halfHeight;
+                          (charY + cellHeight) * texelHeight + halfHeight;
 
                         ParticleVertexPool[TextVertInc].Position.X =
-                          ((text.OffsetX + currentH + W) * ClipScale.X) - 1.0f;
+                          ((text.OffsetX + currentH + glyphWidth) * ClipScale.X) - 1.0f;
                         ParticleVertexPool[TextVertInc].Position.Y =
-                          ((text.OffsetY + currentV + V) * -ClipScale.Y) + 1.0f;
+                          ((text.OffsetY + currentV + glyphHeight) * -ClipScale.Y) + 1.0f;
                         ParticleVertexPool[TextVertInc].TextureCoordinate.X =
-                          (charX + textH) * totalX + halfWidth;
+                          (charX + cellWidth) * texelWidth + halfWidth;
                         ParticleVertexPool[TextVertInc++].TextureCoordinate.Y =
-                          (charY + textV) * totalY + halfHeight;
+                          (charY + cellHeight) * texelHeight + halfHeight;
 
                         TextCount++;
                         // A full pool is drawn at once and the counters reset. The next glyph then
@@ -611,11 +611,11 @@ public static partial class GeometryBuilder
                         // OffsetZ is the wrap length along the line and Spacing is the limit
                         // across lines. Text that passes both is cut off. For example, with
                         // OffsetZ 100 and W 20, the sixth glyph starts a new row.
-                        currentH += W;
+                        currentH += glyphWidth;
                         if (currentH >= text.OffsetZ)
                         {
                             currentH = 0;
-                            currentV += V;
+                            currentV += glyphHeight;
                             if (currentV >= text.Spacing)
                             {
                                 break;
@@ -629,16 +629,16 @@ public static partial class GeometryBuilder
                     for (int m = 0; m < text.EncodedBytes.Length; m++)
                     {
                         // Same square cell size as the across layout.
-                        V = text.MeasureWidth();
-                        W = V;
+                        glyphHeight = text.MeasureWidth();
+                        glyphWidth = glyphHeight;
 
                         if (text.EncodedBytes[m] == 243)
                         {
                             break;
                         }
 
-                        int charX = LookupTables.Remainders[text.EncodedBytes[m], 16] * textH;
-                        int charY = LookupTables.Quotients[text.EncodedBytes[m], 16] * textV;
+                        int charX = LookupTables.Remainders[text.EncodedBytes[m], 16] * cellWidth;
+                        int charY = LookupTables.Quotients[text.EncodedBytes[m], 16] * cellHeight;
 
                         // In the down layout the texture coordinates are turned a quarter turn
                         // against the positions, so each glyph is drawn rotated. No half-texel
@@ -648,36 +648,36 @@ public static partial class GeometryBuilder
                         ParticleVertexPool[TextVertInc].Position.Y =
                           ((text.OffsetY + currentV) * -ClipScale.Y) + 1.0f;
                         ParticleVertexPool[TextVertInc].TextureCoordinate.X =
-                          charX * totalX;
+                          charX * texelWidth;
                         ParticleVertexPool[TextVertInc++].TextureCoordinate.Y =
-                          (charY + textV) * totalY;
+                          (charY + cellHeight) * texelHeight;
 
                         ParticleVertexPool[TextVertInc].Position.X =
-                          ((text.OffsetX + currentH + W) * ClipScale.X) - 1.0f;
+                          ((text.OffsetX + currentH + glyphWidth) * ClipScale.X) - 1.0f;
                         ParticleVertexPool[TextVertInc].Position.Y =
                           ((text.OffsetY + currentV) * -ClipScale.Y) + 1.0f;
                         ParticleVertexPool[TextVertInc].TextureCoordinate.X =
-                          charX * totalX;
+                          charX * texelWidth;
                         ParticleVertexPool[TextVertInc++].TextureCoordinate.Y =
-                          charY * totalY;
+                          charY * texelHeight;
 
                         ParticleVertexPool[TextVertInc].Position.X =
                           ((text.OffsetX + currentH) * ClipScale.X) - 1.0f;
                         ParticleVertexPool[TextVertInc].Position.Y =
-                          ((text.OffsetY + currentV + V) * -ClipScale.Y) + 1.0f;
+                          ((text.OffsetY + currentV + glyphHeight) * -ClipScale.Y) + 1.0f;
                         ParticleVertexPool[TextVertInc].TextureCoordinate.X =
-                          (charX + textH) * totalX;
+                          (charX + cellWidth) * texelWidth;
                         ParticleVertexPool[TextVertInc++].TextureCoordinate.Y =
-                          (charY + textV) * totalY;
+                          (charY + cellHeight) * texelHeight;
 
                         ParticleVertexPool[TextVertInc].Position.X =
-                          ((text.OffsetX + currentH + W) * ClipScale.X) - 1.0f;
+                          ((text.OffsetX + currentH + glyphWidth) * ClipScale.X) - 1.0f;
                         ParticleVertexPool[TextVertInc].Position.Y =
-                          ((text.OffsetY + currentV + V) * -ClipScale.Y) + 1.0f;
+                          ((text.OffsetY + currentV + glyphHeight) * -ClipScale.Y) + 1.0f;
                         ParticleVertexPool[TextVertInc].TextureCoordinate.X =
-                          (charX + textH) * totalX;
+                          (charX + cellWidth) * texelWidth;
                         ParticleVertexPool[TextVertInc++].TextureCoordinate.Y =
-                          charY * totalY;
+                          charY * texelHeight;
 
                         TextCount++;
                         if (TextCount == limit)
@@ -690,11 +690,11 @@ public static partial class GeometryBuilder
                         }
                         // The down layout advances in Y first. It moves one column across when
                         // OffsetZ is reached and stops when the columns pass Spacing.
-                        currentV += V;
+                        currentV += glyphHeight;
                         if (currentV >= text.OffsetZ)
                         {
                             currentV = 0;
-                            currentH += W;
+                            currentH += glyphWidth;
                             if (currentH >= text.Spacing)
                             {
                                 break;
@@ -717,10 +717,10 @@ public static partial class GeometryBuilder
             }
         }
 
-        // Free-standing texts all use the font texture. lastc is reset, so the first text sets
+        // Free-standing texts all use the font texture. lastTint is reset, so the first text sets
         // its tint and commits the texture, whatever the last panel drew.
         GameAssets.BasicDiffuseMapParameter.SetValue(GameAssets.MonospacedFontTexture);
-        lastc = new Color(255, 255, 255, 0);
+        lastTint = new Color(255, 255, 255, 0);
 
         for (int i = 0; i < EncodedText.AllTexts.Count; i++)
         {
@@ -731,7 +731,7 @@ public static partial class GeometryBuilder
 
             // A colour change flushes pending glyphs first, for the same reason as in the panel
             // loop.
-            if (lastc != EncodedText.AllTexts[i].TextColor)
+            if (lastTint != EncodedText.AllTexts[i].TextColor)
             {
                 if (TextCount > 0)
                 {
@@ -746,7 +746,7 @@ public static partial class GeometryBuilder
                 GameAssets.BasicEffect.CommitChanges();
             }
 
-            lastc = EncodedText.AllTexts[i].TextColor;
+            lastTint = EncodedText.AllTexts[i].TextColor;
             float halfWidth = 0.5f / GameAssets.MonospacedFontTexture.Width;
             float halfHeight = 0.5f / GameAssets.MonospacedFontTexture.Height;
 
@@ -759,52 +759,52 @@ public static partial class GeometryBuilder
 
                 for (int m = 0; m < text.EncodedBytes.Length; m++)
                 {
-                    W = text.MeasureWidth();
-                    V = W;
+                    glyphWidth = text.MeasureWidth();
+                    glyphHeight = glyphWidth;
 
                     if (text.EncodedBytes[m] == 243)
                     {
                         break;
                     }
 
-                    int charX = LookupTables.Remainders[text.EncodedBytes[m], 16] * textH;
-                    int charY = LookupTables.Quotients[text.EncodedBytes[m], 16] * textV;
+                    int charX = LookupTables.Remainders[text.EncodedBytes[m], 16] * cellWidth;
+                    int charY = LookupTables.Quotients[text.EncodedBytes[m], 16] * cellHeight;
 
                     ParticleVertexPool[TextVertInc].Position.X =
                       ((text.OffsetX + currentH) * ClipScale.X) - 1.0f;
                     ParticleVertexPool[TextVertInc].Position.Y =
                       ((text.OffsetY + currentV) * -ClipScale.Y) + 1.0f;
                     ParticleVertexPool[TextVertInc].TextureCoordinate.X =
-                      charX * totalX + halfWidth;
+                      charX * texelWidth + halfWidth;
                     ParticleVertexPool[TextVertInc++].TextureCoordinate.Y =
-                      charY * totalY + halfHeight;
+                      charY * texelHeight + halfHeight;
 
                     ParticleVertexPool[TextVertInc].Position.X =
-                      ((text.OffsetX + currentH + W) * ClipScale.X) - 1.0f;
+                      ((text.OffsetX + currentH + glyphWidth) * ClipScale.X) - 1.0f;
                     ParticleVertexPool[TextVertInc].Position.Y =
                       ((text.OffsetY + currentV) * -ClipScale.Y) + 1.0f;
                     ParticleVertexPool[TextVertInc].TextureCoordinate.X =
-                      (charX + textH) * totalX + halfWidth;
+                      (charX + cellWidth) * texelWidth + halfWidth;
                     ParticleVertexPool[TextVertInc++].TextureCoordinate.Y =
-                      charY * totalY + halfHeight;
+                      charY * texelHeight + halfHeight;
 
                     ParticleVertexPool[TextVertInc].Position.X =
                       ((text.OffsetX + currentH) * ClipScale.X) - 1.0f;
                     ParticleVertexPool[TextVertInc].Position.Y =
-                      ((text.OffsetY + currentV + V) * -ClipScale.Y) + 1.0f;
+                      ((text.OffsetY + currentV + glyphHeight) * -ClipScale.Y) + 1.0f;
                     ParticleVertexPool[TextVertInc].TextureCoordinate.X =
-                      charX * totalX + halfWidth;
+                      charX * texelWidth + halfWidth;
                     ParticleVertexPool[TextVertInc++].TextureCoordinate.Y =
-                      (charY + textV) * totalY + halfHeight;
+                      (charY + cellHeight) * texelHeight + halfHeight;
 
                     ParticleVertexPool[TextVertInc].Position.X =
-                      ((text.OffsetX + currentH + W) * ClipScale.X) - 1.0f;
+                      ((text.OffsetX + currentH + glyphWidth) * ClipScale.X) - 1.0f;
                     ParticleVertexPool[TextVertInc].Position.Y =
-                      ((text.OffsetY + currentV + V) * -ClipScale.Y) + 1.0f;
+                      ((text.OffsetY + currentV + glyphHeight) * -ClipScale.Y) + 1.0f;
                     ParticleVertexPool[TextVertInc].TextureCoordinate.X =
-                      (charX + textH) * totalX + halfWidth;
+                      (charX + cellWidth) * texelWidth + halfWidth;
                     ParticleVertexPool[TextVertInc++].TextureCoordinate.Y =
-                      (charY + textV) * totalY + halfHeight;
+                      (charY + cellHeight) * texelHeight + halfHeight;
 
                     TextCount++;
                     if (TextCount == limit)
@@ -816,11 +816,11 @@ public static partial class GeometryBuilder
                             ParticleIndexPool, 0, limit * 2);
                     }
 
-                    currentH += W;
+                    currentH += glyphWidth;
                     if (currentH >= text.OffsetZ)
                     {
                         currentH = 0;
-                        currentV += V;
+                        currentV += glyphHeight;
                         if (currentV >= text.Spacing)
                         {
                             break;
@@ -833,52 +833,52 @@ public static partial class GeometryBuilder
             {
                 for (int m = 0; m < text.EncodedBytes.Length; m++)
                 {
-                    V = text.MeasureWidth();
-                    W = V;
+                    glyphHeight = text.MeasureWidth();
+                    glyphWidth = glyphHeight;
 
                     if (text.EncodedBytes[m] == 243)
                     {
                         break;
                     }
 
-                    int charX = LookupTables.Remainders[text.EncodedBytes[m], 16] * textH;
-                    int charY = LookupTables.Quotients[text.EncodedBytes[m], 16] * textV;
+                    int charX = LookupTables.Remainders[text.EncodedBytes[m], 16] * cellWidth;
+                    int charY = LookupTables.Quotients[text.EncodedBytes[m], 16] * cellHeight;
 
                     ParticleVertexPool[TextVertInc].Position.X =
                       ((text.OffsetX + currentH) * ClipScale.X) - 1.0f;
                     ParticleVertexPool[TextVertInc].Position.Y =
                       ((text.OffsetY + currentV) * -ClipScale.Y) + 1.0f;
                     ParticleVertexPool[TextVertInc].TextureCoordinate.X =
-                      charX * totalX;
+                      charX * texelWidth;
                     ParticleVertexPool[TextVertInc++].TextureCoordinate.Y =
-                      (charY + textV) * totalY;
+                      (charY + cellHeight) * texelHeight;
 
                     ParticleVertexPool[TextVertInc].Position.X =
-                      ((text.OffsetX + currentH + W) * ClipScale.X) - 1.0f;
+                      ((text.OffsetX + currentH + glyphWidth) * ClipScale.X) - 1.0f;
                     ParticleVertexPool[TextVertInc].Position.Y =
                       ((text.OffsetY + currentV) * -ClipScale.Y) + 1.0f;
                     ParticleVertexPool[TextVertInc].TextureCoordinate.X =
-                      charX * totalX;
+                      charX * texelWidth;
                     ParticleVertexPool[TextVertInc++].TextureCoordinate.Y =
-                      charY * totalY;
+                      charY * texelHeight;
 
                     ParticleVertexPool[TextVertInc].Position.X =
                       ((text.OffsetX + currentH) * ClipScale.X) - 1.0f;
                     ParticleVertexPool[TextVertInc].Position.Y =
-                      ((text.OffsetY + currentV + V) * -ClipScale.Y) + 1.0f;
+                      ((text.OffsetY + currentV + glyphHeight) * -ClipScale.Y) + 1.0f;
                     ParticleVertexPool[TextVertInc].TextureCoordinate.X =
-                      (charX + textH) * totalX;
+                      (charX + cellWidth) * texelWidth;
                     ParticleVertexPool[TextVertInc++].TextureCoordinate.Y =
-                      (charY + textV) * totalY;
+                      (charY + cellHeight) * texelHeight;
 
                     ParticleVertexPool[TextVertInc].Position.X =
-                      ((text.OffsetX + currentH + W) * ClipScale.X) - 1.0f;
+                      ((text.OffsetX + currentH + glyphWidth) * ClipScale.X) - 1.0f;
                     ParticleVertexPool[TextVertInc].Position.Y =
-                      ((text.OffsetY + currentV + V) * -ClipScale.Y) + 1.0f;
+                      ((text.OffsetY + currentV + glyphHeight) * -ClipScale.Y) + 1.0f;
                     ParticleVertexPool[TextVertInc].TextureCoordinate.X =
-                      (charX + textH) * totalX;
+                      (charX + cellWidth) * texelWidth;
                     ParticleVertexPool[TextVertInc++].TextureCoordinate.Y =
-                      charY * totalY;
+                      charY * texelHeight;
 
                     TextCount++;
                     if (TextCount == limit)
@@ -889,11 +889,11 @@ public static partial class GeometryBuilder
                             PrimitiveType.TriangleList, ParticleVertexPool, 0, limit * 4,
                             ParticleIndexPool, 0, limit * 2);
                     }
-                    currentV += V;
+                    currentV += glyphHeight;
                     if (currentV >= text.OffsetZ)
                     {
                         currentV = 0;
-                        currentH += W;
+                        currentH += glyphWidth;
                         if (currentH >= text.Spacing)
                         {
                             break;

@@ -7,7 +7,7 @@ public static partial class GeometryBuilder {
     /// horizontally, then upper and lower arms, each reusing the shared quadVertices buffer, so
     /// every quad's positions and texture coordinates are rewritten before its draw call.
     /// </summary>
-    private static void DrawGlow() {
+    private static void DrawCrosshair() {
         Device.RenderState.DestinationBlend = Blend.InverseSourceColor;
         Device.RenderState.SourceBlend = Blend.InverseDestinationColor;
         GameAssets.BasicDiffuseMapParameter.SetValue(GameAssets.CursorLineTexture);

@@ -147,13 +147,13 @@ public static partial class GeometryBuilder
                 // directions draws one quad per direction.
                 for (int k = 0; k < Entity_Current.Data.Thrusters.Count; k++)
                 {
-                    Thruster temporary = Entity_Current.Data.Thrusters[k];
+                    Thruster thruster = Entity_Current.Data.Thrusters[k];
                     // Forward and backward glows lie in the XY plane, pushed 0.51 out along -Z or
                     // +Z. That puts them just in front of the thruster face, so they are not
                     // coplanar with the hull.
-                    if (temporary.Thrusting_Forward)
+                    if (thruster.Thrusting_Forward)
                     {
-                        Vector3 location = temporary.Position;
+                        Vector3 location = thruster.Position;
                         // ShadowQuads is a shared scratch array of four vertices, overwritten for
                         // every quad. All four corners and their texture coordinates are written
                         // before each draw, so nothing from the previous quad leaks in.
@@ -184,9 +184,9 @@ public static partial class GeometryBuilder
                         Device.DrawUserIndexedPrimitives<VertexPositionNormalTexture>
                             (PrimitiveType.TriangleList, ShadowQuads, 0, 4, quadIndices, 0, 2);
                     }
-                    if (temporary.Thrusting_Backward)
+                    if (thruster.Thrusting_Backward)
                     {
-                        Vector3 location = temporary.Position;
+                        Vector3 location = thruster.Position;
                         ShadowQuads[0].Position.X = location.X - innerGlowSize;
                         ShadowQuads[0].Position.Y = location.Y + innerGlowSize;
                         ShadowQuads[0].Position.Z = location.Z + 0.51f;
@@ -211,9 +211,9 @@ public static partial class GeometryBuilder
                             (PrimitiveType.TriangleList, ShadowQuads, 0, 4, quadIndices, 0, 2);
                     }
                     // Left and right glows lie in the YZ plane, pushed 0.51 out along -X or +X.
-                    if (temporary.Thrusting_Left)
+                    if (thruster.Thrusting_Left)
                     {
-                        Vector3 location = temporary.Position;
+                        Vector3 location = thruster.Position;
                         ShadowQuads[0].Position.X = location.X - 0.51f;
                         ShadowQuads[0].Position.Y = location.Y + innerGlowSize;
                         ShadowQuads[0].Position.Z = location.Z - innerGlowSize;
@@ -237,9 +237,9 @@ public static partial class GeometryBuilder
                         Device.DrawUserIndexedPrimitives<VertexPositionNormalTexture>
                             (PrimitiveType.TriangleList, ShadowQuads, 0, 4, quadIndices, 0, 2);
                     }
-                    if (temporary.Thrusting_Right)
+                    if (thruster.Thrusting_Right)
                     {
-                        Vector3 location = temporary.Position;
+                        Vector3 location = thruster.Position;
                         ShadowQuads[0].Position.X = location.X + 0.51f;
                         ShadowQuads[0].Position.Y = location.Y + innerGlowSize;
                         ShadowQuads[0].Position.Z = location.Z - innerGlowSize;
@@ -266,9 +266,9 @@ public static partial class GeometryBuilder
                     // An up thruster's glow sits at -Y and a down thruster's at +Y. The quad is
                     // placed on the side the exhaust leaves from, opposite the direction of travel
                     // the flag names. The same inversion applies to the flames below.
-                    if (temporary.Thrusting_Up)
+                    if (thruster.Thrusting_Up)
                     {
-                        Vector3 location = temporary.Position;
+                        Vector3 location = thruster.Position;
                         ShadowQuads[0].Position.X = location.X - innerGlowSize;
                         ShadowQuads[0].Position.Y = location.Y - 0.51f;
                         ShadowQuads[0].Position.Z = location.Z + innerGlowSize;
@@ -292,9 +292,9 @@ public static partial class GeometryBuilder
                         Device.DrawUserIndexedPrimitives<VertexPositionNormalTexture>
                             (PrimitiveType.TriangleList, ShadowQuads, 0, 4, quadIndices, 0, 2);
                     }
-                    if (temporary.Thrusting_Down)
+                    if (thruster.Thrusting_Down)
                     {
-                        Vector3 location = temporary.Position;
+                        Vector3 location = thruster.Position;
                         ShadowQuads[0].Position.X = location.X - innerGlowSize;
                         ShadowQuads[0].Position.Y = location.Y + 0.51f;
                         ShadowQuads[0].Position.Z = location.Z + innerGlowSize;
