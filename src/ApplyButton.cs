@@ -32,10 +32,10 @@ public sealed class ApplyButton : GuiRenderer.GuiElement
         int y, 
         int width, 
         int height, 
-        Microsoft.Xna.Framework.Graphics.Color colorBaseSelected,
-        AlmeDor.ControlInput controlIn,
+        Microsoft.Xna.Framework.Graphics.Color color,
+        AlmeDor.ControlInput controlInput,
         AlmeDor.Cursors.Cursor cursor,
-        AlmeDor.UI.Visor panel_Visor)
+        AlmeDor.UI.Visor visor)
     {
         this.ElementId = icon;
         if (this.ElementId != GuiRenderer.Element.None)
@@ -57,16 +57,16 @@ public sealed class ApplyButton : GuiRenderer.GuiElement
             this.Height = height;
         }
         
-        this.Tint = colorBaseSelected;
-        this.baseColor = colorBaseSelected;
+        this.Tint = color;
+        this.baseColor = color;
         this.highlightColor = Microsoft.Xna.Framework.Graphics.Color.White;
         
         this.label = new EncodedText("APPLY");
 
-        this.input = controlIn;
+        this.input = controlInput;
         this.cursor = cursor;
 
-        this.visor = panel_Visor;
+        this.visor = visor;
     }
 
     #endregion
@@ -149,94 +149,94 @@ public sealed class ApplyButton : GuiRenderer.GuiElement
         GeometryBuilder.TintParameter.SetValue(color.ToVector4());
         GeometryBuilder.ActiveEffect.CommitChanges();
         
-        float sU = 0;
-        float sD = 0;
-        float eU = 0;
-        float eD = 0;
+        float left = 0;
+        float top = 0;
+        float right = 0;
+        float bottom = 0;
         
         
-        float bWidth = (float)System.Math.Min((float)GameAssets.BorderCornerBOneTexture.Width, (Width * 0.5f)); //  Gets DrawQuad boundaries
-        float bHeight = (float)System.Math.Min((float)GameAssets.BorderCornerBOneTexture.Height, (Height * 0.5f));
+        float cornerWidth = (float)System.Math.Min((float)GameAssets.BorderCornerBOneTexture.Width, (Width * 0.5f)); //  Gets DrawQuad boundaries
+        float cornerHeight = (float)System.Math.Min((float)GameAssets.BorderCornerBOneTexture.Height, (Height * 0.5f));
 
-        float offset = (0.5f / GameAssets.BorderCornerBOneTexture.Width); //  Fixes seams 
-        float offset2 = (0.5f / GameAssets.BorderCornerBOneTexture.Height);
+        float texelOffsetX = (0.5f / GameAssets.BorderCornerBOneTexture.Width); //  Fixes seams 
+        float texelOffsetY = (0.5f / GameAssets.BorderCornerBOneTexture.Height);
 
-        GeometryBuilder.ComputeClipRect(X, Y, bWidth, bHeight, ref sU, ref sD, ref eU, ref eD); //  Draws top left unchanged
-        GeometryBuilder.quadVertices[0].Position.X = sU; 
-        GeometryBuilder.quadVertices[1].Position.X = eU;
-        GeometryBuilder.quadVertices[2].Position.X = sU;
-        GeometryBuilder.quadVertices[3].Position.X = eU;
-        GeometryBuilder.quadVertices[0].Position.Y = sD;
-        GeometryBuilder.quadVertices[1].Position.Y = sD;
-        GeometryBuilder.quadVertices[2].Position.Y = eD;
-        GeometryBuilder.quadVertices[3].Position.Y = eD;
-        GeometryBuilder.quadVertices[0].TextureCoordinate.X = 0 + offset;
-        GeometryBuilder.quadVertices[1].TextureCoordinate.X = 1 + offset;
-        GeometryBuilder.quadVertices[2].TextureCoordinate.X = 0 + offset;
-        GeometryBuilder.quadVertices[3].TextureCoordinate.X = 1 + offset;
-        GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 0 + offset2;
-        GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 0 + offset2;
-        GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 1 + offset2;
-        GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 1 + offset2;
+        GeometryBuilder.ComputeClipRect(X, Y, cornerWidth, cornerHeight, ref left, ref top, ref right, ref bottom); //  Draws top left unchanged
+        GeometryBuilder.quadVertices[0].Position.X = left; 
+        GeometryBuilder.quadVertices[1].Position.X = right;
+        GeometryBuilder.quadVertices[2].Position.X = left;
+        GeometryBuilder.quadVertices[3].Position.X = right;
+        GeometryBuilder.quadVertices[0].Position.Y = top;
+        GeometryBuilder.quadVertices[1].Position.Y = top;
+        GeometryBuilder.quadVertices[2].Position.Y = bottom;
+        GeometryBuilder.quadVertices[3].Position.Y = bottom;
+        GeometryBuilder.quadVertices[0].TextureCoordinate.X = 0 + texelOffsetX;
+        GeometryBuilder.quadVertices[1].TextureCoordinate.X = 1 + texelOffsetX;
+        GeometryBuilder.quadVertices[2].TextureCoordinate.X = 0 + texelOffsetX;
+        GeometryBuilder.quadVertices[3].TextureCoordinate.X = 1 + texelOffsetX;
+        GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 0 + texelOffsetY;
+        GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 0 + texelOffsetY;
+        GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 1 + texelOffsetY;
+        GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 1 + texelOffsetY;
         BlockadeGame.Instance.GraphicsDevice.DrawUserIndexedPrimitives<Microsoft.Xna.Framework.Graphics.VertexPositionTexture>(Microsoft.Xna.Framework.Graphics.PrimitiveType.TriangleList, GeometryBuilder.quadVertices, 0, 4, GeometryBuilder.quadIndices, 0, 2);
         
 
-        GeometryBuilder.ComputeClipRect(X + Width - bWidth, Y, bWidth, bHeight, ref sU, ref sD, ref eU, ref eD); //  Draws top right unchanged
-        GeometryBuilder.quadVertices[0].Position.X = sU;
-        GeometryBuilder.quadVertices[1].Position.X = eU;
-        GeometryBuilder.quadVertices[2].Position.X = sU;
-        GeometryBuilder.quadVertices[3].Position.X = eU;
-        GeometryBuilder.quadVertices[0].Position.Y = sD;
-        GeometryBuilder.quadVertices[1].Position.Y = sD;
-        GeometryBuilder.quadVertices[2].Position.Y = eD;
-        GeometryBuilder.quadVertices[3].Position.Y = eD;
-        GeometryBuilder.quadVertices[0].TextureCoordinate.X = 1 + offset; 
-        GeometryBuilder.quadVertices[1].TextureCoordinate.X = 0 + offset;
-        GeometryBuilder.quadVertices[2].TextureCoordinate.X = 1 + offset;
-        GeometryBuilder.quadVertices[3].TextureCoordinate.X = 0 + offset;
-        GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 0 + offset2;
-        GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 0 + offset2;
-        GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 1 + offset2;
-        GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 1 + offset2;
+        GeometryBuilder.ComputeClipRect(X + Width - cornerWidth, Y, cornerWidth, cornerHeight, ref left, ref top, ref right, ref bottom); //  Draws top right unchanged
+        GeometryBuilder.quadVertices[0].Position.X = left;
+        GeometryBuilder.quadVertices[1].Position.X = right;
+        GeometryBuilder.quadVertices[2].Position.X = left;
+        GeometryBuilder.quadVertices[3].Position.X = right;
+        GeometryBuilder.quadVertices[0].Position.Y = top;
+        GeometryBuilder.quadVertices[1].Position.Y = top;
+        GeometryBuilder.quadVertices[2].Position.Y = bottom;
+        GeometryBuilder.quadVertices[3].Position.Y = bottom;
+        GeometryBuilder.quadVertices[0].TextureCoordinate.X = 1 + texelOffsetX; 
+        GeometryBuilder.quadVertices[1].TextureCoordinate.X = 0 + texelOffsetX;
+        GeometryBuilder.quadVertices[2].TextureCoordinate.X = 1 + texelOffsetX;
+        GeometryBuilder.quadVertices[3].TextureCoordinate.X = 0 + texelOffsetX;
+        GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 0 + texelOffsetY;
+        GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 0 + texelOffsetY;
+        GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 1 + texelOffsetY;
+        GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 1 + texelOffsetY;
         BlockadeGame.Instance.GraphicsDevice.DrawUserIndexedPrimitives<Microsoft.Xna.Framework.Graphics.VertexPositionTexture>(Microsoft.Xna.Framework.Graphics.PrimitiveType.TriangleList, GeometryBuilder.quadVertices, 0, 4, GeometryBuilder.quadIndices, 0, 2);
 
-        GeometryBuilder.ComputeClipRect(X, Y + Height - bHeight, bWidth, bHeight, ref sU, ref sD, ref eU, ref eD); //  Draws bottom left unchanged
-        GeometryBuilder.quadVertices[0].Position.X = sU;
-        GeometryBuilder.quadVertices[1].Position.X = eU;
-        GeometryBuilder.quadVertices[2].Position.X = sU;
-        GeometryBuilder.quadVertices[3].Position.X = eU;
-        GeometryBuilder.quadVertices[0].Position.Y = sD;
-        GeometryBuilder.quadVertices[1].Position.Y = sD;
-        GeometryBuilder.quadVertices[2].Position.Y = eD;
-        GeometryBuilder.quadVertices[3].Position.Y = eD;
-        GeometryBuilder.quadVertices[0].TextureCoordinate.X = 0 + offset;
-        GeometryBuilder.quadVertices[1].TextureCoordinate.X = 1 + offset;
-        GeometryBuilder.quadVertices[2].TextureCoordinate.X = 0 + offset;
-        GeometryBuilder.quadVertices[3].TextureCoordinate.X = 1 + offset;
-        GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 1 + offset2;
-        GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 1 + offset2;
-        GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 0 + offset2;
-        GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 0 + offset2;
+        GeometryBuilder.ComputeClipRect(X, Y + Height - cornerHeight, cornerWidth, cornerHeight, ref left, ref top, ref right, ref bottom); //  Draws bottom left unchanged
+        GeometryBuilder.quadVertices[0].Position.X = left;
+        GeometryBuilder.quadVertices[1].Position.X = right;
+        GeometryBuilder.quadVertices[2].Position.X = left;
+        GeometryBuilder.quadVertices[3].Position.X = right;
+        GeometryBuilder.quadVertices[0].Position.Y = top;
+        GeometryBuilder.quadVertices[1].Position.Y = top;
+        GeometryBuilder.quadVertices[2].Position.Y = bottom;
+        GeometryBuilder.quadVertices[3].Position.Y = bottom;
+        GeometryBuilder.quadVertices[0].TextureCoordinate.X = 0 + texelOffsetX;
+        GeometryBuilder.quadVertices[1].TextureCoordinate.X = 1 + texelOffsetX;
+        GeometryBuilder.quadVertices[2].TextureCoordinate.X = 0 + texelOffsetX;
+        GeometryBuilder.quadVertices[3].TextureCoordinate.X = 1 + texelOffsetX;
+        GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 1 + texelOffsetY;
+        GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 1 + texelOffsetY;
+        GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 0 + texelOffsetY;
+        GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 0 + texelOffsetY;
         BlockadeGame.Instance.GraphicsDevice.DrawUserIndexedPrimitives<Microsoft.Xna.Framework.Graphics.VertexPositionTexture>(Microsoft.Xna.Framework.Graphics.PrimitiveType.TriangleList, GeometryBuilder.quadVertices, 0, 4, GeometryBuilder.quadIndices, 0, 2);
         
 
-        GeometryBuilder.ComputeClipRect(X + Width - bWidth, Y + Height - bHeight, bWidth, bHeight, ref sU, ref sD, ref eU, ref eD); //  Draws bottom right unchanged
-        GeometryBuilder.quadVertices[0].Position.X = sU;
-        GeometryBuilder.quadVertices[1].Position.X = eU;
-        GeometryBuilder.quadVertices[2].Position.X = sU;
-        GeometryBuilder.quadVertices[3].Position.X = eU;
-        GeometryBuilder.quadVertices[0].Position.Y = sD;
-        GeometryBuilder.quadVertices[1].Position.Y = sD;
-        GeometryBuilder.quadVertices[2].Position.Y = eD;
-        GeometryBuilder.quadVertices[3].Position.Y = eD;
-        GeometryBuilder.quadVertices[0].TextureCoordinate.X = 1 + offset;
-        GeometryBuilder.quadVertices[1].TextureCoordinate.X = 0 + offset;
-        GeometryBuilder.quadVertices[2].TextureCoordinate.X = 1 + offset;
-        GeometryBuilder.quadVertices[3].TextureCoordinate.X = 0 + offset;
-        GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 1 + offset2;
-        GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 1 + offset2;
-        GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 0 + offset2;
-        GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 0 + offset2;
+        GeometryBuilder.ComputeClipRect(X + Width - cornerWidth, Y + Height - cornerHeight, cornerWidth, cornerHeight, ref left, ref top, ref right, ref bottom); //  Draws bottom right unchanged
+        GeometryBuilder.quadVertices[0].Position.X = left;
+        GeometryBuilder.quadVertices[1].Position.X = right;
+        GeometryBuilder.quadVertices[2].Position.X = left;
+        GeometryBuilder.quadVertices[3].Position.X = right;
+        GeometryBuilder.quadVertices[0].Position.Y = top;
+        GeometryBuilder.quadVertices[1].Position.Y = top;
+        GeometryBuilder.quadVertices[2].Position.Y = bottom;
+        GeometryBuilder.quadVertices[3].Position.Y = bottom;
+        GeometryBuilder.quadVertices[0].TextureCoordinate.X = 1 + texelOffsetX;
+        GeometryBuilder.quadVertices[1].TextureCoordinate.X = 0 + texelOffsetX;
+        GeometryBuilder.quadVertices[2].TextureCoordinate.X = 1 + texelOffsetX;
+        GeometryBuilder.quadVertices[3].TextureCoordinate.X = 0 + texelOffsetX;
+        GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 1 + texelOffsetY;
+        GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 1 + texelOffsetY;
+        GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 0 + texelOffsetY;
+        GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 0 + texelOffsetY;
         BlockadeGame.Instance.GraphicsDevice.DrawUserIndexedPrimitives<Microsoft.Xna.Framework.Graphics.VertexPositionTexture>(Microsoft.Xna.Framework.Graphics.PrimitiveType.TriangleList, GeometryBuilder.quadVertices, 0, 4, GeometryBuilder.quadIndices, 0, 2);
 
 
@@ -246,83 +246,83 @@ public sealed class ApplyButton : GuiRenderer.GuiElement
 
         if (Width > GameAssets.BorderCornerBOneTexture.Width * 2)
         {
-            GeometryBuilder.ComputeClipRect(X + bWidth, Y, Width - bWidth * 2, bHeight, ref sU, ref sD, ref eU, ref eD);
-            GeometryBuilder.quadVertices[0].Position.X = sU;
-            GeometryBuilder.quadVertices[1].Position.X = eU;
-            GeometryBuilder.quadVertices[2].Position.X = sU;
-            GeometryBuilder.quadVertices[3].Position.X = eU;
-            GeometryBuilder.quadVertices[0].Position.Y = sD;
-            GeometryBuilder.quadVertices[1].Position.Y = sD;
-            GeometryBuilder.quadVertices[2].Position.Y = eD;
-            GeometryBuilder.quadVertices[3].Position.Y = eD;
-            GeometryBuilder.quadVertices[0].TextureCoordinate.X = 0 + offset;
-            GeometryBuilder.quadVertices[1].TextureCoordinate.X = 1 + offset;
-            GeometryBuilder.quadVertices[2].TextureCoordinate.X = 0 + offset;
-            GeometryBuilder.quadVertices[3].TextureCoordinate.X = 1 + offset;
-            GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 0 + offset2;
-            GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 0 + offset2;
-            GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 1 + offset2;
-            GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 1 + offset2;
+            GeometryBuilder.ComputeClipRect(X + cornerWidth, Y, Width - cornerWidth * 2, cornerHeight, ref left, ref top, ref right, ref bottom);
+            GeometryBuilder.quadVertices[0].Position.X = left;
+            GeometryBuilder.quadVertices[1].Position.X = right;
+            GeometryBuilder.quadVertices[2].Position.X = left;
+            GeometryBuilder.quadVertices[3].Position.X = right;
+            GeometryBuilder.quadVertices[0].Position.Y = top;
+            GeometryBuilder.quadVertices[1].Position.Y = top;
+            GeometryBuilder.quadVertices[2].Position.Y = bottom;
+            GeometryBuilder.quadVertices[3].Position.Y = bottom;
+            GeometryBuilder.quadVertices[0].TextureCoordinate.X = 0 + texelOffsetX;
+            GeometryBuilder.quadVertices[1].TextureCoordinate.X = 1 + texelOffsetX;
+            GeometryBuilder.quadVertices[2].TextureCoordinate.X = 0 + texelOffsetX;
+            GeometryBuilder.quadVertices[3].TextureCoordinate.X = 1 + texelOffsetX;
+            GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 0 + texelOffsetY;
+            GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 0 + texelOffsetY;
+            GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 1 + texelOffsetY;
+            GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 1 + texelOffsetY;
             BlockadeGame.Instance.GraphicsDevice.DrawUserIndexedPrimitives<Microsoft.Xna.Framework.Graphics.VertexPositionTexture>(Microsoft.Xna.Framework.Graphics.PrimitiveType.TriangleList, GeometryBuilder.quadVertices, 0, 4, GeometryBuilder.quadIndices, 0, 2);
 
-            GeometryBuilder.ComputeClipRect(X + bWidth, Y + Height - bHeight, Width - bWidth * 2, bHeight, ref sU, ref sD, ref eU, ref eD);
-            GeometryBuilder.quadVertices[0].Position.X = sU;
-            GeometryBuilder.quadVertices[1].Position.X = eU;
-            GeometryBuilder.quadVertices[2].Position.X = sU;
-            GeometryBuilder.quadVertices[3].Position.X = eU;
-            GeometryBuilder.quadVertices[0].Position.Y = sD;
-            GeometryBuilder.quadVertices[1].Position.Y = sD;
-            GeometryBuilder.quadVertices[2].Position.Y = eD;
-            GeometryBuilder.quadVertices[3].Position.Y = eD;
-            GeometryBuilder.quadVertices[0].TextureCoordinate.X = 0 + offset;
-            GeometryBuilder.quadVertices[1].TextureCoordinate.X = 1 + offset;
-            GeometryBuilder.quadVertices[2].TextureCoordinate.X = 0 + offset;
-            GeometryBuilder.quadVertices[3].TextureCoordinate.X = 1 + offset;
-            GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 1 + offset2;
-            GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 1 + offset2;
-            GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 0 + offset2;
-            GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 0 + offset2;
+            GeometryBuilder.ComputeClipRect(X + cornerWidth, Y + Height - cornerHeight, Width - cornerWidth * 2, cornerHeight, ref left, ref top, ref right, ref bottom);
+            GeometryBuilder.quadVertices[0].Position.X = left;
+            GeometryBuilder.quadVertices[1].Position.X = right;
+            GeometryBuilder.quadVertices[2].Position.X = left;
+            GeometryBuilder.quadVertices[3].Position.X = right;
+            GeometryBuilder.quadVertices[0].Position.Y = top;
+            GeometryBuilder.quadVertices[1].Position.Y = top;
+            GeometryBuilder.quadVertices[2].Position.Y = bottom;
+            GeometryBuilder.quadVertices[3].Position.Y = bottom;
+            GeometryBuilder.quadVertices[0].TextureCoordinate.X = 0 + texelOffsetX;
+            GeometryBuilder.quadVertices[1].TextureCoordinate.X = 1 + texelOffsetX;
+            GeometryBuilder.quadVertices[2].TextureCoordinate.X = 0 + texelOffsetX;
+            GeometryBuilder.quadVertices[3].TextureCoordinate.X = 1 + texelOffsetX;
+            GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 1 + texelOffsetY;
+            GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 1 + texelOffsetY;
+            GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 0 + texelOffsetY;
+            GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 0 + texelOffsetY;
             BlockadeGame.Instance.GraphicsDevice.DrawUserIndexedPrimitives<Microsoft.Xna.Framework.Graphics.VertexPositionTexture>(Microsoft.Xna.Framework.Graphics.PrimitiveType.TriangleList, GeometryBuilder.quadVertices, 0, 4, GeometryBuilder.quadIndices, 0, 2);
         }
 
         if (Height > GameAssets.BorderCornerBOneTexture.Height * 2)
         {
-            GeometryBuilder.ComputeClipRect(X, Y + bHeight, bWidth, Height - bHeight * 2, ref sU, ref sD, ref eU, ref eD);
-            GeometryBuilder.quadVertices[0].Position.X = sU;
-            GeometryBuilder.quadVertices[1].Position.X = eU;
-            GeometryBuilder.quadVertices[2].Position.X = sU;
-            GeometryBuilder.quadVertices[3].Position.X = eU;
-            GeometryBuilder.quadVertices[0].Position.Y = sD;
-            GeometryBuilder.quadVertices[1].Position.Y = sD;
-            GeometryBuilder.quadVertices[2].Position.Y = eD;
-            GeometryBuilder.quadVertices[3].Position.Y = eD;
-            GeometryBuilder.quadVertices[0].TextureCoordinate.X = 1 + offset;
-            GeometryBuilder.quadVertices[1].TextureCoordinate.X = 1 + offset;
-            GeometryBuilder.quadVertices[2].TextureCoordinate.X = 0 + offset;
-            GeometryBuilder.quadVertices[3].TextureCoordinate.X = 0 + offset;
-            GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 0 + offset2;
-            GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 1 + offset2;
-            GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 0 + offset2;
-            GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 1 + offset2;
+            GeometryBuilder.ComputeClipRect(X, Y + cornerHeight, cornerWidth, Height - cornerHeight * 2, ref left, ref top, ref right, ref bottom);
+            GeometryBuilder.quadVertices[0].Position.X = left;
+            GeometryBuilder.quadVertices[1].Position.X = right;
+            GeometryBuilder.quadVertices[2].Position.X = left;
+            GeometryBuilder.quadVertices[3].Position.X = right;
+            GeometryBuilder.quadVertices[0].Position.Y = top;
+            GeometryBuilder.quadVertices[1].Position.Y = top;
+            GeometryBuilder.quadVertices[2].Position.Y = bottom;
+            GeometryBuilder.quadVertices[3].Position.Y = bottom;
+            GeometryBuilder.quadVertices[0].TextureCoordinate.X = 1 + texelOffsetX;
+            GeometryBuilder.quadVertices[1].TextureCoordinate.X = 1 + texelOffsetX;
+            GeometryBuilder.quadVertices[2].TextureCoordinate.X = 0 + texelOffsetX;
+            GeometryBuilder.quadVertices[3].TextureCoordinate.X = 0 + texelOffsetX;
+            GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 0 + texelOffsetY;
+            GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 1 + texelOffsetY;
+            GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 0 + texelOffsetY;
+            GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 1 + texelOffsetY;
             BlockadeGame.Instance.GraphicsDevice.DrawUserIndexedPrimitives<Microsoft.Xna.Framework.Graphics.VertexPositionTexture>(Microsoft.Xna.Framework.Graphics.PrimitiveType.TriangleList, GeometryBuilder.quadVertices, 0, 4, GeometryBuilder.quadIndices, 0, 2);
 
-            GeometryBuilder.ComputeClipRect(X + Width - bWidth, Y + bHeight, bWidth, Height - bHeight * 2, ref sU, ref sD, ref eU, ref eD);
-            GeometryBuilder.quadVertices[0].Position.X = sU;
-            GeometryBuilder.quadVertices[1].Position.X = eU;
-            GeometryBuilder.quadVertices[2].Position.X = sU;
-            GeometryBuilder.quadVertices[3].Position.X = eU;
-            GeometryBuilder.quadVertices[0].Position.Y = sD;
-            GeometryBuilder.quadVertices[1].Position.Y = sD;
-            GeometryBuilder.quadVertices[2].Position.Y = eD;
-            GeometryBuilder.quadVertices[3].Position.Y = eD;
-            GeometryBuilder.quadVertices[0].TextureCoordinate.X = 1 + offset;
-            GeometryBuilder.quadVertices[1].TextureCoordinate.X = 1 + offset;
-            GeometryBuilder.quadVertices[2].TextureCoordinate.X = 0 + offset;
-            GeometryBuilder.quadVertices[3].TextureCoordinate.X = 0 + offset;
-            GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 1 + offset2;
-            GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 0 + offset2;
-            GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 1 + offset2;
-            GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 0 + offset2;
+            GeometryBuilder.ComputeClipRect(X + Width - cornerWidth, Y + cornerHeight, cornerWidth, Height - cornerHeight * 2, ref left, ref top, ref right, ref bottom);
+            GeometryBuilder.quadVertices[0].Position.X = left;
+            GeometryBuilder.quadVertices[1].Position.X = right;
+            GeometryBuilder.quadVertices[2].Position.X = left;
+            GeometryBuilder.quadVertices[3].Position.X = right;
+            GeometryBuilder.quadVertices[0].Position.Y = top;
+            GeometryBuilder.quadVertices[1].Position.Y = top;
+            GeometryBuilder.quadVertices[2].Position.Y = bottom;
+            GeometryBuilder.quadVertices[3].Position.Y = bottom;
+            GeometryBuilder.quadVertices[0].TextureCoordinate.X = 1 + texelOffsetX;
+            GeometryBuilder.quadVertices[1].TextureCoordinate.X = 1 + texelOffsetX;
+            GeometryBuilder.quadVertices[2].TextureCoordinate.X = 0 + texelOffsetX;
+            GeometryBuilder.quadVertices[3].TextureCoordinate.X = 0 + texelOffsetX;
+            GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 1 + texelOffsetY;
+            GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 0 + texelOffsetY;
+            GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 1 + texelOffsetY;
+            GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 0 + texelOffsetY;
             BlockadeGame.Instance.GraphicsDevice.DrawUserIndexedPrimitives<Microsoft.Xna.Framework.Graphics.VertexPositionTexture>(Microsoft.Xna.Framework.Graphics.PrimitiveType.TriangleList, GeometryBuilder.quadVertices, 0, 4, GeometryBuilder.quadIndices, 0, 2);
         }
 

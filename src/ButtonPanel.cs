@@ -27,31 +27,31 @@ public sealed class ButtonPanel : GuiRenderer.GuiElement
 	private Visor Visor;
 
 	/// <summary>
-	/// When p names a parent atlas entry, x and y are offsets from that entry and a width or height
+	/// When element names a parent atlas entry, x and y are offsets from that entry and a width or height
 	/// of 0 takes the entry's own size; otherwise every value is absolute.
 	/// </summary>
-	public ButtonPanel(GuiRenderer.Element p, int x, int y, int width, int height, Color c, ControlInput co, Cursor cu, Visor v)
+	public ButtonPanel(GuiRenderer.Element element, int x, int y, int width, int height, Color color, ControlInput input, Cursor cursor, Visor visor)
 	{
-		ElementId = p;
+		ElementId = element;
 		if (ElementId != GuiRenderer.Element.None) {
-			int par = (int)ElementId;
-			X = GuiRenderer.AtlasEntries[par].X() + x;
-			Y = GuiRenderer.AtlasEntries[par].Y() + y;
-			Width = (width == 0 ? GuiRenderer.AtlasEntries[par].W() : width);
-			Height = (height == 0 ? GuiRenderer.AtlasEntries[par].H() : height);
+			int index = (int)ElementId;
+			X = GuiRenderer.AtlasEntries[index].X() + x;
+			Y = GuiRenderer.AtlasEntries[index].Y() + y;
+			Width = (width == 0 ? GuiRenderer.AtlasEntries[index].W() : width);
+			Height = (height == 0 ? GuiRenderer.AtlasEntries[index].H() : height);
 		} else {
 			X = x;
 			Y = y;
 			Width = width;
 			Height = height;
 		}
-		Tint = c;
-		normalColor = c;
+		Tint = color;
+		normalColor = color;
 		hoverColor = Microsoft.Xna.Framework.Graphics.Color.White;
 		Label = new EncodedText("BACK");
-		Input = co;
-		Cursor = cu;
-		Visor = v;
+		Input = input;
+		Cursor = cursor;
+		Visor = visor;
 	}
 
 

@@ -1,8 +1,8 @@
 /// <summary>
-/// A Character and its Glyph
+/// A typed character and the modifier keys held when it came
 /// </summary>
 public struct CharEntry
 {
     public char Symbol;
-    public GlyphInfo Glyph;
+    public KeyModifiers Modifiers;
 }

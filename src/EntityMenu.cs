@@ -45,11 +45,11 @@ public	double SpawnDistance = 40.0;
 		ElementId = element;
 		if (ElementId != GuiRenderer.Element.None)
 		{
-			int eleInt = (int)ElementId;
-			X = GuiRenderer.AtlasEntries[eleInt].X() + left;
-			Y = GuiRenderer.AtlasEntries[eleInt].Y() + top;
-			Width = width == 0? GuiRenderer.AtlasEntries[eleInt].W(): width;
-			Height = height == 0? GuiRenderer.AtlasEntries[eleInt].H(): height;
+			int index = (int)ElementId;
+			X = GuiRenderer.AtlasEntries[index].X() + left;
+			Y = GuiRenderer.AtlasEntries[index].Y() + top;
+			Width = width == 0? GuiRenderer.AtlasEntries[index].W(): width;
+			Height = height == 0? GuiRenderer.AtlasEntries[index].H(): height;
 		}
 		else
 		{

@@ -76,7 +76,7 @@ public static partial class GeometryBuilder
             UpdateScheduler.Players[i].Visor.Draw();
             // Debug readout of each player's cursor position, drawn at fixed pixel positions. With
             // more than one player the lines are drawn again at the same spot.
-            if (BlockadeGame.reservedFlagC)
+            if (BlockadeGame.ShowMouseDebug)
             {
                 GuiRenderer.DrawString(32, 42, 99999, 99999, new EncodedText("MOUSE X: " + UpdateScheduler.Players[i].Visor.Cursor.X.ToString()),
                     20, Color.Yellow);

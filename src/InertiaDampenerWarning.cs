@@ -14,7 +14,7 @@ public sealed class InertiaDampenerWarning : GuiRenderer.GuiElement
 	
 	//Player that has this object active -- if
 	//this is not right then there are problems!
-	private AlmeDor.Player oPlayer;
+	private AlmeDor.Player player;
 	
 	//Width of one character
 	public float IconWidth = 16f;
@@ -27,28 +27,28 @@ public sealed class InertiaDampenerWarning : GuiRenderer.GuiElement
 	public float Scale = 1f;
 	
 	
-	public InertiaDampenerWarning(GuiRenderer.Element Elmnt, int X, int Y, AlmeDor.Player Owner)
+	public InertiaDampenerWarning(GuiRenderer.Element element, int x, int y, AlmeDor.Player owner)
 	{
 		this.Caption = new EncodedText("INERTIAL DAMPENERS OFFLINE");
 		
-		this.ElementId = Elmnt;
+		this.ElementId = element;
 		if (this.ElementId != GuiRenderer.Element.None)
 		{
-			int Ele = (int)this.ElementId;
-			float offX, offY;
+			int index = (int)this.ElementId;
+			float cellWidth, cellHeight;
 	
 			//Setx
-			this.X = GuiRenderer.AtlasEntries[Ele].X() + X;
-			this.Y = GuiRenderer.AtlasEntries[Ele].Y() + Y;
+			this.X = GuiRenderer.AtlasEntries[index].X() + x;
+			this.Y = GuiRenderer.AtlasEntries[index].Y() + y;
 			
 			//in pixels
-			offX = ((float)GameAssets.MonospacedFontTexture.Width / (float)16);
+			cellWidth = (GameAssets.MonospacedFontTexture.Width / 16f);
 			// Size of one glyph cell, assuming the font texture is a 16 by 16 grid.
-			offY = ((float)GameAssets.MonospacedFontTexture.Height / (float)16);
+			cellHeight = (GameAssets.MonospacedFontTexture.Height / 16f);
 			
 			//Calculate the size of the whole text
-			this.Width = (int)System.Math.Round((double)(offX * ((float)(1) / offX * (IconWidth)))) * Caption.GetLength() + 1;
-			this.Height = (int)System.Math.Round((double)(offY * ((float)(1) / offY * (IconHeight))));
+			this.Width = (int)System.Math.Round((double)(cellWidth * (1f / cellWidth * (IconWidth)))) * Caption.GetLength() + 1;
+			this.Height = (int)System.Math.Round((double)(cellHeight * (1f / cellHeight * (IconHeight))));
 			
 			//Horizonal center the text on the block above
 			this.X -= this.Width / 2f;
@@ -58,8 +58,8 @@ public sealed class InertiaDampenerWarning : GuiRenderer.GuiElement
 		{
 			//cannot be centered :D
 			//Onto the game world, exact positioning
-			this.X = X;
-			this.Y = Y;
+			this.X = x;
+			this.Y = y;
 		}//fin
 		
 		
@@ -67,7 +67,7 @@ public sealed class InertiaDampenerWarning : GuiRenderer.GuiElement
 		
 		
 		//Set owner
-		this.oPlayer = Owner;
+		this.player = owner;
 		
 	}//fend
 	
@@ -82,13 +82,13 @@ public sealed class InertiaDampenerWarning : GuiRenderer.GuiElement
 		Microsoft.Xna.Framework.Graphics.Color Draw_Color;
 		bool braking, show;
 		
-		if (this.oPlayer.InsideEntity == null)
+		if (this.player.InsideEntity == null)
 			return;
 		
-		braking = this.oPlayer.Model != null && this.oPlayer.Model.GetType() == typeof(Controllers.Navigation.Human) && ((Controllers.Navigation.Human)this.oPlayer.Model).Piloting && this.oPlayer.Controls.Brake.Pressing;
+		braking = this.player.Model != null && this.player.Model.GetType() == typeof(Controllers.Navigation.Human) && ((Controllers.Navigation.Human)this.player.Model).Piloting && this.player.Controls.Brake.Pressing;
 		// Braking reverses the condition, so the warning shows with dampening on while the human
 		// pilot holds brake.
-		show = braking ? this.oPlayer.InsideEntity.InertiaDampen : !this.oPlayer.InsideEntity.InertiaDampen;
+		show = braking ? this.player.InsideEntity.InertiaDampen : !this.player.InsideEntity.InertiaDampen;
 		
 		//Dont draw
 		if (this.Tint.A == (byte)0 || !show)

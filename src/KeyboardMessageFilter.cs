@@ -6,7 +6,7 @@ using System.Text;
 public sealed partial class KeyboardMessageFilter : IMessageFilter
 {
 	//Modifier keys that are currently held down
-	private GlyphInfo NumberOfModifierKeysDown;
+	private KeyModifiers ModifiersDown;
 	
 	//Turns the whole filter on or off
 	private bool Active;
@@ -44,21 +44,21 @@ public sealed partial class KeyboardMessageFilter : IMessageFilter
 	public bool GetActive()
 	{ return Active; }
 	
-	public void SetActive(bool TValue)
-	{ Active = TValue; }
+	public void SetActive(bool value)
+	{ Active = value; }
 	
 	public bool GetPaused()
 	{ return Paused; }
 	
-	public void SetPaused(bool TValue)
-	{ Paused = TValue; }
+	public void SetPaused(bool value)
+	{ Paused = value; }
 	
 	
 	public BufferList<CharEntry> GetEventQueue()
 	{ return CharacterBuffer; }
 	
-	private void SetEventQueue(BufferList<CharEntry> TValue)
-	{ CharacterBuffer = TValue; }
+	private void SetEventQueue(BufferList<CharEntry> value)
+	{ CharacterBuffer = value; }
 	
 	
 	//Additional Methods
@@ -69,8 +69,8 @@ public sealed partial class KeyboardMessageFilter : IMessageFilter
 	public StringBuilder GetTextBuffer()
 	{ return TextBuffer; }
 	
-	private void SetTextBuffer(StringBuilder TValue)
-	{ TextBuffer = TValue; }
+	private void SetTextBuffer(StringBuilder value)
+	{ TextBuffer = value; }
 	
 	//Extra methods
 	public string TakeText()
@@ -89,7 +89,7 @@ public sealed partial class KeyboardMessageFilter : IMessageFilter
 	bool IMessageFilter.PreFilterMessage(ref Message m)
 	{
 		//Stores special keystates for the modifier messages
-		CharEntry Extra_KS, Extra_KS2, Extra_KS3, Extra_KS4, Extra_KS5, Extra_KS6, character;
+		CharEntry leftControl, rightControl, leftAlt, rightAlt, leftShift, rightShift, character;
 		
 		
 		//Converts the keystate into a normal char if it is possible
@@ -116,25 +116,25 @@ public sealed partial class KeyboardMessageFilter : IMessageFilter
 								// The modifier entry is pushed with the state from before this
 								// press, and the flag is set only afterwards, so the entry never
 								// lists itself.
-								Extra_KS = new CharEntry();
-								Extra_KS.Symbol = '\u00A2';
-								Extra_KS.Glyph = NumberOfModifierKeysDown;	// Continue with the old modifier state.
+								leftControl = new CharEntry();
+								leftControl.Symbol = '\u00A2';
+								leftControl.Modifiers = ModifiersDown;	// Continue with the old modifier state.
 
 								//Append message:
-								GetEventQueue().Push(ref Extra_KS);
+								GetEventQueue().Push(ref leftControl);
 								
-								NumberOfModifierKeysDown |= GlyphInfo.LeftButtonControl;
+								ModifiersDown |= KeyModifiers.LeftButtonControl;
 							}
 							else
 							{
-								Extra_KS2 = new CharEntry();
-								Extra_KS2.Symbol = '\u00A3';
-								Extra_KS2.Glyph = NumberOfModifierKeysDown;	// Continue with the old modifier state.
+								rightControl = new CharEntry();
+								rightControl.Symbol = '\u00A3';
+								rightControl.Modifiers = ModifiersDown;	// Continue with the old modifier state.
 
 								//Append message:
-								GetEventQueue().Push(ref Extra_KS2);
+								GetEventQueue().Push(ref rightControl);
 								
-								NumberOfModifierKeysDown |= GlyphInfo.RightButtonControl;
+								ModifiersDown |= KeyModifiers.RightButtonControl;
 							}
 							
 							break;
@@ -143,25 +143,25 @@ public sealed partial class KeyboardMessageFilter : IMessageFilter
 							//Left key unless the extended-key bit is set
 							if (((int)m.LParam & 0x01000000) == 0)
 							{
-								Extra_KS3 = new CharEntry();
-								Extra_KS3.Symbol = '\u00A4';
-								Extra_KS3.Glyph = NumberOfModifierKeysDown;	// Continue with the old modifier state.
+								leftAlt = new CharEntry();
+								leftAlt.Symbol = '\u00A4';
+								leftAlt.Modifiers = ModifiersDown;	// Continue with the old modifier state.
 
 								//Append message:
-								GetEventQueue().Push(ref Extra_KS3);
+								GetEventQueue().Push(ref leftAlt);
 								
-								NumberOfModifierKeysDown |= GlyphInfo.LeftButtonAlt;
+								ModifiersDown |= KeyModifiers.LeftButtonAlt;
 							}
 							else
 							{
-								Extra_KS4 = new CharEntry();
-								Extra_KS4.Symbol = '\u00A5';
-								Extra_KS4.Glyph = NumberOfModifierKeysDown;	// Continue with the old modifier state.
+								rightAlt = new CharEntry();
+								rightAlt.Symbol = '\u00A5';
+								rightAlt.Modifiers = ModifiersDown;	// Continue with the old modifier state.
 
 								//Append message:
-								GetEventQueue().Push(ref Extra_KS4);
+								GetEventQueue().Push(ref rightAlt);
 								
-								NumberOfModifierKeysDown |= GlyphInfo.RightButtonAlt;
+								ModifiersDown |= KeyModifiers.RightButtonAlt;
 							}
 							
 							break;
@@ -171,25 +171,25 @@ public sealed partial class KeyboardMessageFilter : IMessageFilter
 							//Left key unless the extended-key bit is set
 							if (((int)m.LParam & 0x01000000) == 0)
 							{
-								Extra_KS5 = new CharEntry();
-								Extra_KS5.Symbol = '\u00A0';
-								Extra_KS5.Glyph = NumberOfModifierKeysDown;	// Continue with the old modifier state.
+								leftShift = new CharEntry();
+								leftShift.Symbol = '\u00A0';
+								leftShift.Modifiers = ModifiersDown;	// Continue with the old modifier state.
 
 								//Append message:
-								GetEventQueue().Push(ref Extra_KS5);
+								GetEventQueue().Push(ref leftShift);
 								
-								NumberOfModifierKeysDown |= GlyphInfo.LeftButtonShift;
+								ModifiersDown |= KeyModifiers.LeftButtonShift;
 							}
 							else
 							{
-								Extra_KS6 = new CharEntry();
-								Extra_KS6.Symbol = '\u00A1';
-								Extra_KS6.Glyph = NumberOfModifierKeysDown;	// Continue with the old modifier state.
+								rightShift = new CharEntry();
+								rightShift.Symbol = '\u00A1';
+								rightShift.Modifiers = ModifiersDown;	// Continue with the old modifier state.
 
 								//Append message:
-								GetEventQueue().Push(ref Extra_KS6);
+								GetEventQueue().Push(ref rightShift);
 								
-								NumberOfModifierKeysDown |= GlyphInfo.RightButtonShift;
+								ModifiersDown |= KeyModifiers.RightButtonShift;
 							}
 							
 							break;
@@ -213,20 +213,20 @@ public sealed partial class KeyboardMessageFilter : IMessageFilter
 					case (int)VirtualKey.Control:
 						//Left key unless the extended-key bit is set
 						if (((int)m.LParam & 0x01000000) == 0)
-							NumberOfModifierKeysDown &= ~GlyphInfo.LeftButtonControl;
+							ModifiersDown &= ~KeyModifiers.LeftButtonControl;
 
 						else
-							NumberOfModifierKeysDown &= ~GlyphInfo.RightButtonControl;
+							ModifiersDown &= ~KeyModifiers.RightButtonControl;
 
 						break;
 						
 					case (int)VirtualKey.Alt:
 						//Left key unless the extended-key bit is set
 						if (((int)m.LParam & 0x01000000) == 0)
-							NumberOfModifierKeysDown &= ~GlyphInfo.LeftButtonAlt;
+							ModifiersDown &= ~KeyModifiers.LeftButtonAlt;
 
 						else
-							NumberOfModifierKeysDown &= ~GlyphInfo.RightButtonAlt;
+							ModifiersDown &= ~KeyModifiers.RightButtonAlt;
 						
 						break;
 
@@ -234,10 +234,10 @@ public sealed partial class KeyboardMessageFilter : IMessageFilter
 					case (int)VirtualKey.Shift:
 						//Left key unless the extended-key bit is set
 						if (((int)m.LParam & 0x01000000) == 0)
-							NumberOfModifierKeysDown &= ~GlyphInfo.LeftButtonShift;
+							ModifiersDown &= ~KeyModifiers.LeftButtonShift;
 
 						else
-							NumberOfModifierKeysDown &= ~GlyphInfo.RightButtonShift;
+							ModifiersDown &= ~KeyModifiers.RightButtonShift;
 						
 						break;
 				}
@@ -250,8 +250,8 @@ public sealed partial class KeyboardMessageFilter : IMessageFilter
 
 				// With only Control held the message carries a control code;
 				// shift it back up into the letter range, i.e. 1 + 64 = 'A'.
-				if (NumberOfModifierKeysDown == GlyphInfo.LeftButtonControl
-				||  NumberOfModifierKeysDown == GlyphInfo.RightButtonControl)
+				if (ModifiersDown == KeyModifiers.LeftButtonControl
+				||  ModifiersDown == KeyModifiers.RightButtonControl)
 					KeyChar = (char)(KeyChar + 64);
 
 				// Control codes other than newline, return, tab and backspace are dropped, and
@@ -262,7 +262,7 @@ public sealed partial class KeyboardMessageFilter : IMessageFilter
 				//Finish it
 				character = new CharEntry();
 				character.Symbol = KeyChar;
-				character.Glyph = NumberOfModifierKeysDown;
+				character.Modifiers = ModifiersDown;
 				
 				GetEventQueue().Push(ref character);
 				
@@ -278,7 +278,7 @@ public sealed partial class KeyboardMessageFilter : IMessageFilter
 			case (int)WindowMessage.WM_ACTIVATE:  // When the form changed, we need to reset the keyboard.
 				// Only reset if we are truely detached.
 				if (((int)m.WParam & 0xffff) == 0)  // Detached.
-					NumberOfModifierKeysDown = GlyphInfo.None;
+					ModifiersDown = KeyModifiers.None;
 				break;
 		}
 
@@ -289,7 +289,7 @@ public sealed partial class KeyboardMessageFilter : IMessageFilter
 
 //Modifier keys held down, as flags
 [System.Flags]
-public enum GlyphInfo
+public enum KeyModifiers
 {
 	None = 0,
 	LeftButtonControl = 1,

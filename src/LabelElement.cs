@@ -13,23 +13,23 @@ public sealed class LabelElement : GuiRenderer.GuiElement
 	public float Rotation = 0;
 	public float Opacity = 1;
 
-	private GuiRenderer.HorizontalAlignment _h;
-	private GuiRenderer.FontStyle _v;
+	private GuiRenderer.HorizontalAlignment alignment;
+	private GuiRenderer.FontStyle style;
 
-	public LabelElement(GuiRenderer.Element p, int x, int y, IDisplayText Icon)
+	public LabelElement(GuiRenderer.Element element, int x, int y, IDisplayText text)
 	{
-		ElementId = p;
+		ElementId = element;
 		if (ElementId != GuiRenderer.Element.None)
 		{
-			int par = (int)ElementId;
-			X = GuiRenderer.AtlasEntries[par].X() + x;
-			Y = GuiRenderer.AtlasEntries[par].Y() + y;
-			float mWidth = GameAssets.MonospacedFontTexture.Width / 16f;
-			float mHeight = GameAssets.MonospacedFontTexture.Height / 16f;
+			int index = (int)ElementId;
+			X = GuiRenderer.AtlasEntries[index].X() + x;
+			Y = GuiRenderer.AtlasEntries[index].Y() + y;
+			float cellWidth = GameAssets.MonospacedFontTexture.Width / 16f;
+			float cellHeight = GameAssets.MonospacedFontTexture.Height / 16f;
 			// Each term reduces to Spacing rounded, so a 5-character text at spacing 16 gets Width
 			// 16*5+24 = 104. The font texture size cancels out and has no effect.
-			Width = (int)System.Math.Round(mWidth * (1 / mWidth * Spacing)) * Icon.GetLength() + 24;
-			Height = (int)System.Math.Round(mHeight * (1 / mHeight * LineSpacing));
+			Width = (int)System.Math.Round(cellWidth * (1 / cellWidth * Spacing)) * text.GetLength() + 24;
+			Height = (int)System.Math.Round(cellHeight * (1 / cellHeight * LineSpacing));
 		}
 		else
 		{
@@ -37,24 +37,24 @@ public sealed class LabelElement : GuiRenderer.GuiElement
 			Y = y;
 		}
 		Tint = Microsoft.Xna.Framework.Graphics.Color.White;
-		Content = Icon;
-		_h = GuiRenderer.HorizontalAlignment.Left;
-		_v = GuiRenderer.FontStyle.Default;
+		Content = text;
+		alignment = GuiRenderer.HorizontalAlignment.Left;
+		style = GuiRenderer.FontStyle.Default;
 	}
 
 	/// <summary>
 	/// Width or height 0 under a parent takes the atlas entry's size. Without a parent, 0 stays 0.
 	/// </summary>
-	public LabelElement(GuiRenderer.Element p, int x, int y, int width, int height, IDisplayText Icon)
+	public LabelElement(GuiRenderer.Element element, int x, int y, int width, int height, IDisplayText text)
 	{
-		ElementId = p;
+		ElementId = element;
 		if (ElementId != GuiRenderer.Element.None)
 		{
-			int par = (int)ElementId;
-			X = GuiRenderer.AtlasEntries[par].X() + x;
-			Y = GuiRenderer.AtlasEntries[par].Y() + y;
-			Width = (width == 0 ? GuiRenderer.AtlasEntries[par].W() : width);
-			Height = (height == 0 ? GuiRenderer.AtlasEntries[par].H() : height);
+			int index = (int)ElementId;
+			X = GuiRenderer.AtlasEntries[index].X() + x;
+			Y = GuiRenderer.AtlasEntries[index].Y() + y;
+			Width = (width == 0 ? GuiRenderer.AtlasEntries[index].W() : width);
+			Height = (height == 0 ? GuiRenderer.AtlasEntries[index].H() : height);
 		}
 		else
 		{
@@ -64,25 +64,25 @@ public sealed class LabelElement : GuiRenderer.GuiElement
 			Height = height;
 		}
 		Tint = Microsoft.Xna.Framework.Graphics.Color.White;
-		Content = Icon;
-		_h = GuiRenderer.HorizontalAlignment.Left;
-		_v = GuiRenderer.FontStyle.Default;
+		Content = text;
+		alignment = GuiRenderer.HorizontalAlignment.Left;
+		style = GuiRenderer.FontStyle.Default;
 	}
 
 	/// <summary>
-	/// img_scl sets both character spacing and line spacing. Only Spacing reaches the draw call as
+	/// scale sets both character spacing and line spacing. Only Spacing reaches the draw call as
 	/// the font size.
 	/// </summary>
-	public LabelElement(GuiRenderer.Element p, int x, int y, int width, int height, float img_scl, IDisplayText Icon)
+	public LabelElement(GuiRenderer.Element element, int x, int y, int width, int height, float scale, IDisplayText text)
 	{
-		ElementId = p;
+		ElementId = element;
 		if (ElementId != GuiRenderer.Element.None)
 		{
-			int par = (int)ElementId;
-			X = GuiRenderer.AtlasEntries[par].X() + x;
-			Y = GuiRenderer.AtlasEntries[par].Y() + y;
-			Width = (width == 0 ? GuiRenderer.AtlasEntries[par].W() : width);
-			Height = (height == 0 ? GuiRenderer.AtlasEntries[par].H() : height);
+			int index = (int)ElementId;
+			X = GuiRenderer.AtlasEntries[index].X() + x;
+			Y = GuiRenderer.AtlasEntries[index].Y() + y;
+			Width = (width == 0 ? GuiRenderer.AtlasEntries[index].W() : width);
+			Height = (height == 0 ? GuiRenderer.AtlasEntries[index].H() : height);
 		}
 		else
 		{
@@ -92,23 +92,23 @@ public sealed class LabelElement : GuiRenderer.GuiElement
 			Height = height;
 		}
 		Tint = Microsoft.Xna.Framework.Graphics.Color.White;
-		Content = Icon;
-		Spacing = img_scl;
-		LineSpacing = img_scl;
-		_h = GuiRenderer.HorizontalAlignment.Left;
-		_v = GuiRenderer.FontStyle.Default;
+		Content = text;
+		Spacing = scale;
+		LineSpacing = scale;
+		alignment = GuiRenderer.HorizontalAlignment.Left;
+		style = GuiRenderer.FontStyle.Default;
 	}
 
-	public LabelElement(GuiRenderer.Element p, int x, int y, int width, int height, float img_scl, GuiRenderer.HorizontalAlignment h, GuiRenderer.FontStyle v, IDisplayText Icon)
+	public LabelElement(GuiRenderer.Element element, int x, int y, int width, int height, float scale, GuiRenderer.HorizontalAlignment h, GuiRenderer.FontStyle v, IDisplayText text)
 	{
-		ElementId = p;
+		ElementId = element;
 		if (ElementId != GuiRenderer.Element.None)
 		{
-			int par = (int)ElementId;
-			X = GuiRenderer.AtlasEntries[par].X() + x;
-			Y = GuiRenderer.AtlasEntries[par].Y() + y;
-			Width = (width == 0 ? GuiRenderer.AtlasEntries[par].W() : width);
-			Height = (height == 0 ? GuiRenderer.AtlasEntries[par].H() : height);
+			int index = (int)ElementId;
+			X = GuiRenderer.AtlasEntries[index].X() + x;
+			Y = GuiRenderer.AtlasEntries[index].Y() + y;
+			Width = (width == 0 ? GuiRenderer.AtlasEntries[index].W() : width);
+			Height = (height == 0 ? GuiRenderer.AtlasEntries[index].H() : height);
 		}
 		else
 		{
@@ -118,11 +118,11 @@ public sealed class LabelElement : GuiRenderer.GuiElement
 			Height = height;
 		}
 		Tint = Microsoft.Xna.Framework.Graphics.Color.White;
-		Content = Icon;
-		Spacing = img_scl;
-		LineSpacing = img_scl;
-		_h = h;
-		_v = v;
+		Content = text;
+		Spacing = scale;
+		LineSpacing = scale;
+		alignment = h;
+		style = v;
 	}
 
 
@@ -148,6 +148,6 @@ public sealed class LabelElement : GuiRenderer.GuiElement
 			// 1 range.
 			newCol = new Microsoft.Xna.Framework.Graphics.Color(1f - Tint.R / 255f, 1f - Tint.G / 255f, 1f - Tint.B / 255f, 1f - Tint.A / 255f);
 		}
-		GuiRenderer.DrawStringLayout(X, Y, Width, Height, Content, Spacing, _h, _v, newCol);
+		GuiRenderer.DrawStringLayout(X, Y, Width, Height, Content, Spacing, alignment, style, newCol);
 	}
 }

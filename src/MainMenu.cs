@@ -47,14 +47,14 @@ public	float MarginY = 12f;
 	public MainMenu(GuiRenderer.Element element, int left, int top, int width, int height, Visor vis, ControlInput controlInput, Cursor cursor)
 	{
 		ElementId = element;
-		int eleInt;
+		int index;
 		if (ElementId != GuiRenderer.Element.None)
 		{
-			eleInt = (int)ElementId;
-			X = GuiRenderer.AtlasEntries[eleInt].X() + left;
-			Y = GuiRenderer.AtlasEntries[eleInt].Y() + top;
-			Width = width == 0? GuiRenderer.AtlasEntries[eleInt].W(): width;
-			Height = height == 0? GuiRenderer.AtlasEntries[eleInt].H(): height;
+			index = (int)ElementId;
+			X = GuiRenderer.AtlasEntries[index].X() + left;
+			Y = GuiRenderer.AtlasEntries[index].Y() + top;
+			Width = width == 0? GuiRenderer.AtlasEntries[index].W(): width;
+			Height = height == 0? GuiRenderer.AtlasEntries[index].H(): height;
 		}
 		else
 		{
@@ -191,16 +191,16 @@ public	float MarginY = 12f;
 		// Adds half a texel to every coordinate. Example: with a 32-texel texture the offset is
 		// 0.5/32 = 0.015625.
 		float halfTexel_x = 0.5f / GameAssets.BorderCornerBOneTexture.Width;
-		float haltTexel_y = 0.5f / GameAssets.BorderCornerBOneTexture.Height;
+		float halfTexel_y = 0.5f / GameAssets.BorderCornerBOneTexture.Height;
 		//top left	
 		GeometryBuilder.ComputeClipRect(X, Y,
 			edgeThickness, edgeHeight,
 			ref x0, ref y0, ref x1, ref y1);
 
-		GeometryBuilder.quadVertices[0].Position.X = x0; GeometryBuilder.quadVertices[0].Position.Y = y0; GeometryBuilder.quadVertices[0].TextureCoordinate.X = 0.00f + halfTexel_x;	 GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 0.00f + haltTexel_y;
-		GeometryBuilder.quadVertices[1].Position.X = x1; GeometryBuilder.quadVertices[1].Position.Y = y0; GeometryBuilder.quadVertices[1].TextureCoordinate.X = 1.00f + halfTexel_x;	 GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 0.00f + haltTexel_y;
-		GeometryBuilder.quadVertices[2].Position.X = x0; GeometryBuilder.quadVertices[2].Position.Y = y1; GeometryBuilder.quadVertices[2].TextureCoordinate.X = 0.00f + halfTexel_x;	 GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 1.00f + haltTexel_y;
-		GeometryBuilder.quadVertices[3].Position.X = x1; GeometryBuilder.quadVertices[3].Position.Y = y1; GeometryBuilder.quadVertices[3].TextureCoordinate.X = 1.00f + halfTexel_x;	 GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 1.00f + haltTexel_y;
+		GeometryBuilder.quadVertices[0].Position.X = x0; GeometryBuilder.quadVertices[0].Position.Y = y0; GeometryBuilder.quadVertices[0].TextureCoordinate.X = 0.00f + halfTexel_x;	 GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 0.00f + halfTexel_y;
+		GeometryBuilder.quadVertices[1].Position.X = x1; GeometryBuilder.quadVertices[1].Position.Y = y0; GeometryBuilder.quadVertices[1].TextureCoordinate.X = 1.00f + halfTexel_x;	 GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 0.00f + halfTexel_y;
+		GeometryBuilder.quadVertices[2].Position.X = x0; GeometryBuilder.quadVertices[2].Position.Y = y1; GeometryBuilder.quadVertices[2].TextureCoordinate.X = 0.00f + halfTexel_x;	 GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 1.00f + halfTexel_y;
+		GeometryBuilder.quadVertices[3].Position.X = x1; GeometryBuilder.quadVertices[3].Position.Y = y1; GeometryBuilder.quadVertices[3].TextureCoordinate.X = 1.00f + halfTexel_x;	 GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 1.00f + halfTexel_y;
 
 		BlockadeGame.Instance.GraphicsDevice.DrawUserIndexedPrimitives(
 			PrimitiveType.TriangleList,
@@ -215,10 +215,10 @@ public	float MarginY = 12f;
 
 		// The U coordinates are swapped, so the same corner texture is mirrored horizontally for
 		// the right side. The bottom corners swap V in the same way.
-		GeometryBuilder.quadVertices[0].Position.X = x0; GeometryBuilder.quadVertices[0].Position.Y = y0; GeometryBuilder.quadVertices[0].TextureCoordinate.X = 1.00f + halfTexel_x;	 GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 0.00f + haltTexel_y;
-		GeometryBuilder.quadVertices[1].Position.X = x1; GeometryBuilder.quadVertices[1].Position.Y = y0; GeometryBuilder.quadVertices[1].TextureCoordinate.X = 0.00f + halfTexel_x;	 GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 0.00f + haltTexel_y;
-		GeometryBuilder.quadVertices[2].Position.X = x0; GeometryBuilder.quadVertices[2].Position.Y = y1; GeometryBuilder.quadVertices[2].TextureCoordinate.X = 1.00f + halfTexel_x;	 GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 1.00f + haltTexel_y;
-		GeometryBuilder.quadVertices[3].Position.X = x1; GeometryBuilder.quadVertices[3].Position.Y = y1; GeometryBuilder.quadVertices[3].TextureCoordinate.X = 0.00f + halfTexel_x;	 GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 1.00f + haltTexel_y;
+		GeometryBuilder.quadVertices[0].Position.X = x0; GeometryBuilder.quadVertices[0].Position.Y = y0; GeometryBuilder.quadVertices[0].TextureCoordinate.X = 1.00f + halfTexel_x;	 GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 0.00f + halfTexel_y;
+		GeometryBuilder.quadVertices[1].Position.X = x1; GeometryBuilder.quadVertices[1].Position.Y = y0; GeometryBuilder.quadVertices[1].TextureCoordinate.X = 0.00f + halfTexel_x;	 GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 0.00f + halfTexel_y;
+		GeometryBuilder.quadVertices[2].Position.X = x0; GeometryBuilder.quadVertices[2].Position.Y = y1; GeometryBuilder.quadVertices[2].TextureCoordinate.X = 1.00f + halfTexel_x;	 GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 1.00f + halfTexel_y;
+		GeometryBuilder.quadVertices[3].Position.X = x1; GeometryBuilder.quadVertices[3].Position.Y = y1; GeometryBuilder.quadVertices[3].TextureCoordinate.X = 0.00f + halfTexel_x;	 GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 1.00f + halfTexel_y;
 
 
 		BlockadeGame.Instance.GraphicsDevice.DrawUserIndexedPrimitives(
@@ -231,10 +231,10 @@ public	float MarginY = 12f;
 			edgeThickness, edgeHeight,
 			ref x0, ref y0, ref x1, ref y1);
 
-		GeometryBuilder.quadVertices[0].Position.X = x0; GeometryBuilder.quadVertices[0].Position.Y = y0; GeometryBuilder.quadVertices[0].TextureCoordinate.X = 0.00f + halfTexel_x;	 GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 1.00f + haltTexel_y;
-		GeometryBuilder.quadVertices[1].Position.X = x1; GeometryBuilder.quadVertices[1].Position.Y = y0; GeometryBuilder.quadVertices[1].TextureCoordinate.X = 1.00f + halfTexel_x;	 GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 1.00f + haltTexel_y;
-		GeometryBuilder.quadVertices[2].Position.X = x0; GeometryBuilder.quadVertices[2].Position.Y = y1; GeometryBuilder.quadVertices[2].TextureCoordinate.X = 0.00f + halfTexel_x;	 GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 0.00f + haltTexel_y;
-		GeometryBuilder.quadVertices[3].Position.X = x1; GeometryBuilder.quadVertices[3].Position.Y = y1; GeometryBuilder.quadVertices[3].TextureCoordinate.X = 1.00f + halfTexel_x;	 GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 0.00f + haltTexel_y;
+		GeometryBuilder.quadVertices[0].Position.X = x0; GeometryBuilder.quadVertices[0].Position.Y = y0; GeometryBuilder.quadVertices[0].TextureCoordinate.X = 0.00f + halfTexel_x;	 GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 1.00f + halfTexel_y;
+		GeometryBuilder.quadVertices[1].Position.X = x1; GeometryBuilder.quadVertices[1].Position.Y = y0; GeometryBuilder.quadVertices[1].TextureCoordinate.X = 1.00f + halfTexel_x;	 GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 1.00f + halfTexel_y;
+		GeometryBuilder.quadVertices[2].Position.X = x0; GeometryBuilder.quadVertices[2].Position.Y = y1; GeometryBuilder.quadVertices[2].TextureCoordinate.X = 0.00f + halfTexel_x;	 GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 0.00f + halfTexel_y;
+		GeometryBuilder.quadVertices[3].Position.X = x1; GeometryBuilder.quadVertices[3].Position.Y = y1; GeometryBuilder.quadVertices[3].TextureCoordinate.X = 1.00f + halfTexel_x;	 GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 0.00f + halfTexel_y;
 
 
 		BlockadeGame.Instance.GraphicsDevice.DrawUserIndexedPrimitives(
@@ -247,10 +247,10 @@ public	float MarginY = 12f;
 			edgeThickness, edgeHeight,
 			ref x0, ref y0, ref x1, ref y1);
 
-		GeometryBuilder.quadVertices[0].Position.X = x0; GeometryBuilder.quadVertices[0].Position.Y = y0; GeometryBuilder.quadVertices[0].TextureCoordinate.X = 1.00f + halfTexel_x;	 GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 1.00f + haltTexel_y;
-		GeometryBuilder.quadVertices[1].Position.X = x1; GeometryBuilder.quadVertices[1].Position.Y = y0; GeometryBuilder.quadVertices[1].TextureCoordinate.X = 0.00f + halfTexel_x;	 GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 1.00f + haltTexel_y;
-		GeometryBuilder.quadVertices[2].Position.X = x0; GeometryBuilder.quadVertices[2].Position.Y = y1; GeometryBuilder.quadVertices[2].TextureCoordinate.X = 1.00f + halfTexel_x;	 GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 0.00f + haltTexel_y;
-		GeometryBuilder.quadVertices[3].Position.X = x1; GeometryBuilder.quadVertices[3].Position.Y = y1; GeometryBuilder.quadVertices[3].TextureCoordinate.X = 0.00f + halfTexel_x;	 GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 0.00f + haltTexel_y;
+		GeometryBuilder.quadVertices[0].Position.X = x0; GeometryBuilder.quadVertices[0].Position.Y = y0; GeometryBuilder.quadVertices[0].TextureCoordinate.X = 1.00f + halfTexel_x;	 GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 1.00f + halfTexel_y;
+		GeometryBuilder.quadVertices[1].Position.X = x1; GeometryBuilder.quadVertices[1].Position.Y = y0; GeometryBuilder.quadVertices[1].TextureCoordinate.X = 0.00f + halfTexel_x;	 GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 1.00f + halfTexel_y;
+		GeometryBuilder.quadVertices[2].Position.X = x0; GeometryBuilder.quadVertices[2].Position.Y = y1; GeometryBuilder.quadVertices[2].TextureCoordinate.X = 1.00f + halfTexel_x;	 GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 0.00f + halfTexel_y;
+		GeometryBuilder.quadVertices[3].Position.X = x1; GeometryBuilder.quadVertices[3].Position.Y = y1; GeometryBuilder.quadVertices[3].TextureCoordinate.X = 0.00f + halfTexel_x;	 GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 0.00f + halfTexel_y;
 
 
 		BlockadeGame.Instance.GraphicsDevice.DrawUserIndexedPrimitives(
@@ -270,10 +270,10 @@ public	float MarginY = 12f;
 				Width - edgeThickness * 2, edgeHeight,
 				ref x0, ref y0, ref x1, ref y1);
 
-			GeometryBuilder.quadVertices[0].Position.X = x0; GeometryBuilder.quadVertices[0].Position.Y = y0; GeometryBuilder.quadVertices[0].TextureCoordinate.X = 0.00f + halfTexel_x;	 GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 0.00f + haltTexel_y;
-			GeometryBuilder.quadVertices[1].Position.X = x1; GeometryBuilder.quadVertices[1].Position.Y = y0; GeometryBuilder.quadVertices[1].TextureCoordinate.X = 1.00f + halfTexel_x;	 GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 0.00f + haltTexel_y;
-			GeometryBuilder.quadVertices[2].Position.X = x0; GeometryBuilder.quadVertices[2].Position.Y = y1; GeometryBuilder.quadVertices[2].TextureCoordinate.X = 0.00f + halfTexel_x;	 GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 1.00f + haltTexel_y;
-			GeometryBuilder.quadVertices[3].Position.X = x1; GeometryBuilder.quadVertices[3].Position.Y = y1; GeometryBuilder.quadVertices[3].TextureCoordinate.X = 1.00f + halfTexel_x;	 GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 1.00f + haltTexel_y;
+			GeometryBuilder.quadVertices[0].Position.X = x0; GeometryBuilder.quadVertices[0].Position.Y = y0; GeometryBuilder.quadVertices[0].TextureCoordinate.X = 0.00f + halfTexel_x;	 GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 0.00f + halfTexel_y;
+			GeometryBuilder.quadVertices[1].Position.X = x1; GeometryBuilder.quadVertices[1].Position.Y = y0; GeometryBuilder.quadVertices[1].TextureCoordinate.X = 1.00f + halfTexel_x;	 GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 0.00f + halfTexel_y;
+			GeometryBuilder.quadVertices[2].Position.X = x0; GeometryBuilder.quadVertices[2].Position.Y = y1; GeometryBuilder.quadVertices[2].TextureCoordinate.X = 0.00f + halfTexel_x;	 GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 1.00f + halfTexel_y;
+			GeometryBuilder.quadVertices[3].Position.X = x1; GeometryBuilder.quadVertices[3].Position.Y = y1; GeometryBuilder.quadVertices[3].TextureCoordinate.X = 1.00f + halfTexel_x;	 GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 1.00f + halfTexel_y;
 
 			BlockadeGame.Instance.GraphicsDevice.DrawUserIndexedPrimitives(
 				PrimitiveType.TriangleList,
@@ -285,10 +285,10 @@ public	float MarginY = 12f;
 				Width - edgeThickness * 2, edgeHeight,
 				ref x0, ref y0, ref x1, ref y1);
 
-			GeometryBuilder.quadVertices[0].Position.X = x0; GeometryBuilder.quadVertices[0].Position.Y = y0; GeometryBuilder.quadVertices[0].TextureCoordinate.X = 0.00f + halfTexel_x;	 GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 1.00f + haltTexel_y;
-			GeometryBuilder.quadVertices[1].Position.X = x1; GeometryBuilder.quadVertices[1].Position.Y = y0; GeometryBuilder.quadVertices[1].TextureCoordinate.X = 1.00f + halfTexel_x;	 GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 1.00f + haltTexel_y;
-			GeometryBuilder.quadVertices[2].Position.X = x0; GeometryBuilder.quadVertices[2].Position.Y = y1; GeometryBuilder.quadVertices[2].TextureCoordinate.X = 0.00f + halfTexel_x;	 GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 0.00f + haltTexel_y;
-			GeometryBuilder.quadVertices[3].Position.X = x1; GeometryBuilder.quadVertices[3].Position.Y = y1; GeometryBuilder.quadVertices[3].TextureCoordinate.X = 1.00f + halfTexel_x;	 GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 0.00f + haltTexel_y;
+			GeometryBuilder.quadVertices[0].Position.X = x0; GeometryBuilder.quadVertices[0].Position.Y = y0; GeometryBuilder.quadVertices[0].TextureCoordinate.X = 0.00f + halfTexel_x;	 GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 1.00f + halfTexel_y;
+			GeometryBuilder.quadVertices[1].Position.X = x1; GeometryBuilder.quadVertices[1].Position.Y = y0; GeometryBuilder.quadVertices[1].TextureCoordinate.X = 1.00f + halfTexel_x;	 GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 1.00f + halfTexel_y;
+			GeometryBuilder.quadVertices[2].Position.X = x0; GeometryBuilder.quadVertices[2].Position.Y = y1; GeometryBuilder.quadVertices[2].TextureCoordinate.X = 0.00f + halfTexel_x;	 GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 0.00f + halfTexel_y;
+			GeometryBuilder.quadVertices[3].Position.X = x1; GeometryBuilder.quadVertices[3].Position.Y = y1; GeometryBuilder.quadVertices[3].TextureCoordinate.X = 1.00f + halfTexel_x;	 GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 0.00f + halfTexel_y;
 
 
 			BlockadeGame.Instance.GraphicsDevice.DrawUserIndexedPrimitives(
@@ -306,10 +306,10 @@ public	float MarginY = 12f;
 
 			// The side strips use rotated texture coordinates, so the horizontal edge texture is
 			// reused for the vertical edges.
-			GeometryBuilder.quadVertices[0].Position.X = x0; GeometryBuilder.quadVertices[0].Position.Y = y0; GeometryBuilder.quadVertices[0].TextureCoordinate.X = 1.00f + halfTexel_x;	 GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 0.00f + haltTexel_y;
-			GeometryBuilder.quadVertices[1].Position.X = x1; GeometryBuilder.quadVertices[1].Position.Y = y0; GeometryBuilder.quadVertices[1].TextureCoordinate.X = 1.00f + halfTexel_x;	 GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 1.00f + haltTexel_y;
-			GeometryBuilder.quadVertices[2].Position.X = x0; GeometryBuilder.quadVertices[2].Position.Y = y1; GeometryBuilder.quadVertices[2].TextureCoordinate.X = 0.00f + halfTexel_x;	 GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 0.00f + haltTexel_y;
-			GeometryBuilder.quadVertices[3].Position.X = x1; GeometryBuilder.quadVertices[3].Position.Y = y1; GeometryBuilder.quadVertices[3].TextureCoordinate.X = 0.00f + halfTexel_x;	 GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 1.00f + haltTexel_y;
+			GeometryBuilder.quadVertices[0].Position.X = x0; GeometryBuilder.quadVertices[0].Position.Y = y0; GeometryBuilder.quadVertices[0].TextureCoordinate.X = 1.00f + halfTexel_x;	 GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 0.00f + halfTexel_y;
+			GeometryBuilder.quadVertices[1].Position.X = x1; GeometryBuilder.quadVertices[1].Position.Y = y0; GeometryBuilder.quadVertices[1].TextureCoordinate.X = 1.00f + halfTexel_x;	 GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 1.00f + halfTexel_y;
+			GeometryBuilder.quadVertices[2].Position.X = x0; GeometryBuilder.quadVertices[2].Position.Y = y1; GeometryBuilder.quadVertices[2].TextureCoordinate.X = 0.00f + halfTexel_x;	 GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 0.00f + halfTexel_y;
+			GeometryBuilder.quadVertices[3].Position.X = x1; GeometryBuilder.quadVertices[3].Position.Y = y1; GeometryBuilder.quadVertices[3].TextureCoordinate.X = 0.00f + halfTexel_x;	 GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 1.00f + halfTexel_y;
 
 
 			BlockadeGame.Instance.GraphicsDevice.DrawUserIndexedPrimitives(
@@ -322,10 +322,10 @@ public	float MarginY = 12f;
 				edgeThickness, Height - edgeHeight * 2,
 				ref x0, ref y0, ref x1, ref y1);
 
-			GeometryBuilder.quadVertices[0].Position.X = x0; GeometryBuilder.quadVertices[0].Position.Y = y0; GeometryBuilder.quadVertices[0].TextureCoordinate.X = 1.00f + halfTexel_x;	 GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 1.00f + haltTexel_y;
-			GeometryBuilder.quadVertices[1].Position.X = x1; GeometryBuilder.quadVertices[1].Position.Y = y0; GeometryBuilder.quadVertices[1].TextureCoordinate.X = 1.00f + halfTexel_x;	 GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 0.00f + haltTexel_y;
-			GeometryBuilder.quadVertices[2].Position.X = x0; GeometryBuilder.quadVertices[2].Position.Y = y1; GeometryBuilder.quadVertices[2].TextureCoordinate.X = 0.00f + halfTexel_x;	 GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 1.00f + haltTexel_y;
-			GeometryBuilder.quadVertices[3].Position.X = x1; GeometryBuilder.quadVertices[3].Position.Y = y1; GeometryBuilder.quadVertices[3].TextureCoordinate.X = 0.00f + halfTexel_x;	 GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 0.00f + haltTexel_y;
+			GeometryBuilder.quadVertices[0].Position.X = x0; GeometryBuilder.quadVertices[0].Position.Y = y0; GeometryBuilder.quadVertices[0].TextureCoordinate.X = 1.00f + halfTexel_x;	 GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 1.00f + halfTexel_y;
+			GeometryBuilder.quadVertices[1].Position.X = x1; GeometryBuilder.quadVertices[1].Position.Y = y0; GeometryBuilder.quadVertices[1].TextureCoordinate.X = 1.00f + halfTexel_x;	 GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 0.00f + halfTexel_y;
+			GeometryBuilder.quadVertices[2].Position.X = x0; GeometryBuilder.quadVertices[2].Position.Y = y1; GeometryBuilder.quadVertices[2].TextureCoordinate.X = 0.00f + halfTexel_x;	 GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 1.00f + halfTexel_y;
+			GeometryBuilder.quadVertices[3].Position.X = x1; GeometryBuilder.quadVertices[3].Position.Y = y1; GeometryBuilder.quadVertices[3].TextureCoordinate.X = 0.00f + halfTexel_x;	 GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 0.00f + halfTexel_y;
 
 
 			BlockadeGame.Instance.GraphicsDevice.DrawUserIndexedPrimitives(

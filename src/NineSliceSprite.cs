@@ -11,26 +11,26 @@ public sealed class NineSliceSprite : GuiRenderer.GuiElement
     /// Element None means the caller gives absolute position and size; otherwise the atlas entry's
     /// offset is added to the given position and its size is used wherever Width or Height is zero.
     /// </summary>
-    public NineSliceSprite(GuiRenderer.Element Element, int _X, int _Y, int Width, int Height)
+    public NineSliceSprite(GuiRenderer.Element element, int x, int y, int width, int height)
     {
-        this.ElementId = Element;
+        this.ElementId = element;
 
         if (this.ElementId != GuiRenderer.Element.None)
         {
-            var E = (int) this.ElementId;
-            X = GuiRenderer.AtlasEntries[E].X() + _X;
-            Y = GuiRenderer.AtlasEntries[E].Y() + _Y;
+            var index = (int) this.ElementId;
+            X = GuiRenderer.AtlasEntries[index].X() + x;
+            Y = GuiRenderer.AtlasEntries[index].Y() + y;
             // A zero size means "use the atlas size"; any nonzero value, negative included, is
             // kept as given.
-            this.Width  = Width  == 0 ? GuiRenderer.AtlasEntries[E].W()  : Width;
-            this.Height = Height == 0 ? GuiRenderer.AtlasEntries[E].H() : Height;
+            this.Width  = width  == 0 ? GuiRenderer.AtlasEntries[index].W()  : width;
+            this.Height = height == 0 ? GuiRenderer.AtlasEntries[index].H() : height;
         }
         else
         {
-            X = _X;
-            Y = _Y;
-            this.Width  = Width;
-            this.Height = Height;
+            X = x;
+            Y = y;
+            this.Width  = width;
+            this.Height = height;
         }
 
         // Opaque white, so Draw passes the textures through unchanged until a tint is set.
@@ -62,17 +62,17 @@ public sealed class NineSliceSprite : GuiRenderer.GuiElement
         // CommitChanges is called.
         GeometryBuilder.ActiveEffect.CommitChanges();
 
-        float X1 = 0, X2 = 0, Y1 = 0, Y2 = 0, TW, TH, PixW, PixH;
+        float left = 0, right = 0, top = 0, bottom = 0, cornerWidth, cornerHeight, halfTexelX, halfTexelY;
 
         // Corner size is capped at half the panel, so opposite corners never overlap; a 20 wide
-        // panel with a 16 wide corner image uses TW = 10.
-        TW = System.Math.Min(GameAssets.BorderCornerBOneTexture.Width,  Width  / 2f);
-        TH = System.Math.Min(GameAssets.BorderCornerBOneTexture.Height, Height / 2f);
+        // panel with a 16 wide corner image uses cornerWidth = 10.
+        cornerWidth = System.Math.Min(GameAssets.BorderCornerBOneTexture.Width,  Width  / 2f);
+        cornerHeight = System.Math.Min(GameAssets.BorderCornerBOneTexture.Height, Height / 2f);
 
         // Half a texel, added to every texture coordinate; a 16 wide image gives 0.5 / 16 =
         // 0.03125.
-        PixW = 0.5f / GameAssets.BorderCornerBOneTexture.Width;
-        PixH = 0.5f / GameAssets.BorderCornerBOneTexture.Height;
+        halfTexelX = 0.5f / GameAssets.BorderCornerBOneTexture.Width;
+        halfTexelY = 0.5f / GameAssets.BorderCornerBOneTexture.Height;
 
         // Passes 0 to 3 draw the corners and 4 to 7 the top, bottom, left and right edges, each as
         // one quad of two triangles.
@@ -88,33 +88,33 @@ public sealed class NineSliceSprite : GuiRenderer.GuiElement
             switch (i)
             {
                 case 0: // -- Up left ----------------------------------------
-                    // ComputeClipRect turns the rectangle at (X, Y) of size TW by TH into the
-                    // screen corners X1, Y1, X2, Y2 used below.
-                    GeometryBuilder.ComputeClipRect(X, Y, TW, TH, ref X1, ref Y1, ref X2, ref Y2);
+                    // ComputeClipRect turns the rectangle at (X, Y) of size cornerWidth by
+                    // cornerHeight into the screen corners left, top, right, bottom used below.
+                    GeometryBuilder.ComputeClipRect(X, Y, cornerWidth, cornerHeight, ref left, ref top, ref right, ref bottom);
 
                     // Pos
-                    GeometryBuilder.quadVertices[0].Position.X = X1;
-                    GeometryBuilder.quadVertices[1].Position.X = X2;
-                    GeometryBuilder.quadVertices[2].Position.X = X1;
-                    GeometryBuilder.quadVertices[3].Position.X = X2;
+                    GeometryBuilder.quadVertices[0].Position.X = left;
+                    GeometryBuilder.quadVertices[1].Position.X = right;
+                    GeometryBuilder.quadVertices[2].Position.X = left;
+                    GeometryBuilder.quadVertices[3].Position.X = right;
 
-                    GeometryBuilder.quadVertices[0].Position.Y = Y1;
-                    GeometryBuilder.quadVertices[1].Position.Y = Y1;
-                    GeometryBuilder.quadVertices[2].Position.Y = Y2;
-                    GeometryBuilder.quadVertices[3].Position.Y = Y2;
+                    GeometryBuilder.quadVertices[0].Position.Y = top;
+                    GeometryBuilder.quadVertices[1].Position.Y = top;
+                    GeometryBuilder.quadVertices[2].Position.Y = bottom;
+                    GeometryBuilder.quadVertices[3].Position.Y = bottom;
 
                     // Tex
-                    GeometryBuilder.quadVertices[0].TextureCoordinate.X = 0 + PixW;
-                    // Coordinates run from 0 to 1 across the whole image even when TW is less than
-                    // the image width, so a capped corner shows the full image squeezed.
-                    GeometryBuilder.quadVertices[1].TextureCoordinate.X = 1 + PixW;
-                    GeometryBuilder.quadVertices[2].TextureCoordinate.X = 0 + PixW;
-                    GeometryBuilder.quadVertices[3].TextureCoordinate.X = 1 + PixW;
+                    GeometryBuilder.quadVertices[0].TextureCoordinate.X = 0 + halfTexelX;
+                    // Coordinates run from 0 to 1 across the whole image even when cornerWidth is
+                    // less than the image width, so a capped corner shows the full image squeezed.
+                    GeometryBuilder.quadVertices[1].TextureCoordinate.X = 1 + halfTexelX;
+                    GeometryBuilder.quadVertices[2].TextureCoordinate.X = 0 + halfTexelX;
+                    GeometryBuilder.quadVertices[3].TextureCoordinate.X = 1 + halfTexelX;
 
-                    GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 0 + PixH;
-                    GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 0 + PixH;
-                    GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 1 + PixH;
-                    GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 1 + PixH;
+                    GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 0 + halfTexelY;
+                    GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 0 + halfTexelY;
+                    GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 1 + halfTexelY;
+                    GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 1 + halfTexelY;
 
                     // Draw
                     BlockadeGame.Instance.GraphicsDevice.DrawUserIndexedPrimitives(PrimitiveType.TriangleList, GeometryBuilder.quadVertices, 0, 4, GeometryBuilder.quadIndices, 0, 2);
@@ -123,29 +123,29 @@ public sealed class NineSliceSprite : GuiRenderer.GuiElement
                 case 1: // -- Up right ----------------------------------------
                     // The top right corner reuses the same image with U swapped from 1 to 0,
                     // mirroring it sideways.
-                    GeometryBuilder.ComputeClipRect(X + Width - TW, Y, TW, TH, ref X1, ref Y1, ref X2, ref Y2);
+                    GeometryBuilder.ComputeClipRect(X + Width - cornerWidth, Y, cornerWidth, cornerHeight, ref left, ref top, ref right, ref bottom);
 
                     // Pos
-                    GeometryBuilder.quadVertices[0].Position.X = X1;
-                    GeometryBuilder.quadVertices[1].Position.X = X2;
-                    GeometryBuilder.quadVertices[2].Position.X = X1;
-                    GeometryBuilder.quadVertices[3].Position.X = X2;
+                    GeometryBuilder.quadVertices[0].Position.X = left;
+                    GeometryBuilder.quadVertices[1].Position.X = right;
+                    GeometryBuilder.quadVertices[2].Position.X = left;
+                    GeometryBuilder.quadVertices[3].Position.X = right;
 
-                    GeometryBuilder.quadVertices[0].Position.Y = Y1;
-                    GeometryBuilder.quadVertices[1].Position.Y = Y1;
-                    GeometryBuilder.quadVertices[2].Position.Y = Y2;
-                    GeometryBuilder.quadVertices[3].Position.Y = Y2;
+                    GeometryBuilder.quadVertices[0].Position.Y = top;
+                    GeometryBuilder.quadVertices[1].Position.Y = top;
+                    GeometryBuilder.quadVertices[2].Position.Y = bottom;
+                    GeometryBuilder.quadVertices[3].Position.Y = bottom;
 
                     // Tex
-                    GeometryBuilder.quadVertices[0].TextureCoordinate.X = 1 + PixW;
-                    GeometryBuilder.quadVertices[1].TextureCoordinate.X = 0 + PixW;
-                    GeometryBuilder.quadVertices[2].TextureCoordinate.X = 1 + PixW;
-                    GeometryBuilder.quadVertices[3].TextureCoordinate.X = 0 + PixW;
+                    GeometryBuilder.quadVertices[0].TextureCoordinate.X = 1 + halfTexelX;
+                    GeometryBuilder.quadVertices[1].TextureCoordinate.X = 0 + halfTexelX;
+                    GeometryBuilder.quadVertices[2].TextureCoordinate.X = 1 + halfTexelX;
+                    GeometryBuilder.quadVertices[3].TextureCoordinate.X = 0 + halfTexelX;
 
-                    GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 0 + PixH;
-                    GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 0 + PixH;
-                    GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 1 + PixH;
-                    GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 1 + PixH;
+                    GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 0 + halfTexelY;
+                    GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 0 + halfTexelY;
+                    GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 1 + halfTexelY;
+                    GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 1 + halfTexelY;
 
                     // Draw
                     BlockadeGame.Instance.GraphicsDevice.DrawUserIndexedPrimitives(PrimitiveType.TriangleList, GeometryBuilder.quadVertices, 0, 4, GeometryBuilder.quadIndices, 0, 2);
@@ -153,29 +153,29 @@ public sealed class NineSliceSprite : GuiRenderer.GuiElement
 
                 case 2: // -- Down left --------------------------------------
                     // The bottom left corner swaps V instead, mirroring the image top to bottom.
-                    GeometryBuilder.ComputeClipRect(X, Y + Height - TH, TW, TH, ref X1, ref Y1, ref X2, ref Y2);
+                    GeometryBuilder.ComputeClipRect(X, Y + Height - cornerHeight, cornerWidth, cornerHeight, ref left, ref top, ref right, ref bottom);
 
                     // Pos
-                    GeometryBuilder.quadVertices[0].Position.X = X1;
-                    GeometryBuilder.quadVertices[1].Position.X = X2;
-                    GeometryBuilder.quadVertices[2].Position.X = X1;
-                    GeometryBuilder.quadVertices[3].Position.X = X2;
+                    GeometryBuilder.quadVertices[0].Position.X = left;
+                    GeometryBuilder.quadVertices[1].Position.X = right;
+                    GeometryBuilder.quadVertices[2].Position.X = left;
+                    GeometryBuilder.quadVertices[3].Position.X = right;
 
-                    GeometryBuilder.quadVertices[0].Position.Y = Y1;
-                    GeometryBuilder.quadVertices[1].Position.Y = Y1;
-                    GeometryBuilder.quadVertices[2].Position.Y = Y2;
-                    GeometryBuilder.quadVertices[3].Position.Y = Y2;
+                    GeometryBuilder.quadVertices[0].Position.Y = top;
+                    GeometryBuilder.quadVertices[1].Position.Y = top;
+                    GeometryBuilder.quadVertices[2].Position.Y = bottom;
+                    GeometryBuilder.quadVertices[3].Position.Y = bottom;
 
                     // Tex
-                    GeometryBuilder.quadVertices[0].TextureCoordinate.X = 0 + PixW;
-                    GeometryBuilder.quadVertices[1].TextureCoordinate.X = 1 + PixW;
-                    GeometryBuilder.quadVertices[2].TextureCoordinate.X = 0 + PixW;
-                    GeometryBuilder.quadVertices[3].TextureCoordinate.X = 1 + PixW;
+                    GeometryBuilder.quadVertices[0].TextureCoordinate.X = 0 + halfTexelX;
+                    GeometryBuilder.quadVertices[1].TextureCoordinate.X = 1 + halfTexelX;
+                    GeometryBuilder.quadVertices[2].TextureCoordinate.X = 0 + halfTexelX;
+                    GeometryBuilder.quadVertices[3].TextureCoordinate.X = 1 + halfTexelX;
 
-                    GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 1 + PixH;
-                    GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 1 + PixH;
-                    GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 0 + PixH;
-                    GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 0 + PixH;
+                    GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 1 + halfTexelY;
+                    GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 1 + halfTexelY;
+                    GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 0 + halfTexelY;
+                    GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 0 + halfTexelY;
 
                     // Draw
                     BlockadeGame.Instance.GraphicsDevice.DrawUserIndexedPrimitives(PrimitiveType.TriangleList, GeometryBuilder.quadVertices, 0, 4, GeometryBuilder.quadIndices, 0, 2);
@@ -183,29 +183,29 @@ public sealed class NineSliceSprite : GuiRenderer.GuiElement
 
                 case 3: // -- Down right -------------------------------------
                     // Both U and V are swapped, so this corner is the image turned half way round.
-                    GeometryBuilder.ComputeClipRect(X + Width - TW, Y + Height - TH, TW, TH, ref X1, ref Y1, ref X2, ref Y2);
+                    GeometryBuilder.ComputeClipRect(X + Width - cornerWidth, Y + Height - cornerHeight, cornerWidth, cornerHeight, ref left, ref top, ref right, ref bottom);
 
                     // Pos
-                    GeometryBuilder.quadVertices[0].Position.X = X1;
-                    GeometryBuilder.quadVertices[1].Position.X = X2;
-                    GeometryBuilder.quadVertices[2].Position.X = X1;
-                    GeometryBuilder.quadVertices[3].Position.X = X2;
+                    GeometryBuilder.quadVertices[0].Position.X = left;
+                    GeometryBuilder.quadVertices[1].Position.X = right;
+                    GeometryBuilder.quadVertices[2].Position.X = left;
+                    GeometryBuilder.quadVertices[3].Position.X = right;
 
-                    GeometryBuilder.quadVertices[0].Position.Y = Y1;
-                    GeometryBuilder.quadVertices[1].Position.Y = Y1;
-                    GeometryBuilder.quadVertices[2].Position.Y = Y2;
-                    GeometryBuilder.quadVertices[3].Position.Y = Y2;
+                    GeometryBuilder.quadVertices[0].Position.Y = top;
+                    GeometryBuilder.quadVertices[1].Position.Y = top;
+                    GeometryBuilder.quadVertices[2].Position.Y = bottom;
+                    GeometryBuilder.quadVertices[3].Position.Y = bottom;
 
                     // Tex
-                    GeometryBuilder.quadVertices[0].TextureCoordinate.X = 1 + PixW;
-                    GeometryBuilder.quadVertices[1].TextureCoordinate.X = 0 + PixW;
-                    GeometryBuilder.quadVertices[2].TextureCoordinate.X = 1 + PixW;
-                    GeometryBuilder.quadVertices[3].TextureCoordinate.X = 0 + PixW;
+                    GeometryBuilder.quadVertices[0].TextureCoordinate.X = 1 + halfTexelX;
+                    GeometryBuilder.quadVertices[1].TextureCoordinate.X = 0 + halfTexelX;
+                    GeometryBuilder.quadVertices[2].TextureCoordinate.X = 1 + halfTexelX;
+                    GeometryBuilder.quadVertices[3].TextureCoordinate.X = 0 + halfTexelX;
 
-                    GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 1 + PixH;
-                    GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 1 + PixH;
-                    GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 0 + PixH;
-                    GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 0 + PixH;
+                    GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 1 + halfTexelY;
+                    GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 1 + halfTexelY;
+                    GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 0 + halfTexelY;
+                    GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 0 + halfTexelY;
 
                     // Draw
                     BlockadeGame.Instance.GraphicsDevice.DrawUserIndexedPrimitives(PrimitiveType.TriangleList, GeometryBuilder.quadVertices, 0, 4, GeometryBuilder.quadIndices, 0, 2);
@@ -218,29 +218,29 @@ public sealed class NineSliceSprite : GuiRenderer.GuiElement
 
                     // The span between the corners is Width minus both corners, e.g. 100 - 2 * 16
                     // = 68, stretched over one 0 to 1 texture run.
-                    GeometryBuilder.ComputeClipRect(X + TW, Y, Width - TW * 2f, TH, ref X1, ref Y1, ref X2, ref Y2);
+                    GeometryBuilder.ComputeClipRect(X + cornerWidth, Y, Width - cornerWidth * 2f, cornerHeight, ref left, ref top, ref right, ref bottom);
 
                     // Pos
-                    GeometryBuilder.quadVertices[0].Position.X = X1;
-                    GeometryBuilder.quadVertices[1].Position.X = X2;
-                    GeometryBuilder.quadVertices[2].Position.X = X1;
-                    GeometryBuilder.quadVertices[3].Position.X = X2;
+                    GeometryBuilder.quadVertices[0].Position.X = left;
+                    GeometryBuilder.quadVertices[1].Position.X = right;
+                    GeometryBuilder.quadVertices[2].Position.X = left;
+                    GeometryBuilder.quadVertices[3].Position.X = right;
 
-                    GeometryBuilder.quadVertices[0].Position.Y = Y1;
-                    GeometryBuilder.quadVertices[1].Position.Y = Y1;
-                    GeometryBuilder.quadVertices[2].Position.Y = Y2;
-                    GeometryBuilder.quadVertices[3].Position.Y = Y2;
+                    GeometryBuilder.quadVertices[0].Position.Y = top;
+                    GeometryBuilder.quadVertices[1].Position.Y = top;
+                    GeometryBuilder.quadVertices[2].Position.Y = bottom;
+                    GeometryBuilder.quadVertices[3].Position.Y = bottom;
 
                     // Tex
-                    GeometryBuilder.quadVertices[0].TextureCoordinate.X = 0 + PixW;
-                    GeometryBuilder.quadVertices[1].TextureCoordinate.X = 1 + PixW;
-                    GeometryBuilder.quadVertices[2].TextureCoordinate.X = 0 + PixW;
-                    GeometryBuilder.quadVertices[3].TextureCoordinate.X = 1 + PixW;
+                    GeometryBuilder.quadVertices[0].TextureCoordinate.X = 0 + halfTexelX;
+                    GeometryBuilder.quadVertices[1].TextureCoordinate.X = 1 + halfTexelX;
+                    GeometryBuilder.quadVertices[2].TextureCoordinate.X = 0 + halfTexelX;
+                    GeometryBuilder.quadVertices[3].TextureCoordinate.X = 1 + halfTexelX;
 
-                    GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 0 + PixH;
-                    GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 0 + PixH;
-                    GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 1 + PixH;
-                    GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 1 + PixH;
+                    GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 0 + halfTexelY;
+                    GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 0 + halfTexelY;
+                    GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 1 + halfTexelY;
+                    GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 1 + halfTexelY;
 
                     // Draw
                     BlockadeGame.Instance.GraphicsDevice.DrawUserIndexedPrimitives(PrimitiveType.TriangleList, GeometryBuilder.quadVertices, 0, 4, GeometryBuilder.quadIndices, 0, 2);
@@ -251,29 +251,29 @@ public sealed class NineSliceSprite : GuiRenderer.GuiElement
                     // vanish together.
                     if (Width <= GameAssets.BorderCornerBOneTexture.Width * 2) break;
 
-                    GeometryBuilder.ComputeClipRect(X + TW, Y + Height - TH, Width - TW * 2f, TH, ref X1, ref Y1, ref X2, ref Y2);
+                    GeometryBuilder.ComputeClipRect(X + cornerWidth, Y + Height - cornerHeight, Width - cornerWidth * 2f, cornerHeight, ref left, ref top, ref right, ref bottom);
 
                     // Pos
-                    GeometryBuilder.quadVertices[0].Position.X = X1;
-                    GeometryBuilder.quadVertices[1].Position.X = X2;
-                    GeometryBuilder.quadVertices[2].Position.X = X1;
-                    GeometryBuilder.quadVertices[3].Position.X = X2;
+                    GeometryBuilder.quadVertices[0].Position.X = left;
+                    GeometryBuilder.quadVertices[1].Position.X = right;
+                    GeometryBuilder.quadVertices[2].Position.X = left;
+                    GeometryBuilder.quadVertices[3].Position.X = right;
 
-                    GeometryBuilder.quadVertices[0].Position.Y = Y1;
-                    GeometryBuilder.quadVertices[1].Position.Y = Y1;
-                    GeometryBuilder.quadVertices[2].Position.Y = Y2;
-                    GeometryBuilder.quadVertices[3].Position.Y = Y2;
+                    GeometryBuilder.quadVertices[0].Position.Y = top;
+                    GeometryBuilder.quadVertices[1].Position.Y = top;
+                    GeometryBuilder.quadVertices[2].Position.Y = bottom;
+                    GeometryBuilder.quadVertices[3].Position.Y = bottom;
 
                     // Tex
-                    GeometryBuilder.quadVertices[0].TextureCoordinate.X = 0 + PixW;
-                    GeometryBuilder.quadVertices[1].TextureCoordinate.X = 1 + PixW;
-                    GeometryBuilder.quadVertices[2].TextureCoordinate.X = 0 + PixW;
-                    GeometryBuilder.quadVertices[3].TextureCoordinate.X = 1 + PixW;
+                    GeometryBuilder.quadVertices[0].TextureCoordinate.X = 0 + halfTexelX;
+                    GeometryBuilder.quadVertices[1].TextureCoordinate.X = 1 + halfTexelX;
+                    GeometryBuilder.quadVertices[2].TextureCoordinate.X = 0 + halfTexelX;
+                    GeometryBuilder.quadVertices[3].TextureCoordinate.X = 1 + halfTexelX;
 
-                    GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 1 + PixH;
-                    GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 1 + PixH;
-                    GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 0 + PixH;
-                    GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 0 + PixH;
+                    GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 1 + halfTexelY;
+                    GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 1 + halfTexelY;
+                    GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 0 + halfTexelY;
+                    GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 0 + halfTexelY;
 
                     // Draw
                     BlockadeGame.Instance.GraphicsDevice.DrawUserIndexedPrimitives(PrimitiveType.TriangleList, GeometryBuilder.quadVertices, 0, 4, GeometryBuilder.quadIndices, 0, 2);
@@ -284,31 +284,31 @@ public sealed class NineSliceSprite : GuiRenderer.GuiElement
                     // depend on the width.
                     if (Height <= GameAssets.BorderCornerBOneTexture.Height * 2) break;
 
-                    GeometryBuilder.ComputeClipRect(X, Y + TH, TW, Height - TH * 2f, ref X1, ref Y1, ref X2, ref Y2);
+                    GeometryBuilder.ComputeClipRect(X, Y + cornerHeight, cornerWidth, Height - cornerHeight * 2f, ref left, ref top, ref right, ref bottom);
 
                     // Pos
-                    GeometryBuilder.quadVertices[0].Position.X = X1;
-                    GeometryBuilder.quadVertices[1].Position.X = X2;
-                    GeometryBuilder.quadVertices[2].Position.X = X1;
-                    GeometryBuilder.quadVertices[3].Position.X = X2;
+                    GeometryBuilder.quadVertices[0].Position.X = left;
+                    GeometryBuilder.quadVertices[1].Position.X = right;
+                    GeometryBuilder.quadVertices[2].Position.X = left;
+                    GeometryBuilder.quadVertices[3].Position.X = right;
 
-                    GeometryBuilder.quadVertices[0].Position.Y = Y1;
-                    GeometryBuilder.quadVertices[1].Position.Y = Y1;
-                    GeometryBuilder.quadVertices[2].Position.Y = Y2;
-                    GeometryBuilder.quadVertices[3].Position.Y = Y2;
+                    GeometryBuilder.quadVertices[0].Position.Y = top;
+                    GeometryBuilder.quadVertices[1].Position.Y = top;
+                    GeometryBuilder.quadVertices[2].Position.Y = bottom;
+                    GeometryBuilder.quadVertices[3].Position.Y = bottom;
 
                     // Tex
-                    GeometryBuilder.quadVertices[0].TextureCoordinate.X = 1 + PixW;
+                    GeometryBuilder.quadVertices[0].TextureCoordinate.X = 1 + halfTexelX;
                     // U runs down the quad and V across it, turning the horizontal edge image a
                     // quarter turn to fit a vertical side.
-                    GeometryBuilder.quadVertices[1].TextureCoordinate.X = 1 + PixW;
-                    GeometryBuilder.quadVertices[2].TextureCoordinate.X = 0 + PixW;
-                    GeometryBuilder.quadVertices[3].TextureCoordinate.X = 0 + PixW;
+                    GeometryBuilder.quadVertices[1].TextureCoordinate.X = 1 + halfTexelX;
+                    GeometryBuilder.quadVertices[2].TextureCoordinate.X = 0 + halfTexelX;
+                    GeometryBuilder.quadVertices[3].TextureCoordinate.X = 0 + halfTexelX;
 
-                    GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 0 + PixH;
-                    GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 1 + PixH;
-                    GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 0 + PixH;
-                    GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 1 + PixH;
+                    GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 0 + halfTexelY;
+                    GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 1 + halfTexelY;
+                    GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 0 + halfTexelY;
+                    GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 1 + halfTexelY;
 
                     // Draw
                     BlockadeGame.Instance.GraphicsDevice.DrawUserIndexedPrimitives(PrimitiveType.TriangleList, GeometryBuilder.quadVertices, 0, 4, GeometryBuilder.quadIndices, 0, 2);
@@ -317,31 +317,31 @@ public sealed class NineSliceSprite : GuiRenderer.GuiElement
                 case 7: // -- Right ------------------------------------------
                     if (Height <= GameAssets.BorderCornerBOneTexture.Height * 2) break;
 
-                    GeometryBuilder.ComputeClipRect(X + Width - TW, Y + TH, TW, Height - TH * 2f, ref X1, ref Y1, ref X2, ref Y2);
+                    GeometryBuilder.ComputeClipRect(X + Width - cornerWidth, Y + cornerHeight, cornerWidth, Height - cornerHeight * 2f, ref left, ref top, ref right, ref bottom);
 
                     // Pos
-                    GeometryBuilder.quadVertices[0].Position.X = X1;
-                    GeometryBuilder.quadVertices[1].Position.X = X2;
-                    GeometryBuilder.quadVertices[2].Position.X = X1;
-                    GeometryBuilder.quadVertices[3].Position.X = X2;
+                    GeometryBuilder.quadVertices[0].Position.X = left;
+                    GeometryBuilder.quadVertices[1].Position.X = right;
+                    GeometryBuilder.quadVertices[2].Position.X = left;
+                    GeometryBuilder.quadVertices[3].Position.X = right;
 
-                    GeometryBuilder.quadVertices[0].Position.Y = Y1;
-                    GeometryBuilder.quadVertices[1].Position.Y = Y1;
-                    GeometryBuilder.quadVertices[2].Position.Y = Y2;
-                    GeometryBuilder.quadVertices[3].Position.Y = Y2;
+                    GeometryBuilder.quadVertices[0].Position.Y = top;
+                    GeometryBuilder.quadVertices[1].Position.Y = top;
+                    GeometryBuilder.quadVertices[2].Position.Y = bottom;
+                    GeometryBuilder.quadVertices[3].Position.Y = bottom;
 
                     // Tex
-                    GeometryBuilder.quadVertices[0].TextureCoordinate.X = 1 + PixW;
+                    GeometryBuilder.quadVertices[0].TextureCoordinate.X = 1 + halfTexelX;
                     // Both axes are reversed against the left side, so this side is the left one
                     // turned half way round.
-                    GeometryBuilder.quadVertices[1].TextureCoordinate.X = 1 + PixW;
-                    GeometryBuilder.quadVertices[2].TextureCoordinate.X = 0 + PixW;
-                    GeometryBuilder.quadVertices[3].TextureCoordinate.X = 0 + PixW;
+                    GeometryBuilder.quadVertices[1].TextureCoordinate.X = 1 + halfTexelX;
+                    GeometryBuilder.quadVertices[2].TextureCoordinate.X = 0 + halfTexelX;
+                    GeometryBuilder.quadVertices[3].TextureCoordinate.X = 0 + halfTexelX;
 
-                    GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 1 + PixH;
-                    GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 0 + PixH;
-                    GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 1 + PixH;
-                    GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 0 + PixH;
+                    GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 1 + halfTexelY;
+                    GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 0 + halfTexelY;
+                    GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 1 + halfTexelY;
+                    GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 0 + halfTexelY;
 
                     // Draw
                     BlockadeGame.Instance.GraphicsDevice.DrawUserIndexedPrimitives(PrimitiveType.TriangleList, GeometryBuilder.quadVertices, 0, 4, GeometryBuilder.quadIndices, 0, 2);

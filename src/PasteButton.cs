@@ -40,13 +40,13 @@ public sealed class PasteButton : GuiRenderer.GuiElement
         this.ElementId = element;
         if (this.ElementId != GuiRenderer.Element.None)
         {
-            int element_ = (int)this.ElementId;
-            this.X = GuiRenderer.AtlasEntries[element_].X() + x;
-            this.Y = GuiRenderer.AtlasEntries[element_].Y() + y;
+            int index = (int)this.ElementId;
+            this.X = GuiRenderer.AtlasEntries[index].X() + x;
+            this.Y = GuiRenderer.AtlasEntries[index].Y() + y;
             // A width or height of 0 means the size is taken from the atlas entry instead; the
             // position is always offset from the entry's absolute origin.
-            this.Width = width == 0 ? GuiRenderer.AtlasEntries[element_].W() : width;
-            this.Height = height == 0 ? GuiRenderer.AtlasEntries[element_].H() : height;
+            this.Width = width == 0 ? GuiRenderer.AtlasEntries[index].W() : width;
+            this.Height = height == 0 ? GuiRenderer.AtlasEntries[index].H() : height;
         }
         else
         {

@@ -15,7 +15,7 @@ public sealed class PilotPrompt : GuiRenderer.GuiElement
 	public EncodedText PilotText;
 	public EncodedText StopPilotText;
 
-	private Player p;
+	private Player player;
 
 	public float FontSize = 18;
 	public float Spacing = 18;
@@ -44,13 +44,13 @@ public sealed class PilotPrompt : GuiRenderer.GuiElement
 			Y = y;
 		}
 		Tint = Color.White;
-		p = player;
+		this.player = player;
 		// Model is cast to Human without a type check, so any other non-null model type throws
 		// here and in Update.
-		if (p.Model != null)
+		if (this.player.Model != null)
 		{
-			CanPilot = ((Controllers.Navigation.Human)p.Model).CanPilot;
-			IsPiloting = ((Controllers.Navigation.Human)p.Model).Piloting;
+            CanPilot = ((Controllers.Navigation.Human)this.player.Model).CanPilot;
+            IsPiloting = ((Controllers.Navigation.Human)this.player.Model).Piloting;
 		}
 	}
 
@@ -58,15 +58,15 @@ public sealed class PilotPrompt : GuiRenderer.GuiElement
 	{
 		// State is read from the model only while the player is inside an entity; outside one
 		// there is nothing to pilot.
-		if (p.InsideEntity == null)
+		if (player.InsideEntity == null)
 		{
 			CanPilot = false;
 			return;
 		}
-		if (p.Model != null)
+		if (player.Model != null)
 		{
-			CanPilot = ((Controllers.Navigation.Human)p.Model).CanPilot;
-			IsPiloting = ((Controllers.Navigation.Human)p.Model).Piloting;
+			CanPilot = ((Controllers.Navigation.Human)player.Model).CanPilot;
+			IsPiloting = ((Controllers.Navigation.Human)player.Model).Piloting;
 		}
 	}
 

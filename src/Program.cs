@@ -30,7 +30,7 @@ public sealed class BlockadeGame : Game
     public static float Scale = 1f;
     public static bool reservedFlagA = true;
     public static bool reservedFlagB = true;
-    public static bool reservedFlagC = false;
+    public static bool ShowMouseDebug = false;
     public static bool WindowActive;
     public static string CurrentDirectory;
     public static string EntityDataPath;

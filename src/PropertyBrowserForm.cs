@@ -79,20 +79,20 @@ public sealed class PropertyBrowserForm : Form
         this.lstItems_Sub3.Items.Clear();
         this.lstItems_Sub4.Items.Clear();
 
-        GuiRenderer.GuiElement __Item = (GuiRenderer.GuiElement)this.lstItems.SelectedItem;
+        GuiRenderer.GuiElement item = (GuiRenderer.GuiElement)this.lstItems.SelectedItem;
         // Clearing a list raises SelectedIndexChanged with no selection. The early return leaves
         // the property grid on the object it already showed.
-        if (__Item == null) { return; }
+        if (item == null) { return; }
 
-        if (__Item.Children != null)
+        if (item.Children != null)
         {
-            for (int i = 0; i < __Item.Children.Count; i++) { this.lstItems_Sub1.Items.Add(__Item.Children[i]); }
+            for (int i = 0; i < item.Children.Count; i++) { this.lstItems_Sub1.Items.Add(item.Children[i]); }
         }
-        if (__Item.Components != null)
+        if (item.Components != null)
         {
             // Sub4 lists the components of whatever was selected last at any level, not the
             // children of Sub3.
-            for (int i = 0; i < __Item.Components.Count; i++) { this.lstItems_Sub4.Items.Add(__Item.Components[i]); }
+            for (int i = 0; i < item.Components.Count; i++) { this.lstItems_Sub4.Items.Add(item.Components[i]); }
         }
         this.pgdItem.SelectedObject = this.lstItems.SelectedItem;
     }
@@ -107,16 +107,16 @@ public sealed class PropertyBrowserForm : Form
         this.lstItems_Sub3.Items.Clear();
         this.lstItems_Sub4.Items.Clear();
 
-        GuiRenderer.GuiElement __Item = (GuiRenderer.GuiElement)this.lstItems_Sub1.SelectedItem;
-        if (__Item == null) { return; }
+        GuiRenderer.GuiElement item = (GuiRenderer.GuiElement)this.lstItems_Sub1.SelectedItem;
+        if (item == null) { return; }
 
-        if (__Item.Children != null)
+        if (item.Children != null)
         {
-            for (int i = 0; i < __Item.Children.Count; i++) { this.lstItems_Sub2.Items.Add(__Item.Children[i]); }
+            for (int i = 0; i < item.Children.Count; i++) { this.lstItems_Sub2.Items.Add(item.Children[i]); }
         }
-        if (__Item.Components != null)
+        if (item.Components != null)
         {
-            for (int i = 0; i < __Item.Components.Count; i++) { this.lstItems_Sub4.Items.Add(__Item.Components[i]); }
+            for (int i = 0; i < item.Components.Count; i++) { this.lstItems_Sub4.Items.Add(item.Components[i]); }
         }
         this.pgdItem.SelectedObject = this.lstItems_Sub1.SelectedItem;
     }
@@ -130,16 +130,16 @@ public sealed class PropertyBrowserForm : Form
         this.lstItems_Sub3.Items.Clear();
         this.lstItems_Sub4.Items.Clear();
 
-        GuiRenderer.GuiElement __Item = (GuiRenderer.GuiElement)this.lstItems_Sub2.SelectedItem;
-        if (__Item == null) { return; }
+        GuiRenderer.GuiElement item = (GuiRenderer.GuiElement)this.lstItems_Sub2.SelectedItem;
+        if (item == null) { return; }
 
-        if (__Item.Children != null)
+        if (item.Children != null)
         {
-            for (int i = 0; i < __Item.Children.Count; i++) { this.lstItems_Sub3.Items.Add(__Item.Children[i]); }
+            for (int i = 0; i < item.Children.Count; i++) { this.lstItems_Sub3.Items.Add(item.Children[i]); }
         }
-        if (__Item.Components != null)
+        if (item.Components != null)
         {
-            for (int i = 0; i < __Item.Components.Count; i++) { this.lstItems_Sub4.Items.Add(__Item.Components[i]); }
+            for (int i = 0; i < item.Components.Count; i++) { this.lstItems_Sub4.Items.Add(item.Components[i]); }
         }
         this.pgdItem.SelectedObject = this.lstItems_Sub2.SelectedItem;
     }
@@ -154,12 +154,12 @@ public sealed class PropertyBrowserForm : Form
         // listed.
         this.lstItems_Sub4.Items.Clear();
 
-        GuiRenderer.GuiElement __Item = (GuiRenderer.GuiElement)this.lstItems_Sub3.SelectedItem;
-        if (__Item == null) { return; }
+        GuiRenderer.GuiElement item = (GuiRenderer.GuiElement)this.lstItems_Sub3.SelectedItem;
+        if (item == null) { return; }
 
-        if (__Item.Components != null)
+        if (item.Components != null)
         {
-            for (int i = 0; i < __Item.Components.Count; i++) { this.lstItems_Sub4.Items.Add(__Item.Components[i]); }
+            for (int i = 0; i < item.Components.Count; i++) { this.lstItems_Sub4.Items.Add(item.Components[i]); }
         }
         this.pgdItem.SelectedObject = this.lstItems_Sub3.SelectedItem;
     }
@@ -229,34 +229,33 @@ public sealed class PropertyBrowserForm : Form
     public void SaveLayout()
     {
         // The null encoding makes the writer use UTF-8. Any existing UI.xml is overwritten.
-        XmlTextWriter __XML = new XmlTextWriter(BlockadeGame.CurrentDirectory + @"\UI.xml", null);
+        XmlTextWriter xml = new XmlTextWriter(BlockadeGame.CurrentDirectory + @"\UI.xml", null);
         
-        __XML.Indentation = 4;
-        __XML.Formatting = Formatting.Indented;
+        xml.Indentation = 4;
+        xml.Formatting = Formatting.Indented;
 
-        __XML.WriteStartDocument();
-        __XML.WriteStartElement("UI"); // Start <UI>
+        xml.WriteStartDocument();
+        xml.WriteStartElement("UI"); // Start <UI>
 
-        string __Tmp;
         for (int i = 0; i < 3; i++)
         {
-            __XML.WriteStartElement("Element");
+            xml.WriteStartElement("Element");
 
             // The values are written with the current culture. Integers carry no separators, so
             // LoadLayout can read them back.
-            __XML.WriteAttributeString("X", __Tmp = GuiRenderer.AtlasEntries[i].X().ToString());
-            __XML.WriteAttributeString("Y", __Tmp = GuiRenderer.AtlasEntries[i].Y().ToString());
+            xml.WriteAttributeString("X", GuiRenderer.AtlasEntries[i].X().ToString());
+            xml.WriteAttributeString("Y", GuiRenderer.AtlasEntries[i].Y().ToString());
 
-            __XML.WriteAttributeString("Width", __Tmp = GuiRenderer.AtlasEntries[i].W().ToString());
-            __XML.WriteAttributeString("Height", __Tmp = GuiRenderer.AtlasEntries[i].H().ToString());
+            xml.WriteAttributeString("Width", GuiRenderer.AtlasEntries[i].W().ToString());
+            xml.WriteAttributeString("Height", GuiRenderer.AtlasEntries[i].H().ToString());
 
-            __XML.WriteEndElement();
+            xml.WriteEndElement();
         }
 
-        __XML.WriteEndElement(); // End <UI>
-        __XML.WriteEndDocument();
+        xml.WriteEndElement(); // End <UI>
+        xml.WriteEndDocument();
 
-        __XML.Close();
+        xml.Close();
     }
     /// <summary>
     /// Loads the ui positions from a file and applies these on the current ui.

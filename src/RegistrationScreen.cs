@@ -15,11 +15,11 @@ public sealed class RegistrationScreen : Visor
     public TextField LastNameField;
     public TextField EmailField;
     public TextField KeyField;
-    public RegistrationScreen(Player p)
+    public RegistrationScreen(Player player)
     {
         InputManager.CaptureMouse = false;
         BlockadeGame.Instance.IsMouseVisible = false;
-        Player = p;
+        Player = player;
         Cursor = new MouseCursor();
         PrimaryBlending = BlendStandard.Alpha;
         SecondaryBlending = BlendSpecial.Screen;

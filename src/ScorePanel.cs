@@ -28,10 +28,10 @@ public sealed class ScorePanel : GuiRenderer.GuiElement
 
         if (ElementId != GuiRenderer.Element.None)
         {
-            int m_Integer = (int)ElementId;
+            int index = (int)ElementId;
             
-            X = GuiRenderer.AtlasEntries[m_Integer].X() + startX;
-            Y = GuiRenderer.AtlasEntries[m_Integer].Y() + startY;
+            X = GuiRenderer.AtlasEntries[index].X() + startX;
+            Y = GuiRenderer.AtlasEntries[index].Y() + startY;
             float cellWidth = GameAssets.MonospacedFontTexture.Width / 16f;
             float cellHeight = GameAssets.MonospacedFontTexture.Height / 16f;
 

@@ -62,11 +62,11 @@ public sealed class TextField : GuiRenderer.GuiElement
 
         if (ElementId != GuiRenderer.Element.None)
         {
-            int ui_elem = ((int)ElementId);
-            X = GuiRenderer.AtlasEntries[ui_elem].X() + x;
-            Y = GuiRenderer.AtlasEntries[ui_elem].Y() + y;
-            Width = (width == 0) ? GuiRenderer.AtlasEntries[ui_elem].W() : width;
-            Height = (height == 0) ? GuiRenderer.AtlasEntries[ui_elem].H() : height;
+            int index = ((int)ElementId);
+            X = GuiRenderer.AtlasEntries[index].X() + x;
+            Y = GuiRenderer.AtlasEntries[index].Y() + y;
+            Width = (width == 0) ? GuiRenderer.AtlasEntries[index].W() : width;
+            Height = (height == 0) ? GuiRenderer.AtlasEntries[index].H() : height;
         }
         else
         {
@@ -149,7 +149,7 @@ public sealed class TextField : GuiRenderer.GuiElement
 
                 // With Control, V replaces the whole text with the clipboard rather than
                 // inserting, cut to MaxLength.
-                if (key.Glyph == GlyphInfo.LeftButtonControl || key.Glyph == GlyphInfo.RightButtonControl)
+                if (key.Modifiers == KeyModifiers.LeftButtonControl || key.Modifiers == KeyModifiers.RightButtonControl)
                 {
                     if (key.Symbol == 'V')
                     {

@@ -41,14 +41,14 @@ public sealed class WebsiteLink : GuiRenderer.GuiElement
 	public WebsiteLink(GuiRenderer.Element element, int left, int top, int width, int height, Color color, ControlInput controlInput, Cursor cursor, Visor visor)
 	{
 		ElementId = element;
-		int eleInt;
+		int index;
 		if (ElementId != GuiRenderer.Element.None)
 		{
-			eleInt = (int)ElementId;
-			X = GuiRenderer.AtlasEntries[eleInt].X() + left;
-			Y = GuiRenderer.AtlasEntries[eleInt].Y() + top;
-			Width = width == 0 ? GuiRenderer.AtlasEntries[eleInt].W(): width;
-			Height = height == 0 ? GuiRenderer.AtlasEntries[eleInt].H(): height;
+			index = (int)ElementId;
+			X = GuiRenderer.AtlasEntries[index].X() + left;
+			Y = GuiRenderer.AtlasEntries[index].Y() + top;
+			Width = width == 0 ? GuiRenderer.AtlasEntries[index].W(): width;
+			Height = height == 0 ? GuiRenderer.AtlasEntries[index].H(): height;
 		}
 		else
 		{
@@ -132,16 +132,16 @@ public sealed class WebsiteLink : GuiRenderer.GuiElement
 		float edgeHeight = Math.Min(GameAssets.BorderCornerBOneTexture.Height, Height * 0.5f);
 
 		float halfTexel_x = 0.5f/GameAssets.BorderCornerBOneTexture.Width;
-		float haltTexel_y = 0.5f/GameAssets.BorderCornerBOneTexture.Height;
+		float halfTexel_y = 0.5f/GameAssets.BorderCornerBOneTexture.Height;
 		//top left	
 		GeometryBuilder.ComputeClipRect(X, Y,
 			edgeThickness, edgeHeight,
 			ref x0, ref y0, ref x1, ref y1);
 
-		GeometryBuilder.quadVertices[0].Position.X = x0; GeometryBuilder.quadVertices[0].Position.Y = y0;	 GeometryBuilder.quadVertices[0].TextureCoordinate.X = 0.00f + halfTexel_x;	 GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 0.00f  + haltTexel_y;
-		GeometryBuilder.quadVertices[1].Position.X = x1; GeometryBuilder.quadVertices[1].Position.Y = y0;	 GeometryBuilder.quadVertices[1].TextureCoordinate.X = 1.00f + halfTexel_x;	 GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 0.00f  + haltTexel_y;
-		GeometryBuilder.quadVertices[2].Position.X = x0; GeometryBuilder.quadVertices[2].Position.Y = y1;	 GeometryBuilder.quadVertices[2].TextureCoordinate.X = 0.00f + halfTexel_x;	 GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 1.00f  + haltTexel_y;
-		GeometryBuilder.quadVertices[3].Position.X = x1; GeometryBuilder.quadVertices[3].Position.Y = y1;	 GeometryBuilder.quadVertices[3].TextureCoordinate.X = 1.00f + halfTexel_x;	 GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 1.00f  + haltTexel_y;
+		GeometryBuilder.quadVertices[0].Position.X = x0; GeometryBuilder.quadVertices[0].Position.Y = y0;	 GeometryBuilder.quadVertices[0].TextureCoordinate.X = 0.00f + halfTexel_x;	 GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 0.00f  + halfTexel_y;
+		GeometryBuilder.quadVertices[1].Position.X = x1; GeometryBuilder.quadVertices[1].Position.Y = y0;	 GeometryBuilder.quadVertices[1].TextureCoordinate.X = 1.00f + halfTexel_x;	 GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 0.00f  + halfTexel_y;
+		GeometryBuilder.quadVertices[2].Position.X = x0; GeometryBuilder.quadVertices[2].Position.Y = y1;	 GeometryBuilder.quadVertices[2].TextureCoordinate.X = 0.00f + halfTexel_x;	 GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 1.00f  + halfTexel_y;
+		GeometryBuilder.quadVertices[3].Position.X = x1; GeometryBuilder.quadVertices[3].Position.Y = y1;	 GeometryBuilder.quadVertices[3].TextureCoordinate.X = 1.00f + halfTexel_x;	 GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 1.00f  + halfTexel_y;
 
 		BlockadeGame.Instance.GraphicsDevice.DrawUserIndexedPrimitives(
 			PrimitiveType.TriangleList,
@@ -154,10 +154,10 @@ public sealed class WebsiteLink : GuiRenderer.GuiElement
 			edgeThickness, edgeHeight,
 			ref x0, ref y0, ref x1, ref y1);
 		
-		GeometryBuilder.quadVertices[0].Position.X = x0; GeometryBuilder.quadVertices[0].Position.Y = y0;	 GeometryBuilder.quadVertices[0].TextureCoordinate.X = 1.00f + halfTexel_x;	 GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 0.00f + haltTexel_y;
-		GeometryBuilder.quadVertices[1].Position.X = x1; GeometryBuilder.quadVertices[1].Position.Y = y0;	 GeometryBuilder.quadVertices[1].TextureCoordinate.X = 0.00f + halfTexel_x;	 GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 0.00f + haltTexel_y;
-		GeometryBuilder.quadVertices[2].Position.X = x0; GeometryBuilder.quadVertices[2].Position.Y = y1;	 GeometryBuilder.quadVertices[2].TextureCoordinate.X = 1.00f + halfTexel_x;	 GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 1.00f + haltTexel_y;
-		GeometryBuilder.quadVertices[3].Position.X = x1; GeometryBuilder.quadVertices[3].Position.Y = y1;	 GeometryBuilder.quadVertices[3].TextureCoordinate.X = 0.00f + halfTexel_x;	 GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 1.00f + haltTexel_y;
+		GeometryBuilder.quadVertices[0].Position.X = x0; GeometryBuilder.quadVertices[0].Position.Y = y0;	 GeometryBuilder.quadVertices[0].TextureCoordinate.X = 1.00f + halfTexel_x;	 GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 0.00f + halfTexel_y;
+		GeometryBuilder.quadVertices[1].Position.X = x1; GeometryBuilder.quadVertices[1].Position.Y = y0;	 GeometryBuilder.quadVertices[1].TextureCoordinate.X = 0.00f + halfTexel_x;	 GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 0.00f + halfTexel_y;
+		GeometryBuilder.quadVertices[2].Position.X = x0; GeometryBuilder.quadVertices[2].Position.Y = y1;	 GeometryBuilder.quadVertices[2].TextureCoordinate.X = 1.00f + halfTexel_x;	 GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 1.00f + halfTexel_y;
+		GeometryBuilder.quadVertices[3].Position.X = x1; GeometryBuilder.quadVertices[3].Position.Y = y1;	 GeometryBuilder.quadVertices[3].TextureCoordinate.X = 0.00f + halfTexel_x;	 GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 1.00f + halfTexel_y;
 
 
 		BlockadeGame.Instance.GraphicsDevice.DrawUserIndexedPrimitives(
@@ -170,10 +170,10 @@ public sealed class WebsiteLink : GuiRenderer.GuiElement
 			edgeThickness, edgeHeight,
 			ref x0, ref y0, ref x1, ref y1);
 		
-		GeometryBuilder.quadVertices[0].Position.X = x0; GeometryBuilder.quadVertices[0].Position.Y = y0;	 GeometryBuilder.quadVertices[0].TextureCoordinate.X = 0.00f + halfTexel_x;	 GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 1.00f + haltTexel_y;
-		GeometryBuilder.quadVertices[1].Position.X = x1; GeometryBuilder.quadVertices[1].Position.Y = y0;	 GeometryBuilder.quadVertices[1].TextureCoordinate.X = 1.00f + halfTexel_x;	 GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 1.00f + haltTexel_y;
-		GeometryBuilder.quadVertices[2].Position.X = x0; GeometryBuilder.quadVertices[2].Position.Y = y1;	 GeometryBuilder.quadVertices[2].TextureCoordinate.X = 0.00f + halfTexel_x;	 GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 0.00f + haltTexel_y;
-		GeometryBuilder.quadVertices[3].Position.X = x1; GeometryBuilder.quadVertices[3].Position.Y = y1;	 GeometryBuilder.quadVertices[3].TextureCoordinate.X = 1.00f + halfTexel_x;	 GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 0.00f + haltTexel_y;
+		GeometryBuilder.quadVertices[0].Position.X = x0; GeometryBuilder.quadVertices[0].Position.Y = y0;	 GeometryBuilder.quadVertices[0].TextureCoordinate.X = 0.00f + halfTexel_x;	 GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 1.00f + halfTexel_y;
+		GeometryBuilder.quadVertices[1].Position.X = x1; GeometryBuilder.quadVertices[1].Position.Y = y0;	 GeometryBuilder.quadVertices[1].TextureCoordinate.X = 1.00f + halfTexel_x;	 GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 1.00f + halfTexel_y;
+		GeometryBuilder.quadVertices[2].Position.X = x0; GeometryBuilder.quadVertices[2].Position.Y = y1;	 GeometryBuilder.quadVertices[2].TextureCoordinate.X = 0.00f + halfTexel_x;	 GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 0.00f + halfTexel_y;
+		GeometryBuilder.quadVertices[3].Position.X = x1; GeometryBuilder.quadVertices[3].Position.Y = y1;	 GeometryBuilder.quadVertices[3].TextureCoordinate.X = 1.00f + halfTexel_x;	 GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 0.00f + halfTexel_y;
 
 		
 		BlockadeGame.Instance.GraphicsDevice.DrawUserIndexedPrimitives(
@@ -186,10 +186,10 @@ public sealed class WebsiteLink : GuiRenderer.GuiElement
 			edgeThickness, edgeHeight,
 			ref x0, ref y0, ref x1, ref y1);
 		
-		GeometryBuilder.quadVertices[0].Position.X = x0; GeometryBuilder.quadVertices[0].Position.Y = y0;	 GeometryBuilder.quadVertices[0].TextureCoordinate.X = 1.00f + halfTexel_x;	 GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 1.00f + haltTexel_y;
-		GeometryBuilder.quadVertices[1].Position.X = x1; GeometryBuilder.quadVertices[1].Position.Y = y0;	 GeometryBuilder.quadVertices[1].TextureCoordinate.X = 0.00f + halfTexel_x;	 GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 1.00f + haltTexel_y;
-		GeometryBuilder.quadVertices[2].Position.X = x0; GeometryBuilder.quadVertices[2].Position.Y = y1;	 GeometryBuilder.quadVertices[2].TextureCoordinate.X = 1.00f + halfTexel_x;	 GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 0.00f + haltTexel_y;
-		GeometryBuilder.quadVertices[3].Position.X = x1; GeometryBuilder.quadVertices[3].Position.Y = y1;	 GeometryBuilder.quadVertices[3].TextureCoordinate.X = 0.00f + halfTexel_x;	 GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 0.00f + haltTexel_y;
+		GeometryBuilder.quadVertices[0].Position.X = x0; GeometryBuilder.quadVertices[0].Position.Y = y0;	 GeometryBuilder.quadVertices[0].TextureCoordinate.X = 1.00f + halfTexel_x;	 GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 1.00f + halfTexel_y;
+		GeometryBuilder.quadVertices[1].Position.X = x1; GeometryBuilder.quadVertices[1].Position.Y = y0;	 GeometryBuilder.quadVertices[1].TextureCoordinate.X = 0.00f + halfTexel_x;	 GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 1.00f + halfTexel_y;
+		GeometryBuilder.quadVertices[2].Position.X = x0; GeometryBuilder.quadVertices[2].Position.Y = y1;	 GeometryBuilder.quadVertices[2].TextureCoordinate.X = 1.00f + halfTexel_x;	 GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 0.00f + halfTexel_y;
+		GeometryBuilder.quadVertices[3].Position.X = x1; GeometryBuilder.quadVertices[3].Position.Y = y1;	 GeometryBuilder.quadVertices[3].TextureCoordinate.X = 0.00f + halfTexel_x;	 GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 0.00f + halfTexel_y;
 
 
 		BlockadeGame.Instance.GraphicsDevice.DrawUserIndexedPrimitives(
@@ -209,10 +209,10 @@ public sealed class WebsiteLink : GuiRenderer.GuiElement
 				Width - edgeThickness * 2, edgeHeight,
 				ref x0, ref y0, ref x1, ref y1);
 
-			GeometryBuilder.quadVertices[0].Position.X = x0; GeometryBuilder.quadVertices[0].Position.Y = y0;	 GeometryBuilder.quadVertices[0].TextureCoordinate.X = 0.00f + halfTexel_x;	 GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 0.00f + haltTexel_y;
-			GeometryBuilder.quadVertices[1].Position.X = x1; GeometryBuilder.quadVertices[1].Position.Y = y0;	 GeometryBuilder.quadVertices[1].TextureCoordinate.X = 1.00f + halfTexel_x;	 GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 0.00f + haltTexel_y;
-			GeometryBuilder.quadVertices[2].Position.X = x0; GeometryBuilder.quadVertices[2].Position.Y = y1;	 GeometryBuilder.quadVertices[2].TextureCoordinate.X = 0.00f + halfTexel_x;	 GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 1.00f + haltTexel_y;
-			GeometryBuilder.quadVertices[3].Position.X = x1; GeometryBuilder.quadVertices[3].Position.Y = y1;	 GeometryBuilder.quadVertices[3].TextureCoordinate.X = 1.00f + halfTexel_x;	 GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 1.00f + haltTexel_y;
+			GeometryBuilder.quadVertices[0].Position.X = x0; GeometryBuilder.quadVertices[0].Position.Y = y0;	 GeometryBuilder.quadVertices[0].TextureCoordinate.X = 0.00f + halfTexel_x;	 GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 0.00f + halfTexel_y;
+			GeometryBuilder.quadVertices[1].Position.X = x1; GeometryBuilder.quadVertices[1].Position.Y = y0;	 GeometryBuilder.quadVertices[1].TextureCoordinate.X = 1.00f + halfTexel_x;	 GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 0.00f + halfTexel_y;
+			GeometryBuilder.quadVertices[2].Position.X = x0; GeometryBuilder.quadVertices[2].Position.Y = y1;	 GeometryBuilder.quadVertices[2].TextureCoordinate.X = 0.00f + halfTexel_x;	 GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 1.00f + halfTexel_y;
+			GeometryBuilder.quadVertices[3].Position.X = x1; GeometryBuilder.quadVertices[3].Position.Y = y1;	 GeometryBuilder.quadVertices[3].TextureCoordinate.X = 1.00f + halfTexel_x;	 GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 1.00f + halfTexel_y;
 
 			BlockadeGame.Instance.GraphicsDevice.DrawUserIndexedPrimitives(
 			PrimitiveType.TriangleList,
@@ -224,10 +224,10 @@ public sealed class WebsiteLink : GuiRenderer.GuiElement
 				Width - edgeThickness * 2, edgeHeight,
 				ref x0, ref y0, ref x1, ref y1);
 
-			GeometryBuilder.quadVertices[0].Position.X = x0; GeometryBuilder.quadVertices[0].Position.Y = y0;	 GeometryBuilder.quadVertices[0].TextureCoordinate.X = 0.00f + halfTexel_x;	 GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 1.00f + haltTexel_y;
-			GeometryBuilder.quadVertices[1].Position.X = x1; GeometryBuilder.quadVertices[1].Position.Y = y0;	 GeometryBuilder.quadVertices[1].TextureCoordinate.X = 1.00f + halfTexel_x;	 GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 1.00f + haltTexel_y;
-			GeometryBuilder.quadVertices[2].Position.X = x0; GeometryBuilder.quadVertices[2].Position.Y = y1;	 GeometryBuilder.quadVertices[2].TextureCoordinate.X = 0.00f + halfTexel_x;	 GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 0.00f + haltTexel_y;
-			GeometryBuilder.quadVertices[3].Position.X = x1; GeometryBuilder.quadVertices[3].Position.Y = y1;	 GeometryBuilder.quadVertices[3].TextureCoordinate.X = 1.00f + halfTexel_x;	 GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 0.00f + haltTexel_y;
+			GeometryBuilder.quadVertices[0].Position.X = x0; GeometryBuilder.quadVertices[0].Position.Y = y0;	 GeometryBuilder.quadVertices[0].TextureCoordinate.X = 0.00f + halfTexel_x;	 GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 1.00f + halfTexel_y;
+			GeometryBuilder.quadVertices[1].Position.X = x1; GeometryBuilder.quadVertices[1].Position.Y = y0;	 GeometryBuilder.quadVertices[1].TextureCoordinate.X = 1.00f + halfTexel_x;	 GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 1.00f + halfTexel_y;
+			GeometryBuilder.quadVertices[2].Position.X = x0; GeometryBuilder.quadVertices[2].Position.Y = y1;	 GeometryBuilder.quadVertices[2].TextureCoordinate.X = 0.00f + halfTexel_x;	 GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 0.00f + halfTexel_y;
+			GeometryBuilder.quadVertices[3].Position.X = x1; GeometryBuilder.quadVertices[3].Position.Y = y1;	 GeometryBuilder.quadVertices[3].TextureCoordinate.X = 1.00f + halfTexel_x;	 GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 0.00f + halfTexel_y;
 
 
 			BlockadeGame.Instance.GraphicsDevice.DrawUserIndexedPrimitives(
@@ -243,10 +243,10 @@ public sealed class WebsiteLink : GuiRenderer.GuiElement
 				edgeThickness, Height - edgeHeight * 2,
 				ref x0, ref y0, ref x1, ref y1);
 			
-			GeometryBuilder.quadVertices[0].Position.X = x0; GeometryBuilder.quadVertices[0].Position.Y = y0;	 GeometryBuilder.quadVertices[0].TextureCoordinate.X = 1.00f + halfTexel_x;	 GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 0.00f + haltTexel_y;
-			GeometryBuilder.quadVertices[1].Position.X = x1; GeometryBuilder.quadVertices[1].Position.Y = y0;	 GeometryBuilder.quadVertices[1].TextureCoordinate.X = 1.00f + halfTexel_x;	 GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 1.00f + haltTexel_y;
-			GeometryBuilder.quadVertices[2].Position.X = x0; GeometryBuilder.quadVertices[2].Position.Y = y1;	 GeometryBuilder.quadVertices[2].TextureCoordinate.X = 0.00f + halfTexel_x;	 GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 0.00f + haltTexel_y;
-			GeometryBuilder.quadVertices[3].Position.X = x1; GeometryBuilder.quadVertices[3].Position.Y = y1;	 GeometryBuilder.quadVertices[3].TextureCoordinate.X = 0.00f + halfTexel_x;	 GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 1.00f + haltTexel_y;
+			GeometryBuilder.quadVertices[0].Position.X = x0; GeometryBuilder.quadVertices[0].Position.Y = y0;	 GeometryBuilder.quadVertices[0].TextureCoordinate.X = 1.00f + halfTexel_x;	 GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 0.00f + halfTexel_y;
+			GeometryBuilder.quadVertices[1].Position.X = x1; GeometryBuilder.quadVertices[1].Position.Y = y0;	 GeometryBuilder.quadVertices[1].TextureCoordinate.X = 1.00f + halfTexel_x;	 GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 1.00f + halfTexel_y;
+			GeometryBuilder.quadVertices[2].Position.X = x0; GeometryBuilder.quadVertices[2].Position.Y = y1;	 GeometryBuilder.quadVertices[2].TextureCoordinate.X = 0.00f + halfTexel_x;	 GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 0.00f + halfTexel_y;
+			GeometryBuilder.quadVertices[3].Position.X = x1; GeometryBuilder.quadVertices[3].Position.Y = y1;	 GeometryBuilder.quadVertices[3].TextureCoordinate.X = 0.00f + halfTexel_x;	 GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 1.00f + halfTexel_y;
 
 
 			BlockadeGame.Instance.GraphicsDevice.DrawUserIndexedPrimitives(
@@ -259,10 +259,10 @@ public sealed class WebsiteLink : GuiRenderer.GuiElement
 				edgeThickness, Height - edgeHeight * 2,
 				ref x0, ref y0, ref x1, ref y1);
 			
-			GeometryBuilder.quadVertices[0].Position.X = x0; GeometryBuilder.quadVertices[0].Position.Y = y0;	 GeometryBuilder.quadVertices[0].TextureCoordinate.X = 1.00f + halfTexel_x;	 GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 1.00f + haltTexel_y;
-			GeometryBuilder.quadVertices[1].Position.X = x1; GeometryBuilder.quadVertices[1].Position.Y = y0;	 GeometryBuilder.quadVertices[1].TextureCoordinate.X = 1.00f + halfTexel_x;	 GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 0.00f + haltTexel_y;
-			GeometryBuilder.quadVertices[2].Position.X = x0; GeometryBuilder.quadVertices[2].Position.Y = y1;	 GeometryBuilder.quadVertices[2].TextureCoordinate.X = 0.00f + halfTexel_x;	 GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 1.00f + haltTexel_y;
-			GeometryBuilder.quadVertices[3].Position.X = x1; GeometryBuilder.quadVertices[3].Position.Y = y1;	 GeometryBuilder.quadVertices[3].TextureCoordinate.X = 0.00f + halfTexel_x;	 GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 0.00f + haltTexel_y;
+			GeometryBuilder.quadVertices[0].Position.X = x0; GeometryBuilder.quadVertices[0].Position.Y = y0;	 GeometryBuilder.quadVertices[0].TextureCoordinate.X = 1.00f + halfTexel_x;	 GeometryBuilder.quadVertices[0].TextureCoordinate.Y = 1.00f + halfTexel_y;
+			GeometryBuilder.quadVertices[1].Position.X = x1; GeometryBuilder.quadVertices[1].Position.Y = y0;	 GeometryBuilder.quadVertices[1].TextureCoordinate.X = 1.00f + halfTexel_x;	 GeometryBuilder.quadVertices[1].TextureCoordinate.Y = 0.00f + halfTexel_y;
+			GeometryBuilder.quadVertices[2].Position.X = x0; GeometryBuilder.quadVertices[2].Position.Y = y1;	 GeometryBuilder.quadVertices[2].TextureCoordinate.X = 0.00f + halfTexel_x;	 GeometryBuilder.quadVertices[2].TextureCoordinate.Y = 1.00f + halfTexel_y;
+			GeometryBuilder.quadVertices[3].Position.X = x1; GeometryBuilder.quadVertices[3].Position.Y = y1;	 GeometryBuilder.quadVertices[3].TextureCoordinate.X = 0.00f + halfTexel_x;	 GeometryBuilder.quadVertices[3].TextureCoordinate.Y = 0.00f + halfTexel_y;
 
 
 			BlockadeGame.Instance.GraphicsDevice.DrawUserIndexedPrimitives(

@@ -7,17 +7,17 @@ namespace AlmeDor
 {
 	public sealed class GameHudScreen : AlmeDor.UI.Visor
 	{
-		public GameHudScreen(AlmeDor.Player c)
+		public GameHudScreen(AlmeDor.Player player)
 		{
-			c.IsReady = false;
+			player.IsReady = false;
 			InputManager.CaptureMouse = true;
 			GeometryBuilder.UseSoftShadows = false;
-			this.Player = c;
+			this.Player = player;
 			this.Cursor = new PointerCursor(this.Player);
 			this.PrimaryBlending = AlmeDor.UI.BlendStandard.Alpha;
 			this.SecondaryBlending = AlmeDor.UI.BlendSpecial.Screen;
 			this.Items = new List<GuiRenderer.GuiElement>();
-			this.Items.Add(new EntityMenu(GuiRenderer.Element.ControlDeck, 7, 280, 240, 160, c.Controls, this.Cursor, this.Player));
+			this.Items.Add(new EntityMenu(GuiRenderer.Element.ControlDeck, 7, 280, 240, 160, player.Controls, this.Cursor, this.Player));
 			this.Items.Add(new ReleaseNotice(GuiRenderer.Element.ControlDeck, 324, 72));
 			// ReleaseNotice starts fully transparent, then fades in over 30, waits 300, rises 120
 			// units over 40, fades out over 30, and finally runs FlagSetAction.

@@ -39,9 +39,9 @@ namespace AlmeDor.UI
             /// <summary>
             /// The group starts with no options and with no option focused or hovered (-1).
             /// </summary>
-            public OptionGroup(IDisplayText t)
+            public OptionGroup(IDisplayText caption)
             {
-                Title = t;
+                Title = caption;
             }
         }
         /// <summary>
@@ -68,12 +68,12 @@ namespace AlmeDor.UI
             /// Index into Choices; Draw reads Choices at this index, so it has to stay in range.
             /// </summary>
             public int SelectedChoice = 0;
-            public OptionItem(IDisplayText t, IDisplayText ov, OptionKind o, List<string> v)
+            public OptionItem(IDisplayText caption, IDisplayText description, OptionKind kind, List<string> choices)
             {
-                Caption = t;
-                Kind = o;
-                Choices = v;
-                Description = ov;
+                Caption = caption;
+                Kind = kind;
+                Choices = choices;
+                Description = description;
             }
             /// <summary>
             /// Puts the selected choice where the game reads it, as FileUtil.LoadSettings does: a
@@ -119,8 +119,8 @@ namespace AlmeDor.UI
             BUTTON_Y,
             BUTTON_WIDTH2,
             BUTTON_HEIGHT2;
-        private Player P;
-        private Cursor C;
+        private Player Player;
+        private Cursor Cursor;
         /// <summary>
         /// Which Option List is Selected
         /// </summary>
@@ -154,148 +154,148 @@ namespace AlmeDor.UI
             BUTTON_Y = y2;
             BUTTON_WIDTH2 = width2;
             BUTTON_HEIGHT2 = height2;
-            C = cursor;
-            P = player;
+            Cursor = cursor;
+            Player = player;
             Tint = GeometryBuilder.HighlightColor;
 
             OptionLists.Add(new OptionGroup(new EncodedText("GRAPHICS")));
 
             // Screen Resolution
-            string s = BlockadeGame.Instance.GraphicsDevice.PresentationParameters.BackBufferWidth.ToString() + "x" + BlockadeGame.Instance.GraphicsDevice.PresentationParameters.BackBufferHeight.ToString();
-            List<string> lt = new List<string>();
-            lt.Add("800x600");
-            lt.Add("1024x768");
-            lt.Add("1152x864");
-            lt.Add("1280x720");
-            lt.Add("1280x800");
-            lt.Add("1280x960");
-            lt.Add("1280x1024");
-            lt.Add("1360x768");
-            lt.Add("1366x768");
-            lt.Add("1440x900");
-            lt.Add("1600x900");
-            lt.Add("1600x1024");
-            lt.Add("1600x1200");
-            lt.Add("1680x1050");
-            lt.Add("1920x1080");
+            string current = BlockadeGame.Instance.GraphicsDevice.PresentationParameters.BackBufferWidth.ToString() + "x" + BlockadeGame.Instance.GraphicsDevice.PresentationParameters.BackBufferHeight.ToString();
+            List<string> choices = new List<string>();
+            choices.Add("800x600");
+            choices.Add("1024x768");
+            choices.Add("1152x864");
+            choices.Add("1280x720");
+            choices.Add("1280x800");
+            choices.Add("1280x960");
+            choices.Add("1280x1024");
+            choices.Add("1360x768");
+            choices.Add("1366x768");
+            choices.Add("1440x900");
+            choices.Add("1600x900");
+            choices.Add("1600x1024");
+            choices.Add("1600x1200");
+            choices.Add("1680x1050");
+            choices.Add("1920x1080");
             // Options join the last group added, GRAPHICS, in the order created.
-            OptionItem o = new OptionItem(
+            OptionItem option = new OptionItem(
                 new EncodedText("SCREEN RESOLUTION"),
                 new EncodedText("SCREEN RESOLUTION"),
                 OptionKind.Resolution,
-                lt);
-            OptionLists[OptionLists.Count - 1].Options.Add(o);
+                choices);
+            OptionLists[OptionLists.Count - 1].Options.Add(option);
             // When the current size is not in the list, SelectedChoice stays at 0, the first
             // entry.
-            for (int i = 0; i < lt.Count; i++)
+            for (int i = 0; i < choices.Count; i++)
             {
-                if (lt[i] == s)
+                if (choices[i] == current)
                 {
-                    o.SelectedChoice = i;
+                    option.SelectedChoice = i;
                 }
             }
 
             // 3D Resolution
-            s = GeometryBuilder.ReferenceWidth.ToString() + "x" + GeometryBuilder.ReferenceHeight.ToString();
-            lt = new List<string>();
-            lt.Add("800x600");
-            lt.Add("1024x768");
-            lt.Add("1152x864");
-            lt.Add("1280x720");
-            lt.Add("1280x800");
-            lt.Add("1280x960");
-            lt.Add("1280x1024");
-            lt.Add("1360x768");
-            lt.Add("1366x768");
-            lt.Add("1440x900");
-            lt.Add("1600x900");
-            lt.Add("1600x1024");
-            lt.Add("1600x1200");
-            lt.Add("1680x1050");
-            lt.Add("1920x1080");
-            o = new OptionItem(
+            current = GeometryBuilder.ReferenceWidth.ToString() + "x" + GeometryBuilder.ReferenceHeight.ToString();
+            choices = new List<string>();
+            choices.Add("800x600");
+            choices.Add("1024x768");
+            choices.Add("1152x864");
+            choices.Add("1280x720");
+            choices.Add("1280x800");
+            choices.Add("1280x960");
+            choices.Add("1280x1024");
+            choices.Add("1360x768");
+            choices.Add("1366x768");
+            choices.Add("1440x900");
+            choices.Add("1600x900");
+            choices.Add("1600x1024");
+            choices.Add("1600x1200");
+            choices.Add("1680x1050");
+            choices.Add("1920x1080");
+            option = new OptionItem(
                 new EncodedText("3D RESOLUTION"),
                 new EncodedText("RESOLUTION OF IN-GAME GRAPHICS"),
                 OptionKind.Resolution_3D,
-                lt);
-            OptionLists[OptionLists.Count - 1].Options.Add(o);
-            for (int i = 0; i < lt.Count; i++)
+                choices);
+            OptionLists[OptionLists.Count - 1].Options.Add(option);
+            for (int i = 0; i < choices.Count; i++)
             {
-                if (lt[i] == s)
+                if (choices[i] == current)
                 {
-                    o.SelectedChoice = i;
+                    option.SelectedChoice = i;
                 }
             }
 
             // HUD Resolution
-            s = GeometryBuilder.BackBufferWidth.ToString() + "x" + GeometryBuilder.BackBufferHeight.ToString();
-            lt = new List<string>();
-            lt.Add("800x600");
-            lt.Add("1024x768");
-            lt.Add("1152x864");
-            lt.Add("1280x720");
-            lt.Add("1280x800");
-            lt.Add("1280x960");
-            lt.Add("1280x1024");
-            lt.Add("1360x768");
-            lt.Add("1366x768");
-            lt.Add("1440x900");
-            lt.Add("1600x900");
-            lt.Add("1600x1024");
-            lt.Add("1600x1200");
-            lt.Add("1680x1050");
-            lt.Add("1920x1080");
-            o = new OptionItem(
+            current = GeometryBuilder.BackBufferWidth.ToString() + "x" + GeometryBuilder.BackBufferHeight.ToString();
+            choices = new List<string>();
+            choices.Add("800x600");
+            choices.Add("1024x768");
+            choices.Add("1152x864");
+            choices.Add("1280x720");
+            choices.Add("1280x800");
+            choices.Add("1280x960");
+            choices.Add("1280x1024");
+            choices.Add("1360x768");
+            choices.Add("1366x768");
+            choices.Add("1440x900");
+            choices.Add("1600x900");
+            choices.Add("1600x1024");
+            choices.Add("1600x1200");
+            choices.Add("1680x1050");
+            choices.Add("1920x1080");
+            option = new OptionItem(
                 new EncodedText("HUD RESOLUTION"),
                 new EncodedText("RESOLUTION USED FOR MENUS, USER INTERFACE, ETC."),
                 OptionKind.Resolution_HUD,
-                lt);
-            OptionLists[OptionLists.Count - 1].Options.Add(o);
-            for (int i = 0; i < lt.Count; i++)
+                choices);
+            OptionLists[OptionLists.Count - 1].Options.Add(option);
+            for (int i = 0; i < choices.Count; i++)
             {
-                if (lt[i] == s)
+                if (choices[i] == current)
                 {
-                    o.SelectedChoice = i;
+                    option.SelectedChoice = i;
                 }
             }
 
             // Full Screen
-            lt = new List<string>();
+            choices = new List<string>();
             // Index 0 means YES and 1 means NO, the order set from IsFullScreen below.
-            lt.Add("YES");
-            lt.Add("NO");
-            o = new OptionItem(
+            choices.Add("YES");
+            choices.Add("NO");
+            option = new OptionItem(
                 new EncodedText("FULL SCREEN"),
                 new EncodedText("DEFINES WHETHER OR NOT THE GAME IS IN FULLSCREEN"),
                 OptionKind.Fullscreen,
-                lt);
-            OptionLists[OptionLists.Count - 1].Options.Add(o);
+                choices);
+            OptionLists[OptionLists.Count - 1].Options.Add(option);
             if (BlockadeGame.Graphics.IsFullScreen)
             {
-                o.SelectedChoice = 0;
+                option.SelectedChoice = 0;
             }
             else
             {
-                o.SelectedChoice = 1;
+                option.SelectedChoice = 1;
             }
 
             // Vertical Sync
-            lt = new List<string>();
-            lt.Add("YES");
-            lt.Add("NO");
-            o = new OptionItem(
+            choices = new List<string>();
+            choices.Add("YES");
+            choices.Add("NO");
+            option = new OptionItem(
                 new EncodedText("VERTICAL SYNC"),
                 new EncodedText("DEFINES WHETHER OR NOT THE GAME IS USING VERTICAL SYNC"),
                 OptionKind.VSync,
-                lt);
-            OptionLists[OptionLists.Count - 1].Options.Add(o);
+                choices);
+            OptionLists[OptionLists.Count - 1].Options.Add(option);
             if (BlockadeGame.Graphics.SynchronizeWithVerticalRetrace)
             {
-                o.SelectedChoice = 0;
+                option.SelectedChoice = 0;
             }
             else
             {
-                o.SelectedChoice = 1;
+                option.SelectedChoice = 1;
             }
         }
         /// <summary>
@@ -306,16 +306,16 @@ namespace AlmeDor.UI
         {
             // Defining Which Option List the Cursor is Hovering
             Hovering = -1;
-            if (C.X >= X && C.X < BUTTON_X)
+            if (Cursor.X >= X && Cursor.X < BUTTON_X)
             {
                 for (int i = 0; i < OptionLists.Count; i++)
                 {
                     // Rows are half-open ranges, so a cursor on a shared edge falls into only one
                     // row; for example with Y = 100 and height 32, y = 132 is row 1.
-                    if (C.Y >= Y + BUTTON_HEIGHT * i && C.Y < Y + BUTTON_HEIGHT * (i + 1))
+                    if (Cursor.Y >= Y + BUTTON_HEIGHT * i && Cursor.Y < Y + BUTTON_HEIGHT * (i + 1))
                     {
                         Hovering = i;
-                        if (P.Controls.Action1.Pressed)
+                        if (Player.Controls.Action1.Pressed)
                         {
                             Selected = i;
                         }
@@ -332,15 +332,15 @@ namespace AlmeDor.UI
 
             // Defining Which Option is Hovered
             OptionLists[Selected].HoveredOption = -1;
-            if (C.X >= BUTTON_X)
+            if (Cursor.X >= BUTTON_X)
             {
                 for (int i = 0; i < OptionLists[Selected].Options.Count; i++)
                 {
-                    if (C.Y >= BUTTON_Y + OPTION_HEIGHT * i && C.Y < BUTTON_Y + OPTION_HEIGHT * (i + 1))
+                    if (Cursor.Y >= BUTTON_Y + OPTION_HEIGHT * i && Cursor.Y < BUTTON_Y + OPTION_HEIGHT * (i + 1))
                     {
                         OptionLists[Selected].HoveredOption = i;
 
-                        if (P.Controls.Action1.Pressed)
+                        if (Player.Controls.Action1.Pressed)
                         {
                             Modified = true;
                             OptionLists[Selected].FocusedOption = i;
@@ -351,7 +351,7 @@ namespace AlmeDor.UI
                                 OptionLists[Selected].Options[i].SelectedChoice = 0;
                             }
                         }
-                        if (P.Controls.Action2.Pressed)
+                        if (Player.Controls.Action2.Pressed)
                         {
                             Modified = true;
                             OptionLists[Selected].FocusedOption = i;
@@ -405,7 +405,7 @@ namespace AlmeDor.UI
                 {
                     for (int j = 0; j < OptionLists[i].Options.Count; j++)
                     {
-                        OptionItem o = OptionLists[i].Options[j];
+                        OptionItem option = OptionLists[i].Options[j];
                         g = GeometryBuilder.HighlightColor;
                         if (OptionLists[Selected].FocusedOption == j)
                         {
@@ -415,9 +415,9 @@ namespace AlmeDor.UI
                         {
                             g = Color.LightBlue;
                         }
-                        GuiRenderer.DrawString(BUTTON_X, BUTTON_Y + 32 * j, BUTTON_WIDTH2, BUTTON_HEIGHT2, o.Caption, 30, g);
+                        GuiRenderer.DrawString(BUTTON_X, BUTTON_Y + 32 * j, BUTTON_WIDTH2, BUTTON_HEIGHT2, option.Caption, 30, g);
                         // The choice text sits at a fixed 480 pixels to the right of the caption.
-                        GuiRenderer.DrawString(BUTTON_X + 480, BUTTON_Y + 32 * j, BUTTON_WIDTH2, BUTTON_HEIGHT2, new EncodedText(o.Choices[o.SelectedChoice]), 30, g);
+                        GuiRenderer.DrawString(BUTTON_X + 480, BUTTON_Y + 32 * j, BUTTON_WIDTH2, BUTTON_HEIGHT2, new EncodedText(option.Choices[option.SelectedChoice]), 30, g);
                     }
                     // The selected group's title is drawn white whatever the hover state.
                     g = Color.White;

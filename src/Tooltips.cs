@@ -11,19 +11,19 @@ public sealed class ReleaseNotice : GuiRenderer.GuiElement
     public float SecondaryTextScale = 22f;
     public float DrawRotation = 0f;
     public float DrawScale = 1f;
-    public ReleaseNotice(GuiRenderer.Element element, int Shift_x, int Shift_y)
+    public ReleaseNotice(GuiRenderer.Element element, int shiftX, int shiftY)
     {
         ElementId = element;
         if (ElementId != GuiRenderer.Element.None)
         {
             int index = (int)ElementId;
-            X = GuiRenderer.AtlasEntries[index].X() + Shift_x;
-            Y = GuiRenderer.AtlasEntries[index].Y() + Shift_y;
+            X = GuiRenderer.AtlasEntries[index].X() + shiftX;
+            Y = GuiRenderer.AtlasEntries[index].Y() + shiftY;
         }
         else
         {
-            X = Shift_x;
-            Y = Shift_y;
+            X = shiftX;
+            Y = shiftY;
         }
         Tint = GeometryBuilder.AccentColor;
         TitleLabel = new EncodedText("NOTICE");
@@ -58,21 +58,21 @@ public sealed class LiteBadge : GuiRenderer.GuiElement
     public float SecondaryTextScale = 24f;
     public float DrawRotation = 0f;
     public float DrawScale = 1f;
-    public LiteBadge(GuiRenderer.Element element, int Shift_x, int Shift_y)
+    public LiteBadge(GuiRenderer.Element element, int shiftX, int shiftY)
     {
         ElementId = element;
         if (ElementId != GuiRenderer.Element.None)
         {
             int index = (int)ElementId;
-            X = GuiRenderer.AtlasEntries[index].X() + Shift_x;
-            Y = GuiRenderer.AtlasEntries[index].Y() + Shift_y;
+            X = GuiRenderer.AtlasEntries[index].X() + shiftX;
+            Y = GuiRenderer.AtlasEntries[index].Y() + shiftY;
             Width = 9999;
             Height = 9999;
         }
         else
         {
-            X = Shift_x;
-            Y = Shift_y;
+            X = shiftX;
+            Y = shiftY;
         }
         Tint = Color.White;
         LiteLabel = new EncodedText("LITE");
@@ -101,9 +101,9 @@ public sealed class LiteBadge : GuiRenderer.GuiElement
 public sealed class TimedWaitAction : OverlayBase
 {
     public float Elapsed = 0f;
-    public TimedWaitAction(float time_intervals)
+    public TimedWaitAction(float duration)
     {
-        Duration = time_intervals;
+        Duration = duration;
         IsBlocking = true;
     }
     public override void Refresh()
@@ -164,11 +164,11 @@ public sealed class AlphaFadeAction : OverlayBase
 {
     public byte StartAlpha, EndAlpha;
     public float Progress = 0, Step = 0;
-    public AlphaFadeAction(GuiRenderer.GuiElement target, byte startRGBA, byte endRGBA, float timespan)
+    public AlphaFadeAction(GuiRenderer.GuiElement target, byte startAlpha, byte endAlpha, float timespan)
     {
         Parent = target;
-        StartAlpha = startRGBA;
-        EndAlpha = endRGBA;
+        StartAlpha = startAlpha;
+        EndAlpha = endAlpha;
         Duration = timespan;
         Step = 1 / Duration;
     }
@@ -192,15 +192,15 @@ public sealed class BezierMoveAction : OverlayBase
     public float ControlX, ControlY;
     public float EndX, EndY;
     public float Progress = 0, Step = 0;
-    public BezierMoveAction(GuiRenderer.GuiElement target, float _preX, float _preY, float _preXc, float _preYc, float _postX, float _postY, float timespan)
+    public BezierMoveAction(GuiRenderer.GuiElement target, float startX, float startY, float controlX, float controlY, float endX, float endY, float timespan)
     {
         Parent = target;
-        StartX = _preX;
-        StartY = _preY;
-        EndX = _postX;
-        EndY = _postY;
-        ControlX = _preXc;
-        ControlY = _preYc;
+        StartX = startX;
+        StartY = startY;
+        EndX = endX;
+        EndY = endY;
+        ControlX = controlX;
+        ControlY = controlY;
         Duration = timespan;
         Step = 1 / Duration;
     }
@@ -225,13 +225,13 @@ public sealed class LinearMoveAction : OverlayBase
     public float StartX, StartY;
     public float EndX, EndY;
     public float Progress = 0, Step = 0;
-    public LinearMoveAction(GuiRenderer.GuiElement target, float _preX, float _preY, float _postX, float _postY, float timespan)
+    public LinearMoveAction(GuiRenderer.GuiElement target, float startX, float startY, float endX, float endY, float timespan)
     {
         Parent = target;
-        StartX = _preX;
-        StartY = _preY;
-        EndX = _postX;
-        EndY = _postY;
+        StartX = startX;
+        StartY = startY;
+        EndX = endX;
+        EndY = endY;
         Duration = timespan;
         Step = 1 / Duration;
     }
