@@ -4,14 +4,14 @@ using System.IO;
 using System.Xml;
 using Microsoft.Xna.Framework;
 
-public sealed class BitmapFontLoader : RenderBatch
+public sealed class BitmapFontLoader : BitmapFont
 {
 	public BitmapFontLoader()
 	{
 		this.Texture = GameAssets.BoldFontTexture;
-		this.Colors = new Vector4[256];
-		this.Widths = new float[256];
-		this.Passes = new List<KerningPair>[256];
+		this.GlyphBounds = new Vector4[256];
+		this.Baselines = new float[256];
+		this.Kerning = new List<KerningPair>[256];
 		string path = BlockadeGame.CurrentDirectory + "\\Content\\Fonts\\BRFont.xml";
 		// These values persist across letters, so a letter lacking X, Y, Width or Height inherits
 		// the previous letter's value.
@@ -40,42 +40,42 @@ public sealed class BitmapFontLoader : RenderBatch
 						{
 							if (propertyNode.Name == "X")
 							{
-								left = (float)Convert.ToInt32(propertyNode.InnerText);
+								left = Convert.ToInt32(propertyNode.InnerText);
 							}
 							if (propertyNode.Name == "Y")
 							{
-								top = (float)Convert.ToInt32(propertyNode.InnerText);
+								top = Convert.ToInt32(propertyNode.InnerText);
 							}
 							if (propertyNode.Name == "Width")
 							{
-								right = this.Colors[index].X + (float)Convert.ToInt32(propertyNode.InnerText);
+								right = this.GlyphBounds[index].X + Convert.ToInt32(propertyNode.InnerText);
 							}
 							if (propertyNode.Name == "Height")
 							{
-								bottom = this.Colors[index].Y + (float)Convert.ToInt32(propertyNode.InnerText);
+								bottom = this.GlyphBounds[index].Y + Convert.ToInt32(propertyNode.InnerText);
 							}
 							if (propertyNode.Name == "Baseline")
 							{
-								this.Widths[index] = (float)Convert.ToInt32(propertyNode.InnerText);
+								this.Baselines[index] = Convert.ToInt32(propertyNode.InnerText);
 							}
 							if (propertyNode.Name == "Kerning")
 							{
 								// The list is created only for letters that have kerning, so
 								// readers must expect null.
-								if (this.Passes[index] == null)
+								if (this.Kerning[index] == null)
 								{
-									this.Passes[index] = new List<KerningPair>();
+									this.Kerning[index] = new List<KerningPair>();
 								}
 								// Convert.ToByte throws OverflowException for pair indices above
 								// 255.
 								byte letter = Convert.ToByte(propertyNode.Attributes.GetNamedItem("Index").InnerText);
 								int kern = Convert.ToInt32(propertyNode.Attributes.GetNamedItem("Adjustment").InnerText);
-								this.Passes[index].Add(new KerningPair(letter, kern));
+								this.Kerning[index].Add(new KerningPair(letter, kern));
 							}
 						}
 						// This is written once per letter, after all its properties have been
 						// read.
-						this.Colors[index] = new Vector4(left, top, right, bottom);
+						this.GlyphBounds[index] = new Vector4(left, top, right, bottom);
 					}
 				}
 			}

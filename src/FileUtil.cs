@@ -33,7 +33,7 @@ public static class FileUtil
 
     //  Dialog File Management
 
-    public static void OpenMapDialog(AlmeDor.Entity myEntity)
+    public static void OpenMapDialog(AlmeDor.Entity entity)
     {
 
         System.Windows.Forms.OpenFileDialog openFile = new System.Windows.Forms.OpenFileDialog();
@@ -44,13 +44,13 @@ public static class FileUtil
         openFile.ShowDialog();
         if (openFile.FileName != "")
             {
-            LoadMap(openFile.FileName, myEntity);
+            LoadMap(openFile.FileName, entity);
         }
         openFile.Dispose();
         openFile = null;
     }
 
-    public static void SaveMapDialog(AlmeDor.Entity myEntity)
+    public static void SaveMapDialog(AlmeDor.Entity entity)
     {
 
         System.Windows.Forms.SaveFileDialog saveFile = new System.Windows.Forms.SaveFileDialog();
@@ -62,13 +62,13 @@ public static class FileUtil
         saveFile.ShowDialog();
         if (saveFile.FileName != "")
             {
-            SaveMap(saveFile.FileName, myEntity);
+            SaveMap(saveFile.FileName, entity);
         }
         saveFile.Dispose();
         saveFile = null;
     }
 
-    public static void LoadMap(string filename, AlmeDor.Entity myEntity)
+    public static void LoadMap(string filename, AlmeDor.Entity entity)
     {
         //  Loads the BRD file that belongs to the given BRD or XML name
         string filenameXML;
@@ -97,7 +97,7 @@ public static class FileUtil
         fs.Read(filecontents, 0, filecontents.Length);
 
         MapDataParser.ResetState(virtualFileSize);
-        MapDataParser.ParseMapData(filecontents, myEntity);
+        MapDataParser.ParseMapData(filecontents, entity);
 
 
         bool failedLoad = false;
@@ -131,21 +131,21 @@ public static class FileUtil
         fs.Dispose();
         fs = null;
 
-        TextureFactory2.BuildSolidAtlas(myEntity);
+        TextureGenerator.BuildSolidAtlas(entity);
 
-        for (int X = 0; X < myEntity.Chunks_X; X++)
+        for (int X = 0; X < entity.Chunks_X; X++)
             {
-            for (int Y = 0; Y < myEntity.Chunks_Y; Y++)
+            for (int Y = 0; Y < entity.Chunks_Y; Y++)
                 {
-                for (int Z = 0; Z < myEntity.Chunks_Z; Z++)
+                for (int Z = 0; Z < entity.Chunks_Z; Z++)
                     {
-                    myEntity.Data.Chunk[X, Y, Z].BuildFullMesh_Entity();
+                    entity.Data.Chunk[X, Y, Z].BuildFullMesh_Entity();
                 }
             }
         }
     }
 
-    public static void SaveMap(string filename, AlmeDor.Entity myEntity)
+    public static void SaveMap(string filename, AlmeDor.Entity entity)
     {
         //  Save level
         string filenameXML;
@@ -187,59 +187,59 @@ public static class FileUtil
 
         //  CHUNK SIZE
         fs.WriteByte((byte)2);
-        fs.WriteByte(myEntity.ChunkSize);
+        fs.WriteByte(entity.ChunkSize);
 
         //  XYZ CHUNKS COUNT
         fs.WriteByte((byte)3);
-        fs.WriteByte(myEntity.Chunks_X);
-        fs.WriteByte(myEntity.Chunks_Y);
-        fs.WriteByte(myEntity.Chunks_Z);
+        fs.WriteByte(entity.Chunks_X);
+        fs.WriteByte(entity.Chunks_Y);
+        fs.WriteByte(entity.Chunks_Z);
 
         //  Data Discriptors  //
-        byte tempR, tempG, tempB, tempA;
+        byte byte0, byte1, byte2, byte3;
 
 
         fs.WriteByte((byte)4);
-        tempR = 0;
-        tempG = 0;
-        tempB = 0;
-        tempA = 0;
+        byte0 = 0;
+        byte1 = 0;
+        byte2 = 0;
+        byte3 = 0;
 
 
         
          //  SOLID
-        for (int SID = 0; SID < 256; SID++)
+        for (int slot = 0; slot < 256; slot++)
             {
-            MapDataParser.UnpackInt(myEntity.Data.SolidData[SID].ID, ref tempR, ref tempG, ref tempB, ref tempA);
+            MapDataParser.UnpackInt(entity.Data.SolidData[slot].ID, ref byte0, ref byte1, ref byte2, ref byte3);
             
-            fs.WriteByte(tempR);
-            fs.WriteByte(tempG);
-            fs.WriteByte(tempB);
-            fs.WriteByte(tempA);
+            fs.WriteByte(byte0);
+            fs.WriteByte(byte1);
+            fs.WriteByte(byte2);
+            fs.WriteByte(byte3);
         }
 
         //   LIQUID
-        for (int SID = 0; SID < 16; SID++)
+        for (int slot = 0; slot < 16; slot++)
             {
-            MapDataParser.UnpackInt(myEntity.Data.LiquidData[SID].ID, ref tempR, ref tempG, ref tempB, ref tempA);
+            MapDataParser.UnpackInt(entity.Data.LiquidData[slot].ID, ref byte0, ref byte1, ref byte2, ref byte3);
             
             
-            fs.WriteByte(tempR);
-            fs.WriteByte(tempG);
-            fs.WriteByte(tempB);
-            fs.WriteByte(tempA);
+            fs.WriteByte(byte0);
+            fs.WriteByte(byte1);
+            fs.WriteByte(byte2);
+            fs.WriteByte(byte3);
         }
 
         // GAS
-        for (int SID = 0; SID < 16; SID++)
+        for (int slot = 0; slot < 16; slot++)
             {
-            MapDataParser.UnpackInt(myEntity.Data.GasData[SID].ID, ref tempR, ref tempG, ref tempB, ref tempA);
+            MapDataParser.UnpackInt(entity.Data.GasData[slot].ID, ref byte0, ref byte1, ref byte2, ref byte3);
             
             
-            fs.WriteByte(tempR);
-            fs.WriteByte(tempG);
-            fs.WriteByte(tempB);
-            fs.WriteByte(tempA);
+            fs.WriteByte(byte0);
+            fs.WriteByte(byte1);
+            fs.WriteByte(byte2);
+            fs.WriteByte(byte3);
         }
         
 
@@ -247,16 +247,16 @@ public static class FileUtil
         // COMPILE THE LEVEL FILE
         fs.WriteByte((byte)5);
 
-        for (int X = 0; X < myEntity.Voxels_X; X++)
+        for (int X = 0; X < entity.Voxels_X; X++)
             {
-            for (int Y = 0; Y < myEntity.Voxels_Y; Y++)
+            for (int Y = 0; Y < entity.Voxels_Y; Y++)
                 {
-                for (int Z = 0; Z < myEntity.Voxels_Z; Z++)
+                for (int Z = 0; Z < entity.Voxels_Z; Z++)
                     {
-                    fs.WriteByte(myEntity.SolidType[X, Y, Z]);
-                    fs.WriteByte(myEntity.SolidAuxilary[X, Y, Z]);
-                    fs.WriteByte(myEntity.LiquidType_GasType[X, Y, Z]);
-                    fs.WriteByte(myEntity.LiquidValue[X, Y, Z]);
+                    fs.WriteByte(entity.SolidType[X, Y, Z]);
+                    fs.WriteByte(entity.SolidAuxilary[X, Y, Z]);
+                    fs.WriteByte(entity.LiquidType_GasType[X, Y, Z]);
+                    fs.WriteByte(entity.LiquidValue[X, Y, Z]);
                 }
             }
         }
@@ -274,14 +274,14 @@ public static class FileUtil
     {
         Microsoft.Xna.Framework.Graphics.Texture2D returnTexture = null;
 
-        string extenstion = GetFileExtension(filename);
-        if ((extenstion == ".png" || extenstion == ".jpg"))
+        string extension = GetFileExtension(filename);
+        if ((extension == ".png" || extension == ".jpg"))
             {
-            System.IO.FileStream fileS = System.IO.File.OpenRead(filename);
-            returnTexture = Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(graphicsDevice, fileS);
-            fileS.Close();
-            fileS.Dispose();
-            fileS = null;
+            System.IO.FileStream stream = System.IO.File.OpenRead(filename);
+            returnTexture = Microsoft.Xna.Framework.Graphics.Texture2D.FromFile(graphicsDevice, stream);
+            stream.Close();
+            stream.Dispose();
+            stream = null;
         }
         return returnTexture;
     }
@@ -294,37 +294,37 @@ public static class FileUtil
     public static void SaveSettings()
     {
         //  Write file
-        System.Xml.XmlTextWriter tw = new System.Xml.XmlTextWriter(BlockadeGame.CurrentDirectory + "\\Settings.xml", null);
-        tw.Indentation = 4;
-        tw.Formatting = System.Xml.Formatting.Indented;
-        tw.WriteStartDocument();
+        System.Xml.XmlTextWriter writer = new System.Xml.XmlTextWriter(BlockadeGame.CurrentDirectory + "\\Settings.xml", null);
+        writer.Indentation = 4;
+        writer.Formatting = System.Xml.Formatting.Indented;
+        writer.WriteStartDocument();
 
-        tw.WriteStartElement("Settings");
+        writer.WriteStartElement("Settings");
 
 
-        tw.WriteStartElement("Resolution_Screen");
-        tw.WriteAttributeString("Width", BlockadeGame.Graphics.GraphicsDevice.PresentationParameters.BackBufferWidth.ToString());
-        tw.WriteAttributeString("Height", BlockadeGame.Graphics.GraphicsDevice.PresentationParameters.BackBufferHeight.ToString());
-        tw.WriteEndElement();
+        writer.WriteStartElement("Resolution_Screen");
+        writer.WriteAttributeString("Width", BlockadeGame.Graphics.GraphicsDevice.PresentationParameters.BackBufferWidth.ToString());
+        writer.WriteAttributeString("Height", BlockadeGame.Graphics.GraphicsDevice.PresentationParameters.BackBufferHeight.ToString());
+        writer.WriteEndElement();
 
-        tw.WriteStartElement("Resolution_3D");
-        tw.WriteAttributeString("Width", GeometryBuilder.ReferenceWidth.ToString());
-        tw.WriteAttributeString("Height", GeometryBuilder.ReferenceHeight.ToString());
-        tw.WriteEndElement();
+        writer.WriteStartElement("Resolution_3D");
+        writer.WriteAttributeString("Width", GeometryBuilder.ReferenceWidth.ToString());
+        writer.WriteAttributeString("Height", GeometryBuilder.ReferenceHeight.ToString());
+        writer.WriteEndElement();
 
-        tw.WriteStartElement("Resolution_GUI");
-        tw.WriteAttributeString("Width", GeometryBuilder.BackBufferWidth.ToString());
-        tw.WriteAttributeString("Height", GeometryBuilder.BackBufferHeight.ToString());
-        tw.WriteEndElement();
+        writer.WriteStartElement("Resolution_GUI");
+        writer.WriteAttributeString("Width", GeometryBuilder.BackBufferWidth.ToString());
+        writer.WriteAttributeString("Height", GeometryBuilder.BackBufferHeight.ToString());
+        writer.WriteEndElement();
 
-        tw.WriteElementString("FullScreen", BlockadeGame.Graphics.IsFullScreen.ToString());
-        tw.WriteElementString("VSync", BlockadeGame.Graphics.SynchronizeWithVerticalRetrace.ToString());
+        writer.WriteElementString("FullScreen", BlockadeGame.Graphics.IsFullScreen.ToString());
+        writer.WriteElementString("VSync", BlockadeGame.Graphics.SynchronizeWithVerticalRetrace.ToString());
 
         
 
-        tw.WriteEndElement();
-        tw.WriteEndDocument();
-        tw.Close();
+        writer.WriteEndElement();
+        writer.WriteEndDocument();
+        writer.Close();
     }
 
     public static void LoadSettings()
@@ -337,40 +337,40 @@ public static class FileUtil
             xmlDoc.XmlResolver = null;
             xmlDoc.Load(BlockadeGame.CurrentDirectory + "\\Settings.xml");
 
-            System.Xml.XmlNodeList aciNodelist = xmlDoc.SelectNodes("Settings");
-            foreach (System.Xml.XmlNode xn in aciNodelist[0].ChildNodes)
+            System.Xml.XmlNodeList settingsNodes = xmlDoc.SelectNodes("Settings");
+            foreach (System.Xml.XmlNode node in settingsNodes[0].ChildNodes)
                 {
-                if (xn.Name == "Resolution_Screen")
+                if (node.Name == "Resolution_Screen")
                     {
-                    int newWidth = System.Convert.ToInt32(xn.Attributes.GetNamedItem("Width").InnerText);
-                    int newHeight = System.Convert.ToInt32(xn.Attributes.GetNamedItem("Height").InnerText);
+                    int newWidth = System.Convert.ToInt32(node.Attributes.GetNamedItem("Width").InnerText);
+                    int newHeight = System.Convert.ToInt32(node.Attributes.GetNamedItem("Height").InnerText);
                     BlockadeGame.SetResolution(newWidth, newHeight);
                 }
 
 
 
-                if (xn.Name == "Resolution_3D")
+                if (node.Name == "Resolution_3D")
                     {
-                    int newWidth = System.Convert.ToInt32(xn.Attributes.GetNamedItem("Width").InnerText);
-                    int newHeight = System.Convert.ToInt32(xn.Attributes.GetNamedItem("Height").InnerText);
+                    int newWidth = System.Convert.ToInt32(node.Attributes.GetNamedItem("Width").InnerText);
+                    int newHeight = System.Convert.ToInt32(node.Attributes.GetNamedItem("Height").InnerText);
                     GeometryBuilder.CreateTargets(newWidth, newHeight);
                 }
 
-                if (xn.Name == "Resolution_GUI")
+                if (node.Name == "Resolution_GUI")
                     {
-                    int newWidth = System.Convert.ToInt32(xn.Attributes.GetNamedItem("Width").InnerText);
-                    int newHeight = System.Convert.ToInt32(xn.Attributes.GetNamedItem("Height").InnerText);
+                    int newWidth = System.Convert.ToInt32(node.Attributes.GetNamedItem("Width").InnerText);
+                    int newHeight = System.Convert.ToInt32(node.Attributes.GetNamedItem("Height").InnerText);
                     GeometryBuilder.CreateBlurTargets(newWidth, newHeight);
                 }
 
-                if (xn.Name == "FullScreen")
+                if (node.Name == "FullScreen")
                     {
-                    BlockadeGame.Graphics.IsFullScreen = System.Convert.ToBoolean(xn.InnerText);
+                    BlockadeGame.Graphics.IsFullScreen = System.Convert.ToBoolean(node.InnerText);
                 }
 
-                if (xn.Name == "VSync")
+                if (node.Name == "VSync")
                     {
-                    BlockadeGame.Graphics.SynchronizeWithVerticalRetrace = System.Convert.ToBoolean(xn.InnerText);
+                    BlockadeGame.Graphics.SynchronizeWithVerticalRetrace = System.Convert.ToBoolean(node.InnerText);
                 }
             }
             BlockadeGame.Graphics.ApplyChanges();

@@ -150,7 +150,7 @@ public static class GameAssets
     public static int AtlasHeight = 512;
 
     /// <summary>
-    /// Must run before LoadContent. The fill textures, TextureFactory2 and TryLoadTextureFromDevice
+    /// Must run before LoadContent. The fill textures, TextureGenerator and TryLoadTextureFromDevice
     /// all use the device stored here.
     /// </summary>
     public static void Initialize(GraphicsDevice device)
@@ -167,9 +167,9 @@ public static class GameAssets
     public static void LoadContent(ContentManager contentManager)
     {
         {
-            // TextureFactory2 gets the same device as TextureFactory, so textures packed later
+            // TextureGenerator gets the same device as TextureFactory, so textures packed later
             // belong to this device.
-            TextureFactory2.SetGraphicsDevice(graphicsDevice);
+            TextureGenerator.SetGraphicsDevice(graphicsDevice);
 
             content = contentManager;
 
@@ -385,7 +385,7 @@ public static class GameAssets
 
         // The packing area is given here as the literal 512×512. It does not read AtlasWidth or
         // AtlasHeight.
-        TextureFactory2.PackTextures(sprites, new Rectangle(0, 0, 512, 512), out output);
+        TextureGenerator.PackTextures(sprites, new Rectangle(0, 0, 512, 512), out output);
 
         // Results are copied into the existing list rather than assigning a new one, so code
         // holding a reference to AtlasRegions sees the new regions.

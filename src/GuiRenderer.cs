@@ -585,7 +585,7 @@ public static partial class GuiRenderer
         // Folds the font's reference glyph width into the scale: every font metric below is
         // multiplied by this, so a caller's scale of 1 makes the entry at index zero exactly one
         // unit wide. With that entry 18 wide and scale 36, the result is 2.
-        scale = 1f / Assets.Instance.Colors[0].Z * scale;
+        scale = 1f / Assets.Instance.GlyphBounds[0].Z * scale;
 
         float texelWidth = 1f / Assets.Instance.Texture.Width;
         float texelHeight = 1f / Assets.Instance.Texture.Height;
@@ -632,19 +632,19 @@ public static partial class GuiRenderer
 
             if (current == EndOfTextCode) break;
 
-            float glyphWidth = Assets.Instance.Colors[current].Z * scale;
+            float glyphWidth = Assets.Instance.GlyphBounds[current].Z * scale;
             float advance = glyphWidth;
 
             // Kerning against the following character
-            if (Assets.Instance.Passes[current] != null)
+            if (Assets.Instance.Kerning[current] != null)
             {
-                for (int k = 0; k < Assets.Instance.Passes[current].Count; k++)
+                for (int k = 0; k < Assets.Instance.Kerning[current].Count; k++)
                 {
-                    if (Assets.Instance.Passes[current][k].Kind == next)
+                    if (Assets.Instance.Kerning[current][k].Letter == next)
                     {
                         // Kerning narrows only the advance to the next glyph, not the glyph's own
                         // drawn width.
-                        advance -= Assets.Instance.Passes[current][k].Index * scale;
+                        advance -= Assets.Instance.Kerning[current][k].Adjustment * scale;
                         break;
                     }
                 }
@@ -739,8 +739,8 @@ public static partial class GuiRenderer
             TextGlyph glyph = lineGlyphs[n];
             byte atlasIndex = glyph.AtlasIndex;
 
-            float baseline = Assets.Instance.Widths[atlasIndex];
-            float glyphHeight = Assets.Instance.Colors[atlasIndex].W * scale;
+            float baseline = Assets.Instance.Baselines[atlasIndex];
+            float glyphHeight = Assets.Instance.GlyphBounds[atlasIndex].W * scale;
 
             // Places the glyph so that its lower edge sits on the line bottom, raised by its
             // scaled baseline offset.
@@ -749,10 +749,10 @@ public static partial class GuiRenderer
             float left = x + cursorX;
             float right = x + cursorX + glyph.GlyphWidth;
 
-            float u0 = Assets.Instance.Colors[atlasIndex].X * texelWidth;
-            float u1 = (Assets.Instance.Colors[atlasIndex].X + Assets.Instance.Colors[atlasIndex].Z) * texelWidth;
-            float v0 = Assets.Instance.Colors[atlasIndex].Y * texelHeight;
-            float v1 = (Assets.Instance.Colors[atlasIndex].Y + Assets.Instance.Colors[atlasIndex].W) * texelHeight;
+            float u0 = Assets.Instance.GlyphBounds[atlasIndex].X * texelWidth;
+            float u1 = (Assets.Instance.GlyphBounds[atlasIndex].X + Assets.Instance.GlyphBounds[atlasIndex].Z) * texelWidth;
+            float v0 = Assets.Instance.GlyphBounds[atlasIndex].Y * texelHeight;
+            float v1 = (Assets.Instance.GlyphBounds[atlasIndex].Y + Assets.Instance.GlyphBounds[atlasIndex].W) * texelHeight;
 
             SetGlyphVertex(vertexIndex++, left, top, u0, v0);
             SetGlyphVertex(vertexIndex++, right, top, u1, v0);

@@ -4,16 +4,16 @@ using Microsoft.Xna.Framework.Graphics;
 using AlmeDor;
 
 /// <summary>
-/// Plain pair of a kind byte and an index. The constructor checks neither.
+/// The following letter and the advance adjustment before it. The constructor checks neither.
 /// </summary>
 public struct KerningPair
 {
-    public byte Kind;
-    public int Index;
+    public byte Letter;
+    public int Adjustment;
 
-    public KerningPair(byte kind, int i)
+    public KerningPair(byte letter, int adjustment)
     {
-        Kind = kind;
-        Index = i;
+        Letter = letter;
+        Adjustment = adjustment;
     }
 }

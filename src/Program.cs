@@ -125,7 +125,7 @@ public sealed class BlockadeGame : Game
         if (reinitializeLoad == true)
         {
             reinitializeLoad = false;
-            TextureFactory2.LoadSkyboxTextures();
+            TextureGenerator.LoadSkyboxTextures();
         }
         BlockadeGame.CurrentGameTime = gameTime;
 

@@ -43,33 +43,33 @@ public sealed class TextureEditorForm : Form
     private Button 
         m_Palette_ActiveButton = null;
     private System.Drawing.Color 
-        cAct, 
-        cInact,
-        cHigh, 
-        cDHigh,
-        c0,
-        c1,
-        hover0,
-        hover1;
+        activeColor, 
+        inactiveColor,
+        highlightColor, 
+        darkHighlightColor,
+        lightColor,
+        darkColor,
+        lightMixColor,
+        darkMixColor;
     /// <summary>
-    /// sCur starts at -1 so the first Right press shows region 0 and the first Left press shows the
-    /// last region.
+    /// currentRegion starts at -1 so the first Right press shows region 0 and the first Left press
+    /// shows the last region.
     /// </summary>
     private int 
         u, 
         v,
         w, 
         h,
-        sX, 
-        sY,
-        bX, 
-        bY,
-        tX, 
-        tY,
+        boxLeft, 
+        boxTop,
+        boxWidth, 
+        boxHeight,
+        boxRight, 
+        boxBottom,
         texID = 0,
         pX,
         pY,
-        sCur = -1;
+        currentRegion = -1;
     private Bitmap 
         m_Bitmap_00, 
         m_Bitmap_01, 
@@ -316,26 +316,26 @@ public sealed class TextureEditorForm : Form
     {
         m_Palette_ActiveButton = m_Palette_Color_01;
         m_Palette_Color_01.Select();
-        cAct = System.Drawing.Color.Black;//Color.Black
-        cInact = System.Drawing.Color.White;//Color.White
-        cHigh = System.Drawing.Color.DarkGray;
-        cDHigh = System.Drawing.Color.DarkGray;
-        c0 = System.Drawing.Color.White;
-        c1 = System.Drawing.Color.Black;
-        // Two thirds of c0 plus one third of c1. White over black gives 170 per channel, and
-        // hover1 gives 85. Alpha 1 makes both nearly transparent.
-        hover0 = System.Drawing.Color.FromArgb(1,
-        (2 * c0.R + c1.R) / 3, (2 * c0.G + c1.G) / 3, (2 * c0.B + c1.B) / 3);
-        hover1 = System.Drawing.Color.FromArgb(1,
-        (2 * c1.R + c0.R) / 3, (2 * c1.G + c0.G) / 3, (2 * c1.B + c0.B) / 3);
+        activeColor = System.Drawing.Color.Black;//Color.Black
+        inactiveColor = System.Drawing.Color.White;//Color.White
+        highlightColor = System.Drawing.Color.DarkGray;
+        darkHighlightColor = System.Drawing.Color.DarkGray;
+        lightColor = System.Drawing.Color.White;
+        darkColor = System.Drawing.Color.Black;
+        // Two thirds of lightColor plus one third of darkColor. White over black gives 170 per
+        // channel, and darkMixColor gives 85. Alpha 1 makes both nearly transparent.
+        lightMixColor = System.Drawing.Color.FromArgb(1,
+        (2 * lightColor.R + darkColor.R) / 3, (2 * lightColor.G + darkColor.G) / 3, (2 * lightColor.B + darkColor.B) / 3);
+        darkMixColor = System.Drawing.Color.FromArgb(1,
+        (2 * darkColor.R + lightColor.R) / 3, (2 * darkColor.G + lightColor.G) / 3, (2 * darkColor.B + lightColor.B) / 3);
         // sX and sY are the preview box origin, bX and bY its size, and tX and tY its far corner
         // (113, 132).
-        sX = 5;
-        sY = 24;
-        bX = 108;
-        bY = 108;
-        tX = sX + bX;
-        tY = sY + bY;
+        boxLeft = 5;
+        boxTop = 24;
+        boxWidth = 108;
+        boxHeight = 108;
+        boxRight = boxLeft + boxWidth;
+        boxBottom = boxTop + boxHeight;
         u = 0;
         v = 0;
         // The source rectangle is the top-left 16x16 pixels of the texture.
@@ -347,19 +347,19 @@ public sealed class TextureEditorForm : Form
         m_Bitmap_02 = (Bitmap)(Image.FromFile(System.IO.Path.Combine(BlockadeGame.CurrentDirectory, "btn_shape.png")));
         if (shouldUpdateTexHeight)
         {
-            m_Palette_Color_01.BackColor = c0;
-            m_Palette_Color_02.BackColor = hover0;
-            m_Palette_Color_03.BackColor = hover1;
-            m_Palette_Color_04.BackColor = c1;
+            m_Palette_Color_01.BackColor = lightColor;
+            m_Palette_Color_02.BackColor = lightMixColor;
+            m_Palette_Color_03.BackColor = darkMixColor;
+            m_Palette_Color_04.BackColor = darkColor;
         }
         else
         {
             m_Palette_Color_03.Image = m_Bitmap_02;
             m_Palette_Color_04.Image = m_Bitmap_01;
-            m_Palette_Color_01.BackColor = cAct;
-            m_Palette_Color_02.BackColor = cInact;
-            m_Palette_Color_03.BackColor = cHigh;
-            m_Palette_Color_04.BackColor = cDHigh;
+            m_Palette_Color_01.BackColor = activeColor;
+            m_Palette_Color_02.BackColor = inactiveColor;
+            m_Palette_Color_03.BackColor = highlightColor;
+            m_Palette_Color_04.BackColor = darkHighlightColor;
         }
         m_Graphics_TextureEditor_00 = this.CreateGraphics();
     }
@@ -368,14 +368,14 @@ public sealed class TextureEditorForm : Form
     }
     private void btnLeft_Click(object sender, EventArgs e)
     {
-        sCur--;
-        if (sCur < 0)
+        currentRegion--;
+        if (currentRegion < 0)
         {
-            sCur = GameAssets.AtlasRegions.Count - 1;
+            currentRegion = GameAssets.AtlasRegions.Count - 1;
         }
-        if (GameAssets.AtlasRegions[sCur].Texture != null)
+        if (GameAssets.AtlasRegions[currentRegion].Texture != null)
         {
-            Bitmap tempBitmap = Texture2DAbsoluteIndex(GameAssets.AtlasRegions[sCur].Texture);
+            Bitmap tempBitmap = Texture2DAbsoluteIndex(GameAssets.AtlasRegions[currentRegion].Texture);
             // A failed conversion keeps the previous bitmap on screen; a new one replaces it and
             // the old one is released.
             if (tempBitmap != null)
@@ -389,14 +389,14 @@ public sealed class TextureEditorForm : Form
     }
     private void btnRight_Click(object sender, EventArgs e)
     {
-        sCur++;
-        if (sCur == GameAssets.AtlasRegions.Count)
+        currentRegion++;
+        if (currentRegion == GameAssets.AtlasRegions.Count)
         {
-            sCur = 0;
+            currentRegion = 0;
         }
-        if (GameAssets.AtlasRegions[sCur].Texture != null)
+        if (GameAssets.AtlasRegions[currentRegion].Texture != null)
         {
-            Bitmap tempBitmap = Texture2DAbsoluteIndex(GameAssets.AtlasRegions[sCur].Texture);
+            Bitmap tempBitmap = Texture2DAbsoluteIndex(GameAssets.AtlasRegions[currentRegion].Texture);
             if (tempBitmap != null)
             {
                 if (m_Bitmap_00 != null) m_Bitmap_00.Dispose();
@@ -405,30 +405,30 @@ public sealed class TextureEditorForm : Form
         }
         this.Invalidate();
     }
-    private Bitmap Texture2DAbsoluteIndex(Microsoft.Xna.Framework.Graphics.Texture2D t)
+    private Bitmap Texture2DAbsoluteIndex(Microsoft.Xna.Framework.Graphics.Texture2D texture)
     {
-        this.Text = "Texture - " + sCur.ToString();
+        this.Text = "Texture - " + currentRegion.ToString();
         Bitmap tempBitmap = null;
         // Only Color-format textures are converted. Any other format returns null and shows the
         // error box.
-        if (t.Format == SurfaceFormat.Color)
+        if (texture.Format == SurfaceFormat.Color)
         {
             shouldUpdateTexHeight = true;
             m_Label_Format.Text = "TEX FORMAT: COLOR";
-            int totalPixels = t.Width * t.Height;
+            int totalPixels = texture.Width * texture.Height;
             Microsoft.Xna.Framework.Graphics.Color[] tempPixels =
                 new Microsoft.Xna.Framework.Graphics.Color[totalPixels];
             // GetData fills rows in order, so pixel (x, y) sits at x + y*Width. In a 16-wide
             // texture, (3, 2) is 35.
-            t.GetData<Microsoft.Xna.Framework.Graphics.Color>(tempPixels);
+            texture.GetData<Microsoft.Xna.Framework.Graphics.Color>(tempPixels);
 
-            tempBitmap = new Bitmap(t.Width, t.Height);
+            tempBitmap = new Bitmap(texture.Width, texture.Height);
 
-            for (int x = 0; x < t.Width; ++x)
+            for (int x = 0; x < texture.Width; ++x)
             {
-                for (int y = 0; y < t.Height; ++y)
+                for (int y = 0; y < texture.Height; ++y)
                 {
-                    int pixelIndex = x + y * t.Width;
+                    int pixelIndex = x + y * texture.Width;
                     // One SetPixel call per pixel, reordering XNA's channels into GDI's ARGB.
                     tempBitmap.SetPixel(x, y, System.Drawing.Color.FromArgb(tempPixels[pixelIndex].A,
                         tempPixels[pixelIndex].R, tempPixels[pixelIndex].G, tempPixels[pixelIndex].B));
@@ -436,14 +436,14 @@ public sealed class TextureEditorForm : Form
             }
         }
         // Dxt3 only switches the palette flag that Load reads.
-        if (t.Format == SurfaceFormat.Dxt3)
+        if (texture.Format == SurfaceFormat.Dxt3)
         {
             shouldUpdateTexHeight = false;
         }
         if (tempBitmap == null)
         {
             m_Label_Format.Text = "TEX FORMAT: NULL";
-            System.Windows.Forms.MessageBox.Show("ERROR: Couldn't load image " + sCur.ToString() + ".");
+            System.Windows.Forms.MessageBox.Show("ERROR: Couldn't load image " + currentRegion.ToString() + ".");
         }
         return tempBitmap;
     }
@@ -451,9 +451,9 @@ public sealed class TextureEditorForm : Form
     {
         if (m_Bitmap_00 != null)
         {
-            // Scales the w by h source region into the bX by bY box. 16 pixels into 108 is about
-            // 6.75 times.
-            m_Graphics_TextureEditor_00.DrawImage(m_Bitmap_00, new System.Drawing.Rectangle(sX, sY, bX, bY), u, v, w, h,
+            // Scales the w by h source region into the boxWidth by boxHeight box. 16 pixels into
+            // 108 is about 6.75 times.
+            m_Graphics_TextureEditor_00.DrawImage(m_Bitmap_00, new System.Drawing.Rectangle(boxLeft, boxTop, boxWidth, boxHeight), u, v, w, h,
             GraphicsUnit.Pixel, null, null);
         }
     }
@@ -468,14 +468,14 @@ public sealed class TextureEditorForm : Form
 
         // Screen-space bounds of the preview box, taken from the form's Location plus fixed
         // offsets.
-        int tX0 = Location.X + sX + 4;
-        int tY0 = Location.Y + sY + 23;
-        int tX1 = Location.X + tX + 4;
-        int tY1 = Location.Y + tY + 23;
-        if (System.Windows.Forms.Control.MousePosition.X >= tX0 &&
-        System.Windows.Forms.Control.MousePosition.X < tX1 &&
-        System.Windows.Forms.Control.MousePosition.Y >= tY0 &&
-        System.Windows.Forms.Control.MousePosition.Y < tY1)
+        int screenLeft = Location.X + boxLeft + 4;
+        int screenTop = Location.Y + boxTop + 23;
+        int screenRight = Location.X + boxRight + 4;
+        int screenBottom = Location.Y + boxBottom + 23;
+        if (System.Windows.Forms.Control.MousePosition.X >= screenLeft &&
+        System.Windows.Forms.Control.MousePosition.X < screenRight &&
+        System.Windows.Forms.Control.MousePosition.Y >= screenTop &&
+        System.Windows.Forms.Control.MousePosition.Y < screenBottom)
         {
             inBounds = true;
             this.Cursor = global::System.Windows.Forms.Cursors.Cross;

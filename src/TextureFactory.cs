@@ -8,7 +8,7 @@ using Microsoft.Xna.Framework.Graphics;
 public sealed class TextureFactory
 {
 	//Graphics device every new texture is created on
-	static GraphicsDevice __gd;
+	static GraphicsDevice device;
 	
 	//Recolors the non-black pixels of a texture in place
 	public TextureCallback Tint;
@@ -24,7 +24,7 @@ public sealed class TextureFactory
 	public TextureFactory(GraphicsDevice graphicsDevice)
 	{
 		//Push it the graphics device
-		__gd = graphicsDevice;
+		device = graphicsDevice;
 		
 		//Make the callbacks
 		Tint = new TextureCallback(this.RecolorBlack);
@@ -40,96 +40,96 @@ public sealed class TextureFactory
 	//Basic brightening, scales every color channel by the given factor
 	public static Microsoft.Xna.Framework.Graphics.Texture2D
 							ScaleBrightness(
-							Microsoft.Xna.Framework.Graphics.Texture2D Master,
-							float pct)
+							Microsoft.Xna.Framework.Graphics.Texture2D source,
+							float factor)
 	{
-		Microsoft.Xna.Framework.Graphics.Texture2D r;
+		Microsoft.Xna.Framework.Graphics.Texture2D result;
 		
 		//Make the texture
-		r = new Microsoft.Xna.Framework.Graphics.Texture2D(__gd,
-													Master.Width,
-													Master.Height);
-		Microsoft.Xna.Framework.Graphics.Color[] cs = new Microsoft.Xna.Framework.Graphics.Color[Master.Width * Master.Height];
+		result = new Microsoft.Xna.Framework.Graphics.Texture2D(device,
+													source.Width,
+													source.Height);
+		Microsoft.Xna.Framework.Graphics.Color[] colors = new Microsoft.Xna.Framework.Graphics.Color[source.Width * source.Height];
 		
 		//Get data
-		Master.GetData(cs);
+		source.GetData(colors);
 		
 		
-		for (int i = 0; i < cs.Length; i++)
+		for (int i = 0; i < colors.Length; i++)
 		{
-			// Each channel is multiplied by pct and held at 255, e.g. 200 * 1.5 gives 255.
-			cs[i].R = (byte)System.Math.Min(255F, (float)cs[i].R / 1F * pct);
-			cs[i].G = (byte)System.Math.Min(255F, (float)cs[i].G / 1F * pct);
-			cs[i].B = (byte)System.Math.Min(255F, (float)cs[i].B / 1F * pct);
+			// Each channel is multiplied by factor and held at 255, e.g. 200 * 1.5 gives 255.
+			colors[i].R = (byte)System.Math.Min(255F, colors[i].R * factor);
+			colors[i].G = (byte)System.Math.Min(255F, colors[i].G * factor);
+			colors[i].B = (byte)System.Math.Min(255F, colors[i].B * factor);
 		}//next
 		
-		r.SetData(cs);
-		cs = null;
-		return r;
+		result.SetData(colors);
+		colors = null;
+		return result;
 		
 	}//fend
 	
 	//Basic darken, pushes it into "black"
 	public static Microsoft.Xna.Framework.Graphics.Texture2D
 							SubtractBrightness(
-							Microsoft.Xna.Framework.Graphics.Texture2D Master,
-							byte pct)
+							Microsoft.Xna.Framework.Graphics.Texture2D source,
+							byte amount)
 	{
-		Microsoft.Xna.Framework.Graphics.Texture2D r;
+		Microsoft.Xna.Framework.Graphics.Texture2D result;
 		
 		//Make the texture
-		r = new Microsoft.Xna.Framework.Graphics.Texture2D(__gd,
-													Master.Width,
-													Master.Height);
-		Microsoft.Xna.Framework.Graphics.Color[] cs = new Microsoft.Xna.Framework.Graphics.Color[Master.Width * Master.Height];
+		result = new Microsoft.Xna.Framework.Graphics.Texture2D(device,
+													source.Width,
+													source.Height);
+		Microsoft.Xna.Framework.Graphics.Color[] colors = new Microsoft.Xna.Framework.Graphics.Color[source.Width * source.Height];
 		
 		//Get data
-		Master.GetData(cs);
+		source.GetData(colors);
 		
 		
-		for (int i = 0; i < cs.Length; i++)
+		for (int i = 0; i < colors.Length; i++)
 		{
 			//Darken filter
-			cs[i].R = (byte)(System.Math.Max(0, cs[i].R - pct));
-			cs[i].G = (byte)(System.Math.Max(0, cs[i].G - pct));
-			cs[i].B = (byte)(System.Math.Max(0, cs[i].B - pct));
+			colors[i].R = (byte)(System.Math.Max(0, colors[i].R - amount));
+			colors[i].G = (byte)(System.Math.Max(0, colors[i].G - amount));
+			colors[i].B = (byte)(System.Math.Max(0, colors[i].B - amount));
 		}//next
 		
-		r.SetData(cs);
-		cs = null;
-		return r;
+		result.SetData(colors);
+		colors = null;
+		return result;
 		
 	}//fend
 	
 	//Full RGB color applied
 	public static Microsoft.Xna.Framework.Graphics.Texture2D
 							TintColor(
-							Microsoft.Xna.Framework.Graphics.Texture2D Master,
-							byte revR, byte revG, byte revB)
+							Microsoft.Xna.Framework.Graphics.Texture2D source,
+							byte red, byte green, byte blue)
 	{
-		Microsoft.Xna.Framework.Graphics.Texture2D r;
+		Microsoft.Xna.Framework.Graphics.Texture2D result;
 		
 		//Make the texture
-		r = new Microsoft.Xna.Framework.Graphics.Texture2D(__gd,
-													Master.Width,
-													Master.Height);
-		Microsoft.Xna.Framework.Graphics.Color[] cs = new Microsoft.Xna.Framework.Graphics.Color[Master.Width * Master.Height];
+		result = new Microsoft.Xna.Framework.Graphics.Texture2D(device,
+													source.Width,
+													source.Height);
+		Microsoft.Xna.Framework.Graphics.Color[] colors = new Microsoft.Xna.Framework.Graphics.Color[source.Width * source.Height];
 		
 		//Get data
-		Master.GetData(cs);
+		source.GetData(colors);
 		
 		
-		for (int i = 0; i < cs.Length; i++)
+		for (int i = 0; i < colors.Length; i++)
 		{
 			//Darken filter
-			cs[i].R = (byte)(System.Math.Max(0, (cs[i].R - (255 - revR))));
-			cs[i].G = (byte)(System.Math.Max(0, (cs[i].G - (255 - revG))));
-			cs[i].B = (byte)(System.Math.Max(0, (cs[i].B - (255 - revB))));
+			colors[i].R = (byte)(System.Math.Max(0, (colors[i].R - (255 - red))));
+			colors[i].G = (byte)(System.Math.Max(0, (colors[i].G - (255 - green))));
+			colors[i].B = (byte)(System.Math.Max(0, (colors[i].B - (255 - blue))));
 		}//next
 		
-		r.SetData(cs);
-		cs = null;
-		return r;
+		result.SetData(colors);
+		colors = null;
+		return result;
 		
 	}//fend
 	
@@ -138,42 +138,42 @@ public sealed class TextureFactory
 	/// large images. A missing or unreadable file throws before any texture is made.
 	/// </summary>
 	public static Microsoft.Xna.Framework.Graphics.Texture2D
-								LoadTexture(string url)
+								LoadTexture(string path)
 	{
-		Bitmap work_bmp;
-		Microsoft.Xna.Framework.Graphics.Color[] Texture_Colors;
-		Microsoft.Xna.Framework.Graphics.Texture2D r;
-		System.Drawing.Color temp_c;
+		Bitmap bitmap;
+		Microsoft.Xna.Framework.Graphics.Color[] colors;
+		Microsoft.Xna.Framework.Graphics.Texture2D result;
+		System.Drawing.Color pixel;
 		
 		
 		//Get the bitmap
-		work_bmp = (Bitmap)Bitmap.FromFile(url);
+		bitmap = (Bitmap)Bitmap.FromFile(path);
 		
 		//Make the new texture
-		r = new Microsoft.Xna.Framework.Graphics.Texture2D(__gd,
-													work_bmp.Width,
-													work_bmp.Height);
-		Texture_Colors = new Microsoft.Xna.Framework.Graphics.Color[work_bmp.Width * work_bmp.Height];
+		result = new Microsoft.Xna.Framework.Graphics.Texture2D(device,
+													bitmap.Width,
+													bitmap.Height);
+		colors = new Microsoft.Xna.Framework.Graphics.Color[bitmap.Width * bitmap.Height];
 		
 		//Do the texture
-		for (int xx = 0; xx < work_bmp.Width; xx++)
+		for (int x = 0; x < bitmap.Width; x++)
 		{
-			for (int yy = 0; yy < work_bmp.Height; yy++)
+			for (int y = 0; y < bitmap.Height; y++)
 			{
-				temp_c = work_bmp.GetPixel(xx, yy);
+				pixel = bitmap.GetPixel(x, y);
 				
 				// The colour array is row-major, so pixel (x, y) goes to x + y * width although
 				// the loops run down columns first.
-				Texture_Colors[xx + (yy * work_bmp.Width)] = new Microsoft.Xna.Framework.Graphics.Color(temp_c.R, temp_c.G, temp_c.B, temp_c.A);
+				colors[x + (y * bitmap.Width)] = new Microsoft.Xna.Framework.Graphics.Color(pixel.R, pixel.G, pixel.B, pixel.A);
 			}//next yy
 		}//next xx
 		
 		//Be safe
-		work_bmp.Dispose();
+		bitmap.Dispose();
 		
 		//Return it
-		r.SetData(Texture_Colors);
-		return r;
+		result.SetData(colors);
+		return result;
 		
 	}//fend
 	
@@ -181,7 +181,7 @@ public sealed class TextureFactory
 	//Always returns no texture
 	public static Microsoft.Xna.Framework.Graphics.Texture2D
 							CreateNullTexture(
-							Microsoft.Xna.Framework.Graphics.Texture2D Master)
+							Microsoft.Xna.Framework.Graphics.Texture2D source)
 	{
 		return null;
 	}
@@ -191,25 +191,25 @@ public sealed class TextureFactory
 	/// Only pixels exactly equal to opaque black are changed; alpha is kept and near-black pixels
 	/// stay as they are. The texture is rewritten in place through its own SetData.
 	/// </summary>
-	public void RecolorBlack (ref Microsoft.Xna.Framework.Graphics.Texture2D Base)
+	public void RecolorBlack (ref Microsoft.Xna.Framework.Graphics.Texture2D texture)
 	{
-		Microsoft.Xna.Framework.Graphics.Color[] cs = new Microsoft.Xna.Framework.Graphics.Color[Base.Width * Base.Height];
+		Microsoft.Xna.Framework.Graphics.Color[] colors = new Microsoft.Xna.Framework.Graphics.Color[texture.Width * texture.Height];
 		
 		//Get data
-		Base.GetData(cs);
+		texture.GetData(colors);
 		
-		for (int i = 0; i < cs.Length; i++)
+		for (int i = 0; i < colors.Length; i++)
 		{
 			//Black pixels become dark blue
-			if (cs[i] == Microsoft.Xna.Framework.Graphics.Color.Black)
+			if (colors[i] == Microsoft.Xna.Framework.Graphics.Color.Black)
 			{
-				cs[i].R = (byte)0;
-				cs[i].G = (byte)0;
-				cs[i].B = Microsoft.Xna.Framework.Graphics.Color.DarkBlue.B;
+				colors[i].R = 0;
+				colors[i].G = 0;
+				colors[i].B = Microsoft.Xna.Framework.Graphics.Color.DarkBlue.B;
 			}//fin
 		}//next
 			
-		Base.SetData(cs);
+		texture.SetData(colors);
 		
 	}//fend
 	
@@ -217,19 +217,19 @@ public sealed class TextureFactory
 	/// <summary>
 	/// Sets alpha to 0 on every pixel in place, leaving colour channels as they are.
 	/// </summary>
-	public void ClearAlphaChannel (ref Microsoft.Xna.Framework.Graphics.Texture2D Base)
+	public void ClearAlphaChannel (ref Microsoft.Xna.Framework.Graphics.Texture2D texture)
 	{
-		Microsoft.Xna.Framework.Graphics.Color[] cs = new Microsoft.Xna.Framework.Graphics.Color[Base.Width * Base.Height];
+		Microsoft.Xna.Framework.Graphics.Color[] colors = new Microsoft.Xna.Framework.Graphics.Color[texture.Width * texture.Height];
 		
 		//Get data
-		Base.GetData(cs);
+		texture.GetData(colors);
 		
-		for (int i = 0; i < cs.Length; i++)
+		for (int i = 0; i < colors.Length; i++)
 		{
-			cs[i].A = (byte)0;
+			colors[i].A = 0;
 		}//next
 			
-		Base.SetData(cs);
+		texture.SetData(colors);
 		
 	}//fend
 }

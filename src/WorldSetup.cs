@@ -599,7 +599,7 @@ public static class WorldSetup
             }
             // The atlas is built only after every SolidType cell is written, because it is built
             // from those values. Editing voxels after this call would leave the atlas out of step.
-            TextureFactory2.BuildSolidAtlas(en);//map shared materials
+            TextureGenerator.BuildSolidAtlas(en);//map shared materials
 
             //mesh face culling
             for (int i = 0; i < en.Chunks_X; i++)
@@ -659,7 +659,7 @@ public static class WorldSetup
                     }
                 }
             }
-            TextureFactory2.BuildSolidAtlas(en);//map shared materials
+            TextureGenerator.BuildSolidAtlas(en);//map shared materials
 
             //mesh face culling
             for (int i = 0; i < en.Chunks_X; i++)
@@ -712,7 +712,7 @@ public static class WorldSetup
                     }
                 }
             }
-            TextureFactory2.BuildSolidAtlas(en);//map shared materials
+            TextureGenerator.BuildSolidAtlas(en);//map shared materials
 
             //mesh face culling
             for (int i = 0; i < en.Chunks_X; i++)
@@ -764,7 +764,7 @@ public static class WorldSetup
                     }
                 }
             }
-            TextureFactory2.BuildSolidAtlas(en);//map shared materials
+            TextureGenerator.BuildSolidAtlas(en);//map shared materials
 
             //mesh face culling
             for (int i = 0; i < en.Chunks_X; i++)
@@ -816,7 +816,7 @@ public static class WorldSetup
                     }
                 }
             }
-            TextureFactory2.BuildSolidAtlas(en);//map shared materials
+            TextureGenerator.BuildSolidAtlas(en);//map shared materials
 
             //mesh face culling
             for (int i = 0; i < en.Chunks_X; i++)
@@ -868,7 +868,7 @@ public static class WorldSetup
                     }
                 }
             }
-            TextureFactory2.BuildSolidAtlas(en);//map shared materials
+            TextureGenerator.BuildSolidAtlas(en);//map shared materials
 
             //mesh face culling
             for (int i = 0; i < en.Chunks_X; i++)
@@ -951,7 +951,7 @@ public static class WorldSetup
                         }
                     }
                 }
-                TextureFactory2.BuildSolidAtlas(en);//map shared materials
+                TextureGenerator.BuildSolidAtlas(en);//map shared materials
 
                 //mesh face culling
                 for (int i = 0; i < en.Chunks_X; i++)
@@ -1009,7 +1009,7 @@ public static class WorldSetup
                         }
                     }
                 }
-                TextureFactory2.BuildSolidAtlas(en);//map shared materials
+                TextureGenerator.BuildSolidAtlas(en);//map shared materials
 
                 //mesh face culling
                 for (int i = 0; i < en.Chunks_X; i++)
@@ -1061,7 +1061,7 @@ public static class WorldSetup
                         }
                     }
                 }
-                TextureFactory2.BuildSolidAtlas(en);//map shared materials
+                TextureGenerator.BuildSolidAtlas(en);//map shared materials
 
                 //mesh face culling
                 for (int i = 0; i < en.Chunks_X; i++)
@@ -1113,7 +1113,7 @@ public static class WorldSetup
                         }
                     }
                 }
-                TextureFactory2.BuildSolidAtlas(en);//map shared materials
+                TextureGenerator.BuildSolidAtlas(en);//map shared materials
 
                 //mesh face culling
                 for (int i = 0; i < en.Chunks_X; i++)
@@ -1165,7 +1165,7 @@ public static class WorldSetup
                         }
                     }
                 }
-                TextureFactory2.BuildSolidAtlas(en);//map shared materials
+                TextureGenerator.BuildSolidAtlas(en);//map shared materials
 
                 //mesh face culling
                 for (int i = 0; i < en.Chunks_X; i++)
@@ -1217,7 +1217,7 @@ public static class WorldSetup
                         }
                     }
                 }
-                TextureFactory2.BuildSolidAtlas(en);//map shared materials
+                TextureGenerator.BuildSolidAtlas(en);//map shared materials
 
                 //mesh face culling
                 for (int i = 0; i < en.Chunks_X; i++)
@@ -1274,7 +1274,7 @@ public static class WorldSetup
         }
         // As in the default builds, the atlas follows the full voxel fill and comes before any
         // chunk mesh build.
-        TextureFactory2.BuildSolidAtlas(en);//map shared materials
+        TextureGenerator.BuildSolidAtlas(en);//map shared materials
 
         //mesh face culling
         for (int i = 0; i < en.Chunks_X; i++)

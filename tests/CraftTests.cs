@@ -56,12 +56,12 @@ public class CraftTests
     }
 
     [Fact]
-    public void ATrackLeftDisabledWhenTheStepsRunOutDoesNotStarveTheNext()
+    public void ABufferLeftInactiveWhenTheStepsRunOutDoesNotStarveTheNext()
     {
-        System.Collections.Generic.List<VoxelScanBuffer> tracks = new System.Collections.Generic.List<VoxelScanBuffer>(ParserRegistry.List);
+        System.Collections.Generic.List<VoxelScanBuffer> buffers = new System.Collections.Generic.List<VoxelScanBuffer>(ParserRegistry.List);
         try
         {
-            // This one runs out of steps and stays disabled, as a parser that has not run yet
+            // This one runs out of steps and stays inactive, as a parser that has not run yet
             // leaves it.
             VoxelScanBuffer stalled = new VoxelScanBuffer(1500);
             VoxelScanBuffer next = new VoxelScanBuffer(600);
@@ -76,7 +76,7 @@ public class CraftTests
         finally
         {
             ParserRegistry.List.Clear();
-            ParserRegistry.List.AddRange(tracks);
+            ParserRegistry.List.AddRange(buffers);
         }
     }
 

@@ -138,7 +138,7 @@ public static class GameHost
             for (int j = 0; j < craft.Voxels_Y; j++)
                 for (int k = 0; k < craft.Voxels_Z; k++)
                     craft.SolidType[i, j, k] = fill(i, j, k);
-        TextureFactory2.BuildSolidAtlas(craft);
+        TextureGenerator.BuildSolidAtlas(craft);
         craft.RebuildChunksAll();
         Entity.List.Add(craft);
         for (int f = 0; f < 3000 && craft.Mass_CYU == 0; f++) World(1);

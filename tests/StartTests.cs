@@ -14,7 +14,7 @@ public class StartTests
         Assert.Equal(typeof(CreditsScreen), GameHost.FirstScreen);
         Assert.True(GameHost.SkyboxLoaded);
         Assert.InRange(GameHost.LogoAlpha, 1, 254);
-        Assert.Equal(16f, Assets.Instance.Colors[0].Z);
+        Assert.Equal(16f, Assets.Instance.GlyphBounds[0].Z);
         Assert.Equal(4, Blueprints.LoadedBlueprints.Count);
         Assert.Equal(6, Entity.List.Count);
         Assert.IsType<Controllers.Navigation.Human>(GameHost.Player.Model);

@@ -9,7 +9,7 @@ using AlmeDor;
 /// <summary>
 /// This class generates textures and texture atlases
 /// </summary>
-public static class TextureFactory2
+public static class TextureGenerator
 {
     /// <summary>
     /// The graphics device.
@@ -19,10 +19,10 @@ public static class TextureFactory2
     /// <summary>
     /// Generates a texture atlas for an asset.
     /// </summary>
-    /// <param name="Asset">the asset</param>
-    public static void BuildSolidAtlas(Entity Asset)
+    /// <param name="entity">the entity</param>
+    public static void BuildSolidAtlas(Entity entity)
     {
-        // Sorted data about the new texture altas
+        // Sorted data about the new texture atlas
         int CurrentWidth = 0, CurrentHeight = 0;
         // The atlas is fixed at 1024x1024, so only whole 128-pixel squares fit: 8 per row and 8
         // rows, 64 textures at most.
@@ -54,11 +54,11 @@ public static class TextureFactory2
         Color[] finalTextureData = new Color[textureWidth * textureHeight];
         // This buffer is reused for every texture, which only works because every accepted texture
         // has exactly PixelWidth * PixelHeight pixels.
-        Color[] opendTextureData = new Color[PixelWidth * PixelHeight];
-        for (int i = 0; i < Asset.Data.SolidData.Length && CurrentHeight < textureHeight; i++)
+        Color[] openedTextureData = new Color[PixelWidth * PixelHeight];
+        for (int i = 0; i < entity.Data.SolidData.Length && CurrentHeight < textureHeight; i++)
         {
             // The name of the texture to look for
-            filename = BlockadeGame.CurrentDirectory + "\\" + Solid.DataList[Asset.Data.SolidData[i].ID].Texture;
+            filename = BlockadeGame.CurrentDirectory + "\\" + Solid.DataList[entity.Data.SolidData[i].ID].Texture;
             // Entries that aren't ".png" or whose file is missing are skipped without a message.
             // Their Left/Top/Right/Bottom keep whatever values they had, and they take up no atlas
             // slot.
@@ -76,7 +76,7 @@ public static class TextureFactory2
                 continue;
             }
 
-            newTexture.GetData<Color>(opendTextureData);
+            newTexture.GetData<Color>(openedTextureData);
 
             // Set individual pixels
             for (int x = 0; x < SquareWidth; x++)
@@ -122,20 +122,20 @@ public static class TextureFactory2
                     }
                     // The destination index is row-major in the 1024-wide atlas. Textures past
                     // the 64 squares that fill the atlas are left out by the loop's test.
-                    finalTextureData[CurrentWidth + x + (CurrentHeight + y) * textureWidth] = opendTextureData[newWidth + newY * PixelWidth];
+                    finalTextureData[CurrentWidth + x + (CurrentHeight + y) * textureWidth] = openedTextureData[newWidth + newY * PixelWidth];
                 }
             }
 
             // Set the new position values for the texture
-            Asset.Data.SolidData[i].Left   =  (CurrentWidth  + PixelGap)                * texelWidth;
+            entity.Data.SolidData[i].Left   =  (CurrentWidth  + PixelGap)                * texelWidth;
             // UVs point at the inner 120x120 area and leave out the border. For the first square:
             // Left = Top = 4/1024 and Right = Bottom = 124/1024.
-            Asset.Data.SolidData[i].Top    =  (CurrentHeight + PixelGap)                * texelHeight;
-            Asset.Data.SolidData[i].Bottom =  (CurrentHeight - PixelGap + SquareHeight) * texelHeight;
+            entity.Data.SolidData[i].Top    =  (CurrentHeight + PixelGap)                * texelHeight;
+            entity.Data.SolidData[i].Bottom =  (CurrentHeight - PixelGap + SquareHeight) * texelHeight;
             // CurrentWidth is advanced before Right is computed, so Right is measured from the end
             // of the square minus the gap.
             CurrentWidth                  += SquareWidth;
-            Asset.Data.SolidData[i].Right  =  (CurrentWidth  - PixelGap)                * texelWidth;
+            entity.Data.SolidData[i].Right  =  (CurrentWidth  - PixelGap)                * texelWidth;
 
             // If outside of the width of the texture, make a new line
             if (CurrentWidth == textureWidth)
@@ -168,7 +168,7 @@ public static class TextureFactory2
         newAtlas.SetData(finalTextureData);
 
         // Set into the generative textures
-        Asset.Data.Textures_Solids[0] = newAtlas;
+        entity.Data.Textures_Solids[0] = newAtlas;
     }
 
     /// <summary>
@@ -179,23 +179,23 @@ public static class TextureFactory2
         // Each of the six faces goes through the same steps. A PNG is preferred. Otherwise a JPG
         // is loaded and saved back as a PNG, so later runs take the PNG path. If neither file
         // exists, the face gets the shared black fill texture.
-        string Full_Filename = BlockadeGame.CurrentDirectory + "\\Content\\skybox\\skybox-stars-up";
-        FileStream Input_File;
+        string fullFilename = BlockadeGame.CurrentDirectory + "\\Content\\skybox\\skybox-stars-up";
+        FileStream inputFile;
 
-        if (File.Exists(Full_Filename + ".png"))
+        if (File.Exists(fullFilename + ".png"))
         {
             // The FileStream is never closed or disposed here, so the file handle stays open after
             // loading.
-            Input_File = new FileStream(Full_Filename + ".png", FileMode.Open);
-            GameAssets.PlaceholderSpriteE.Texture = Texture2D.FromFile(graphicsDevice, Input_File);
+            inputFile = new FileStream(fullFilename + ".png", FileMode.Open);
+            GameAssets.PlaceholderSpriteE.Texture = Texture2D.FromFile(graphicsDevice, inputFile);
         }
-        else if (File.Exists(Full_Filename + ".jpg"))
+        else if (File.Exists(fullFilename + ".jpg"))
         {
-            Input_File = new FileStream(Full_Filename + ".jpg", FileMode.Open);
-            GameAssets.PlaceholderSpriteE.Texture = Texture2D.FromFile(graphicsDevice, Input_File);
+            inputFile = new FileStream(fullFilename + ".jpg", FileMode.Open);
+            GameAssets.PlaceholderSpriteE.Texture = Texture2D.FromFile(graphicsDevice, inputFile);
             // This writes a new file into the content folder, so the first run with only JPGs
             // changes what is on disk.
-            GameAssets.PlaceholderSpriteE.Texture.Save(Full_Filename + ".png", ImageFileFormat.Png);
+            GameAssets.PlaceholderSpriteE.Texture.Save(fullFilename + ".png", ImageFileFormat.Png);
         }
         else
         {
@@ -204,72 +204,72 @@ public static class TextureFactory2
 
         // The down face goes to sprite F. Here and below, the face-to-sprite mapping is set only
         // by these assignments: up E, down F, north C, south D, west A, east B.
-        Full_Filename = BlockadeGame.CurrentDirectory + "\\Content\\skybox\\skybox-stars-down";
+        fullFilename = BlockadeGame.CurrentDirectory + "\\Content\\skybox\\skybox-stars-down";
 
-        if (File.Exists(Full_Filename + ".png"))
+        if (File.Exists(fullFilename + ".png"))
         {
-            Input_File = new FileStream(Full_Filename + ".png", FileMode.Open);
-            GameAssets.PlaceholderSpriteF.Texture = Texture2D.FromFile(graphicsDevice, Input_File);
+            inputFile = new FileStream(fullFilename + ".png", FileMode.Open);
+            GameAssets.PlaceholderSpriteF.Texture = Texture2D.FromFile(graphicsDevice, inputFile);
         }
-        else if (File.Exists(Full_Filename + ".jpg"))
+        else if (File.Exists(fullFilename + ".jpg"))
         {
-            Input_File = new FileStream(Full_Filename + ".jpg", FileMode.Open);
-            GameAssets.PlaceholderSpriteF.Texture = Texture2D.FromFile(graphicsDevice, Input_File);
-            GameAssets.PlaceholderSpriteF.Texture.Save(Full_Filename + ".png", ImageFileFormat.Png);
+            inputFile = new FileStream(fullFilename + ".jpg", FileMode.Open);
+            GameAssets.PlaceholderSpriteF.Texture = Texture2D.FromFile(graphicsDevice, inputFile);
+            GameAssets.PlaceholderSpriteF.Texture.Save(fullFilename + ".png", ImageFileFormat.Png);
         }
         else
         {
             GameAssets.PlaceholderSpriteF.Texture = GameAssets.BlackFillTexture;
         }
 
-        Full_Filename = BlockadeGame.CurrentDirectory + "\\Content\\skybox\\skybox-stars-north";
+        fullFilename = BlockadeGame.CurrentDirectory + "\\Content\\skybox\\skybox-stars-north";
 
-        if (File.Exists(Full_Filename + ".png"))
+        if (File.Exists(fullFilename + ".png"))
         {
-            Input_File = new FileStream(Full_Filename + ".png", FileMode.Open);
-            GameAssets.PlaceholderSpriteC.Texture = Texture2D.FromFile(graphicsDevice, Input_File);
+            inputFile = new FileStream(fullFilename + ".png", FileMode.Open);
+            GameAssets.PlaceholderSpriteC.Texture = Texture2D.FromFile(graphicsDevice, inputFile);
         }
-        else if (File.Exists(Full_Filename + ".jpg"))
+        else if (File.Exists(fullFilename + ".jpg"))
         {
-            Input_File = new FileStream(Full_Filename + ".jpg", FileMode.Open);
-            GameAssets.PlaceholderSpriteC.Texture = Texture2D.FromFile(graphicsDevice, Input_File);
-            GameAssets.PlaceholderSpriteC.Texture.Save(Full_Filename + ".png", ImageFileFormat.Png);
+            inputFile = new FileStream(fullFilename + ".jpg", FileMode.Open);
+            GameAssets.PlaceholderSpriteC.Texture = Texture2D.FromFile(graphicsDevice, inputFile);
+            GameAssets.PlaceholderSpriteC.Texture.Save(fullFilename + ".png", ImageFileFormat.Png);
         }
         else
         {
             GameAssets.PlaceholderSpriteC.Texture = GameAssets.BlackFillTexture;
         }
 
-        Full_Filename = BlockadeGame.CurrentDirectory + "\\Content\\skybox\\skybox-stars-south";
+        fullFilename = BlockadeGame.CurrentDirectory + "\\Content\\skybox\\skybox-stars-south";
 
-        if (File.Exists(Full_Filename + ".png"))
+        if (File.Exists(fullFilename + ".png"))
         {
-            Input_File = new FileStream(Full_Filename + ".png", FileMode.Open);
-            GameAssets.PlaceholderSpriteD.Texture = Texture2D.FromFile(graphicsDevice, Input_File);
+            inputFile = new FileStream(fullFilename + ".png", FileMode.Open);
+            GameAssets.PlaceholderSpriteD.Texture = Texture2D.FromFile(graphicsDevice, inputFile);
         }
-        else if (File.Exists(Full_Filename + ".jpg"))
+        else if (File.Exists(fullFilename + ".jpg"))
         {
-            Input_File = new FileStream(Full_Filename + ".jpg", FileMode.Open);
-            GameAssets.PlaceholderSpriteD.Texture = Texture2D.FromFile(graphicsDevice, Input_File);
-            GameAssets.PlaceholderSpriteD.Texture.Save(Full_Filename + ".png", ImageFileFormat.Png);
+            inputFile = new FileStream(fullFilename + ".jpg", FileMode.Open);
+            GameAssets.PlaceholderSpriteD.Texture = Texture2D.FromFile(graphicsDevice, inputFile);
+            GameAssets.PlaceholderSpriteD.Texture.Save(fullFilename + ".png", ImageFileFormat.Png);
         }
         else
         {
             GameAssets.PlaceholderSpriteD.Texture = GameAssets.BlackFillTexture;
         }
 
-        Full_Filename = BlockadeGame.CurrentDirectory + "\\Content\\skybox\\skybox-stars-west";
+        fullFilename = BlockadeGame.CurrentDirectory + "\\Content\\skybox\\skybox-stars-west";
 
-        if (File.Exists(Full_Filename + ".png"))
+        if (File.Exists(fullFilename + ".png"))
         {
-            Input_File = new FileStream(Full_Filename + ".png", FileMode.Open);
-            GameAssets.PlaceholderSpriteA.Texture = Texture2D.FromFile(graphicsDevice, Input_File);
+            inputFile = new FileStream(fullFilename + ".png", FileMode.Open);
+            GameAssets.PlaceholderSpriteA.Texture = Texture2D.FromFile(graphicsDevice, inputFile);
         }
-        else if (File.Exists(Full_Filename + ".jpg"))
+        else if (File.Exists(fullFilename + ".jpg"))
         {
-            Input_File = new FileStream(Full_Filename + ".jpg", FileMode.Open);
-            GameAssets.PlaceholderSpriteA.Texture = Texture2D.FromFile(graphicsDevice, Input_File);
-            GameAssets.PlaceholderSpriteA.Texture.Save(Full_Filename + ".png", ImageFileFormat.Png);
+            inputFile = new FileStream(fullFilename + ".jpg", FileMode.Open);
+            GameAssets.PlaceholderSpriteA.Texture = Texture2D.FromFile(graphicsDevice, inputFile);
+            GameAssets.PlaceholderSpriteA.Texture.Save(fullFilename + ".png", ImageFileFormat.Png);
 
         }
         else
@@ -277,18 +277,18 @@ public static class TextureFactory2
             GameAssets.PlaceholderSpriteA.Texture = GameAssets.BlackFillTexture;
         }
 
-        Full_Filename = BlockadeGame.CurrentDirectory + "\\Content\\skybox\\skybox-stars-east";
+        fullFilename = BlockadeGame.CurrentDirectory + "\\Content\\skybox\\skybox-stars-east";
 
-        if (File.Exists(Full_Filename + ".png"))
+        if (File.Exists(fullFilename + ".png"))
         {
-            Input_File = new FileStream(Full_Filename + ".png", FileMode.Open);
-            GameAssets.PlaceholderSpriteB.Texture = Texture2D.FromFile(graphicsDevice, Input_File);
+            inputFile = new FileStream(fullFilename + ".png", FileMode.Open);
+            GameAssets.PlaceholderSpriteB.Texture = Texture2D.FromFile(graphicsDevice, inputFile);
         }
-        else if (File.Exists(Full_Filename + ".jpg"))
+        else if (File.Exists(fullFilename + ".jpg"))
         {
-            Input_File = new FileStream(Full_Filename + ".jpg", FileMode.Open);
-            GameAssets.PlaceholderSpriteB.Texture = Texture2D.FromFile(graphicsDevice, Input_File);
-            GameAssets.PlaceholderSpriteB.Texture.Save(Full_Filename + ".png", ImageFileFormat.Png);
+            inputFile = new FileStream(fullFilename + ".jpg", FileMode.Open);
+            GameAssets.PlaceholderSpriteB.Texture = Texture2D.FromFile(graphicsDevice, inputFile);
+            GameAssets.PlaceholderSpriteB.Texture.Save(fullFilename + ".png", ImageFileFormat.Png);
 
         }
         else
