@@ -273,17 +273,17 @@ public static class Controllers
             /// </summary>
             private void Ray()
             {
-                 float _x = this.X;
-                 float _y = this.Owner.Voxels_Y - this.Y;
-                 float _z = this.Z;
+                 float startX = this.X;
+                 float startY = this.Owner.Voxels_Y - this.Y;
+                 float startZ = this.Z;
 
                  this.Ray_Projection = Microsoft.Xna.Framework.Vector3.Transform(Microsoft.Xna.Framework.Vector3.Forward, this.lookRotation);
 
                 int multiplier = 0;
-                int x = (int)(_x + 0.5f);
-                int y = (int)(_y + 0.5f);
-                int z = (int)(_z + 0.5f);
-                this.Ray_Free = new Microsoft.Xna.Framework.Vector3(_x, _y, _z);
+                int x = (int)(startX + 0.5f);
+                int y = (int)(startY + 0.5f);
+                int z = (int)(startZ + 0.5f);
+                this.Ray_Free = new Microsoft.Xna.Framework.Vector3(startX, startY, startZ);
                 this.Ray_Collision = -Microsoft.Xna.Framework.Vector3.One;
 
                 int ray_distance = 31;
@@ -293,19 +293,19 @@ public static class Controllers
 
                     if (InRange(x, y, z))
                     {
-                        if (this.Owner.GetSolidData(this.Owner.SolidType[x, (int)y, z]).Kind == 0)
+                        if (this.Owner.GetSolidData(this.Owner.SolidType[x, y, z]).Kind == 0)
                         {
-                            this.Ray_Free = new Microsoft.Xna.Framework.Vector3((float)x, (float)y, (float)z);
+                            this.Ray_Free = new Microsoft.Xna.Framework.Vector3(x, y, z);
                         }
                         else
                         {
-                            this.Ray_Collision = new Microsoft.Xna.Framework.Vector3((float)x, (float)y, (float)z);
+                            this.Ray_Collision = new Microsoft.Xna.Framework.Vector3(x, y, z);
                         }
                     }
-                    x = (int)(0.5f + (_x + 0.2f * (this.Ray_Projection.X * multiplier)));
+                    x = (int)(0.5f + (startX + 0.2f * (this.Ray_Projection.X * multiplier)));
                     // Y is subtracted because voxel Y runs opposite to the look vector's Y.
-                    y = (int)(0.5f + (_y - 0.2f * (this.Ray_Projection.Y * multiplier)));
-                    z = (int)(0.5f + (_z + 0.2f * (this.Ray_Projection.Z * multiplier)));
+                    y = (int)(0.5f + (startY - 0.2f * (this.Ray_Projection.Y * multiplier)));
+                    z = (int)(0.5f + (startZ + 0.2f * (this.Ray_Projection.Z * multiplier)));
                 } while (multiplier < ray_distance && this.Ray_Collision == -Microsoft.Xna.Framework.Vector3.One);
 
                 // If no open voxel in range was found, the hit voxel is used as the place target

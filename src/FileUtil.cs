@@ -254,7 +254,7 @@ public static class FileUtil
                 for (int Z = 0; Z < entity.Voxels_Z; Z++)
                     {
                     fs.WriteByte(entity.SolidType[X, Y, Z]);
-                    fs.WriteByte(entity.SolidAuxilary[X, Y, Z]);
+                    fs.WriteByte(entity.SolidAuxiliary[X, Y, Z]);
                     fs.WriteByte(entity.LiquidType_GasType[X, Y, Z]);
                     fs.WriteByte(entity.LiquidValue[X, Y, Z]);
                 }

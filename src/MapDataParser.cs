@@ -154,7 +154,7 @@ public static class MapDataParser
                     target.Chunks_Z = chunksZ;
                     target.Voxels_Z = target.Chunks_Z * target.ChunkSize;
                     target.SolidType = new byte[target.Voxels_X, target.Voxels_Y, target.Voxels_Z];
-                    target.SolidAuxilary = new byte[target.Voxels_X, target.Voxels_Y, target.Voxels_Z];
+                    target.SolidAuxiliary = new byte[target.Voxels_X, target.Voxels_Y, target.Voxels_Z];
                     target.LiquidType_GasType = new byte[target.Voxels_X, target.Voxels_Y, target.Voxels_Z];
                     target.LiquidValue = new byte[target.Voxels_X, target.Voxels_Y, target.Voxels_Z];
                     hasVoxelHeader = true;
@@ -211,7 +211,7 @@ public static class MapDataParser
                         {
                             target.Data.Thrusters.Add(new AlmeDor.Thruster(voxelX, -voxelY, voxelZ));
                         }
-                        target.SolidAuxilary[voxelX, voxelY, voxelZ] = data[k++];
+                        target.SolidAuxiliary[voxelX, voxelY, voxelZ] = data[k++];
                         target.LiquidType_GasType[voxelX, voxelY, voxelZ] = data[k++];
                         target.LiquidValue[voxelX, voxelY, voxelZ] = data[k];
                         voxelZ++;

@@ -15,7 +15,7 @@ public static partial class SoundSystem
     /// into the builder.
     /// </summary>
     [DllImport("winmm.dll")]
-    private static extern long mciSendString(string m_String, System.Text.StringBuilder m_ReturnString, int m_ReturnLength, IntPtr CallbackHandle);
+    private static extern long mciSendString(string command, System.Text.StringBuilder returnString, int returnLength, IntPtr callback);
     /// <summary>
     /// Shared audio defaults read elsewhere. Music volume starts at half.
     /// </summary>

@@ -590,7 +590,7 @@ public static class WorldSetup
 
                         // Every non-solid channel is zeroed, so no leftover liquid or gas state
                         // comes in from the freshly activated entity.
-                        en.SolidAuxilary[i, j, k] = 0;
+                        en.SolidAuxiliary[i, j, k] = 0;
                         en.LiquidType_GasType[i, j, k] = 0;
                         en.LiquidValue[i, j, k] = 0;
                         en.LiquidDisplay[i, j, k] = 0;
@@ -652,7 +652,7 @@ public static class WorldSetup
                         rnd = BlockadeGame.Random.Next(0, 300);
                         if (rnd == 1) { en.SolidType[i, j, k] = 38; }
 
-                        en.SolidAuxilary[i, j, k] = 0;
+                        en.SolidAuxiliary[i, j, k] = 0;
                         en.LiquidType_GasType[i, j, k] = 0;
                         en.LiquidValue[i, j, k] = 0;
                         en.LiquidDisplay[i, j, k] = 0;
@@ -705,7 +705,7 @@ public static class WorldSetup
                         rnd = BlockadeGame.Random.Next(0, 300);
                         if (rnd == 1) { en.SolidType[i, j, k] = 38; }
 
-                        en.SolidAuxilary[i, j, k] = 0;
+                        en.SolidAuxiliary[i, j, k] = 0;
                         en.LiquidType_GasType[i, j, k] = 0;
                         en.LiquidValue[i, j, k] = 0;
                         en.LiquidDisplay[i, j, k] = 0;
@@ -757,7 +757,7 @@ public static class WorldSetup
                         rnd = BlockadeGame.Random.Next(0, 300);
                         if (rnd == 1) { en.SolidType[i, j, k] = 38; }
 
-                        en.SolidAuxilary[i, j, k] = 0;
+                        en.SolidAuxiliary[i, j, k] = 0;
                         en.LiquidType_GasType[i, j, k] = 0;
                         en.LiquidValue[i, j, k] = 0;
                         en.LiquidDisplay[i, j, k] = 0;
@@ -809,7 +809,7 @@ public static class WorldSetup
                         rnd = BlockadeGame.Random.Next(0, 300);
                         if (rnd == 1) { en.SolidType[i, j, k] = 38; }
 
-                        en.SolidAuxilary[i, j, k] = 0;
+                        en.SolidAuxiliary[i, j, k] = 0;
                         en.LiquidType_GasType[i, j, k] = 0;
                         en.LiquidValue[i, j, k] = 0;
                         en.LiquidDisplay[i, j, k] = 0;
@@ -861,7 +861,7 @@ public static class WorldSetup
                         rnd = BlockadeGame.Random.Next(0, 300);
                         if (rnd == 1) { en.SolidType[i, j, k] = 38; }
 
-                        en.SolidAuxilary[i, j, k] = 0;
+                        en.SolidAuxiliary[i, j, k] = 0;
                         en.LiquidType_GasType[i, j, k] = 0;
                         en.LiquidValue[i, j, k] = 0;
                         en.LiquidDisplay[i, j, k] = 0;
@@ -944,7 +944,7 @@ public static class WorldSetup
                             rnd = BlockadeGame.Random.Next(0, 300);
                             if (rnd == 1) { en.SolidType[i, j, k] = 38; }
 
-                            en.SolidAuxilary[i, j, k] = 0;
+                            en.SolidAuxiliary[i, j, k] = 0;
                             en.LiquidType_GasType[i, j, k] = 0;
                             en.LiquidValue[i, j, k] = 0;
                             en.LiquidDisplay[i, j, k] = 0;
@@ -1002,7 +1002,7 @@ public static class WorldSetup
                             rnd = BlockadeGame.Random.Next(0, 300);
                             if (rnd == 1) { en.SolidType[i, j, k] = 38; }
 
-                            en.SolidAuxilary[i, j, k] = 0;
+                            en.SolidAuxiliary[i, j, k] = 0;
                             en.LiquidType_GasType[i, j, k] = 0;
                             en.LiquidValue[i, j, k] = 0;
                             en.LiquidDisplay[i, j, k] = 0;
@@ -1054,7 +1054,7 @@ public static class WorldSetup
                             rnd = BlockadeGame.Random.Next(0, 300);
                             if (rnd == 1) { en.SolidType[i, j, k] = 38; }
 
-                            en.SolidAuxilary[i, j, k] = 0;
+                            en.SolidAuxiliary[i, j, k] = 0;
                             en.LiquidType_GasType[i, j, k] = 0;
                             en.LiquidValue[i, j, k] = 0;
                             en.LiquidDisplay[i, j, k] = 0;
@@ -1106,7 +1106,7 @@ public static class WorldSetup
                             rnd = BlockadeGame.Random.Next(0, 300);
                             if (rnd == 1) { en.SolidType[i, j, k] = 38; }
 
-                            en.SolidAuxilary[i, j, k] = 0;
+                            en.SolidAuxiliary[i, j, k] = 0;
                             en.LiquidType_GasType[i, j, k] = 0;
                             en.LiquidValue[i, j, k] = 0;
                             en.LiquidDisplay[i, j, k] = 0;
@@ -1158,7 +1158,7 @@ public static class WorldSetup
                             rnd = BlockadeGame.Random.Next(0, 300);
                             if (rnd == 1) { en.SolidType[i, j, k] = 38; }
 
-                            en.SolidAuxilary[i, j, k] = 0;
+                            en.SolidAuxiliary[i, j, k] = 0;
                             en.LiquidType_GasType[i, j, k] = 0;
                             en.LiquidValue[i, j, k] = 0;
                             en.LiquidDisplay[i, j, k] = 0;
@@ -1210,7 +1210,7 @@ public static class WorldSetup
                             rnd = BlockadeGame.Random.Next(0, 300);
                             if (rnd == 1) { en.SolidType[i, j, k] = 38; }
 
-                            en.SolidAuxilary[i, j, k] = 0;
+                            en.SolidAuxiliary[i, j, k] = 0;
                             en.LiquidType_GasType[i, j, k] = 0;
                             en.LiquidValue[i, j, k] = 0;
                             en.LiquidDisplay[i, j, k] = 0;
@@ -1265,7 +1265,7 @@ public static class WorldSetup
                     else
                         en.SolidType[i, j, k] = 0;
 
-                    en.SolidAuxilary[i, j, k] = 0;
+                    en.SolidAuxiliary[i, j, k] = 0;
                     en.LiquidType_GasType[i, j, k] = 0;
                     en.LiquidValue[i, j, k] = 0;
                     en.LiquidDisplay[i, j, k] = 0;

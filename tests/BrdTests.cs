@@ -22,7 +22,7 @@ public class BrdTests
     {
         Entity craft = GameHost.Craft(100000, (x, y, z) => (byte)(y == 4 ? 2 + x % 6 : 0));
         craft.ChangeSolidBlock(47, 3, 4, 5);
-        craft.SolidAuxilary[2, 3, 4] = 7;
+        craft.SolidAuxiliary[2, 3, 4] = 7;
         craft.LiquidValue[5, 6, 7] = 9;
         string file = Path.Combine(GameHost.Directory, "saved.brd");
         try
@@ -38,7 +38,7 @@ public class BrdTests
             for (int i = 0; i < 16; i++) Assert.Equal(craft.Data.LiquidData[i].ID, read.Data.LiquidData[i].ID);
             for (int i = 0; i < 16; i++) Assert.Equal(craft.Data.GasData[i].ID, read.Data.GasData[i].ID);
             Assert.Equal(craft.SolidType, read.SolidType);
-            Assert.Equal(craft.SolidAuxilary, read.SolidAuxilary);
+            Assert.Equal(craft.SolidAuxiliary, read.SolidAuxiliary);
             Assert.Equal(craft.LiquidValue, read.LiquidValue);
             Assert.Equal(craft.Data.Thrusters[0].Position, read.Data.Thrusters[0].Position);
             Assert.Single(read.Data.Thrusters);

@@ -78,7 +78,7 @@ namespace AlmeDor
 		public int Solid_Top, Solid_Bottom;
 
 		public byte[,,] SolidType;
-		public byte[,,] SolidAuxilary;
+		public byte[,,] SolidAuxiliary;
 		public byte[,,] LiquidType_GasType;
 		public byte[,,] LiquidValue;
 		public byte[,,] LiquidDisplay;
@@ -769,7 +769,7 @@ namespace AlmeDor
 			Controls = new ThrusterController(this);
 
 			SolidType = new byte[Voxels_X, Voxels_Y, Voxels_Z];
-			SolidAuxilary = new byte[Voxels_X, Voxels_Y, Voxels_Z];
+			SolidAuxiliary = new byte[Voxels_X, Voxels_Y, Voxels_Z];
 			LiquidType_GasType = new byte[Voxels_X, Voxels_Y, Voxels_Z];
 			LiquidValue = new byte[Voxels_X, Voxels_Y, Voxels_Z];
 			LiquidDisplay = new byte[Voxels_X, Voxels_Y, Voxels_Z];
@@ -989,7 +989,7 @@ namespace AlmeDor
 		public void Deactivate_Final()
 		{
 			SolidType = null;
-			SolidAuxilary = null;
+			SolidAuxiliary = null;
 
 			LiquidType_GasType = null;
 			LiquidValue = null;
