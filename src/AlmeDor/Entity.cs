@@ -1017,9 +1017,7 @@ namespace AlmeDor
 			o.Y = ObjectPosition.Y - (-this.Voxels_Y - this.COM.Y);
 			o.Z = ObjectPosition.Z + this.COM.Z;
 
-			o.Velocity.X = ObjectVelocity.X;
-			o.Velocity.Y = ObjectVelocity.Y;
-			o.Velocity.Z = ObjectVelocity.Z;
+			o.Velocity = ObjectVelocity;
 		}
 
 		/// <summary>

@@ -60,8 +60,8 @@ namespace AlmeDor
             }
         }
         /// <summary>
-        /// Boards the first entity whose collision sphere, widened by RangeBuffer, contains the player,
-        /// and leaves once the player is at or beyond that same distance.
+        /// Boards the first entity whose collision sphere, widened by RangeBuffer, contains the
+        /// player, and leaves once the player is at or beyond that same distance.
         /// </summary>
         private void EnterExitEntity()
         {
@@ -71,7 +71,7 @@ namespace AlmeDor
                 // ignored this frame.
                 for (int i = 0; i < Entity.List.Count; i++)
                 {
-                                        if (VectorMath.Distance3D(X, Entity.List[i].X, Y, Entity.List[i].Y, Z, Entity.List[i].Z)
+                    if (VectorMath.Distance3D(X, Entity.List[i].X, Y, Entity.List[i].Y, Z, Entity.List[i].Z)
                         < Entity.List[i].CollisionSphereRadius + RangeBuffer)
                     {
                         InsideEntity = Entity.List[i];
@@ -95,8 +95,8 @@ namespace AlmeDor
             }
             else
             {
-                // Uses >= against the same radius plus RangeBuffer as boarding, so a player exactly on
-                // the boundary counts as outside and no distance is both inside and outside.
+                // Uses >= against the same radius plus RangeBuffer as boarding, so a player exactly
+                // on the boundary counts as outside and no distance is both inside and outside.
                 if (VectorMath.Distance3D(X, InsideEntity.X, Y, InsideEntity.Y, Z, InsideEntity.Z)
                     >= InsideEntity.CollisionSphereRadius + RangeBuffer)
                 {
@@ -110,9 +110,7 @@ namespace AlmeDor
                         Model.X = (float)X;
                         Model.Y = (float)Y;
                         Model.Z = (float)Z;
-                        Model.Velocity.X = v.X;
-                        Model.Velocity.Y = v.Y;
-                        Model.Velocity.Z = v.Z;
+                        Model.Velocity = v;
                         // The reverse of the boarding step: the entity's rotation is put back in
                         // front so the world orientation carries on when leaving.
                         Model.Orientation = InsideEntity.Rotation * Rotation;
